@@ -1,0 +1,630 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Framework.Data;
+using Framework.Event;
+
+namespace BallGame
+{
+    /// <summary>
+    /// 游戏管理类，用于管理整个计算赢球的游戏过程
+    /// 单例类, 不继承MonoBeHaviour
+    /// </summary>
+    public class BallGameManager
+    {
+        //唯一性实例管理类
+        static BallGameManager mInstance = null;
+        static object SingleTonLock = new object();  //线程锁
+        public BallRecycle mBallRecycle;
+        public EffectRecycle mEffectRecycle;
+        public AnimationRecycle mAnimationRecycle;
+
+        public BallGameResult mResult;
+
+        BallGameData mGameData;
+        BallGameSceneManager mSceneManager;
+        public BallSaveManager mBallSaveManager;
+        public BallGameFactory mFactory;
+        public BallGameGuideManager mGuideManager;
+        public BallGameWindow window;
+        public BallGamePropsManager mPropsManager;
+
+        public bool mIsGameEnding = false;
+        public bool mIsGuideLevel = false;
+        public bool mIsFirstExitGuide = false;
+        public bool mHasToShowUnlockBallGuide = false;
+
+        bool mPause = false;
+
+        //唯一性实例
+        public static BallGameManager Instance
+        {
+            get
+            {
+                //如果实例未初始化
+                if (mInstance == null)
+                {
+                    // Double-checked locking: the second null test stops two threads that both
+                    // passed the first test from each creating an instance.
+                    lock (SingleTonLock)
+                    {
+                        if (mInstance == null)
+                        {
+                            //创建唯一性实例
+                            mInstance = new BallGameManager();
+                            mInstance.mBallRecycle = new BallRecycle();
+                            mInstance.mEffectRecycle = new EffectRecycle();
+                            mInstance.mAnimationRecycle = new AnimationRecycle();
+                        }
+                    }
+                }
+                return mInstance;
+            }
+        }
+        public BallGameData mBallGameData
+        {
+            get
+            {
+                return Instance.mGameData;
+            }
+        }
+        public BallGameSceneManager mBallGameSceneManager
+        {
+            get
+            {
+                if (mSceneManager == null)
+                {
+                    // This lookup runs lazily and is cached. It needs an object tagged
+                    // BallGameSceneRoot to be present, or GetComponent is called on null.
+                    mSceneManager = GameObject.FindGameObjectWithTag("BallGameSceneRoot").GetComponent<BallGameSceneManager>();
+                }
+                return mSceneManager;
+            }
+            set
+            {
+                mSceneManager = value;
+            }
+        }
+        public BallSaveManager mSaveManager
+        {
+            get
+            {
+                if (mBallSaveManager == null)
+                {
+                    mBallSaveManager = GameObject.FindGameObjectWithTag("BallGameSceneRoot").GetComponent<BallSaveManager>();
+                }
+                return mBallSaveManager;
+            }
+            set
+            {
+                mBallSaveManager = value;
+            }
+        }
+
+        public bool mIsPause
+        {
+            get
+            {
+                return mPause;
+            }
+            private set
+            {
+                mPause = value;
+            }
+        }
+
+        #region 游戏生命周期方法
+        /// <summary>
+        /// 初始化游戏 -> SceneLoadComplete -> SetUpGame -> DestoryGame
+        /// </summary>
+        public void InitGame(int mStageIndex, bool isAutoInit = false)
+        {
+            // Entering a level always costs one of today's level uses and one life, and this
+            // includes retries through RetryHandler.
+            Game.GameData.ballGameData.isLevelPassed = false;
+            //打点数据 - 进入关卡
+            AnalyticsManager.Instance.RecordLevelBegin(mStageIndex.ToString());
+            //扣除 当日闯关票
+            Game.GameData.usedLeveToday += 1;
+            Game.GameData.lifeData.SubLife(1);
+
+            mBallGameData.Init(mStageIndex);
+            mIsPause = false;
+            mIsGameEnding = false;
+            mIsFirstExitGuide = false;
+
+            // A guideId of "-1" or a retry turns the guide off. Otherwise the guide turns on only
+            // for the last level or beyond. For an earlier level, mIsGuideLevel keeps its value
+            // from the previous call.
+            if (DataTable.GetFubenCityByID(mStageIndex).guideId == "-1" || isAutoInit)
+            {
+                mIsGuideLevel = false;
+            }
+            else if (mStageIndex >= LevelDataManager.GetLastLevel())
+            {
+                mIsGuideLevel = true;
+            }
+
+            // A retry keeps the loaded scene and only clears and rebuilds the objects. A fresh
+            // entry first binds the scene manager and bucket manager.
+            if (isAutoInit)
+            {
+                GameReset();
+            }
+            else
+            {
+                OnSceneLoadingComplete();
+            }
+        }
+        /// <summary>
+        /// 加载游戏场景完成事件
+        /// </summary>
+        public void OnSceneLoadingComplete()
+        {
+            if (mBallGameSceneManager == null)
+            {
+                mBallGameSceneManager = GameObject.FindGameObjectWithTag("BallGameSceneRoot").GetComponent<BallGameSceneManager>();
+            }
+            window = null;
+            Game.Instance.mBallBucketManager.Init((BallGameWallType)DataTable.GetFubenCityByID(mBallGameData.mStageIndex).wallType);
+            SetUpGame();
+        }
+        /// <summary>
+        /// 初始化游戏
+        /// </summary>
+        void SetUpGame(bool isReset = false)
+        {
+            float scaleWidth = 0, scaleHeight = 0;
+            Vector3 gamebgSize;
+            List<BarrierDataMap> mBarrierDataMaps;
+            List<BlockDataMap> mBlockDataMaps;
+
+            Game.SoundManager.PlayMusic(BallGameDefine.SoundName.Music_Game.ToString(), 1,
+                BallGameDefine.Music_SoundScale);
+            mFactory.ResetTotalCount();
+
+            GameObject gameBackGround = Game.Instance.gameBackGround;
+            gameBackGround.SetActive(true);
+            UtilityTools.SetSpriteRender(gameBackGround, DataTable.GetFubenCityByID(mBallGameData.mStageIndex).bgName);
+
+            // Stretches the background texture to exactly MapFixWidth by MapFixHeight. For
+            // example, a 1024-wide texture with a fixed width of 2048 gets an x scale of 2. The
+            // two axes scale independently, so the aspect ratio is not kept.
+            scaleWidth = BallGameDefine.MapFixWidth / gameBackGround.GetComponent<SpriteRenderer>().sprite.texture.width;
+            scaleHeight = BallGameDefine.MapFixHeight / gameBackGround.GetComponent<SpriteRenderer>().sprite.texture.height;
+            gameBackGround.transform.localScale = new Vector3(scaleWidth, scaleHeight, 1);
+
+            gamebgSize = Game.Instance.mMapRoot.transform.localPosition;
+            // Follows the map root's x and y, with z fixed at 1.
+            gameBackGround.transform.localPosition = new Vector3(gamebgSize.x, gamebgSize.y, 1);
+
+            //初始化障碍物
+            mBarrierDataMaps = mBallGameData.GetBarrierMap();
+            if (mBarrierDataMaps != null)
+            {
+                if (mBarrierDataMaps.Count > 0 && mBallGameSceneManager != null)
+                {
+                    CreateBarrier(mBarrierDataMaps);
+                }
+            }
+
+            mBlockDataMaps = mBallGameData.GetBlockMap();
+            if (mBlockDataMaps != null && mBallGameSceneManager != null)
+            {
+                InitBlocks(mBlockDataMaps);
+            }
+            mBallGameSceneManager.window.StopTips();
+
+            Tab_FubenCity gameCityData = DataTable.GetFubenCityByID(mBallGameData.mStageIndex);
+            int ballCount = BallGameDefine.InitBallCount;
+            // While the unlock-ball guide is pending, no starting balls are spawned and the level
+            // guide is suppressed.
+            if (mHasToShowUnlockBallGuide)
+            {
+                ballCount = 0;
+                mIsGuideLevel = false;
+            }
+
+            // On a reset the existing game window is reused. A fresh setup, or a reset with no
+            // window yet, opens a new one.
+            if (!isReset || window == null)
+            {
+                window = Game.UIManager.ShowWindow(UINames.GameWindow) as BallGameWindow;
+            }
+            window.GameInit();
+
+            if (mIsGuideLevel)
+            {
+                mGuideManager.Init();
+            }
+            else if (gameCityData.wallType != 3)
+            {
+                CreateBall(ballCount);
+            }
+
+            if (!mIsGuideLevel)
+            {
+                mBallGameSceneManager.window.CheckRemainBallShowOrHide(gameCityData, Game.GameData.usedLeveToday);
+            }
+
+            //开启计时
+            mBallGameData.IsPlaying = true;
+            if (!mIsGuideLevel)
+            {
+                mBallGameSceneManager.window.StartRemainBallCount(true);
+            }
+        }
+
+        /// <summary>
+        /// 退出游戏
+        /// </summary>
+        public void GameQuit()
+        {
+            mIsPause = true;
+            Game.Instance.gameBackGround.SetActive(false);
+            mBallGameSceneManager.window.StopRemainBallCount();
+            //退出游戏之后 讲退出游戏状态变完不退出
+            mBallGameSceneManager.window.mReturnToLowerLevel = 0;
+            Destroy();
+            Game.SoundManager.PlayMusic(BallGameDefine.SoundName.Music_Background.ToString(), 1,
+                BallGameDefine.Music_BackGroundScale);
+            Game.Instance.mBallBucketManager.mExitGuideObj.SetActive(false);
+            Game.Instance.mBallBucketManager.mSecondExitGuideObj.SetActive(false);
+            Game.Instance.mBallBucketManager.mThirdExitGuideObj.SetActive(false);
+
+            // After the exit guide has been shown three or more times, the second-guide flag is
+            // stored and the counter is deleted so it starts over.
+            if (PlayerPrefs.HasKey(PlayerPrefsKeys.EXIT_GUIDE_HAS_SHOW) &&
+                PlayerPrefs.GetInt(PlayerPrefsKeys.EXIT_GUIDE_HAS_SHOW) >= 3)
+            {
+                PlayerPrefs.SetString(PlayerPrefsKeys.SECOND_GUIDE, StringMyEncode.encode("WML"));
+                PlayerPrefs.DeleteKey(PlayerPrefsKeys.EXIT_GUIDE_HAS_SHOW);
+            }
+            // Overwrites an existing game-result entry on every quit, but never creates one.
+            if (PlayerPrefs.HasKey(PlayerPrefsKeys.GAME_RESULT))
+            {
+                PlayerPrefs.SetString(PlayerPrefsKeys.GAME_RESULT, StringMyEncode.encode("WD"));
+            }
+            Game.UIManager.ShowWindow(UINames.MapWindow);
+        }
+        /// <summary>
+        /// 暂停确认：确认则放弃本关并退出，否则继续游戏
+        /// </summary>
+        public void OnPauseConfirm(bool isYes)
+        {
+            if (!isYes)
+            {
+                mIsPause = false;
+                return;
+            }
+            mResult.mStage = mBallGameData.mStageIndex;
+            // -1 marks that no stage was cleared, matching the other non-win results.
+            mResult.mCurStageIndex = -1;
+            mResult.mStars = mBallGameData.mValueSystem.mStarNeedCount;
+            mResult.mStatus = BallGameStatus.GiveUp;
+            GameQuit();
+        }
+
+        /// <summary>
+        /// 退出游戏（并考虑游戏结果）
+        /// </summary>
+        public void GameQuitWithStatus(BallGameStatus type)
+        {
+            if (mIsGameEnding)
+            {
+                return;
+            }
+            // Returns while paused unless the new status is a win and no win is recorded yet. A
+            // win can still end the level after a pause, but a second win or any non-win call
+            // during a pause is ignored.
+            if (mIsPause && (mResult.mStatus == BallGameStatus.GameWin || type != BallGameStatus.GameWin))
+            {
+                return;
+            }
+
+            Game.Log("BallGame Quit With Status : " + type.ToString());
+            mIsPause = true;
+            mResult.mStage = mBallGameData.mStageIndex;
+            mResult.mStars = mBallGameData.mValueSystem.mStarNeedCount;
+            mResult.mCurStageIndex = mBallGameData.mValueSystem.mStageIndex;
+            mResult.mStatus = type;
+
+            switch (type)
+            {
+                case BallGameStatus.UnKnown:
+                    // Overrides the stage index set just above, so a quit with an unknown status
+                    // records no cleared stage.
+                    mResult.mCurStageIndex = -1;
+                    GameQuit();
+                    break;
+                case BallGameStatus.NoTimes:
+                    Game.SoundManager.PlayMusic(BallGameDefine.SoundName.Music_Game.ToString(), 1, 0);
+                    Game.SoundManager.PlaySound(BallGameDefine.SoundName.Sound_Ball_Lose);
+                    // Lost levels record -1 as the cleared stage index, the same as the other
+                    // failure and give-up paths.
+                    mResult.mCurStageIndex = -1;
+                    mBallGameSceneManager.ShowGameFailBox();
+                    break;
+                case BallGameStatus.GiveUp:
+                    GameQuit();
+                    break;
+                case BallGameStatus.TimeBallFailure:
+                    mResult.mCurStageIndex = -1;
+                    mBallGameSceneManager.ShowGameFailBox();
+                    break;
+                case BallGameStatus.GameWin:
+                    window.OnFiveStepGoOutFinished();
+                    // Manual balls count as left only while fewer than mClearanceEliminatedBallNum
+                    // have been used and the ending sequence has not started. mIsGameEnding is
+                    // always false here, because the method returns earlier when it is set.
+                    bool hasManualBallLeft = mBallGameData.mCurManualBall < mBallGameData.mClearanceEliminatedBallNum && !mIsGameEnding;
+                    // With no manual or special balls left, the result is handed off through
+                    // BallGameResultWait. mIsGameEnding stays false and mIsPause stays true.
+                    if (!hasManualBallLeft && mBallGameData.GetSpecialBallList().Count <= 0)
+                    {
+                        Game.EventManager.Fire(EventDefine.BallGameResultWait, type);
+                        break;
+                    }
+                    // Only non-gravity-wall levels get gravity reset to BallGameDefine.Gravity
+                    // before the remaining balls play out.
+                    if (Game.Instance.mBallBucketManager.mWallType != BallGameWallType.GravityWalls)
+                    {
+                        Physics.gravity = new Vector3(0, BallGameDefine.Gravity, 0);
+                    }
+                    // Sets the ending flag so later calls return at the top. It also clears the
+                    // pause so the remaining balls keep moving until AutoSave completes.
+                    mIsGameEnding = true;
+                    mIsPause = false;
+                    mBallGameSceneManager.AutoSave(type);
+                    break;
+                default:
+                    GameQuit();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 购买次数
+        /// </summary>
+        public void OnBuyTimes()
+        {
+            mIsPause = false;
+            mResult.mStatus = BallGameStatus.UnKnown;
+        }
+
+        /// <summary>
+        /// 游戏成功
+        /// </summary>
+        public void OnGameSuccess(BallGameStatus st)
+        {
+            mResult.mStage = mBallGameData.mStageIndex;
+            mResult.mCurStageIndex = mBallGameData.mValueSystem.mStageIndex;
+            mResult.mStars = mBallGameData.mValueSystem.mStarNeedCount;
+            mResult.mStatus = st;
+            mBallGameSceneManager.ShowGameSuccessBox(mResult);
+        }
+
+        /// <summary>
+        /// 再来一次
+        /// </summary>
+        public void RetryHandler()
+        {
+            int index = mBallGameData.mStageIndex;
+            Destroy();
+            InitGame(index, true);
+        }
+        /// <summary>
+        /// 红包打开点击
+        /// </summary>
+        void OnRedEnvelopeClicked()
+        {
+            mIsPause = false;
+        }
+        /// <summary>
+        /// 显示退出游戏确认对话框
+        /// </summary>
+        public void ShowQuitConfirm()
+        {
+            mBallGameSceneManager.ShowQuitConfirm();
+        }
+        /// <summary>
+        /// 退出当前场景
+        /// </summary>
+        public void QuitAndLoseLife()
+        {
+            GameQuit();
+        }
+        /// <summary>
+        /// 游戏暂停
+        /// </summary>
+        public void GamePause()
+        {
+            mIsPause = true;
+        }
+
+        public void GameIsExit()
+        {
+            mIsPause = true;
+        }
+
+        /// <summary>
+        /// 游戏重置
+        /// </summary>
+        public void GameReset()
+        {
+            //销毁球
+            int i = mBallGameSceneManager.window.transform.childCount - 1;
+            // Walks children from the last index down, because recycling may detach each child
+            // while the loop runs.
+            while (i >= 0)
+            {
+                mBallRecycle.RecycleBall(mBallGameSceneManager.window.transform.GetChild(i).gameObject);
+                i--;
+            }
+            Transform temp = mBallGameSceneManager.mBlockTransform.transform;
+            i = temp.childCount - 1;
+            while (i >= 0)
+            {
+                // DestroyImmediate removes blocks before SetUpGame lays out new ones, so old and
+                // new blocks never coexist in the same frame.
+                Object.DestroyImmediate(temp.GetChild(i).gameObject);
+                i--;
+            }
+            SetUpGame(true);
+        }
+
+        /// <summary>
+        /// 确认时退出应用，并取消暂停
+        /// </summary>
+        /// <param name="isYes">是否确认</param>
+        private void RedEnvelop(bool isYes)
+        {
+            // Application.Quit has no effect in the editor, so the pause is cleared here in either
+            // case.
+            if (isYes)
+            {
+                Application.Quit();
+            }
+            mIsPause = false;
+        }
+        /// <summary>
+        /// 创建障碍物
+        /// </summary>
+        void CreateBarrier(List<BarrierDataMap> BarrierDataListXml)
+        {
+
+            int count = 0;
+            foreach (BarrierDataMap barXml in BarrierDataListXml)
+            {
+                count++;
+                GameObject mTempObj = mFactory.CreateBarrier(barXml.mBarrierType);
+                // Names barriers "1", "2" and so on in list order.
+                mTempObj.name = count.ToString();
+                mTempObj.transform.parent = Game.Instance.mBarrier;
+                mTempObj.transform.localPosition = new Vector3(barXml.mPosX,
+                    barXml.mPosY, barXml.mPosZ);
+                mTempObj.transform.localScale = Vector3.one;
+                // Rotation is only about the z axis and is set in world space.
+                Vector3 tempPos = new Vector3(0, 0, barXml.mAngle);
+                mTempObj.transform.eulerAngles = tempPos;
+            }
+        }
+        /// <summary>
+        /// 创建地图中的方块
+        /// </summary>
+        void InitBlocks(List<BlockDataMap> BlockDataListXml)
+        {
+            foreach (BlockDataMap blockXml in BlockDataListXml)
+            {
+                Vector3 tempPos = mBallGameSceneManager.GetBlockPos((int)blockXml.mPosI,
+                    (int)blockXml.mPosJ);
+                GameObject tempObj;
+                BallMapObjType ballObjType = blockXml.mBlockType;
+                switch (ballObjType)
+                {
+                    case BallMapObjType.Ice:
+                        tempObj = mFactory.CreateIce((IceType)blockXml.mTypeOrColor);
+                        break;
+                    case BallMapObjType.Jelly:
+                        tempObj = mFactory.CreateJelly((ObjectColor)blockXml.mTypeOrColor);
+                        break;
+                    case BallMapObjType.IceBall:
+                        tempObj = mFactory.CreateIceBall((IceBallType)blockXml.mTypeOrColor);
+                        break;
+                    case BallMapObjType.FireBlock:
+                        tempObj = mFactory.CreateFireBlock();
+                        break;
+                    case BallMapObjType.FireBall:
+                        tempObj = mFactory.CreateFireBall();
+                        break;
+                    case BallMapObjType.GlassBall:
+                        tempObj = mFactory.CreateGlassBall();
+                        break;
+                    case BallMapObjType.TimeBall:
+                        ObjectColor tempColor = (ObjectColor)blockXml.mColor;
+                        tempObj = mFactory.CreateTimeBall(blockXml.mTypeOrColor, tempColor);
+                        break;
+                    case BallMapObjType.GeneralBall:
+                        tempObj = mFactory.CreateGeneralBall((ObjectColor)blockXml.mTypeOrColor);
+                        break;
+                    default:
+                        {
+                            Game.LogError("Init Block Error");
+                            // An unknown block type stops the whole loop, so the blocks after it
+                            // in the list are not created.
+                            return;
+                        }
+                }
+                tempObj.transform.parent = mBallGameSceneManager.mBlockTransform.transform;
+                tempObj.transform.localPosition = tempPos;
+                tempObj.transform.localScale = Vector3.one;
+                // Ball-type blocks are positioned in block space first, then moved under the game
+                // window with z set to 0. That puts them with the spawned balls, which GameReset
+                // recycles from the window's children.
+                if (blockXml.mBlockType == BallMapObjType.IceBall || blockXml.mBlockType == BallMapObjType.FireBall ||
+                    blockXml.mBlockType == BallMapObjType.GlassBall || blockXml.mBlockType == BallMapObjType.TimeBall ||
+                    blockXml.mBlockType == BallMapObjType.GeneralBall)
+                {
+                    tempObj.transform.parent = mBallGameSceneManager.window.transform;
+                    tempObj.transform.localPosition = Vector3.Scale(tempObj.transform.localPosition, new Vector3(1, 1, 0));
+                }
+            }
+        }
+
+        void CreateBall(int ballCount)
+        {
+            // A zero or negative count is only logged and no balls are spawned.
+            if (ballCount <= 0)
+            {
+                Game.LogError("Ball Game Create Ball Count <= 0");
+                return;
+            }
+
+            mBallGameSceneManager.window.SpawnBallsByType(BallType.General, ballCount, null);
+
+        }
+
+        void ResetGlassCount()
+        {
+            List<BaseBall> ballList_ = mBallGameData.GetBallInSpawnByType<GlassBall>(typeof(GlassBall));
+            // Glass balls are refilled only once none are left in the spawn area.
+            if (ballList_.Count > 0)
+                return;
+            mBallGameSceneManager.window.SpawnBallsByType(BallType.Glass, mBallGameData.NowCircleUnbreakableCount, null);
+        }
+
+        // 用于将 此关卡信息保存
+        public void SaveSuccessInfor(BallGameResult mResult)
+        {
+            Game.GameData.ballGameData.UpdateLevelStarByIndex(mResult.mStage, mResult.mCurStageIndex);
+        }
+        /// <summary>
+        /// 注销游戏
+        /// 游戏主界面初始化需要
+        /// </summary>
+        public void Destroy()
+        {
+            mSaveManager.Destroy();
+            mBallGameData.Destroy();
+            mBallGameSceneManager.Destroy();
+
+            Transform tempTran = Game.Instance.mBallLayer;
+            // Always removes child 0, because DestroyImmediate shrinks childCount at once.
+            while (tempTran.childCount > 0)
+            {
+                Object.DestroyImmediate(tempTran.GetChild(0).gameObject);
+            }
+
+            int childCount = Game.Instance.mBarrier.childCount - 1;
+
+            while (childCount >= 0)
+            {
+                Transform mRe = Game.Instance.mBarrier.GetChild(childCount);
+                Object.DestroyImmediate(mRe.gameObject);
+                childCount--;
+            }
+
+        }
+        #endregion
+
+    }
+}

@@ -1,0 +1,243 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Framework.Event;
+using System.Runtime.CompilerServices;
+
+namespace BallGame
+{
+    public class BallGamePropsManager
+    {
+        List<BallObjectBase> aimBallList;
+        PropsBase currentProps;
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void CreateProps(BallGamePropsType propsType)
+        {
+            // Registered on every creation and removed only in QuitPropsMode, so each item use
+            // should end there to keep this handler from piling up.
+            Game.acc.RegisterEventHandler(EventDefine.BallGameOnPropsUsed, new EventManager.EventHandler(OnPropsUsed));
+            BallGameManager.ࠉ.hw = true;
+            // A type with no case here leaves currentProps unchanged, so it may still hold an
+            // earlier item or be null.
+            switch (propsType)
+            {
+                case BallGamePropsType.Props_Hammer:
+                    currentProps = new PropsHammer();
+                    break;
+                case BallGamePropsType.Props_Bomb:
+                    currentProps = new PropsBomb();
+                    break;
+                case BallGamePropsType.Props_NewHammer:
+                    currentProps = new PropsNewHammer();
+                    break;
+                case BallGamePropsType.Props_Refresh:
+                    currentProps = new PropsRefresh();
+                    break;
+                case BallGamePropsType.Props_AddTimes:
+                    currentProps = new PropsAddTime();
+                    break;
+                case BallGamePropsType.Props_Color:
+                    currentProps = new PropsColor();
+                    break;
+                case BallGamePropsType.Props_Cross:
+                    currentProps = new PropsCross();
+                    break;
+                case BallGamePropsType.Props_Pin:
+                    currentProps = new PropsPin();
+                    break;
+                case BallGamePropsType.Props_Brush:
+                    currentProps = new PropsBrush();
+                    break;
+
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnGameUseProps(BallGamePropsType propsType)
+        {
+            CreateProps(propsType);
+            BeginUseProps();
+        }
+        /// <summary>
+        /// Guide path: it applies the item directly to the given balls and never activates lg or
+        /// sets aimBallList, so CheckIsBeProps stays false and CheckIsCanUseOn has no aim list for
+        /// this use.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnGuideUseProps(BallGamePropsType propsType, List<BallObjectBase> balls)
+        {
+            CreateProps(propsType);
+            if (this.currentProps.IsAutoUse())
+            {
+                this.currentProps.AutoUse();
+            }
+            else
+            {
+                UseOn(balls);
+            }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void BeginUseProps()
+        {
+            BallGameManager.ࠉ.ࠇ.lg.SetActive(true);
+            if (this.currentProps.IsAutoUse())
+            {
+                this.currentProps.AutoUse();
+            }
+            else
+            {
+                // aimBallList is refreshed only here, on the non-auto path; CheckIsCanUseOn reads
+                // it later.
+                aimBallList = this.currentProps.GetAimBallList();
+                BallGameManager.ࠉ.ࠇ.ࢬ.ShowPropsMask(aimBallList);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void CancelUse()
+        {
+            this.QuitPropsMode();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UseOn(List<BallObjectBase> balls)
+        {
+            // A null or empty pick ends item mode instead of reaching the item.
+            if (balls == null || balls.Count <= 0)
+            {
+                this.QuitPropsMode();
+                return;
+            }
+            this.currentProps.UseOn(balls);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void QuitPropsMode()
+        {
+            // Pairs with the registration in CreateProps.
+            Game.acc.UnregisterEventHandler(EventDefine.BallGameOnPropsUsed, new EventManager.EventHandler(OnPropsUsed));
+            var sceneManager = BallGameManager.ࠉ.ࠇ;
+            sceneManager.lg.SetActive(false);
+            BallGameManager.ࠉ.hw = false;
+            var maskTransform = sceneManager.ࢬ.transform;
+            // Walks the children from the last index down to 0; with no children the loop does not
+            // run.
+            int childCount = maskTransform.childCount - 1;
+            while (childCount >= 0)
+            {
+                maskTransform.GetChild(childCount).GetComponent<BallObjectStruct>().zo.SetActive(false);
+                childCount--;
+            }
+            var layerTransform = sceneManager.le.transform;
+            childCount = layerTransform.childCount - 1;
+            while (childCount >= 0)
+            {
+                layerTransform.GetChild(childCount).GetComponent<BallObjectStruct>().zo.SetActive(false);
+                childCount--;
+            }
+
+            // Cleared before the quit event fires, so listeners and CheckIfPlayingAnim already see
+            // no current item.
+            currentProps = null;
+            Game.acc.Fire(EventDefine.BallGameQuitPropsMode);
+            sceneManager.HidePropsChoose();
+            BallGameManager.ࠉ.ࢊ.QuitPropsMode();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool CheckIsCanUseOn(BallObjectBase ball)
+        {
+            if (ball == null)
+            {
+                return false;
+            }
+            // Only balls that carry a "HighLight" child can be picked.
+            if (ball.transform.FindChild("HighLight") == null)
+            {
+                return false;
+            }
+            // Once the item holds any chosen balls, no further ball is accepted.
+            if (this.CheckIsHaveUse())
+            {
+                return false;
+            }
+            return aimBallList.Contains(ball);
+        }
+
+        /// <summary>
+        /// Item mode is read from whether lg is active, which BeginUseProps turns on and
+        /// QuitPropsMode turns off.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool CheckIsBeProps()
+        {
+            return BallGameManager.ࠉ.ࠇ.lg.activeSelf == true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool CheckIsHaveUse()
+        {
+            // A null list counts as nothing chosen.
+            return (currentProps.ࠤ != null && currentProps.ࠤ.Count > 0);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool CheckIsAimBall(BallObjectBase ball)
+        {
+            return this.currentProps.ࠤ != null && this.currentProps.ࠤ.Contains(ball);
+        }
+
+        /// <summary>
+        /// Unlike CheckIsHaveUse, this reads the list without a null check.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool CheckHasCanUseTo()
+        {
+            return (currentProps.ࠤ.Count > 0);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public BallGamePropsType GetPropsType()
+        {
+            if (currentProps is PropsPin)
+            {
+                return BallGamePropsType.Props_Pin;
+            }
+            if (currentProps is PropsBrush)
+            {
+                return BallGamePropsType.Props_Brush;
+            }
+            if (currentProps is PropsHammer)
+            {
+                return BallGamePropsType.Props_Hammer;
+            }
+            // Any other item type, or no item at all, reports Props_Pin.
+            return BallGamePropsType.Props_Pin;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnPropsUsed(EventDefine eventId, object[] args)
+        {
+            if (this.currentProps != null)
+            {
+                this.currentProps.BeginUse();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool CheckIfPlayingAnim()
+        {
+            return currentProps == null ? false : currentProps.iy;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AnimPlayFinished()
+        {
+            if (currentProps != null)
+            {
+                // The flag is cleared before OnUseFinished, so that call already sees the
+                // animation as finished.
+                currentProps.iy = false;
+                currentProps.OnUseFinished();
+            }
+        }
+    }
+}

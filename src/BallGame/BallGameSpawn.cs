@@ -1,0 +1,1006 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace BallGame
+{
+    /// <summary>
+    /// Spawns, refills and tidies the balls kept as children of this transform, and drives the
+    /// tutorial highlights and the idle match hints. The counter aci is the number of balls still
+    /// waiting to be spawned, and every spawn coroutine counts it down to zero.
+    /// </summary>
+    public class BallGameSpawn : MonoBehaviour
+    {
+        public delegate void CreateGuideBallDone();
+
+        List<BallObjectBase> mBallGuideList;
+        CreateGuideBallDone mOnCreateGuideBallDone;
+        Dictionary<int, List<int>> guideCfg;
+        Vector3 upOffSetPos;
+        int ballCount = 0;
+        BallGameGuideManager mGuideManager;
+        int m_Stage;
+
+        /// <summary>
+        /// Balls highlighted by the current guide step. The list is created on first read, so
+        /// callers never get null.
+        /// </summary>
+        public List<BallObjectBase> ach
+        {
+            get{ return mBallGuideList?? (mBallGuideList = new List<BallObjectBase>());}
+            private set{ mBallGuideList = value;}
+        }
+
+        /// <summary>
+        /// Pending spawn count. While it is above zero, SpawnBallsByType postpones new requests,
+        /// and the refill, drop and tip routines wait or retry instead of acting.
+        /// </summary>
+        public int aci
+        {
+            get { return ballCount;}
+            set { ballCount = value; }
+        }
+
+        void Awake ()
+        {
+            // The spawner's own resting position. Later, comparing it with the wall's spawn
+            // position decides whether balls scatter around this point or all drop from the wall's
+            // single spawn point.
+            upOffSetPos = this.transform.localPosition;
+        }
+
+        BallGameGuideManager GetGuideManager ()
+        {
+            return mGuideManager ?? (mGuideManager = BallGameManager.ࠉ.ࠂ);
+        }
+
+        #region Remain Ball
+
+        /// <summary>
+        /// Restarts the refill loop. Stopping first ensures only one RetainBallCount runs at a
+        /// time. The coroutine is started by name so StopRemainBallCount can stop it.
+        /// </summary>
+        public void StartRemainBallCount (bool isDelay = true)
+        {
+            StopRemainBallCount ();
+
+            // On gravity walls the loop only runs when the level's configured maximum is positive.
+            // Otherwise nothing is started.
+            if (Game.ࢂ.ky.ij == BallGameWallType.GravityWalls)
+            {
+                int maxBallForSpawn = Framework.Data.DataTable.GetFubenCityByID(BallGameManager.ࠉ.zj.ࡷ).ࡽ;
+
+                if (maxBallForSpawn <= 0)
+                    return;
+            }
+
+            StartCoroutine ("RetainBallCount", isDelay);
+        }
+
+        public void StopRemainBallCount ()
+        {
+            StopCoroutine ("RetainBallCount");
+        }
+
+        /// <summary>
+        /// One pass of the refill loop. Every exit path calls StartRemainBallCount again, so the
+        /// loop keeps going until it is stopped by name.
+        /// </summary>
+        IEnumerator RetainBallCount (bool isDelay)
+        {
+            float beforeTime = 1f;
+            if (BallGameManager.ࠉ.hu)
+                beforeTime = 0.01f;
+            if (!isDelay)
+                beforeTime = 0f;
+
+            yield return new WaitForSeconds (beforeTime);
+
+            // A spawn is still in progress. This pass skips the refill and schedules the next
+            // pass, so two batches never overlap.
+            if (aci > 0)
+            {
+                StartRemainBallCount ();
+                yield break;
+            }
+
+            int count = BallGameManager.ࠉ.zj.GetBallInSpawnByType<GeneralBall> (typeof(GeneralBall)).Count;
+            int maxCount = BallGameDefine.fu;
+
+            BallGameDefine.BallSpawnFactor factor = BallGameDefine.BallSpawnFactor.UnKnown;
+            if (Game.ࢂ.ky.ij == BallGameWallType.GravityWalls)
+                factor = BallGameDefine.BallSpawnFactor.GravityRemainCount;
+
+            object[] argList = {factor};
+
+            // Tops general balls back up to BallGameDefine.fu. For example, a cap of 40 with 33
+            // present spawns 7.
+            if (count < maxCount)
+                this.SpawnBallsByType (BallType.General, maxCount - count, argList);
+
+            // Any child that has fallen below ga, or below gb while far to either side, is moved
+            // back to the top so it stays in play.
+            if (Game.ࢂ.ky.ij != BallGameWallType.GravityWalls)
+            {
+                int childCount = this.transform.childCount;
+                Vector3 spawnerPos = Game.ࢂ.ky.GetSpawnPos ();
+                bool atSpawner = true;
+                if (upOffSetPos != spawnerPos)
+                    atSpawner = false;
+
+                for (int i = 0; i < childCount; i++)
+                {
+                    Transform child = this.transform.GetChild (i);
+
+                    bool outOfArea = child.localPosition.y <= BallGameDefine.ga
+                        || (child.localPosition.y <= BallGameDefine.gb && Math.Abs (child.localPosition.x) >= BallGameDefine.gc);
+
+                    if (!outOfArea)
+                        continue;
+
+                    Vector3 spawnPos;
+                    // The integer Random.Range excludes its upper bound, so the offsets run from
+                    // -5 to 4 in x and from -3 to 4 in y.
+                    if (atSpawner)
+                        spawnPos = upOffSetPos + new Vector3 (UnityEngine.Random.Range (-5, 5), UnityEngine.Random.Range (-3, 5), 0f);
+                    else
+                        spawnPos = spawnerPos + new Vector3 (0f, UnityEngine.Random.Range (0, 10), 0f);
+
+                    child.transform.localPosition = spawnPos;
+                }
+            }
+
+            StartRemainBallCount ();
+        }
+        #endregion
+
+        /// <summary>
+        /// Gravity follows the device tilt only while the game window is the active window.
+        /// Acceleration is in g units, so multiplying by 9.81 gives metres per second squared.
+        /// </summary>
+        void Update ()
+        {
+            if (Game.ࠋ.GetActivedWinName () != UINames.GameWindow)
+                return;
+
+            if (Game.ࢂ.ky.ij == BallGameWallType.GravityWalls)
+            {
+                    Physics.gravity = Input.acceleration * 9.81f;
+            }
+        }
+
+        /// <summary>
+        /// Refuses to start while another batch is pending, because the shared counter would be
+        /// overwritten. A negative count is clamped to zero, which spawns nothing.
+        /// </summary>
+        public void SpawnGlassBall (int count)
+        {
+            if (this.aci != 0)
+            {
+                Game.LogError ("Have Ball Not Init Why Spawn Glass Ball : Count = " + this.aci);
+                return;
+            }
+
+            this.aci = count;
+            if (this.aci < 0)
+                this.aci = 0;
+
+            StartCoroutine (CreateGlassBalls());
+            ShowTips ();
+        }
+
+        public void StopDropOtherBalls ()
+        {
+            StopCoroutine ("DropOtherBalls");
+        }
+
+        public void DropOtherBalls (Framework.Data.Tab_FubenCity cityDat, int curPool)
+        {
+            StopDropOtherBalls ();
+            StartCoroutine (DropOtherBallsProcess(cityDat, curPool));
+        }
+
+        /// <summary>
+        /// Drops fire, ice, time and glass balls after a delay. It gives up if the level or the
+        /// pool changed during the wait, so a stale request cannot spawn into a new level.
+        /// </summary>
+        IEnumerator DropOtherBallsProcess (Framework.Data.Tab_FubenCity cityDat, int curPool)
+        {
+            yield return new WaitForSeconds (BallGameDefine.ࢢ);
+
+            if (cityDat != Framework.Data.DataTable.GetFubenCityByID (BallGameManager.ࠉ.zj.ࡷ))
+                yield break;
+
+            if (curPool != Game.acg.jr)
+                yield break;
+
+            // While another batch is pending, this waits again and retries rather than overwriting
+            // the counter.
+            if (aci > 0)
+            {
+                StopCoroutine (DropOtherBallsProcess (cityDat, curPool));
+                StartCoroutine (DropOtherBallsProcess (cityDat, curPool));
+                yield break;
+            }
+
+            BallGameData data = BallGameManager.ࠉ.zj;
+
+            if (cityDat.aax > 0)
+                SpawnBallsByType (BallType.FireBall, data.ze, null);
+
+            // Ice, time and glass balls are only added when none of that kind is on the board.
+            // Each gets its per-ball subtypes from the first N entries of the level's list.
+            if (cityDat.ࡠ > 0 && data.GetBallInSpawnByType<IceBall>(typeof(IceBall)).Count <= 0)
+            {
+                object[] args = {data.GetBallTypeByIndexRange(BallType.IceBall, 0, data.ࢶ)};
+                SpawnBallsByType (BallType.IceBall, data.ࢶ, args);
+            }
+
+            if (cityDat.aaw > 0 && data.GetBallInSpawnByType<TimeBall>(typeof(TimeBall)).Count <= 0)
+            {
+                object[] args = {data.GetBallTypeByIndexRange(BallType.TimeBall, 0, data.ࡣ)};
+                SpawnBallsByType (BallType.TimeBall, data.ࡣ, args);
+            }
+
+            if (cityDat.aay > 0 && data.GetBallInSpawnByType<GlassBall>(typeof(GlassBall)).Count <= 0)
+            {
+                object[] args = {data.GetBallTypeByIndexRange(BallType.Glass, 0, data.zf)};
+                SpawnBallsByType (BallType.Glass, data.zf, args);
+            }
+        }
+
+        /// <summary>
+        /// The short random wait lets the pending batch finish before the request is retried. The
+        /// retry goes back through the same check, so it can defer again.
+        /// </summary>
+        IEnumerator DelaySpawnBallsByType (BallType type, int count, object[] args)
+        {
+            yield return new WaitForSeconds (UnityEngine.Random.Range (0.01f, 0.03f));
+
+            SpawnBallsByType (type, count, args);
+        }
+
+        #region Ball Game Guide 引导
+        #region 生成引导小球
+        public void CreateGuideBall (int stage, Dictionary<int, List<int>> cfg, CreateGuideBallDone cb)
+        {
+            m_Stage = stage;
+            mOnCreateGuideBallDone = cb;
+            // Copies the config so later changes by the caller do not alter the guide in progress.
+            guideCfg = new Dictionary<int, List<int>>(cfg);
+            BallGameManager.ࠉ.ࠇ.lg.SetActive(true);
+            CreateGuideBalls(stage);
+        }
+
+        void CreateGuideBalls (int stage)
+        {
+            m_Stage = stage;
+
+            // A pipe-separated list of guide ball names that should become ice balls. The value
+            // "-1" means there are none.
+            string rowStr = Framework.Data.DataTable.GetFubenCityByID (BallGameManager.ࠉ.zj.ࡷ).ࠔ;
+
+            List<int> row = new List<int>();
+
+            if (rowStr != "-1")
+            {
+                string[] rowCfg = rowStr.Split ('|');
+
+                foreach (var item in rowCfg)
+                {
+                    row.Add (int.Parse (item));
+                }
+            }
+
+            // The guide layout always has 50 balls, with guide ids 1 to 50. Each field holds one
+            // pipe-separated value per stage, indexed by stage - 1, so stage is 1-based.
+            for (int i = 0; i < 50; i++)
+            {
+                Framework.Data.Tab_BallgameGuide conditionDat = Framework.Data.DataTable.GetBallgameGuideByID (i + 1);
+
+                int color = int.Parse (conditionDat.zs.Split ('|') [stage - 1]);
+                float xOff = float.Parse (conditionDat.zt.Split ('|') [stage - 1]);
+                float addOffset = float.Parse (conditionDat.zu.Split ('|') [stage - 1]);
+
+                Vector3 spawnPos = BallGameManager.ࠉ.ࠇ.GetBlockPos ((int)xOff, (int)addOffset);
+
+                // Alternate rows are nudged in opposite directions. An even row index moves +0.05
+                // and an odd one -0.05, so 3 % 2 = 1 gives -0.05.
+                spawnPos = new Vector3 (spawnPos.x + (((addOffset % 2) < 1) ? 0.05f : -0.05f), spawnPos.y, spawnPos.z);
+
+                GameObject ball = BallGameManager.ࠉ.hs.CreateGeneralBall (ObjectColor.Blue);
+
+                // Balls listed in the ice row keep their creation colour here. After parenting,
+                // they are converted into ice balls that carry the configured colour instead.
+                if (!row.Contains (int.Parse (ball.name)))
+                    BallGameManager.ࠉ.hs.ChangeGeneralBallColor (ball, (ObjectColor)color);
+
+                ball.transform.parent = this.transform;
+                ball.transform.position = spawnPos;
+
+                if (row.Contains (int.Parse (ball.name)))
+                    BallGameManager.ࠉ.zj.ConvertBallTypeWithoutDestroy (ball, BallType.IceBall, ObjectColor.None, color);
+            }
+
+            // For level ids above 4 the guide is ready at once. Earlier levels first check that
+            // the pink guide balls landed close together.
+            if (BallGameManager.ࠉ.zj.ࡷ > 4)
+            {
+                if (mOnCreateGuideBallDone != null)
+                    mOnCreateGuideBallDone ();
+            }
+            else
+            {
+                StartCoroutine (DelayShowPinkBall ());
+            }
+        }
+
+        IEnumerator DelayShowPinkBall()
+        {
+            yield return new WaitForSeconds (0.6f);
+
+            List<GameObject> pinkBall = new List<GameObject>();
+            // Guide step 1 lists the ball names to check. They are looked up as children by name,
+            // so each name must exist under this transform.
+            for (int i = 0; i < guideCfg [1].Count; i++)
+            {
+                pinkBall.Add (transform.FindChild (guideCfg [1][i].ToString()).gameObject);
+            }
+
+            bool tooFar = false;
+            for (int i = 0; i < pinkBall.Count - 1; i++)
+            {
+                float maxDistance = BallGameDefine.gk;
+                // If any two consecutive balls are gk or more apart, the whole layout is placed
+                // again and checked again. This repeats until the balls are close enough.
+                if (Vector2.Distance (pinkBall [i].transform.position, pinkBall [i + 1].transform.position) >= maxDistance)
+                {
+                    tooFar = true;
+                    break;
+                }
+            }
+
+            if (tooFar)
+            {
+                ChangeBallPos ();
+            }
+            else
+            {
+                if (mOnCreateGuideBallDone != null)
+                    mOnCreateGuideBallDone ();
+            }
+        }
+
+        /// <summary>
+        /// Moves the existing 50 guide balls back to their configured cells, using the same stage
+        /// index and row nudge as when they were created.
+        /// </summary>
+        void ChangeBallPos()
+        {
+            for (int i = 0; i < 50; i++)
+            {
+                Framework.Data.Tab_BallgameGuide conditionDat = Framework.Data.DataTable.GetBallgameGuideByID (i + 1);
+
+                string[] getResult = conditionDat.zu.Split ('|');
+                string[] offsetResult = conditionDat.zt.Split ('|');
+
+                float addOffset = float.Parse (getResult [m_Stage - 1]);
+
+                float xOff = float.Parse (offsetResult [m_Stage - 1]);
+
+                Vector3 spawnPos = BallGameManager.ࠉ.ࠇ.GetBlockPos ((int)xOff, (int)addOffset);
+
+                spawnPos = new Vector3 (spawnPos.x + (((addOffset % 2) < 1) ? 0.05f : -0.05f), spawnPos.y, spawnPos.z);
+
+                transform.FindChild ((i + 1).ToString()).position = spawnPos;
+            }
+
+            StartCoroutine (DelayShowPinkBall ());
+        }
+        #endregion
+
+        #region 特殊小球
+        public void ShowGuideMask (int arg = 1)
+        {
+            ach.Clear ();
+
+            List<int> list = guideCfg [arg];
+
+            Framework.Data.Tab_BallgameGuide cfg;
+            // A single id of 200 or more marks a prop step. Its zt field holds the prop type.
+            if (list.Count == 1 && list [0] >= 200)
+            {
+                cfg = Framework.Data.DataTable.GetBallgameGuideByID (list [0]);
+                StartCoroutine (ShowPropsGuideMask ((BallGamePropsType)int.Parse (cfg.zt)));
+                return;
+            }
+
+            for (int i = 0; i < list.Count; i++)
+            {
+                GameObject ball = null;
+
+                // Ids below 100 are guide ball names. Other ids are looked up in the guide table,
+                // and their zt names a child of the jelly root.
+                if (list [i] < 100)
+                {
+                    ball = transform.FindChild (list [i].ToString()).gameObject;
+                }
+                else
+                {
+                    cfg = Framework.Data.DataTable.GetBallgameGuideByID (list [i]);
+                    ball = BallGameManager.ࠉ.ࠇ.le.transform.FindChild (cfg.zt).gameObject;
+                }
+
+                if (ball != null)
+                    ach.Add (ball.GetComponent<BallObjectBase> ());
+            }
+
+            StartCoroutine (ShowGuideMaskProcess ());
+        }
+
+        IEnumerator ShowPropsGuideMask (BallGamePropsType type)
+        {
+            yield return new WaitForSeconds (BallGameDefine.ࢡ);
+
+            ShowPropsGuide ((int)type);
+            GetGuideManager ().OnShowPropsGuideMaskFinished (type);
+        }
+
+        void ShowPropsGuide (int propsType)
+        {
+            // Grants one prop when the player has none, so the prop button shown by the guide can
+            // actually be used.
+            if (Game.acg.GetPropsCountByType ((BallGamePropsType)propsType) <= 0)
+            {
+                Game.LogWarning ("PropsCount <= 0");
+                Game.acg.IncreaseProps ((BallGamePropsType)propsType, 1);
+            }
+
+            BallGameWindow window = BallGameManager.ࠉ.ࢊ;
+            window.od.gameObject.SetActive (true);
+            window.od.GetComponentInChildren<UIRect> ().alpha = 1f;
+            window.ࠐ.SetActive (true);
+
+            // Every prop button's collider is disabled, so only the guide overlay placed over the
+            // chosen button takes the tap.
+            for (int i = 0; i < window.ࢡ.Length; i++)
+            {
+                window.ࢡ [i].collider.enabled = false;
+            }
+
+            // Prop types are 1-based and index the button array from 0.
+            GameObject propsButton = window.ࢡ [propsType - 1];
+            Vector3 buttonPos = propsButton.transform.localPosition;
+            window.ࢇ.transform.localPosition = buttonPos;
+            window.of.transform.localPosition = new Vector3 (buttonPos.x - 80f, buttonPos.y - 60f, 0f);
+            UIEventListener.Get (window.ࢇ).onClick = OnPropsGuideClick;
+        }
+
+        void OnPropsGuideClick (GameObject go)
+        {
+            BallGameWindow window = BallGameManager.ࠉ.ࢊ;
+            window.ࠐ.SetActive (false);
+            GetGuideManager ().OnPropsGuideClicked ();
+        }
+
+        IEnumerator ShowGuideMaskProcess()
+        {
+            float delayTime = BallGameDefine.ࢡ;
+
+            // Later guide steps use a different delay, and prop guide mode shows the highlight
+            // immediately.
+            if (GetGuideManager ().ࢍ > 1)
+                delayTime = BallGameDefine.ࢥ;
+
+            if (GetGuideManager ().IsPropsGuideMode ())
+                delayTime = 0f;
+
+            yield return new WaitForSeconds (delayTime);
+
+            ShowHighLight (ach);
+            GetGuideManager ().OnShowGuideMaskFinished ();
+        }
+
+        public void ShowPropsMask(List<BallObjectBase> mBallPropsList)
+        {
+            BallGameManager.ࠉ.ࠇ.lg.SetActive(true);
+            ShowHighLight(mBallPropsList);
+        }
+
+        void ShowHighLight (List<BallObjectBase> balls)
+        {
+            for (int i = 0; i < balls.Count; i++)
+            {
+                // Skips entries whose ball was destroyed after the list was built.
+                if (balls[i] == null || balls[i].gameObject == null)
+                    continue;
+                balls[i].em.zo.SetActive(true);
+            }
+        }
+
+        public void HideAllHighLight()
+        {
+            GameObject tmp;
+            for (int i = 0; i < this.transform.childCount; i++)
+            {
+                tmp = this.transform.GetChild(i).GetComponent<BallObjectStruct>().zo;
+                if (tmp != null)
+                {
+                    tmp.SetActive(false);
+                }
+            }
+        }
+        #endregion
+        #endregion
+
+        #region Spawn Balls
+        public void SpawnBallsByType(BallType type, int count = 1, object[] args = null)
+        {
+            // Only one batch can run at a time, because all batches share the aci counter. Extra
+            // requests are retried after a short random wait.
+            if (aci > 0)
+            {
+                Game.LogWarning("Alreay Have : " + aci + " Ball To Spawn");
+                Game.LogWarning("Have Ball Not Init Why Spawn " + type.ToString() + " Ball : Count = " + aci);
+                StartCoroutine(DelaySpawnBallsByType(type, count, args));
+                return;
+            }
+
+            aci = count;
+            if (aci < 0)
+                aci = 0;
+
+            switch (type)
+            {
+            case BallType.General:
+                BallGameDefine.BallSpawnFactor factor = BallGameDefine.BallSpawnFactor.UnKnown;
+
+                if (args != null && args.Length >= 1 && args [0] != null)
+                {
+                    // For general balls, the first argument is a BallSpawnFactor boxed as an int.
+                    factor = (BallGameDefine.BallSpawnFactor)((int)args [0]);
+                }
+
+                StartCoroutine (SpawnUnlimitBalls (factor));
+                break;
+            case BallType.Glass:
+                StartCoroutine(CreateGlassBalls());
+                break;
+            case BallType.IceBall:
+                if (args[0] == null)
+                {
+                    Game.LogError("Arg = null ");
+                    return;
+                }
+
+                List<int> iceList = args [0] as List<int>;
+                StartCoroutine(SpawnIceBalls(iceList));
+                break;
+            case BallType.FireBall:
+                StartCoroutine(SpawnFireBalls());
+                break;
+            case BallType.TimeBall:
+                if (args[0] == null)
+                {
+                    Game.LogError("Arg = null ");
+                    return;
+                }
+
+                List<int> timeList = args [0] as List<int>;
+                StartCoroutine(SpawnMagicBall(timeList));
+                break;
+            default:
+                break;
+            }
+        }
+
+        IEnumerator SpawnUnlimitBalls (BallGameDefine.BallSpawnFactor factor)
+        {
+            Vector3 spawnerPos = Game.ࢂ.ky.GetSpawnPos ();
+            float timeSpawn = BallGameDefine.ࡑ;
+            bool atSpawner = true;
+
+            if (upOffSetPos != spawnerPos)
+            {
+                timeSpawn = BallGameDefine.gt;
+                atSpawner = false;
+            }
+
+            while (aci > 0)
+            {
+                // Colours are drawn from 1 to 5, since the upper bound is exclusive.
+                int ran = UnityEngine.Random.Range (1, 6);
+
+                Vector3 spawnPos;
+                if (atSpawner)
+                    spawnPos = upOffSetPos + new Vector3 (UnityEngine.Random.Range (-5, 5), UnityEngine.Random.Range (-3, 5), 0f);
+                else
+                    spawnPos = spawnerPos;
+
+                GameObject sObj = BallGameManager.ࠉ.hs.CreateGeneralBall ((ObjectColor)ran);
+                sObj.transform.parent = this.transform;
+                sObj.transform.position = spawnPos;
+
+                int force = BallGameDefine.ࡘ;
+                if (BallGameManager.ࠉ.hu)
+                    force = BallGameDefine.fy;
+
+                // When balls scatter around the spawner, or when refilling on gravity walls, they
+                // get a downward push. The push uses a velocity change, so it does not depend on
+                // mass.
+                if (atSpawner || factor == BallGameDefine.BallSpawnFactor.GravityRemainCount)
+                    sObj.GetComponentInChildren<Rigidbody> ().AddForce (Vector3.down * force, ForceMode.VelocityChange);
+
+                // The counter drops only after the wait, so aci stays positive until the last ball
+                // of the batch has had time to settle.
+                yield return new WaitForSeconds (timeSpawn);
+
+                aci -= 1;
+            }
+
+            ShowTips ();
+        }
+
+        IEnumerator SpawnIceBalls (List<int> iceTypeList)
+        {
+            int index = 0;
+            Vector3 spawnerPos = Game.ࢂ.ky.GetSpawnPos ();
+            float timeSpawn = BallGameDefine.ࡑ;
+            bool atSpawner = true;
+
+            if (spawnerPos != upOffSetPos)
+            {
+                timeSpawn = BallGameDefine.gt;
+                atSpawner = false;
+            }
+
+            while (aci > 0)
+            {
+                // The list must hold at least as many entries as the batch count, one per ball in
+                // order.
+                IceBallType iceType = (IceBallType)iceTypeList [index];
+                index++;
+
+                Vector3 spawnPos;
+                if (atSpawner)
+                    spawnPos = upOffSetPos + new Vector3 (UnityEngine.Random.Range (-5, 5), UnityEngine.Random.Range (-5, -2), 0f);
+                else
+                    spawnPos = spawnerPos;
+
+                GameObject ball = BallGameManager.ࠉ.hs.CreateIceBall (iceType);
+                ball.transform.parent = this.transform;
+                ball.transform.position = spawnPos;
+
+                yield return new WaitForSeconds (timeSpawn);
+
+                aci -= 1;
+            }
+
+            ShowTips ();
+        }
+
+        IEnumerator CreateGlassBalls()
+        {
+            Vector3 spawnerPos = Game.ࢂ.ky.GetSpawnPos ();
+            float timeSpawn = BallGameDefine.ࡑ;
+            bool atSpawner = true;
+
+            if (upOffSetPos != spawnerPos)
+            {
+                atSpawner = false;
+                timeSpawn = BallGameDefine.gt;
+            }
+
+            while (aci > 0)
+            {
+                Vector3 spawnPos;
+                if (atSpawner)
+                    spawnPos = upOffSetPos + new Vector3 (UnityEngine.Random.Range (-5, 5), UnityEngine.Random.Range (-3, 5), 0f);
+                else
+                    spawnPos = spawnerPos;
+
+                GameObject ball = BallGameManager.ࠉ.hs.CreateGlassBall ();
+                ball.transform.localPosition = spawnPos;
+                ball.transform.parent = this.transform;
+
+                yield return new WaitForSeconds (timeSpawn);
+
+                aci -= 1;
+            }
+
+            ShowTips ();
+        }
+
+        IEnumerator SpawnFireBalls ()
+        {
+            Vector3 spawnerPos = Game.ࢂ.ky.GetSpawnPos ();
+            float timeSpawn = BallGameDefine.ࡑ;
+            bool atSpawner = true;
+
+            if (upOffSetPos != spawnerPos)
+            {
+                atSpawner = false;
+                timeSpawn = BallGameDefine.gt;
+            }
+
+            while (aci > 0)
+            {
+                Vector3 spawnPos;
+                if (atSpawner)
+                    spawnPos = upOffSetPos + new Vector3 (UnityEngine.Random.Range (-5, 5), UnityEngine.Random.Range (-3, 5), 0f);
+                else
+                    spawnPos = spawnerPos;
+
+                GameObject ball = BallGameManager.ࠉ.hs.CreateFireBall ();
+                ball.transform.parent = this.transform;
+                ball.transform.position = spawnPos;
+
+                yield return new WaitForSeconds (timeSpawn);
+
+                aci -= 1;
+            }
+
+            ShowTips ();
+        }
+
+        IEnumerator SpawnMagicBall (List<int> timeTypeList)
+        {
+            int index = 0;
+            Vector3 spawnerPos = Game.ࢂ.ky.GetSpawnPos ();
+            float timeSpawn = BallGameDefine.ࡑ;
+            bool atSpawner = true;
+
+            if (upOffSetPos != spawnerPos)
+            {
+                atSpawner = false;
+                timeSpawn = BallGameDefine.gt;
+            }
+
+            while (aci > 0)
+            {
+                Vector3 spawnPos;
+                if (atSpawner)
+                    spawnPos = upOffSetPos + new Vector3 (UnityEngine.Random.Range (-5, 5), UnityEngine.Random.Range (-3, 5), 0f);
+                else
+                    spawnPos = spawnerPos;
+
+                ObjectColor color = (ObjectColor)UnityEngine.Random.Range (1, 6);
+                GameObject ball = BallGameManager.ࠉ.hs.CreateTimeBall (timeTypeList [index++], color);
+                ball.transform.parent = this.transform;
+                ball.transform.position = spawnPos;
+
+                yield return new WaitForSeconds (timeSpawn);
+
+                aci -= 1;
+            }
+
+            ShowTips ();
+        }
+
+        public int RemoveAllBall (ObjectColor limitColor = ObjectColor.None)
+        {
+            int generalBallCount = 0;
+            for (int i = 0; i < this.transform.childCount; i++)
+            {
+                // Destroy takes effect at the end of the frame, so the child count and indices
+                // stay valid during this loop.
+                BallBase ball = this.transform.GetChild(i).GetComponent<BallBase>();
+
+                // A colour of None removes every general ball. Any other colour limits removal to
+                // balls of that colour.
+                if ((int)limitColor != 0 && ball.ࡵ != limitColor)//All Ball Can Remove
+                    continue;
+
+                if (ball.GetBallType() ==  BallType.General)
+                {
+                    generalBallCount += 1;
+                    Destroy(this.transform.GetChild(i).gameObject);
+                }
+            }
+
+            return generalBallCount;
+        }
+
+        public void ReSpawnBall(ObjectColor limitColor = ObjectColor.None)
+        {
+            BallGameManager.ࠉ.zj.ClearSelect();
+
+            int generalBallCount = RemoveAllBall(limitColor);
+
+            // If nothing was removed, a full set of fu balls is spawned instead.
+            if (generalBallCount == 0)
+                generalBallCount = BallGameDefine.fu;
+
+            SpawnBallsByType(BallType.General, generalBallCount);
+        }
+        #endregion
+
+        #region Tips
+        public void StopTips()
+        {
+            StopCoroutine("Tips");
+        }
+
+        public void ShowTips()
+        {
+            StopCoroutine("Tips");
+
+            // No idle hint is scheduled while any of these game states is set.
+            if (BallGameManager.ࠉ.hu || BallGameManager.ࠉ.zk || BallGameManager.ࠉ.hv || BallGameManager.ࠉ.hw || BallGameManager.ࠉ.hx)
+                return;
+
+            StartCoroutine("Tips");
+        }
+
+        IEnumerator Tips()
+        {
+            float delayTime = BallGameDefine.gl;
+
+            if (Game.ࢂ.ky.ij == BallGameWallType.MultiSpawnWalls)
+                delayTime = BallGameDefine.gm;
+
+            yield return new WaitForSeconds (delayTime);
+
+            CheckTips ();
+        }
+
+        void CheckTips ()
+        {
+            if (BallGameManager.ࠉ.hw)
+                return;
+
+            if (Game.ࢂ.ky.ij == BallGameWallType.GravityWalls)
+                return;
+
+            // Hints wait until spawning has finished, then try again.
+            if (aci > 0)
+            {
+                ShowTips ();
+                return;
+            }
+
+            List<BallObjectBase> matchList = new List<BallObjectBase>();
+
+            for (int i = 0; i < this.transform.childCount; i++)
+            {
+                Transform child = this.transform.GetChild (i);
+
+                // Only balls at or below ࢲ are considered, which excludes balls that have not yet
+                // landed.
+                if (child.localPosition.y > BallGameDefine.ࢲ)
+                    continue;
+
+                if (child.GetComponent<IceBall> () != null || child.GetComponent<FireBall> () != null || child.GetComponent<GlassBall> () != null)
+                    continue;
+
+                matchList.Clear ();
+                matchList.Add (child.GetComponent<BallObjectBase> ());
+
+                // A match hint needs at least three balls of the same colour within radius gp of a
+                // ball. The ball itself counts as one of the three.
+                Collider[] colliders = Physics.OverlapSphere (child.position, BallGameDefine.gp);
+                for (int j = 0; j < colliders.Length; j++)
+                {
+                    BallObjectBase ball = colliders [j].transform.GetComponent<BallObjectBase> ();
+                    if (ball == null)
+                        ball = colliders [j].transform.parent.GetComponentInParent<BallObjectBase> ();
+                    if (ball == null)
+                        continue;
+
+                    if (matchList.Contains (ball))
+                        continue;
+
+                    Vector3 ballPos = ball.gameObject.transform.localPosition;
+                    if (ballPos.y > BallGameDefine.ࢲ || ballPos.x > BallGameDefine.ࡲ || ballPos.x < BallGameDefine.gn)
+                        continue;
+
+                    if (ball is FireBall || ball is IceBall || ball is GlassBall)
+                        continue;
+
+                    if (ball.ࡵ == child.GetComponent<BallObjectBase> ().ࡵ)
+                        matchList.Add (ball);
+
+                    if (matchList.Count >= 3)
+                    {
+                        foreach (BallObjectBase item in matchList)
+                        {
+                            GameObject sObj = BallGameManager.ࠉ.hs.GetEffect (EffectType.TipsEffect, null);
+                            sObj.transform.localPosition = item.em.zn.position;
+                            sObj.transform.parent = item.em.zn;
+                            sObj.transform.localScale = new Vector3 (0.8f, 0.8f, 1);
+                            // Restarts the idle timer, so the hint is shown again if the player
+                            // stays idle.
+                            ShowTips ();
+                        }
+                        return;
+                    }
+                }
+            }
+
+            GameObject jellyRoot = BallGameManager.ࠉ.ࠇ.le;
+            for (int i = 0; i < jellyRoot.transform.childCount; i++)
+            {
+                matchList.Clear ();
+
+                JellyCube jelly = jellyRoot.transform.GetChild (i).GetComponent<JellyCube> ();
+                if (jelly == null)
+                    continue;
+
+                // Jelly cubes count as targets too, when three balls of the jelly's colour are
+                // near it.
+                Collider[] colliders = Physics.OverlapSphere (jelly.transform.position, BallGameDefine.ࢶ);
+                for (int j = 0; j < colliders.Length; j++)
+                {
+                    BallObjectBase ball = colliders [j].transform.GetComponent<BallObjectBase> ();
+                    if (ball == null)
+                        ball = colliders [j].transform.parent.GetComponentInParent<BallObjectBase> ();
+                    if (ball == null)
+                        continue;
+
+                    if (matchList.Contains (ball))
+                        continue;
+
+                    if (ball.ࡵ == jelly.ࡵ)
+                        matchList.Add (ball);
+
+                    if (matchList.Count >= 3)
+                    {
+                        Game.LogError ("4");
+                        foreach (BallObjectBase item in matchList)
+                        {
+                            GameObject sObj = BallGameManager.ࠉ.hs.GetEffect (EffectType.TipsEffect, null);
+                            sObj.transform.localPosition = item.em.zn.position;
+                            sObj.transform.parent = item.em.zn;
+                            sObj.transform.localScale = new Vector3 (0.8f, 0.8f, 1);
+                            ShowTips ();
+                        }
+                        return;
+                    }
+                }
+            }
+
+            List<BallObjectBase> specialList = BallGameManager.ࠉ.zj.GetSpecialBallList ();
+            List<ColorBall> colorBallList = BallGameManager.ࠉ.zj.GetBallInSpawnByType<ColorBall> (typeof(ColorBall));
+
+            // Special balls are pointed out, except when every special ball is a colour ball.
+            if (specialList.Count > 0 && specialList.Count != colorBallList.Count)
+            {
+                foreach (BallObjectBase item in specialList)
+                {
+                    GameObject sObj = BallGameManager.ࠉ.hs.GetEffect (EffectType.TipsEffect, null);
+                    sObj.transform.localPosition = item.em.zn.position;
+                    sObj.transform.parent = item.em.zn;
+                    sObj.transform.localScale = new Vector3 (0.8f, 0.8f, 1);
+                    ShowTips ();
+                }
+                return;
+            }
+
+            // No possible move was found, so a notice is shown and all general balls are replaced.
+            BallGameManager.ࠉ.ࢊ.ࢹ.GetComponent<TweenAlpha> ().ResetToBeginning ();
+            BallGameManager.ࠉ.ࢊ.ࢹ.SetActive (true);
+            ReSpawnBall (ObjectColor.None);
+        }
+        #endregion
+
+        public void Destroy ()
+        {
+            ballCount = 0;
+
+            StopCoroutine("Tips");
+
+            StopDropOtherBalls();
+
+            StopRemainBallCount ();
+
+            // Children are removed immediately, so the loop walks backwards to keep the indices
+            // valid.
+            for (int i = this.transform.childCount - 1; i >= 0; i--)
+            {
+                DestroyImmediate(this.transform.GetChild(i).gameObject);
+            }
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using Framework.Event;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+namespace BallGame
+{
+	public class BallGameSuccessAnimation : MonoBehaviour
+	{
+		public Transform[] starTrans;
+		public GameObject level_undone;
+
+		//星星动画
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void OnStarAnimation(int index)
+		{
+			// Index is one-based: star 1 uses starTrans[0].
+			GameObject effectByType = BallGameManager.instance.pool.GetEffect(EffectType.StarEffect, null);
+			effectByType.transform.parent = starTrans[index - 1];
+			effectByType.transform.localPosition = Vector3.zero;
+			effectByType.transform.localScale = Vector3.one;
+		}
+
+		//播放星星音效
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void OnStarPlaySound()
+		{
+			Game.core.PlaySound(BallGameDefine.SoundName.Sound_Ball_Star);
+		}
+
+		//更新主页道具数量
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void OnPropsUse()
+		{
+			Game.acc.Fire(EventDefine.BallGameOnPropsUsed);
+		}
+
+		//道具券动画结束后的操作
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void OnPropsAnimFinished()
+		{
+			AnimPropsCountDown();
+		}
+
+		//道具消耗动画
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void AnimPropsCountDown()
+		{
+			// The handler is told the animation finished before the fade, not after it.
+			BallGameManager.instance.handler.AnimPlayFinished();
+			TweenAlpha tweenAlpha = level_undone.AddComponent<TweenAlpha>();
+			tweenAlpha.from = 1f;
+			tweenAlpha.to = 0f;
+			// The fade lasts 0.9 s and the object is destroyed at 1 s, so the fade completes
+			// before removal.
+			tweenAlpha.duration = 0.9f;
+			tweenAlpha.PlayForward();
+			// Destroys level_undone, so a second call would touch a destroyed object.
+			Object.Destroy(level_undone.gameObject, 1f);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void PlaySound(BallGameDefine.SoundName type)
+		{
+			Game.core.PlaySound(type);
+		}
+	}
+}

@@ -1,0 +1,257 @@
+using UnityEngine;
+using SDK.Lib;
+using System.Collections.Generic;
+using BallGame;
+using Object = UnityEngine.Object;
+
+namespace BallGame
+{
+    public abstract class BallObjectBase : MonoBehaviour
+    {
+        public BallObjectStatus Status;
+        public int Index;
+        public BallObjectStruct ObjectStruct;
+        public GameObject HighLightObject;
+        public GameObject HumanAnim;
+        public List<Collider> Colliders;
+        public List<Rigidbody> Rigidbodies;
+        public EffectType Effect;
+        private bool isSelected;
+        public bool Selected
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get
+            {
+                return isSelected;
+            }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            set
+            {
+                // Setting the same value again returns early, so the highlight refresh, selection
+                // hook and click sound only run on a real change.
+                if (isSelected == value)
+                {
+                    return;
+                }
+                isSelected = value;
+                RefreshHighLight();
+                IsSelected();
+                // Sounds play only when a ball becomes selected, never on deselect.
+                if (!isSelected)
+                {
+                    return;
+                }
+                if (this is BallBase)
+                {
+                    var selectedBalls = BallGameManager.ࠉ.zj.GetBallInSelectionByType<BallBase>(typeof(BallBase));
+                    // Ice balls are dropped from the count before picking a sound, so they never
+                    // raise the click pitch; walking backwards keeps RemoveAt from skipping items.
+                    for (int i = selectedBalls.Count - 1; i >= 0; i--)
+                    {
+                        if (selectedBalls[i] is IceBall)
+                        {
+                            selectedBalls.RemoveAt(i);
+                        }
+                    }
+                    // Twelve or more selected balls all share the top click sound, so the pitch
+                    // stops rising there.
+                    if (selectedBalls.Count >= 12)
+                    {
+                        Game.ࢼ.PlaySound(BallGameDefine.SoundName.Sound_Ball_Click_12);
+                    }
+                    else if (selectedBalls.Count > 1)
+                    {
+                        // For n selected balls from 2 to 11 the sound is enum value 10 + n - 1, so
+                        // 5 balls plays value 14; this relies on the click sounds being laid out
+                        // consecutively in the enum.
+                        Game.ࢼ.PlaySound(((BallGameDefine.SoundName)(10 + selectedBalls.Count - 1)));
+                    }
+                    else
+                    {
+                        Game.ࢼ.PlaySound(BallGameDefine.SoundName.Sound_Ball_Click_01);
+                    }
+                }
+                else if (this is JellyCube)
+                {
+                    Game.ࢼ.PlaySound(BallGameDefine.SoundName.Sound_Ball_Jelly_Click);
+                }
+            }
+        }
+        public ObjectColor CurrentColor
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get
+            {
+                return objectColor;
+            }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            private set
+            {
+                objectColor = value;
+            }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void Init(ObjectColor color)
+        {
+            this.CurrentColor = color;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void ShowHumanAnim(BallGameDefine.HumanAnimType animType)
+        {
+            RemoveHumanAnim();
+            // An animator is shown only if this type is watched or the manager's hu flag is set;
+            // otherwise any old one is still cleared first.
+            if (!BallGameManager.ࠉ.zj.ࢧ.IsWatched(GetType()) && !BallGameManager.ࠉ.hu)
+            {
+                return;
+            }
+            HumanAnim = BallGameManager.ࠉ.hs.GetHumanAnimator(animType.ToString());
+            HumanAnim.transform.parent = ObjectStruct.zm;
+            HumanAnim.transform.localPosition = Vector3.zero;
+            HumanAnim.transform.localScale = Vector3.one;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void RemoveHumanAnim()
+        {
+            // Every child under zm goes back to the pool, not only the tracked HumanAnim; walking
+            // backwards keeps indices valid as children are detached.
+            for (int i = ObjectStruct.zm.childCount - 1; i >= 0; i--)
+            {
+                BallGameManager.ࠉ.hq.RecycleAnim(ObjectStruct.zm.GetChild(i).gameObject);
+            }
+            HumanAnim = null;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void IsSaved(SaveCauseFactor cause)
+        {
+            // Unity's overloaded equality makes this true once the object is destroyed, so a
+            // delayed call after destruction does nothing.
+            if (this == null)
+            {
+                return;
+            }
+            if (gameObject == null)
+            {
+                return;
+            }
+            // SaveCause and Status are set before SaveSelf and SaveImpact so both can read them.
+            SaveCause = cause;
+            Status = BallObjectStatus.Saving;
+            SaveSelf();
+            SaveImpact();
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void DestroySelf()
+        {
+            // The flying animator is detached before the object is recycled or destroyed, so it
+            // outlives its owner.
+            ShowFlyAnim();
+            // Balls go back to the pool; any other object type is destroyed outright.
+            if (gameObject != null && GetObjectType() == ObjectType.Ball)
+            {
+                BallGameManager.ࠉ.ࢢ.RecycleBall(gameObject);
+            }
+            else
+            {
+                DestroyImmediate(gameObject);
+            }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void ShowFlyAnim()
+        {
+            if (HumanAnim != null)
+            {
+                // The animator's position is carried from the world camera to the UI camera via
+                // screen space, so the flying copy starts where the object was drawn.
+                var screenPosition = Game.ࢂ.ku.WorldToScreenPoint(HumanAnim.transform.position);
+                var worldPosition = Game.ࢂ.kv.ScreenToWorldPoint(screenPosition);
+                var animName = HumanAnim.name;
+                BallGameDefine.HumanAnimType animType = BallGameDefine.HumanAnimType.huang;
+                // The last of values 1 to 5 whose name appears in the animator name wins; if none
+                // match, the type stays huang.
+                for (int i = 1; i <= 5; i++)
+                {
+                    if (animName.Contains(((BallGameDefine.HumanAnimType)i).ToString()))
+                    {
+                        animType = (BallGameDefine.HumanAnimType)i;
+                    }
+                }
+                // The old animator is returned to the pool before its flying replacement is
+                // fetched, and its name has already been read.
+                BallGameManager.ࠉ.hq.RecycleAnim(HumanAnim);
+                // Ice and glass objects reuse the type read from the current animator, while other
+                // objects map their colour straight onto an animation type, so colour and
+                // animation enum values must line up.
+                if (this is IceCube || this is IceBall || this is GlassBall)
+                {
+                    HumanAnim = BallGameManager.ࠉ.hs.GetHumanAnimator(animType.ToString() + "_fei");
+                }
+                else
+                {
+                    HumanAnim = BallGameManager.ࠉ.hs.GetHumanAnimator(((BallGameDefine.HumanAnimType)CurrentColor).ToString() + "_fei");
+                }
+                UtilityTools.ChangeGameObjectLayer(HumanAnim.gameObject, BallGameDefine.GameObjectLayer.UI);
+                HumanAnim.transform.parent = Game.ࢂ.kx;
+                HumanAnim.transform.localScale = Vector3.one;
+                // Z is forced to 0 so the flyer sits on the UI plane regardless of the depth
+                // ScreenToWorldPoint returns.
+                HumanAnim.transform.position = new Vector3(worldPosition.x, worldPosition.y, 0);
+                var targetPosition = BallGameManager.ࠉ.ࢊ.ࡰ.transform.position;
+                var bezier = HumanAnim.GetComponent<BezierController>();
+                if (bezier == null)
+                {
+                    bezier = HumanAnim.AddComponent<BezierController>();
+                }
+                bezier.Init(targetPosition);
+                var tweenScale = HumanAnim.GetComponent<TweenScale>();
+                if (tweenScale == null)
+                {
+                    tweenScale = HumanAnim.AddComponent<TweenScale>();
+                }
+                else
+                {
+                    // A reused pooled animator may already carry a finished tween, so it is
+                    // rewound before new endpoints are set.
+                    tweenScale.ResetToBeginning();
+                }
+                tweenScale.from = HumanAnim.transform.localScale;
+                // The flyer shrinks to half its starting size over 1.5 seconds while the Bezier
+                // moves it to the target.
+                tweenScale.to = tweenScale.from * 0.5f;
+                tweenScale.duration = 1.5f;
+                tweenScale.PlayForward();
+            }
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void InitStruct()
+        {
+            ObjectStruct = GetComponent<BallObjectStruct>();
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void Reset()
+        {
+            // Only balls reset their struct, matching the fact that only balls are pooled.
+            if (GetObjectType() == ObjectType.Ball)
+            {
+                ObjectStruct.Reset();
+            }
+            // Index -1 marks an object that holds no board slot.
+            Index = -1;
+            Status = BallObjectStatus.None;
+            isSelected = false;
+            objectColor = ObjectColor.None;
+        }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void Awake()
+        {
+            InitStruct();
+        }
+        public abstract void RefreshHighLight();
+        public abstract void IsSelected();
+        protected abstract void SaveSelf();
+        protected abstract void SaveImpact();
+        public abstract ObjectType GetObjectType();
+        public SaveCauseFactor SaveCause;
+        private ObjectColor objectColor;
+    }
+}

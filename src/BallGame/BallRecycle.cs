@@ -1,0 +1,77 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Framework.Data;
+
+namespace BallGame{
+	/// <summary>
+	/// Pool of inactive ball objects parented under BallRoot, handed out by GetUnUseBall and
+	/// returned by RecycleBall.
+	/// </summary>
+	public class BallRecycle{
+		private List<GameObject> unusedBalls;
+		private List<GameObject> UnusedBalls{
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]get{lock(this){return unusedBalls;}}
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{lock(this){unusedBalls=value;}}
+		}
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public void InitPool(int count=70){
+			// Existing pooled objects are dropped from the list without being destroyed.
+			UnusedBalls.Clear();
+			for(int i=0;i<count;i++){
+				UnusedBalls.Add(CreateBall());
+			}
+		}
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private GameObject CreateBall(){
+			GameObject ball=Game.Resource.LoadPrefab("BallGame/Ball/Ball");
+			ball.SetActive(false);
+			ball.transform.parent=BallGameManager.Instance.Scene.BallRoot;
+			return ball;
+		}
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public GameObject GetUnUseBall(){
+			lock(this){
+				// An empty pool grows by one ball, so a request never fails for lack of stock.
+				if(UnusedBalls.Count<=0){
+					UnusedBalls.Add(CreateBall());
+				}
+				GameObject ball=UnusedBalls[0];
+				UnusedBalls.RemoveAt(0);
+				// A pooled entry can be a destroyed object; it is discarded and the next one is
+				// tried.
+				if(ball==null){
+					return GetUnUseBall();
+				}
+				ball.SetActive(true);
+				return ball;
+			}
+		}
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public bool RecycleBall(GameObject ball){
+			lock(this){
+				// Glass balls are destroyed instead of pooled.
+				if(ball.GetComponent<GlassBall>()!=null){
+					Object.DestroyImmediate(ball);
+					return true;
+				}
+				ball.SetActive(false);
+				ball.transform.parent=BallGameManager.Instance.Scene.BallRoot;
+				ball.transform.localPosition=Vector3.zero;
+				// A ball already in the pool is rejected so it cannot be handed out twice.
+				if(UnusedBalls.Contains(ball)){
+					Game.LogError("Why Ball Already in unuse List : "+ball.name+" Type : "+ball.GetComponentInChildren<BallObjectBase>().GetObjectType().ToString());
+					return false;
+				}
+				// The ball behaviour is reset and removed, so a reused ball starts with no
+				// BallObjectBase component.
+				BallObjectBase ballObject=ball.GetComponent<BallObjectBase>();
+				if(ballObject!=null){
+					ballObject.Reset();
+					Object.DestroyImmediate(ballObject);
+				}
+				UnusedBalls.Add(ball);
+				return true;
+			}
+		}
+	}
+}

@@ -1,0 +1,190 @@
+namespace BallGame
+{
+	using System.Collections;
+	using System.Collections.Generic;
+	using System.Runtime.CompilerServices;
+	using UnityEngine;
+
+	/// <summary>
+	/// Bomb piece: after a short delay it breaks reachable breakable obstacles, rescues reachable
+	/// pieces in range, then destroys itself.
+	/// </summary>
+	public class BombBall : BallBase
+	{
+		/// <summary>
+		/// Bit 9 only, so the raycasts below hit just objects on layer 9; every hit is expected to
+		/// carry a BarrierBase.
+		/// </summary>
+		private const int BarrierLayerMask = 512;
+
+		/// <summary>
+		/// Never assigned here, so it stays 0 unless set elsewhere; with 0 the overlap sphere
+		/// reaches almost nothing.
+		/// </summary>
+		private float MaxBlastRadius;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Init(ObjectColor ballColor)
+		{
+		    base.Init(ballColor);
+			GameObject iEffect = BallGameManager.Instance.EffectManager.CreateEffect(EffectType.BombEffect);
+		    iEffect.transform.parent = this.BallParts.BallObjectRoot;
+		    iEffect.transform.localPosition = Vector3.zero;
+			GameObject iTipEffect = BallGameManager.Instance.EffectManager.CreateEffect(EffectType.SpecialBallTipEffect);
+		    iTipEffect.transform.parent = this.BallParts.BallObjectRoot;
+		    iTipEffect.transform.localPosition = Vector3.zero;
+			this.CurrentBallType = BallType.Bomb;
+		    // Special pieces show no human animation.
+		    this.RemoveHumanAnim();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void SaveSelf()
+		{
+			Game.SoundManager.PlaySound(BallGameDefine.SoundName.Sound_Ball_Bomb);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void SaveImpact()
+		{
+			// Runs as a coroutine so the blast can wait before acting; the piece is destroyed only
+			// at its end.
+			base.StartCoroutine(this.BlastBarriers());
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void IsSelected()
+		{
+		    // When the piece cannot be used, selecting it takes it back out of the selected list.
+		    if (this.CanUse)
+		    {
+		        BallGameManager.Instance.BallManager.HasSpecialBallSelected = true;
+		        BallGameManager.Instance.BallManager.AddBallToSelectedList(this);
+		    }
+		    else
+		    {
+		        BallGameManager.Instance.BallManager.RemoveBallFromSelectedList(this);
+		    }
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private IEnumerator BlastBarriers()
+		{
+			yield return new WaitForSeconds(0.1f);
+
+			GameObject iBlastEffect = BallGameManager.Instance.EffectManager.GetEffect(EffectType.BlastEffect, null);
+			// The effect has no parent, so its local position is its world position.
+			iBlastEffect.transform.localPosition = transform.gameObject.transform.position;
+			// Moves the effect one unit toward the camera so it draws in front of the pieces.
+			iBlastEffect.transform.position -= Vector3.forward;
+
+			// Makes sure the ice sound plays once per blast, however many ice cubes are caught.
+			bool flag1 = false;
+			Collider[] range1 = Physics.OverlapSphere(base.transform.position, MaxBlastRadius);
+			List<BarrierBase> tempList = new List<BarrierBase>();
+
+			for(int i1 = range1.Length - 1; i1 >= 0; i1--)
+			{
+				if(range1[i1] == null || range1[i1].gameObject == null)
+				{
+					continue;
+				}
+				BarrierBase barrier = range1[i1].GetComponent<BarrierBase>();
+				if(barrier != null)
+				{
+					// One obstacle can have several colliders, so duplicates are skipped.
+					if(!tempList.Contains(barrier) && barrier.CanBreak())
+					{
+						tempList.Add(barrier);
+					}
+					continue;
+				}
+
+				BallObjectBase lastBarrier = range1[i1].GetComponent<BallObjectBase>();
+				if(lastBarrier == null)
+				{
+					// Child colliders of a piece carry no component themselves, so the search
+					// starts from the parent.
+					lastBarrier = range1[i1].transform.parent.GetComponentInParent<BallObjectBase>();
+				}
+				if(lastBarrier == null)
+				{
+					continue;
+				}
+				// Glass, rainbow and fire pieces are never rescued by a bomb.
+				if (lastBarrier is GlassBall) continue;
+				if (lastBarrier is ColorBall) continue;
+				if (lastBarrier is FireBlock) continue;
+				if(!flag1 && lastBarrier is IceCube)
+				{
+					flag1 = true;
+					Game.SoundManager.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
+				}
+
+				Vector3 targetPosition = lastBarrier.transform.position;
+				Ray ray = new Ray(transform.position, targetPosition - transform.position);
+				RaycastHit[] hits = Physics.RaycastAll(ray, Mathf.Abs(Vector3.Distance(transform.position, targetPosition)), BarrierLayerMask);
+				bool reachable = true;
+				// An obstacle in the line of sight can still be broken, but one that cannot be
+				// crossed blocks the piece behind it.
+				for(int i2 = hits.Length - 1; i2 >= 0; i2--)
+				{
+					BarrierBase hitBarrier = hits[i2].transform.GetComponent<BarrierBase>();
+					if(hitBarrier.CanBreak() && !tempList.Contains(hitBarrier))
+					{
+						tempList.Add(hitBarrier);
+					}
+					if(!hitBarrier.CanCross())
+					{
+						reachable = false;
+						break;
+					}
+				}
+				if(!reachable)
+				{
+					continue;
+				}
+				if(lastBarrier is BallBase)
+				{
+				    BallGameManager.Instance.SaveManager.PushBallToSave(lastBarrier, SaveCauseFactor.BombBall, true);
+				}
+				else
+				{
+				    lastBarrier.IsSaved(SaveCauseFactor.BombBall);
+				}
+			}
+
+			// Breaking waits until all rescues are decided, so line-of-sight checks above still
+			// see every obstacle.
+			for(int barrierIndex = tempList.Count - 1; barrierIndex >= 0; barrierIndex--)
+			{
+				if(tempList[barrierIndex] == null)
+				{
+					continue;
+				}
+				Ray ray = new Ray(transform.position, tempList[barrierIndex].transform.position - transform.position);
+				RaycastHit[] hits = Physics.RaycastAll(ray, Mathf.Abs(Vector3.Distance(transform.position, tempList[barrierIndex].transform.position)), BarrierLayerMask);
+				bool canBreak = true;
+				for(int i = 0; i < hits.Length; i++)
+				{
+					// The target obstacle is on the ray itself and must not block itself.
+					if(hits[i].transform.gameObject == tempList[barrierIndex].gameObject)
+					{
+						continue;
+					}
+					if(!hits[i].transform.GetComponent<BarrierBase>().CanCross())
+					{
+						canBreak = false;
+						break;
+					}
+				}
+				if(canBreak)
+				{
+					tempList[barrierIndex].Break();
+				}
+			}
+
+			DestroySelf();
+		}
+	}
+}

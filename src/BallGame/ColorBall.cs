@@ -1,0 +1,100 @@
+namespace BallGame
+{
+	using System.Collections.Generic;
+	using System.Runtime.CompilerServices;
+	using UnityEngine;
+
+	/// <summary>
+	/// Rainbow piece: frees nearby ice, then rescues every jelly cube and spawned piece of its
+	/// saveColor.
+	/// </summary>
+	public class ColorBall : BallBase
+	{
+		public ObjectColor saveColor;
+		public BallType blockerType;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Init()
+		{
+		    // The sprite key string is passed on as it stands.
+		    UtilityTools.SetBallGameSpriteRender(this.gameObject, "icon_cai");
+			GameObject iTipEffect = BallGameManager.Instance.EffectManager.CreateEffect(EffectType.SpecialBallTipEffect);
+		    iTipEffect.transform.parent = this.BallParts.BallObjectRoot;
+		    iTipEffect.transform.localPosition = Vector3.zero;
+		    this.CurrentBallType = BallType.ColorBall;
+		    this.RemoveHumanAnim();
+		    // The rainbow piece shows no mouth.
+		    this.BallParts.MouthRoot.SetActive(false);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void SaveSelf()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void SaveImpact()
+		{
+			List<IceCube> iceCubeListInRange2 = BallGameManager.Instance.BallManager.GetNearestIceCubeList(base.transform.position);
+			// The ice sound plays once, and only if there is ice nearby.
+			if(iceCubeListInRange2.Count > 0)
+			{
+				Game.SoundManager.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
+				foreach(IceCube iceCube in iceCubeListInRange2)
+				{
+				    if (iceCube != null && iceCube.gameObject != null)
+				    {
+				        iceCube.IsSaved(SaveCauseFactor.ColorBall);
+				    }
+				}
+			}
+			// With saveColor None, no pieces are rescued, but the piece is still destroyed.
+			if(this.saveColor != ObjectColor.None)
+			{
+				List<BallObjectBase> ballList = new List<BallObjectBase>();
+				ballList.AddRange(BallGameManager.Instance.BallManager.GetJellyCubeByColor(this.saveColor));
+				ballList.AddRange(BallGameManager.Instance.BallManager.GetBallInSpawnByColor(this.saveColor));
+				// Bomb and cross pieces are skipped so they are not set off through a colour
+				// match.
+				for(int j = ballList.Count - 1; j >= 0; j--)
+				{
+					if(ballList[j] == null || ballList[j].gameObject == null)
+					{
+						continue;
+					}
+				    if (ballList[j] is BombBall)
+				    {
+				        continue;
+				    }
+				    if (ballList[j] is CrossBall)
+				    {
+				        continue;
+				    }
+				    // Set before the push so the rescue shows the rainbow effect.
+				    ballList[j].BarrierSaveEffectType = EffectType.ColorBallSaveEffect;
+				    BallGameManager.Instance.SaveManager.PushBallToSave(ballList[j], SaveCauseFactor.ColorBall, true);
+				}
+			}
+			else
+			{
+                Game.LogWarning("Only Two Color Ball Can Be Here");
+			}
+			
+			DestroySelf();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void IsSelected()
+		{
+		    if (this.CanUse)
+		    {
+		        BallGameManager.Instance.BallManager.HasSpecialBallSelected = true;
+		        BallGameManager.Instance.BallManager.AddBallToSelectedList(this);
+		    }
+		    else
+		    {
+		        BallGameManager.Instance.BallManager.RemoveBallFromSelectedList(this);
+		    }
+		}
+	}
+}

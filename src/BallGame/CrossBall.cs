@@ -1,0 +1,162 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace BallGame
+{
+    /// <summary>
+    /// Cross-shaped special ball that clears whatever its collider arms touch.
+    /// </summary>
+    public class CrossBall : BallBase
+    {
+        private CrossBallType m_CrossBallType;
+        private GameObject m_TipColliderRoot;
+
+        public void Init(CrossBallType type, ObjectColor color)
+        {
+            Init(color);
+            m_CrossBallType = type;
+
+            GameObject effectObject = BallGameManager.Instance.objectFactory.CreateEffect(type == CrossBallType.BigCross ? EffectType.CrossBigBallEffect : EffectType.CrossBallEffect);
+            effectObject.transform.parent = m_EffectRoot;
+            effectObject.transform.localPosition = Vector3.zero;
+
+            GameObject otherEffect = BallGameManager.Instance.objectFactory.CreateEffect(EffectType.SpecialBallTipEffect);
+            otherEffect.transform.parent = m_EffectRoot;
+            otherEffect.transform.localPosition = Vector3.zero;
+
+            m_TipColliderRoot = BallGameManager.Instance.objectFactory.CreateCrossCollider(type);
+            m_TipColliderRoot.transform.parent = transform;
+            m_TipColliderRoot.transform.localPosition = Vector3.zero;
+            m_TipColliderRoot.transform.localScale = Vector3.one;
+            ballType = BallType.Cross;
+            RemoveHumanAnim();
+        }
+
+        protected override void SaveSelf()
+        {
+            Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Ball_Bomb);
+            GameObject effectObject = BallGameManager.Instance.objectFactory.GetEffect(EffectType.ShiZhiEffect);
+            // Fixed z of -3 keeps the effect in front of the board whatever the ball's depth.
+            effectObject.transform.position = new Vector3(transform.position.x, transform.position.y, -3);   
+        }
+
+        protected override void SaveImpact()
+        {
+            StartCoroutine(AddBallToSaveList());
+        }
+
+        public override void IsSelected()
+        {
+            if (m_IsSelected)
+            {
+                BallGameManager.Instance.gameContorl.m_IsSavedTouchable = true;
+                BallGameManager.Instance.gameContorl.AddBallToSelectedList(this);
+            }
+            else
+            {
+                BallGameManager.Instance.gameContorl.RemoveBallFromSelectedList(this);
+            }
+        }
+
+        IEnumerator AddBallToSaveList()
+        {
+            // Counter-rotates the collider root against the ball's own rotation so the cross arms
+            // stay axis-aligned however the ball has spun.
+            m_TipColliderRoot.transform.localEulerAngles = -1f * transform.localEulerAngles;
+            m_TipColliderRoot.GetComponent<CrossCollider>().CalculateBalls();
+            // Waits 0.1 s so the collider's CalculateBalls result can land in inFiredBallList
+            // before it is read.
+            yield return new WaitForSeconds(0.1f);
+
+            List<BallObjectBase> tempBallinFiredBallList = BallGameManager.Instance.gameContorl.inFiredBallList;
+            bool iceBrokenPlayed = false;
+            // Walks backwards because each pass removes the current entry from the same list,
+            // which would skip items going forwards.
+            for (int i = tempBallinFiredBallList.Count - 1; i >= 0; i--)
+            {
+                if (tempBallinFiredBallList[i] == null)
+                    continue;
+
+                if (tempBallinFiredBallList[i].gameObject == null)
+                    continue;
+
+                if (tempBallinFiredBallList[i] == this)
+                    continue;
+
+                // Plays the ice-break sound at most once per blast, however many ice cubes are
+                // hit.
+                if (!iceBrokenPlayed && tempBallinFiredBallList[i] is IceCube)
+                {
+                    iceBrokenPlayed = true;
+                    Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
+                }
+
+                SaveCauseFactor factor = m_CrossBallType == CrossBallType.BigCross ? SaveCauseFactor.CrossBigBallImpact : SaveCauseFactor.CrossBallImpact;
+
+                // Balls go through the save queue; every other object reacts to IsSaved directly.
+                if (tempBallinFiredBallList[i] is BallBase)
+                {
+                    BallGameManager.Instance.gameContorl.PushBallToSave(tempBallinFiredBallList[i], factor);
+                }
+                else
+                {
+                    tempBallinFiredBallList[i].IsSaved(factor);
+                }
+
+                BallGameManager.Instance.gameContorl.inFiredBallList.Remove(tempBallinFiredBallList[i]);
+            }
+
+            List<BarrierBase> tempBarrierList = BallGameManager.Instance.gameContorl.barrierList;
+            
+            for (int j = 0; j < tempBarrierList.Count; j++)
+            {
+                if (tempBarrierList[j] == null)
+                    continue;
+
+                // Casts from the cross ball to each barrier; a barrier breaks only if nothing else
+                // on layer 9 lies in between.
+                Ray ray = new Ray(transform.position, tempBarrierList[j].transform.position - transform.position);
+                RaycastHit[] hits;
+                hits = Physics.RaycastAll(ray, Mathf.Abs(Vector3.Distance(transform.position, tempBarrierList[j].transform.position)), 1 << 9);
+                bool reachable = true;
+                int k = 0;
+                while (k < hits.Length)
+                {
+                    // Hits on the target barrier itself and on other cross barriers do not block
+                    // the line.
+                    if (hits[k].transform.gameObject == tempBarrierList[j].gameObject)
+                    {
+                        k++;
+                        continue;
+                    }
+
+                    // Assumes every layer 9 hit carries a BarrierBase.
+                    if (hits[k].transform.GetComponent<BarrierBase>().GetBarrierType() == BarrierType.CrossBarrier)
+                    {
+                        k++;
+                        continue;
+                    }
+
+                    reachable = false;
+                    break;
+                }
+
+                if (reachable)
+                    tempBarrierList[j].Break();
+            }
+            // Empties the shared barrier list after one pass, so a second blast finds no barriers
+            // in it.
+            tempBarrierList.Clear();
+            // The collider is destroyed before the ball so it can no longer gather balls.
+            DestroyImmediate(m_TipColliderRoot);
+            DestroySelf();
+            yield break;
+        }
+
+        public CrossBallType GetCrossBallType()
+        {
+            return m_CrossBallType;
+        }
+    }
+}

@@ -1,0 +1,99 @@
+using System.Collections;
+using UnityEngine;
+using Game = Main.Game;
+
+namespace BallGame
+{
+    public class IceCube : BlockBase
+    {
+        /// <summary>
+        /// Starts false, so hits before a cooldown finishes are ignored.
+        /// </summary>
+        private bool canBroke = false;
+
+        public IceType iceType { get; private set; } = IceType.OneTimeBroke; 
+
+        
+        public void Init(IceType type)
+        {
+            BallGameDefine.HumanAnimType animType;
+
+            iceType = type;
+
+            // The sprite name comes from the IceIcon value matching the remaining hit count, so
+            // each stage shows its own cracked sprite.
+            UtilityTools.SetBallGameSpriteRender(gameObject, ((IceIcon)iceType).ToString());
+
+            UtilityTools.SetBallGameSpriteRender(barrierIcon.mask, ((IceIcon)iceType).ToString() + "_mask");
+
+            // The human animation is chosen only once; re-init at a lower stage keeps it.
+            if (humanAnim != null) return;
+
+            // Random.Range with ints excludes the upper bound, giving values 1 to 5.
+            animType = (BallGameDefine.HumanAnimType) Random.Range(1, 6);
+
+            ShowHumanAnim(animType);
+        }
+
+        public override BlockType GetBlockType()
+        {
+            return BlockType.Ice;
+        }
+
+        protected override void SaveSelf()
+        {
+            GameObject temp;
+
+            if (!canBroke) return;
+
+            temp = BallGameManager.Instance.poolController.GetEffect(EffectType.IceBrokenEffect, null);
+            temp.transform.localPosition = gameObject.transform.position;
+            Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
+
+            // Hammer props break ice outright whatever stage it is at.
+            if (propName == SaveCauseFactor.PropsHammer || iceType == IceType.OneTimeBroke || propName == SaveCauseFactor.PropsNewHammer)
+            {
+                BallGameManager.Instance.barrierEntityController.OnIceCubeSaved();
+                DestroySelf();
+            }
+            else if (iceType == IceType.TwoTimeBroke)
+            {
+                // Each hit drops one stage, then a cooldown blocks further hits for
+                // BALL_BROKEN_TIME_GAP seconds, so one impact cannot take off several stages.
+                Init(IceType.OneTimeBroke);
+                BrokeCD();
+            }
+            else if (iceType == IceType.ThreeTimeBroke)
+            {
+                Init(IceType.TwoTimeBroke);
+                BrokeCD();
+            }
+        }
+        
+        public void BrokeCD()
+        {
+            canBroke = false;
+            StartCoroutine(BrokeCD_Ie());
+        }
+
+        private IEnumerator BrokeCD_Ie()
+        {
+            yield return new WaitForSeconds(BallGameDefine.BALL_BROKEN_TIME_GAP);
+            canBroke = true;
+        }
+        
+        protected override void SaveImpact() 
+        {
+            if (!canBroke)
+                return; 
+        }
+        
+        public override void HighLight()
+        {
+        }
+
+        public override void IsSelected()
+        {
+        }
+    }
+}

@@ -1,0 +1,115 @@
+namespace BallGame
+{
+    using System.Collections.Generic;
+    using System.Runtime.CompilerServices;
+    using UnityEngine;
+
+    public class JellyCube : BlockBase
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public JellyCube()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Init(ObjectColor color)
+        {
+            base.Init(color);
+            // The ObjectColor value is cast straight to JellyIcon, so the two enums must keep
+            // matching numeric values for the sprite names to line up.
+            UtilityTools.SetBallGameSpriteRender(base.gameObject, ((JellyIcon) color).ToString());
+            UtilityTools.SetBallGameSpriteRender(this.blockView.maskSprite, ((JellyIcon) color).ToString() + "_mask");
+            base.ShowHumanAnim((BallGameDefine.HumanAnimType) color);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override BlockType GetBlockType() => 
+            BlockType.Jelly;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void SaveSelf()
+        {
+            BallGameManager.Instance.JellyCubeManager.OnJellyCubeSaved();
+            Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Ball_Jelly_Broken);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void SaveImpact()
+        {
+            // Frees the frozen cubes nearest this block's position; an empty list skips the
+            // breaking sound but the block still removes itself below.
+            List<IceCube> list = BallGameManager.Instance.JellyCubeManager.GetNearestIceCubeList(base.transform.position);
+            if (list.Count > 0)
+            {
+                Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Ball_Jelly_Broken);
+                // Walks the list from the end, so entries dropped from it while their IsSaved runs
+                // do not shift the ones still to be visited.
+                for (int num = list.Count - 1; num >= 0; num--)
+                {
+                    list[num].IsSaved(SaveCauseFactor.JellyCube);
+                }
+            }
+            // Runs whether or not any ice cube was freed, so this block always leaves the board
+            // after its impact.
+            this.DestroySelf();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void UpdateHighLight()
+        {
+            if (this.selected)
+            {
+                if (this.highLightObject != null)
+                {
+                    this.highLightObject.SetActive(true);
+                    return;
+                }
+                // The marker is created only on first selection; later selections just reactivate
+                // it, so its alpha is fixed by the dark-mask state at creation time.
+                this.highLightObject = BallGameManager.Instance.HighLightManager.CreateHighLight();
+                this.highLightObject.transform.parent = this.blockView.highLightSlot;
+                this.highLightObject.transform.localPosition = Vector3.zero;
+                Color color = this.highLightObject.GetComponent<SpriteRenderer>().color;
+                // Dims the marker to 0.7 alpha while the UI dark mask is showing, otherwise it is
+                // fully opaque.
+                if (BallGameManager.Instance.UIManager.darkMask.activeSelf)
+                {
+                    color.a = 0.7f;
+                }
+                else
+                {
+                    color.a = 1f;
+                }
+                this.highLightObject.GetComponent<SpriteRenderer>().color = color;
+            }
+            else if (this.highLightObject != null)
+            {
+                this.highLightObject.SetActive(false);
+                // Deselection destroys the marker and clears the field, so the next selection
+                // builds a fresh one.
+                Destroy(this.highLightObject);
+                this.highLightObject = null;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void IsSelected()
+        {
+            // Keeps the manager's selection list in step with the selected flag.
+            if (this.selected)
+            {
+                BallGameManager.Instance.JellyCubeManager.AddBallToSelectedList(this);
+            }
+            else
+            {
+                BallGameManager.Instance.JellyCubeManager.RemoveBallFromSelectedList(this);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void HighLight()
+        {
+            this.UpdateHighLight();
+        }
+    }
+}

@@ -1,0 +1,48 @@
+namespace BallGame
+{
+    using System.Collections.Generic;
+    using UnityEngine;
+
+    /// <summary>
+    /// Breaks every ice cube in the scene, with one ice-breaking sound for the whole batch.
+    /// </summary>
+    public class PropsHammer : PropsBase
+    {
+        public override void BeginUse()
+        {
+            // Skips the sound when no blocks are targeted.
+            if (base.m_ballAimList.Count > 0)
+            {
+                Game.soundManager.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
+                foreach (BallObjectBase base2 in base.m_ballAimList)
+                {
+                    // Only ice cubes are hit; other blocks in the list stay untouched.
+                    if ((base2 is IceCube) && (base2 != null))
+                    {
+                        base2.IsSaved(SaveCauseFactor.PropsHammer);
+                    }
+                }
+            }
+        }
+
+        public override List<BallObjectBase> GetAimBallList() => 
+            BallGameManager.Instance.ballGameCtrl.GetBlockInSceneByType<BlockBase>();
+
+        public override int GetMyTabID() => 
+            70000003;
+
+        public override BallGamePropsType GetPropsType() => 
+            BallGamePropsType.Props_Hammer;
+
+        public override void PlayAnim()
+        {
+            GameObject gameObject = BallGameManager.Instance.ballGameResource.CreatePropsAnim(BallGamePropsAnims.Game_chuizi);
+            gameObject.transform.parent = BallGameManager.Instance.uIRoot.transform;
+            // Assumes at least one target, since an empty list throws here.
+            Vector3 position = base.m_ballAimList[0].transform.position;
+            // A z of -8 draws the animation in front of the board.
+            gameObject.transform.position = new Vector3(position.x, position.y, -8f);
+            gameObject.GetComponentInChildren<Animator>().Play("Stand");
+        }
+    }
+}

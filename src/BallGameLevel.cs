@@ -1,0 +1,208 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using Framework.Data;
+public class BallGameLevel : MonoBehaviour
+{
+    public UISprite[] Star;
+    public UILabel Number;
+    public GameObject Lock;
+    public GameObject NumberBack;
+    public GameObject SOSBack;
+    public GameObject TwoStar;
+    public GameObject Thunk;
+    public GameObject OneStar;
+    public GameObject ThreeStar;
+    public GameObject Effect;
+    public Transform SosTransform;
+    LevelData m_LevelData;
+    void Start ()
+    {
+        OnRegisterOnClick();
+    }
+
+    void OnRegisterOnClick()
+    {
+        UIEventListener.Get(this.gameObject).onClick = OnLevelClick;
+    }
+
+    void OnLevelClick(GameObject go)
+    {
+        // With no lives left, the add-lives dialog replaces the goal dialog.
+        if (Game.CurrentBallGameManager.m_LifeManager.GetLife() <= 0)
+        {
+            AddLifeWidget addlife = Game.MapWindow.ShowWidget(UINames.AddLifeWidget, false) as AddLifeWidget;
+            addlife.Init();
+            return;
+        }
+
+        string TeachName = "imeBal";
+        string LevelName = "main";
+        string key = "T" + TeachName + "l_Re" + LevelName;
+
+        // The one-time hint fires only on level 5 when the saved value is 5; the key is deleted
+        // either way, so it never repeats.
+        if (PlayerPrefs.HasKey(key) && PlayerPrefs.GetInt(key) == 5 && m_LevelData.ID == 5)
+        {
+            // Help is shown only when the bomb, color and cross prop counts add up to exactly the
+            // current life count.
+            if (Game.CurrentBallGameManager.GetPropsCountByType(BallGame.BallGamePropsType.Props_Bomb) 
+                + Game.CurrentBallGameManager.GetPropsCountByType(BallGame.BallGamePropsType.Props_Color) 
+                + Game.CurrentBallGameManager.GetPropsCountByType(BallGame.BallGamePropsType.Props_Cross) == Game.CurrentBallGameManager.m_LifeManager.GetLife())
+            {
+                Game.MapWindow.ShowWidget(UINames.Helpwidget, false);
+            }
+            PlayerPrefs.DeleteKey(key);
+            return;
+        }
+
+        GoalWidget goalWindow = Game.MapWindow.ShowWidget(UINames.GoalWidget, false) as GoalWidget;
+        goalWindow.Init(m_LevelData);
+    }
+
+    /// <summary>
+    /// Locked level: no data is kept, clicks are disabled and all stars are hidden.
+    /// </summary>
+    public void InitNotOpen(int ID)
+    {
+        m_LevelData = null;
+        Number.text = ID.ToString();
+        // IsSOS equal to 3 picks the one-star back instead of the number back.
+        if (DataTable.GetFubenCityByID(ID).IsSOS != 3)
+        {
+            NumberBack.SetActive(true);
+        }
+        else
+        {
+            OneStar.SetActive(true);
+        }
+        this.collider.enabled = false;
+
+        for (int i = 0; i < Star.Length; i++)
+        {
+            Star[i].gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// Only the level right after the last entered one is opened automatically, and only during the
+    /// tutorial with no popup open.
+    /// </summary>
+    void OpenMe4Teach()
+    {
+        if (m_LevelData.ID != LevelDataManager.GetLastEnterLevel() + 1)
+            return;
+
+        if(Game.CurrentBallGameManager.m_Teach.InTeach)
+        {
+            if(LevelDataManager.GetLastLevel() == 10)
+                return;
+
+            // An empty root means no dialog is open, so the automatic click cannot stack over
+            // another window.
+            if (Game.Ems.root.childCount <= 0)
+            {
+                StartCoroutine(WaitBackCountine());
+            }
+        }
+    }
+
+    IEnumerator WaitBackCountine()
+    {
+        // The wait lets other windows appear first; if one did, the click is dropped.
+        yield return new WaitForSeconds(0.2f);
+
+        if (Game.Ems.root.childCount > 0)
+            yield break;
+
+        Transform sosparent = Game.Ems.sos;
+        MapWindow mw = sosparent.GetComponentInChildren<MapWindow>();
+        if (mw == null)
+        {
+            OnLevelClick(this.gameObject);
+            yield break;
+        }
+
+        // The backdrop flashes for 0.3 seconds before the click so the automatic open is visible.
+        mw.bk.SetActive(true);
+        yield return new WaitForSeconds(0.3f);
+        mw.bk.SetActive(false);
+        OnLevelClick(this.gameObject);
+    }
+
+    public void InitOpened(int ID, LevelData ld)
+    {
+        m_LevelData = ld;
+        if (ld != null)
+        {
+            // Data for a level past the last unlocked one still draws as locked.
+            if (m_LevelData.ID > LevelDataManager.GetLastLevel())
+            {
+                InitNotOpen(ID);
+                return;
+            }
+
+            Number.text = ld.ID.ToString();
+            if (DataTable.GetFubenCityByID(ID).IsSOS != 3)
+            {
+                Lock.SetActive(true);
+                Lock.GetComponent<UISprite>().spriteName = DataTable.GetFubenAreaByID(LevelDataManager.GetAreaIDByLevelID(ID)).SOSPicture;
+            }
+            else
+            {
+                TwoStar.SetActive(true);
+            }
+            this.collider.enabled = true;
+
+            for (int i = 0; i < Star.Length; i++)
+            {
+                Star[i].gameObject.SetActive(true);
+                // BigSuccess counts lit stars: with 2, stars 0 and 1 are lit and the rest are dim.
+                if (ld.BigSuccess >= i + 1)
+                {
+                    Star[i].spriteName = "map_star1";
+                }
+                else
+                {
+                    Star[i].spriteName = "map_star2";
+                }
+
+            }
+
+            OpenMe4Teach();
+        }
+        else
+        {
+            InitNotOpen(ID);
+        }
+    }
+
+    /// <summary>
+    /// Rescue levels hide stars but stay clickable and can trigger the tutorial open.
+    /// </summary>
+    public void InitSOS(int ID, LevelData ld)
+    {
+        m_LevelData = ld;
+        Number.text = ID.ToString();
+        for (int i = 0; i < Star.Length; i++)
+        {
+            Star[i].gameObject.SetActive(false);
+        }
+        
+        if (DataTable.GetFubenCityByID(ID).IsSOS != 3)
+        {
+            SOSBack.SetActive(true);
+            GameObject item = Game.Resource.LoadWidget(UINames.BallGameSOS.ToString());
+            item.transform.parent = SOSBack.transform;
+            item.transform.localPosition = Vector3.zero;
+            item.transform.localScale = Vector3.one;
+            SOSBack.GetComponent<UISprite>().spriteName = DataTable.GetFubenAreaByID(LevelDataManager.GetAreaIDByLevelID(ID)).SOSPicture;
+        }
+        else
+        {
+            Thunk.SetActive(true);
+        }
+        this.collider.enabled = true;
+        OpenMe4Teach();
+    }
+}

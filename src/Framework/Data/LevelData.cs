@@ -1,0 +1,25 @@
+using System.Runtime.CompilerServices;
+
+namespace Framework.Data
+{
+    public partial class LevelData
+    {
+        public int LevelIndex { get; private set; }
+
+        public int StarCount { get; private set; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpdateStar(int starCount)
+        {
+            // Stars can only rise. A lower or equal count, including a repeat of the current one,
+            // is logged and ignored.
+            if (starCount > StarCount && starCount >= 0)
+            {
+                StarCount = starCount;
+                return;
+            }
+
+            Game.LogError("StarCount Error : " + starCount);
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+using Framework;
+
+/// <summary>
+/// 获得道具
+/// </summary>
+public class GainShow : BaseWidget
+{
+    public UISprite propSprite;
+    public GameObject effectObject;
+    public UILabel countLabel;
+    public GameObject closeTip;
+
+    void Start()
+    {
+        countLabel.gameObject.SetActive(false);
+        closeTip.SetActive(false);
+    }
+    public void Init(string arg_1, int arg_2)
+    {
+        Game.ࢼ.MusicMute(true);                                //音乐静音
+        Game.ࢼ.PlaySound(BallGameDefine.SoundName.Sound_Get_Props);
+        countLabel.text = arg_2.ToString();
+
+        if (propSprite != null)
+        {
+            propSprite.spriteName = arg_1;									// 精灵图名字
+
+            propSprite.MakePixelPerfect();                                  //设置图片尺寸为原始尺寸
+        }
+    }
+
+    public void ShowEffect()
+    {
+        effectObject.SetActive(true);
+        countLabel.gameObject.SetActive(true);
+        closeTip.SetActive(true);
+
+        UIEventListener.Get(gameObject).onClick = delegate (GameObject go)
+        {
+            if (this.gameObject != null)
+            {
+                Transform tRoot = Game.ࢂ.ࢉ;
+                if (tRoot.childCount == 1)
+                {
+                    if (tRoot.GetChild(0).gameObject == gameObject)
+                    {
+                        Game.ࢂ.ࠑ.SetActive(false);
+                    }
+                }
+
+                GameObject.DestroyImmediate(gameObject);
+            }
+        };
+    }
+
+    private void OnDestroy()
+    {
+        Game.ࢼ.MusicMute(false);                               //关闭音乐静音
+    }
+
+}

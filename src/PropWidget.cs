@@ -1,0 +1,76 @@
+using UnityEngine;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Row offering one power-up for gems; Init must run before a click so the type, callback and price
+/// label are set.
+/// </summary>
+public class PropWidget : BaseWidget
+{
+		public GameObject buyBtn;
+		public UILabel priceLabel;
+		public GameObject priceFlag;
+		public UILabel priceText;
+		public UILabel name;
+		public UISprite icon;
+		private BallGame.BallGamePropsType mPropType;
+		private BuyPropsCallBack mBuyPropsCallBack;
+		public delegate void BuyPropsCallBack (BallGame.BallGamePropsType p);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Start ()
+		{
+			UIEventListener.Get (priceFlag).onClick = OnClickBuyProps;
+			UIEventListener.Get (buyBtn).onClick = OnClickBuyProps2;
+		}
+
+		public void Init(BallGame.BallGamePropsType propType,BuyPropsCallBack call = null){
+			if (propType == BallGame.BallGamePropsType.Props_Refresh)
+			{
+				DestroyImmediate(buyBtn.GetComponent<UIPlaySoundEx>());
+			}
+			mPropType = propType;
+			if (call != null)
+				mBuyPropsCallBack = call;
+			priceLabel.text = Framework.Data.DataPool.GetDiamondPriceOfProps (propType).ToString();
+			var itemData = Framework.Data.DataTable.GetItemByID((int)propType);
+			icon.spriteName = itemData.abs;
+			name.text = Game.LanguageMgr.GetWord(itemData.abr);
+			priceText.text = Game.LanguageMgr.GetWord(itemData.abt);
+		}
+		 
+		private void OnClickBuyProps(GameObject obj){
+			mBuyPropsCallBack = null;
+			Game.PopToolManager.CloseWidget ();
+		}
+
+		private void OnClickBuyProps2(GameObject obj){
+			//余额不足
+			if (int.Parse (priceLabel.text) > Game.UserData.totalDiamondCount) {
+				Game.GlobalNoticeBox.ShowNoticeBox (Game.LanguageMgr.GetWord(30002));
+				return;
+			}
+			//扣钻石
+			Game.UserData.totalDiamondCount -= int.Parse (priceLabel.text);
+			//传递购买对象
+			Game.UserData.IncreaseProps (mPropType, 1);
+			AnalyticsTool.PropsType type;
+			// Any type other than bomb or color is recorded as a cross power-up.
+			if (mPropType == BallGame.BallGamePropsType.Props_Bomb) {
+				type = AnalyticsTool.PropsType.Bomb_Props;
+			} else if (mPropType == BallGame.BallGamePropsType.Props_Color) {
+				type = AnalyticsTool.PropsType.Color_Props;
+			} else {
+				type = AnalyticsTool.PropsType.Cross_Props;
+			}
+			AnalyticsManager.Instance.RecordBuy(type, 0, AnalyticsTool.Financial.Gem, 1, int.Parse(priceLabel.text));
+			// The callback runs after gems are spent and the power-up is added, so it sees the
+			// updated counts.
+			if (mBuyPropsCallBack != null) {
+				mBuyPropsCallBack.Invoke (mPropType);
+			}
+			// Closing clears the callback, so a callback passed once is not kept for the next
+			// Init.
+			OnClickBuyProps (null);
+		}
+}

@@ -1,0 +1,64 @@
+using BallGame;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Gives every ordinary ball a random new colour; runs without the player picking targets.
+/// </summary>
+public class PropsRefresh : PropsBase
+{
+    public override bool IsAutoUse() => 
+        true;
+
+    public override void AutoUse()
+    {
+        // Targets are gathered here because no selection step fills them for auto use.
+        base.m_ballAimList = this.GetAimBallList();
+        base.BeforeUse();
+    }
+
+    public override void BeginUse()
+    {
+        Game.soundManager.PlaySound(BallGameDefine.SoundName.Sound_Props_Refresh);
+        for (int i = 0; i < base.m_ballAimList.Count; i++)
+        {
+            if (base.m_ballAimList[i] == null)
+            {
+                continue;
+            }
+            // Checks the game object as well, since a destroyed ball can remain in the list.
+            if (base.m_ballAimList[i].gameObject == null)
+            {
+                continue;
+            }
+            // Random.Range with ints excludes the upper bound, so the colour values are 1 to 5.
+            BallGameManager.Instance.ballGameResource.ChangeGeneralBallColor(base.m_ballAimList[i].gameObject, (ObjectColor)UnityEngine.Random.Range(1, 6));
+        }
+        BallGameManager.Instance.gameUIOverlay.AnimPlayFinished();
+    }
+
+    public override List<BallObjectBase> GetAimBallList() => 
+        BallGameManager.Instance.ballGameCtrl.GetBallInSpawnByType<BallObjectBase>(typeof(GeneralBall));
+
+    public override int GetMyTabID() => 
+        1;
+
+    public override BallGamePropsType GetPropsType() => 
+        BallGamePropsType.Props_Refresh;
+
+    public override void PlayAnim()
+    {
+        GameObject obj2 = BallGameManager.Instance.ballGameResource.CreateEffect(EffectType.RefreshPropEffect);
+        obj2.transform.parent = BallGameManager.Instance.uIRoot.grid;
+        CoroutineTools tools = obj2.AddComponent<CoroutineTools>();
+        // Destroys the effect and fires the used event once the effect's duration has elapsed.
+        tools.Init(new CoroutineTools.CoroutineDelegate(OnEffectFinished), UtilityTools.GetEffectDuaration(obj2), obj2);
+    }
+
+    private void OnEffectFinished(UnityEngine.Object obj)
+    {
+        UnityEngine.Object.DestroyImmediate(obj as GameObject);
+        Game.eventManager.Fire(Framework.Event.EventDefine.BallGameOnPropsUsed);
+    }
+}

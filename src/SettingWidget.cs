@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Runtime.CompilerServices;
+
+public class SettingWidget : BaseWidget {
+		public GameObject closeBtn;
+		public GameObject musicBtn;
+		public GameObject soundBtn;
+		public GameObject musicCloseObj;
+		public GameObject soundCloseObj;
+		public UILabel version;
+
+        // Use this for initialization
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Start()
+        {
+			UIEventListener.Get (closeBtn).onClick = OnClickClose;
+			UIEventListener.Get (musicBtn).onClick = OnClickMusic;
+			UIEventListener.Get (soundBtn).onClick = OnClickSound;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void OnEnable()
+        {
+			// The "close" overlay shows while audio is on, so its active state is the inverse of
+			// the closed flag.
+			musicCloseObj.SetActive(!Game.audioManager.IsClose);
+			soundCloseObj.SetActive(!Game.audioManager.SoundClose);
+			// Minor is cast to int before printing, so a minor of 5 with major 1 shows as "1.5".
+			version.text = BallGameDefine.BallGameVersionMajor + "." + ((int)BallGameDefine.BallGameVersionMinor).ToString();
+        }
+
+		private void OnClickClose(GameObject obj){
+			Game.PopToolManager.CloseWidget ();
+		}
+
+		private void OnClickMusic(GameObject obj){
+			// Toggling writes the flag first and then redraws from it, keeping overlay and setting
+			// in step.
+			Game.audioManager.IsClose = !Game.audioManager.IsClose;
+			musicCloseObj.SetActive(!Game.audioManager.IsClose);
+		}
+
+		private void OnClickSound(GameObject obj){
+			Game.audioManager.SoundClose = !Game.audioManager.SoundClose;
+			soundCloseObj.SetActive(!Game.audioManager.SoundClose);
+		}
+}

@@ -1,0 +1,54 @@
+using UnityEngine;
+using System.Runtime.CompilerServices;
+
+public class TimeWidget : BaseWidget {
+		public GameObject closeBtn;
+		public UILabel timeLabel;
+        public GameObject WatchAds;
+
+        
+        // Use this for initialization
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Start()
+        {
+			UIEventListener.Get (closeBtn).onClick = OnCloseUI;
+			UIEventListener.Get (WatchAds).onClick = OnClickWatchAds;
+        }
+		
+		// Update is called once per frame
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Update()
+        {
+			int time = Game.UserData.HeartMgr.GetRemainSecond();
+			if (time > 0) {
+				int min = time/60;
+				// For 125 seconds this gives 02:05; minutes are not capped, so 3600 seconds shows
+				// 60:00.
+				int sec = (time - min*60) % 60;
+				timeLabel.text = string.Format ("{0:D2}:{1:D2}", min, sec);
+			} else {
+				// At zero or below the panel closes itself, since the life has already arrived.
+				OnCloseUI(null);
+			}		
+		}
+		
+		//关闭事件
+		private void OnCloseUI(GameObject obj){
+			Game.PopToolManager.CloseWidget ();
+		}
+
+		//花钻石加一条命
+		private void OnClickWatchAds(GameObject obj)
+		{
+            // Gems are only spent when the balance covers the full cost; otherwise a notice shows
+            // and nothing changes.
+            if (Game.UserData.totalDiamondCount < BallGameDefine.oneLifeWasteDiamond) {
+				Game.GlobalNoticeBox.ShowNoticeBox (Game.LanguageMgr.GetWord(30002));
+				return;
+			}
+			Game.UserData.totalDiamondCount -= BallGameDefine.oneLifeWasteDiamond;
+			Game.UserData.HeartMgr.AddLife (1);
+			OnCloseUI(null);
+
+		}
+}

@@ -1,0 +1,39 @@
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Umeng;
+
+public class UmengManager : MonoBehaviour
+{
+        private bool isPause;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Start()
+        {
+            // Kept across scene loads so later pause and quit callbacks still report.
+            DontDestroyOnLoad(transform.gameObject);
+            Analytics.onResume(Analytics.AppKey, Analytics.ChannelId);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void OnApplicationPause()
+        {						
+			// isPause starts false, so the first callback resumes; later callbacks alternate
+			// between onPause and onResume.
+			switch (isPause)
+            {
+                case true:
+                    Analytics.onPause();
+                    break;
+                default:
+                    Analytics.onResume(Analytics.AppKey, Analytics.ChannelId);
+                    break;
+            }
+		    isPause = !isPause;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void OnApplicationQuit()
+        {
+            Analytics.onKillProcess();
+        }
+}
