@@ -22,15 +22,15 @@ public class AddLifeWidget : BaseWidget
         UIEventListener.Get(_AddBtn).onClick = delegate(GameObject go)
             {
                 // Five is the life cap here, matching the "/5" shown by Init.
-                if (Game.BallGameUserData._PersonalUserData.GetLife() >= 5)
+                if (Game.DataPool.m_LifeMng.GetLife() >= 5)
                 {
-                    Game.NoticeManager.ShowNoticeBox(Game.CurrentLanguage.GetWord(LanguageIDDefine.LifeAlreadyFull));
+                    Game.Box.ShowNoticeBox(Game.Globalization.GetWord(LanguageIDDefine.LifeAlreadyFull));
                     return;
                 }
                 // The item is used before the life is added; Init then redraws the counts.
-                Game.BallGameUserData.UseProps(BallGamePropsType.Props_AddLife);
+                Game.DataPool.UseProps(BallGamePropsType.Props_AddLife);
 
-                Game.BallGameUserData._PersonalUserData.AddLife(1);
+                Game.DataPool.m_LifeMng.AddLife(1);
                 Init();
             };
 
@@ -38,7 +38,7 @@ public class AddLifeWidget : BaseWidget
             {
                 // The confirm dialog opens when diamonds fall short of the shop price; otherwise
                 // the prop shop box opens with argument 7.
-                if (Game.BallGameUserData._Diamond < Framework.Data.DataPool.GetShopTab(BallGameDefine.ShopTabItem.Prop_AddLife)._Price)
+                if (Game.DataPool.DiamondCount < Framework.Data.DataPool.GetShopTab(BallGameDefine.ShopTabItem.Prop_AddLife).price_diamond)
                 {
                     GameObject go2 = Game.UI.ShowUIItem(UINames.BuyConfirm);
 
@@ -64,7 +64,7 @@ public class AddLifeWidget : BaseWidget
             };
 
         // Unregistered in OnDestroy so the event does not call into a destroyed widget.
-        Game.EventManager.RegisterEventHandler(Framework.Event.EventDefine.BallGameLifeChanged, OnLifeCountChanged);
+        Game.EventMgr.RegisterEventHandler(Framework.Event.EventDefine.BallGameLifeChanged, OnLifeCountChanged);
     }
 
     void OnClose(GameObject go)
@@ -74,7 +74,7 @@ public class AddLifeWidget : BaseWidget
 
     public void Init()
     {
-        int life = Game.BallGameUserData._PersonalUserData.GetLife();
+        int life = Game.DataPool.m_LifeMng.GetLife();
 
         // A negative life count is shown as 0.
         if (life < 0)
@@ -84,7 +84,7 @@ public class AddLifeWidget : BaseWidget
 
         _LifeLabel.text = life + "/5";
 
-        int count = Game.BallGameUserData.GetPropsCountByType( BallGamePropsType.Props_AddLife);
+        int count = Game.DataPool.GetPropsCountByType( BallGamePropsType.Props_AddLife);
 
         _BombNumLabel.text = count.ToString();
 
@@ -95,7 +95,7 @@ public class AddLifeWidget : BaseWidget
 
     void Update()
     {
-        int timerLife = Game.BallGameUserData._PersonalUserData.GetRemainSecond();
+        int timerLife = Game.DataPool.m_LifeMng.GetRemainSecond();
 
         if (timerLife > 0)
         {
@@ -105,7 +105,7 @@ public class AddLifeWidget : BaseWidget
 
             _CountDownLbl.text = string.Format("{0:D2}:{1:D2}", iMin, iSec);
         }
-        else if (Game.BallGameUserData._PersonalUserData.GetLife() >= 5)
+        else if (Game.DataPool.m_LifeMng.GetLife() >= 5)
         {
             _EffTimerUnderClock.SetActive(false);
         }
@@ -118,6 +118,6 @@ public class AddLifeWidget : BaseWidget
 
     void OnDestroy()
     {
-        Game.EventManager.UnregisterEventHandler(Framework.Event.EventDefine.BallGameLifeChanged, OnLifeCountChanged);
+        Game.EventMgr.UnregisterEventHandler(Framework.Event.EventDefine.BallGameLifeChanged, OnLifeCountChanged);
     }
 }

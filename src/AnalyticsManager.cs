@@ -22,8 +22,8 @@ public class AnalyticsManager : AnalyticsInterface
     public static AnalyticsManager Instance = new AnalyticsManager();
 
     /// <summary>
-    /// Accessor that never returns null. A manager rebuilt here starts with no tools and m_Support
-    /// false, so records sent through it return false.
+    /// Accessor that never returns null. A manager rebuilt here registers its own UMeng tool in the
+    /// constructor, like the first one.
     /// </summary>
     public static AnalyticsManager xInstance
     {
@@ -36,6 +36,13 @@ public class AnalyticsManager : AnalyticsInterface
             }
             return Instance;
         }
+    }
+
+    //创建时注册UMeng使用统计工具
+    public AnalyticsManager()
+    {
+        UMengAnalyticsInterface t = new UMengAnalyticsInterface();
+        m_Support = t.Init() && ClassExist(t);
     }
 
     //是否含有AnalyticsTool类型的Object，不含则添加

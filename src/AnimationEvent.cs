@@ -7,13 +7,13 @@ public class AnimationEvent : MonoBehaviour {
     /// </summary>
     public void OnSuccessAnimFinished()
     {
-        Game.MsgMgr.Fire(EventDefine.BallGameWinAnimFinished);
+        Game.EventMgr.Fire(EventDefine.BallGameWinAnimFinished);
     }
 
     public void OnFailureAnimDown()
     { 
         
-        Game.MsgMgr.Fire(EventDefine.BallGameFailureAnimDownFinished);
+        Game.EventMgr.Fire(EventDefine.BallGameFailureAnimDownFinished);
     }
 
     /// <summary>

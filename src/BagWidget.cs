@@ -20,13 +20,24 @@ public class BagWidget : BaseWidget {
         UIEventListener.Get(_CloseBtn).onClick = OnCloseDetail;
 	}
 
+    public void Init()
+    {
+        for (int i = 0; i < _Items.Length; i++)
+        {
+            int id = int.Parse(_Items[i].name);
+            _Items[i].GetComponent<BagCell>().Init(DataTable.GetItemByID(id).sIcon, Game.DataPool.GetPropsCountByType((BallGamePropsType)id));
+            UIEventListener.Get(_Items[i]).onClick = ClickItems;
+        }
+        _ItemDetail.SetActive(false);
+    }
+
     void ClickItems(GameObject go)
     {
         // Item buttons must be named with the numeric item ID; other names make int.Parse throw.
         Tab_Item item = DataTable.GetItemByID(int.Parse(go.name));
 
-        _ItemNameLabel.text = Game.CurrentLanguage.GetWord(item._WordIDName);
-        _ItemInfoLabel.text = Game.CurrentLanguage.GetWord(item._WordIDInProp);
+        _ItemNameLabel.text = Game.Globalization.GetWord(item.nName);
+        _ItemInfoLabel.text = Game.Globalization.GetWord(item.nDescribe);
         _ItemDetail.transform.position = new Vector3(go.transform.position.x, go.transform.position.y, go.transform.position.z);
         _ItemDetail.SetActive(true);
         // Activated at the item's world position first, then raised 40 local units to sit above

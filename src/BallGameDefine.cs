@@ -83,6 +83,55 @@ public class BallGameDefine
 	public static readonly List<string> BarrierGroupThree;
 	public static int[] ChannelRewardValues;
 	public static string[] ChannelPackageNames;
+	public static readonly float Music_BackGroundScale;
+	public static readonly float Music_SoundScale;
+	public static readonly float MapSpace;
+	public static readonly int ExtraTimes;
+	public static readonly int InitBallCount;
+	public static readonly int StandarWidth;
+	public static readonly int StandarHeight;
+	public static readonly float MapFixWidth;
+	public static readonly float MapFixHeight;
+	public static readonly float GravityWallHeight;
+	public static readonly float RowHeight;
+	public static readonly float ColumnWidth;
+	public static readonly string configVersionKey;
+	public static readonly string APKPackageUrl;
+	public static readonly string AboutInfo;
+	public static readonly int BallGameVersionMajor;
+	public static readonly float BallGameVersionMinor;
+	public static readonly int oneLifeWasteDiamond;
+	public static readonly int Barrier_BrokenTimes;
+	public static readonly bool LOCK_LEVEL_CLEARLY;
+	public static readonly int MAX_LEVEL_NUM;
+	public static readonly float BallGeneralSize;
+	public static readonly float BallBlockSize;
+	public static readonly float BallTouchSize;
+	public static readonly float BallIceCheckSize;
+	public static readonly float BallBottomLine;
+	public static readonly float BOMB_BOX_RADIUS;
+	public static readonly float FIRE_BALL_RANGE;
+	public static readonly float BALL_BROKEN_TIME_GAP;
+	public static readonly float fSelectedSaveInterval;
+	public static readonly float specialBallCheckDelay;
+	public static readonly float glassSpecialBallCheckDelay;
+	public static readonly float menuTouchRadius;
+	public static readonly float topBarTouchOffset;
+	public static readonly float SpawnInterval;
+	public static readonly float SpawnPointInterval;
+	public static readonly int SpawnDownSpeed;
+	public static readonly int EndingSpawnDownSpeed;
+	public static readonly float GuideBallMaxGap;
+	public static readonly float TipsDelay;
+	public static readonly float MultiSpawnTipsDelay;
+	public static readonly float LandedBallMaxY;
+	public static readonly float TipsRightLimit;
+	public static readonly float TipsLeftLimit;
+	public static readonly float TipsRadius;
+	public static readonly float JellyTipsRadius;
+	public static readonly float GuideMaskDelay;
+	public static readonly float GuideMaskNextDelay;
+	public static readonly float DropOtherBallsDelay;
 
 	/// <summary>
 	/// Unity's per-device identifier; save keys in PlayerPrefsKeys embed it, so progress is tied to
@@ -90,6 +139,19 @@ public class BallGameDefine
 	/// </summary>
 	public static string UUID {
 		get { return SystemInfo.deviceUniqueIdentifier; }
+	}
+
+	public static int screenWidth {
+		get { return Screen.width; }
+	}
+
+	public static int screenHeight {
+		get { return Screen.height; }
+	}
+
+	public static int GetEnumValue (System.Enum e)
+	{
+		return System.Convert.ToInt32 (e);
 	}
 
 	/// <summary>
@@ -238,6 +300,65 @@ public class BallGameDefine
 			"com.bridarel.help.huawei",
 			"com.bridarel.help"
 		};
+		BallGameDefine.Music_BackGroundScale = 0.6f;
+		BallGameDefine.Music_SoundScale = 0.8f;
+		// Height of one map region in map-panel units (the MapRegion view's height).
+		BallGameDefine.MapSpace = 1280f;
+		BallGameDefine.ExtraTimes = 5;
+		BallGameDefine.InitBallCount = 40;
+		// Integer division on purpose: 1280/720 gives the NGUI ortho size 1.
+		BallGameDefine.StandarWidth = 1280;
+		BallGameDefine.StandarHeight = 720;
+		// Background size in pixels (100 px per unit: 7.2 x 12.8 world units).
+		BallGameDefine.MapFixWidth = 720f;
+		BallGameDefine.MapFixHeight = 1280f;
+		// Gives the gravity top wall y = (1160-620)*0.01 = 5.4, the top of the 11-row box.
+		BallGameDefine.GravityWallHeight = 1160f;
+		BallGameDefine.RowHeight = 0.9f;
+		BallGameDefine.ColumnWidth = 0.9f;
+		BallGameDefine.configVersionKey = "ConfigVersion";
+		BallGameDefine.APKPackageUrl = "APKPackageUrl";
+		BallGameDefine.AboutInfo = string.Empty;
+		BallGameDefine.BallGameVersionMajor = 1;
+		BallGameDefine.BallGameVersionMinor = 7f;
+		BallGameDefine.oneLifeWasteDiamond = 10;
+		BallGameDefine.Barrier_BrokenTimes = 2;
+		BallGameDefine.LOCK_LEVEL_CLEARLY = false;
+		BallGameDefine.MAX_LEVEL_NUM = 999;
+		// Centre distances under which a ball links to a ball / to a block (ball diameter 0.9).
+		BallGameDefine.BallGeneralSize = 1.1f;
+		BallGameDefine.BallBlockSize = 1.2f;
+		BallGameDefine.BallTouchSize = 1f;
+		BallGameDefine.BallIceCheckSize = 1.2f;
+		// AutoSave takes the balls of the two bottom rows (floor top at -4.5).
+		BallGameDefine.BallBottomLine = -3.2f;
+		// OverlapSphere radii (the sphere meets the ball's circle of radius 0.45).
+		BallGameDefine.BOMB_BOX_RADIUS = 1.5f;
+		BallGameDefine.FIRE_BALL_RANGE = 1f;
+		BallGameDefine.BALL_BROKEN_TIME_GAP = 0.5f;
+		BallGameDefine.fSelectedSaveInterval = 0.05f;
+		BallGameDefine.specialBallCheckDelay = 1f;
+		BallGameDefine.glassSpecialBallCheckDelay = 2f;
+		// UI-camera world units.
+		BallGameDefine.menuTouchRadius = 0.3f;
+		BallGameDefine.topBarTouchOffset = 0.1f;
+		BallGameDefine.SpawnInterval = 0.05f;
+		BallGameDefine.SpawnPointInterval = 0.15f;
+		BallGameDefine.SpawnDownSpeed = 5;
+		BallGameDefine.EndingSpawnDownSpeed = 10;
+		BallGameDefine.GuideBallMaxGap = 1.1f;
+		BallGameDefine.TipsDelay = 5f;
+		BallGameDefine.MultiSpawnTipsDelay = 8f;
+		// Balls above this local y have not landed yet (top row centre is 4.95).
+		BallGameDefine.LandedBallMaxY = 5f;
+		BallGameDefine.TipsRightLimit = 3.15f;
+		BallGameDefine.TipsLeftLimit = -3.15f;
+		// Reaches only the touching balls (centre distance up to 1.05 / 1.15).
+		BallGameDefine.TipsRadius = 0.6f;
+		BallGameDefine.JellyTipsRadius = 0.7f;
+		BallGameDefine.GuideMaskDelay = 0.5f;
+		BallGameDefine.GuideMaskNextDelay = 1f;
+		BallGameDefine.DropOtherBallsDelay = 1f;
 	}
 
 	/// <summary>

@@ -13,17 +13,17 @@ public class BallGameGuideData
 	public Dictionary<int, List<int>> m_GuideBoxList;
 	
 	/// <summary>
-	/// Field aag is "color-step1-step2..." where each step is a '|'-separated ball list; field ࢋ is
+	/// Field BallNewPlayer is "color-step1-step2..." where each step is a '|'-separated ball list; GuideInfo is
 	/// '|'-separated tab IDs, one per step. Any non-integer part makes int.Parse throw, leaving the
 	/// object partly set.
 	/// </summary>
 	public void Init (int cityID)
 	{
 		Tab_FubenCity fubenCityByID = DataTable.GetFubenCityByID (cityID);
-		string[] array = fubenCityByID.aag.Split (new char[] {
+		string[] array = fubenCityByID.BallNewPlayer.Split (new char[] {
 			'-'
 		});
-		string[] array2 = fubenCityByID.ࢋ.Split (new char[] {
+		string[] array2 = fubenCityByID.GuideInfo.Split (new char[] {
 			'|'
 		});
 		this.m_DefaultColorIndex = int.Parse (array [0]);

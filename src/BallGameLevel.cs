@@ -29,9 +29,9 @@ public class BallGameLevel : MonoBehaviour
     void OnLevelClick(GameObject go)
     {
         // With no lives left, the add-lives dialog replaces the goal dialog.
-        if (Game.CurrentBallGameManager.m_LifeManager.GetLife() <= 0)
+        if (Game.DataPool.m_LifeMng.GetLife() <= 0)
         {
-            AddLifeWidget addlife = Game.MapWindow.ShowWidget(UINames.AddLifeWidget, false) as AddLifeWidget;
+            AddLifeWidget addlife = Game.UI.ShowWidget(UINames.AddLifeWidget, false) as AddLifeWidget;
             addlife.Init();
             return;
         }
@@ -42,21 +42,21 @@ public class BallGameLevel : MonoBehaviour
 
         // The one-time hint fires only on level 5 when the saved value is 5; the key is deleted
         // either way, so it never repeats.
-        if (PlayerPrefs.HasKey(key) && PlayerPrefs.GetInt(key) == 5 && m_LevelData.ID == 5)
+        if (PlayerPrefs.HasKey(key) && PlayerPrefs.GetInt(key) == 5 && m_LevelData.LevelIndex == 5)
         {
             // Help is shown only when the bomb, color and cross prop counts add up to exactly the
             // current life count.
-            if (Game.CurrentBallGameManager.GetPropsCountByType(BallGame.BallGamePropsType.Props_Bomb) 
-                + Game.CurrentBallGameManager.GetPropsCountByType(BallGame.BallGamePropsType.Props_Color) 
-                + Game.CurrentBallGameManager.GetPropsCountByType(BallGame.BallGamePropsType.Props_Cross) == Game.CurrentBallGameManager.m_LifeManager.GetLife())
+            if (Game.DataPool.GetPropsCountByType(BallGame.BallGamePropsType.Props_Bomb) 
+                + Game.DataPool.GetPropsCountByType(BallGame.BallGamePropsType.Props_Color) 
+                + Game.DataPool.GetPropsCountByType(BallGame.BallGamePropsType.Props_Cross) == Game.DataPool.m_LifeMng.GetLife())
             {
-                Game.MapWindow.ShowWidget(UINames.Helpwidget, false);
+                Game.UI.ShowWidget(UINames.Helpwidget, false);
             }
             PlayerPrefs.DeleteKey(key);
             return;
         }
 
-        GoalWidget goalWindow = Game.MapWindow.ShowWidget(UINames.GoalWidget, false) as GoalWidget;
+        GoalWidget goalWindow = Game.UI.ShowWidget(UINames.GoalWidget, false) as GoalWidget;
         goalWindow.Init(m_LevelData);
     }
 
@@ -68,7 +68,7 @@ public class BallGameLevel : MonoBehaviour
         m_LevelData = null;
         Number.text = ID.ToString();
         // IsSOS equal to 3 picks the one-star back instead of the number back.
-        if (DataTable.GetFubenCityByID(ID).IsSOS != 3)
+        if (DataTable.GetFubenCityByID(ID).GravityType != 3)
         {
             NumberBack.SetActive(true);
         }
@@ -90,17 +90,17 @@ public class BallGameLevel : MonoBehaviour
     /// </summary>
     void OpenMe4Teach()
     {
-        if (m_LevelData.ID != LevelDataManager.GetLastEnterLevel() + 1)
+        if (m_LevelData.LevelIndex != LevelDataManager.GetLastEnterLevel() + 1)
             return;
 
-        if(Game.CurrentBallGameManager.m_Teach.InTeach)
+        if(BallGame.BallGameManager.Instance.mIsGuideLevel)
         {
             if(LevelDataManager.GetLastLevel() == 10)
                 return;
 
             // An empty root means no dialog is open, so the automatic click cannot stack over
             // another window.
-            if (Game.Ems.root.childCount <= 0)
+            if (Game.Config._Widgets.childCount <= 0)
             {
                 StartCoroutine(WaitBackCountine());
             }
@@ -112,10 +112,10 @@ public class BallGameLevel : MonoBehaviour
         // The wait lets other windows appear first; if one did, the click is dropped.
         yield return new WaitForSeconds(0.2f);
 
-        if (Game.Ems.root.childCount > 0)
+        if (Game.Config._Widgets.childCount > 0)
             yield break;
 
-        Transform sosparent = Game.Ems.sos;
+        Transform sosparent = Game.Config._Windows;
         MapWindow mw = sosparent.GetComponentInChildren<MapWindow>();
         if (mw == null)
         {
@@ -124,9 +124,9 @@ public class BallGameLevel : MonoBehaviour
         }
 
         // The backdrop flashes for 0.3 seconds before the click so the automatic open is visible.
-        mw.bk.SetActive(true);
+        mw.helpTips.SetActive(true);
         yield return new WaitForSeconds(0.3f);
-        mw.bk.SetActive(false);
+        mw.helpTips.SetActive(false);
         OnLevelClick(this.gameObject);
     }
 
@@ -136,17 +136,17 @@ public class BallGameLevel : MonoBehaviour
         if (ld != null)
         {
             // Data for a level past the last unlocked one still draws as locked.
-            if (m_LevelData.ID > LevelDataManager.GetLastLevel())
+            if (m_LevelData.LevelIndex > LevelDataManager.GetLastLevel())
             {
                 InitNotOpen(ID);
                 return;
             }
 
-            Number.text = ld.ID.ToString();
-            if (DataTable.GetFubenCityByID(ID).IsSOS != 3)
+            Number.text = ld.LevelIndex.ToString();
+            if (DataTable.GetFubenCityByID(ID).GravityType != 3)
             {
                 Lock.SetActive(true);
-                Lock.GetComponent<UISprite>().spriteName = DataTable.GetFubenAreaByID(LevelDataManager.GetAreaIDByLevelID(ID)).SOSPicture;
+                Lock.GetComponent<UISprite>().spriteName = DataTable.GetFubenAreaByID(LevelDataManager.GetAreaIDByLevelID(ID)).baseimg;
             }
             else
             {
@@ -158,7 +158,7 @@ public class BallGameLevel : MonoBehaviour
             {
                 Star[i].gameObject.SetActive(true);
                 // BigSuccess counts lit stars: with 2, stars 0 and 1 are lit and the rest are dim.
-                if (ld.BigSuccess >= i + 1)
+                if (ld.StarCount >= i + 1)
                 {
                     Star[i].spriteName = "map_star1";
                 }
@@ -189,14 +189,14 @@ public class BallGameLevel : MonoBehaviour
             Star[i].gameObject.SetActive(false);
         }
         
-        if (DataTable.GetFubenCityByID(ID).IsSOS != 3)
+        if (DataTable.GetFubenCityByID(ID).GravityType != 3)
         {
             SOSBack.SetActive(true);
-            GameObject item = Game.Resource.LoadWidget(UINames.BallGameSOS.ToString());
+            GameObject item = Game.ResourceMgr.LoadWidget(UINames.BallGameSOS.ToString());
             item.transform.parent = SOSBack.transform;
             item.transform.localPosition = Vector3.zero;
             item.transform.localScale = Vector3.one;
-            SOSBack.GetComponent<UISprite>().spriteName = DataTable.GetFubenAreaByID(LevelDataManager.GetAreaIDByLevelID(ID)).SOSPicture;
+            SOSBack.GetComponent<UISprite>().spriteName = DataTable.GetFubenAreaByID(LevelDataManager.GetAreaIDByLevelID(ID)).baseimg;
         }
         else
         {

@@ -36,18 +36,18 @@ public class BuyConfirm : MonoBehaviour
 
         Tab_Shop info = DataPool.GetShopTab(shopTabItem);
 
-        spItemIcon.spriteName = info.Icon;
+        spItemIcon.spriteName = info.icon;
         spItemIcon.MakePixelPerfect();
 
-        lbPrice.text = float.Parse(info.Price).ToString("f2");
-        lbCount.text = info.BuyNum.ToString();
+        lbPrice.text = float.Parse(info.price_RMB).ToString("f2");
+        lbCount.text = info.number.ToString();
 
-        if (info.FreeNum > 0)
+        if (info.discount > 0)
         {
             goCountTips.SetActive(true);
             goDiscount.SetActive(true);
-            lbFreeGift.text = info.FreeNum.ToString();
-            lbTotalCount.text = (info.BuyNum + info.FreeNum).ToString();
+            lbFreeGift.text = info.discount.ToString();
+            lbTotalCount.text = (info.number + info.discount).ToString();
         }
         else
         {
@@ -55,10 +55,10 @@ public class BuyConfirm : MonoBehaviour
             goDiscount.SetActive(false);
         }
 
-        if (info.TagValue != info.Price)
+        if (info.cost_RMB != info.price_RMB)
         {
             goDiscountValue.SetActive(true);
-            lbGiftCount.text = float.Parse(info.TagValue).ToString("f2");
+            lbGiftCount.text = float.Parse(info.cost_RMB).ToString("f2");
         }
         else
         {
@@ -77,7 +77,7 @@ public class BuyConfirm : MonoBehaviour
         string goodID = DataPool.GetPayGoodID(m_ShopTabItem);
 
         Game.Log("Buy GoodID = " + goodID);
-        CarrierIAPManager.zr.Pay(goodID, this.gameObject.name, "OnChinaMobileHePayFinished");
+        CarrierIAPManager.Instance.Pay(goodID, this.gameObject.name, "OnChinaMobileHePayFinished");
     }
 
 
@@ -106,7 +106,7 @@ public class BuyConfirm : MonoBehaviour
         {
             Game.LogError("OnChinaMobileHePayFinished NONE");
             UnityEngine.Object.Destroy(this.gameObject);
-            Game.acf.ShowNoticeBox(Game.ace.GetWord(LanguageIDDefine.CarrierIAPFailed));
+            Game.Box.ShowNoticeBox(Game.Globalization.GetWord(LanguageIDDefine.CarrierIAPFailed));
         }
     }
 
@@ -116,10 +116,10 @@ public class BuyConfirm : MonoBehaviour
     {
         Tab_Shop info = DataPool.GetShopTab(m_ShopTabItem);
 
-        int count = info.BuyNum;
-        if (info.FreeNum > 0)
+        int count = info.number;
+        if (info.discount > 0)
         {
-            count += info.FreeNum;
+            count += info.discount;
         }
 
         switch (m_ShopTabItem)
@@ -132,7 +132,7 @@ public class BuyConfirm : MonoBehaviour
             case BallGameDefine.ShopTabItem.Prop_AddTime:
             case BallGameDefine.ShopTabItem.Prop_AddLife:
 
-                Game.acg.IncreaseProps((BallGame.BallGamePropsType)m_ShopTabItem, count);
+                Game.DataPool.IncreaseProps((BallGame.BallGamePropsType)m_ShopTabItem, count);
                 break;
 
             case BallGameDefine.ShopTabItem.GiftBag_NewPlayer_ChangWan:
@@ -144,24 +144,24 @@ public class BuyConfirm : MonoBehaviour
             case BallGameDefine.ShopTabItem.Gem_50:
             case BallGameDefine.ShopTabItem.Gem_100:
             case BallGameDefine.ShopTabItem.Gem_200:
-                Game.acg.ࢣ += count;
+                Game.DataPool.DiamondCount += count;
                 break;
         }
 
-        if (Game.ࠋ.GetActivedWinName() == UINames.GameWindow)
+        if (Game.UI.GetActivedWinName() == UINames.GameWindow)
         {
             Destroy(this.gameObject);
         }
         else
         {
-            Game.ࠋ.CloseWidget();
+            Game.UI.CloseWidget();
         }
 
-        GameObject go =Game.ࠋ.ShowUIItem(UINames.GainShow);
+        GameObject go =Game.UI.ShowUIItem(UINames.GainShow);
 
-        go.GetComponent<GainShow>().Init(info.Icon, count);
+        go.GetComponent<GainShow>().Init(info.icon, count);
 
-        go.transform.parent = Game.ࢂ.ࢉ;
+        go.transform.parent = Game.Config._Widgets;
         go.transform.localPosition = Vector3.zero;
         go.transform.localScale = Vector3.one;
 
@@ -170,7 +170,7 @@ public class BuyConfirm : MonoBehaviour
     private void OnPayfailure()
     {
         Destroy(this.gameObject);
-        Game.acf.ShowNoticeBox(Game.ace.GetWord(LanguageIDDefine.CarrierIAPFailed));
+        Game.Box.ShowNoticeBox(Game.Globalization.GetWord(LanguageIDDefine.CarrierIAPFailed));
     }
    
 }

@@ -1,13 +1,13 @@
 public class CarrierIAPManager : CarrierIAPInterface
 {
     /// <summary>
-    /// Created eagerly. m_InterfaceT starts null, so a backend must be assigned before any call.
+    /// Created eagerly. The constructor gives it the China Mobile backend and initialises it.
     /// </summary>
     public static CarrierIAPManager Instance = new CarrierIAPManager();
     private CarrierIAPBase m_InterfaceT = null;
 
     /// <summary>
-    /// A manager rebuilt here has no backend.
+    /// A manager rebuilt here gets a new backend the same way.
     /// </summary>
     public static CarrierIAPManager xInstance
     {
@@ -20,6 +20,12 @@ public class CarrierIAPManager : CarrierIAPInterface
             }
             return Instance;
         }
+    }
+
+    public CarrierIAPManager()
+    {
+        m_InterfaceT = new ChinaMobileIAP();
+        InitIAP();
     }
 
     public bool InitIAP()

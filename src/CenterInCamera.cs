@@ -11,7 +11,7 @@ public class CenterInCamera : MonoBehaviour {
 
     public void AdjustManually()
     {
-        Vector3 wordPosition = Game.ࢂ.kv.transform.position;
+        Vector3 wordPosition = Game.Config.uiBallCamera.transform.position;
         float cameraHalfHeight = wordPosition.y;
 
         this.transform.position = new Vector3(this.transform.position.x, cameraHalfHeight, this.transform.position.z);

@@ -69,8 +69,8 @@ public class ClearingWidget : BaseWidget
 
         // Both handlers are removed again in OnDestroy, so the event manager holds no callback to
         // a destroyed widget.
-        Game.EventManager.RegisterEventHandler(EventDefine.BallGameWinAnimFinished,          OnWinAnimPlayFinished);
-        Game.EventManager.RegisterEventHandler(EventDefine.BallGameFailureAnimDownFinished,  OnFailureAnimDownFinished);                                    
+        Game.EventMgr.RegisterEventHandler(EventDefine.BallGameWinAnimFinished,          OnWinAnimPlayFinished);
+        Game.EventMgr.RegisterEventHandler(EventDefine.BallGameFailureAnimDownFinished,  OnFailureAnimDownFinished);                                    
     }
 
     private void CloseAll()
@@ -145,10 +145,10 @@ public class ClearingWidget : BaseWidget
         }
 
         BallGameManager.Instance.SaveSuccessInfor(mBallGameResult);
-        Game.Sound.PlayMusic(BallGameDefine.SoundName.Music_Game.ToString(), 1.0f, 0.0f);
+        Game.Audio.PlayMusic(BallGameDefine.SoundName.Music_Game.ToString(), 1.0f, 0.0f);
         //设置播放胜利音效
-        Game.Sound.PlaySound(BallGameDefine.SoundName.Sound_Ball_Win);
-        AnalyticsManager.Instance.RecordEventWithArgsAndValue("11", new Dictionary<string, string>(), BallGameManager.Instance.mDatabase.BallGameLevel);
+        Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Win);
+        AnalyticsManager.Instance.RecordEventWithArgsAndValue("11", new Dictionary<string, string>(), BallGameManager.Instance.mBallGameData.cityIdGet);
 
         Level_Success.SetActive(true);
         // Set before the star switch, so this widget never plays the table again or shows the win
@@ -156,8 +156,8 @@ public class ClearingWidget : BaseWidget
         bIsHappyEnding = true;
         Battle_Success.SetActive(true);
 
-        int targetScore = BallGameManager.Instance.mDatabase.BallGameLevel;
-        TargetLabel.text = string.Format(Game.Language.GetWord(LanguageIDDefine.GoalWidgetTitle), targetScore);
+        int targetScore = BallGameManager.Instance.mBallGameData.cityIdGet;
+        TargetLabel.text = string.Format(Game.Globalization.GetWord(LanguageIDDefine.GoalWidgetTitle), targetScore);
 
         // Indexed at 1 and 2 below, so this list needs at least three entries.
         List<int> iScores = DataPool.GetLevelThreeStarScore(targetScore);
@@ -165,7 +165,7 @@ public class ClearingWidget : BaseWidget
         // Only the next star thresholds still to reach are shown: one star shows the scores at
         // index 1 and 2, two stars show only index 2, and three stars show none. CloseAll has
         // already hidden every label.
-        switch (mBallGameResult.mStarCount)
+        switch (mBallGameResult.StarCount)
         {
             case 1:
                 TotalAnimator.Play("1xing");
@@ -191,12 +191,12 @@ public class ClearingWidget : BaseWidget
                 Game.LogError("Why Star != 1 2 3");
                 break;
         }
-        TotalScore.text = mBallGameResult.mTotalScore.ToString();
+        TotalScore.text = mBallGameResult.Score.ToString();
     }
 
     public void DoShowFailure()
     {
-        LabelBuyExtra.text = string.Format(Game.Language.GetWord(LanguageIDDefine.BuyExtraTimes), BallGameDefine.ExtraTimes);
+        LabelBuyExtra.text = string.Format(Game.Globalization.GetWord(LanguageIDDefine.BuyExtraTimes), BallGameDefine.ExtraTimes);
         
         // Starts the counter at zero on first failure, so the line below stores 1 after the first
         // loss.
@@ -245,7 +245,7 @@ public class ClearingWidget : BaseWidget
     private void OnBtn_LevelSuccessNextLevelClicked(GameObject button)
     {
         // GameQuit runs with this flag set, and the widget is not destroyed here.
-        Game.Player.GameSetting.bPlayNextLevel = true;
+        Game.DataPool.m_bSucceedTryFaceLevel = true;
         BallGameManager.Instance.GameQuit();
     }
 
@@ -253,7 +253,7 @@ public class ClearingWidget : BaseWidget
     private void OnBtn_LevelFailureRetryClicked(GameObject button)
     {
         //如果生命不足则不启动游戏
-        if (Game.Player.LifeData.GetLife() > 0)
+        if (Game.DataPool.m_LifeMng.GetLife() > 0)
         {
             BallGameManager.Instance.RetryHandler();
             DestroyImmediate(this.gameObject);
@@ -261,7 +261,7 @@ public class ClearingWidget : BaseWidget
         else
         {
             //进入付费界面
-            AddLifeWidget pay = Game.PopUpWindow.ShowWidget(UINames.AddLifeWidget, false) as AddLifeWidget;
+            AddLifeWidget pay = Game.UI.ShowWidget(UINames.AddLifeWidget, false) as AddLifeWidget;
             pay.Init();
         }
     }
@@ -270,34 +270,34 @@ public class ClearingWidget : BaseWidget
     private void OnBtn_LevelFailureExtraClicked(GameObject button)
     {
         // An owned add-turns prop is used first; diamonds are only checked when none is left.
-        if (Game.Player.GetPropsCountByType(BallGame.BallGamePropsType.Props_AddTimes) > 0)
+        if (Game.DataPool.GetPropsCountByType(BallGame.BallGamePropsType.Props_AddTimes) > 0)
         {
-            Game.Player.UseProps(BallGame.BallGamePropsType.Props_AddTimes);
-            BallGameManager.Instance.mDatabase.BuyExtraTimes(BallGameDefine.ExtraTimes);
+            Game.DataPool.UseProps(BallGame.BallGamePropsType.Props_AddTimes);
+            BallGameManager.Instance.mBallGameData.BuyExtraTimes(BallGameDefine.ExtraTimes);
             // The widget destroys itself last, after the extra turns, mask, tips and music for
             // going on with the level are set up.
-            BallGameManager.Instance.mGameScene.BlackMask.SetActive(true);
-            BallGameManager.Instance.mGameLogic.mLogicClient.ShowTips();
-            Game.Sound.PlayMusic(BallGameDefine.SoundName.Music_Game.ToString(), 1.0f, BallGameDefine.MusicStartTime);
+            BallGameManager.Instance.mBallGameSceneManager.BlackMask.SetActive(true);
+            BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.ShowTips();
+            Game.Audio.PlayMusic(BallGameDefine.SoundName.Music_Game.ToString(), 1.0f, BallGameDefine.Music_SoundScale);
             DestroyImmediate(this.gameObject);
             return;
         }
 
         // Too few diamonds closes the current popup and opens a gift bag; enough diamonds opens
         // the prop shop instead.
-        if (Game.Player.Diamond < DataPool.GetDiamondPriceOfProps(BallGame.BallGamePropsType.Props_AddTimes))
+        if (Game.DataPool.DiamondCount < DataPool.GetDiamondPriceOfProps(BallGame.BallGamePropsType.Props_AddTimes))
         {
-            Game.PopUpWindow.CloseWidget();
-            var giftW = Game.PopUpWindow.ShowWidget(UINames.GiftBagWidget, false) as GiftBagWidget;
-            giftW.Init(GiftBagWidget.GiftBagType.Android_TelviLorBag, false);
+            Game.UI.CloseWidget();
+            var giftW = Game.UI.ShowWidget(UINames.GiftBagWidget, false) as GiftBagWidget;
+            giftW.Init(GiftBagWidget.GiftBagType.Android_ShuangWanBag, false);
         }
         else
         {
             //购买道具道具界面
-            GameObject Props = Game.PopUpWindow.ShowUIItem(UINames.PropShopBox);
+            GameObject Props = Game.UI.ShowUIItem(UINames.PropShopBox);
             // Reset after reparenting under the popup layer, so the shop box sits at the layer
             // origin with unit scale.
-            Props.transform.parent = Game.UIRoot.PopUpLayer;
+            Props.transform.parent = Game.Config._Widgets;
             Props.transform.localPosition = Vector3.zero;
             Props.transform.localScale = Vector3.one;
             Props.GetComponent<PropShopBox>().Init(6);
@@ -310,7 +310,7 @@ public class ClearingWidget : BaseWidget
     /// </summary>
     private void OnBtn_LevelFailureQuitClicked(GameObject button)
     {
-        int level = BallGameManager.Instance.mDatabase.BallGameLevel;
+        int level = BallGameManager.Instance.mBallGameData.cityIdGet;
         AnalyticsManager.Instance.RecordLevelFailed(level.ToString());
         AnalyticsManager.Instance.RecordEventWithArgsAndValue("12", new Dictionary<string, string>(), level);
         LoseLife_Confirm.SetActive(true);
@@ -321,7 +321,7 @@ public class ClearingWidget : BaseWidget
     {
         // The life is taken only after the player confirms on this second panel.
         DestroyImmediate(this.gameObject);
-        int level = BallGameManager.Instance.mDatabase.BallGameLevel;
+        int level = BallGameManager.Instance.mBallGameData.cityIdGet;
         AnalyticsManager.Instance.RecordLevelFailed(level.ToString());
         AnalyticsManager.Instance.RecordEventWithArgsAndValue("12", new Dictionary<string, string>(), level);
         BallGameManager.Instance.QuitAndLoseLife();
@@ -335,37 +335,37 @@ public class ClearingWidget : BaseWidget
     private void OnBtn_EnsureQuit(GameObject button)
     {
         DestroyImmediate(this.gameObject);
-        Game.Player.GameSetting.bPlayNextLevel = false;
+        Game.DataPool.m_bSucceedTryFaceLevel = false;
         BallGameManager.Instance.GameQuit();
     }
 
     private void OnBtn_LevelSuccessShareClicked(GameObject button)
     {
         string sharePath = Application.persistentDataPath + "/Share.png";
-        Texture2D shareTexture = Game.Resource.LoadTexture("UITextures/Share1") as Texture2D;
+        Texture2D shareTexture = Game.ResourceMgr.LoadTexture("UITextures/Share1") as Texture2D;
         // JPG bytes are written under a .png name, and the same path is handed to the share call.
         File.WriteAllBytes(sharePath, shareTexture.EncodeToJPG());
 
         // Builds whose package name differs use the Android activity share method; the one build
         // with that name shares to the WeChat circle through Umeng Social.
-        if (BallGameDefine.PackageNames[(int)BallGameDefine.CurrentPackage] != "com.bridarel.help")
+        if (BallGameDefine.ChannelPackageNames[(int)BallGameDefine.CurrentChannel] != "com.bridarel.help")
         {
             AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-            activity.Call("ShowSystemShareUI", new object[] { Game.Language.GetWord(LanguageIDDefine.ShareTitle), sharePath });
+            activity.Call("ShowSystemShareUI", new object[] { Game.Globalization.GetWord(LanguageIDDefine.ShareTitle), sharePath });
         }
         else
         {
-            Social.SetWechatAppIdAndSecret(BallGameDefine.WechatAppId, BallGameDefine.WechatAppSecret);
-            Social.SetTargetUrl(BallGameDefine.ShareTargetUrl);
+            Social.SetWechatAppIdAndSecret(BallGameDefine.WeChatAppID, BallGameDefine.AppSign);
+            Social.SetTargetUrl(BallGameDefine.ShareHost);
             Social.DirectShare(Platform.WEIXIN_CIRCLE, string.Empty, sharePath, ShareCallBack);
         }
     }
 
     public void OnDestroy()
     {
-        Game.EventManager.UnregisterEventHandler(EventDefine.BallGameWinAnimFinished, OnWinAnimPlayFinished);
-        Game.EventManager.UnregisterEventHandler(EventDefine.BallGameFailureAnimDownFinished, OnFailureAnimDownFinished);
+        Game.EventMgr.UnregisterEventHandler(EventDefine.BallGameWinAnimFinished, OnWinAnimPlayFinished);
+        Game.EventMgr.UnregisterEventHandler(EventDefine.BallGameFailureAnimDownFinished, OnFailureAnimDownFinished);
     }
 
     static void ShareCallBack(Platform platform, int stCode, System.Object data)

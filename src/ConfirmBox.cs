@@ -34,7 +34,7 @@ public class ConfirmBox : MonoBehaviour
         {
             sureDelegate();
         }
-        Game.acf.CloseBox();
+        Game.Box.CloseBox();
     }
 
     void OnCancelClick(GameObject go)
@@ -43,6 +43,6 @@ public class ConfirmBox : MonoBehaviour
         {
             cancelDelegate();
         }
-        Game.acf.CloseBox();
+        Game.Box.CloseBox();
     }
 }

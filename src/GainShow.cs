@@ -18,8 +18,8 @@ public class GainShow : BaseWidget
     }
     public void Init(string arg_1, int arg_2)
     {
-        Game.ࢼ.MusicMute(true);                                //音乐静音
-        Game.ࢼ.PlaySound(BallGameDefine.SoundName.Sound_Get_Props);
+        Game.Audio.MusicMute(true);                                //音乐静音
+        Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Get_Props);
         countLabel.text = arg_2.ToString();
 
         if (propSprite != null)
@@ -40,12 +40,12 @@ public class GainShow : BaseWidget
         {
             if (this.gameObject != null)
             {
-                Transform tRoot = Game.ࢂ.ࢉ;
+                Transform tRoot = Game.Config._Widgets;
                 if (tRoot.childCount == 1)
                 {
                     if (tRoot.GetChild(0).gameObject == gameObject)
                     {
-                        Game.ࢂ.ࠑ.SetActive(false);
+                        Game.Config.PopupMask.SetActive(false);
                     }
                 }
 
@@ -56,7 +56,7 @@ public class GainShow : BaseWidget
 
     private void OnDestroy()
     {
-        Game.ࢼ.MusicMute(false);                               //关闭音乐静音
+        Game.Audio.MusicMute(false);                               //关闭音乐静音
     }
 
 }

@@ -17,7 +17,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 游戏实例
     /// </summary>
-    private static Game instance = null;
+    internal static Game instance = null;
 
     /// <summary>
     /// 游戏设置 唯一实例
@@ -27,7 +27,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 资源加载管理
     /// </summary>
-    private ResourceManager resourceManager;
+    private ResourceManager resourceManager = new ResourceManager();
     public static ResourceManager ResourceMgr
     {
         get
@@ -39,7 +39,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 消息通知管理
     /// </summary>
-    private EventManager eventManager;
+    private EventManager eventManager = new EventManager();
     public static EventManager EventMgr
     {
         get
@@ -51,7 +51,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 表格管理
     /// </summary>
-    private DataTable datatable;
+    private DataTable datatable = new DataTable();
     public static DataTable Datatable
     {
         get
@@ -63,7 +63,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 多语言管理
     /// </summary>
-    private GlobalizationManager globalizationManager;
+    private GlobalizationManager globalizationManager = new GlobalizationManager();
     public static GlobalizationManager Globalization
     {
         get
@@ -75,7 +75,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 界面管理
     /// </summary>
-    private UIManager uiManager;
+    private UIManager uiManager = new UIManager();
     public static UIManager UI
     {
         get
@@ -87,7 +87,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 小窗管理
     /// </summary>
-    private BoxManager boxManager;
+    private BoxManager boxManager = new BoxManager();
     public static BoxManager Box
     {
         get
@@ -99,7 +99,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 数据池管理
     /// </summary>
-    private DataPool datapool;
+    private DataPool datapool = new DataPool();
     public static DataPool DataPool
     {
         get
@@ -111,7 +111,7 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 音频管理
     /// </summary>
-    private AudioManager audioManager;
+    private AudioManager audioManager = new AudioManager();
     public static AudioManager Audio
     {
         get
@@ -170,7 +170,7 @@ public class Game : MonoBehaviour
     private static void InitDataRecord()
     {
         AnalyticsManager.Instance.RecordEvent("2");
-        AnalyticsManager.Instance.RecordUserData_ByString(BallGameDefine.UNIQUEID, string.Empty);
+        AnalyticsManager.Instance.RecordUserData_ByString(BallGameDefine.UUID, string.Empty);
     }
 
     /// <summary>
@@ -198,12 +198,10 @@ public class Game : MonoBehaviour
     /// </summary>
     private void InitManager()
     {
-        // The manager fields are never assigned in the shown code, so these calls need them set
-        // before Awake runs.
         datapool.Init();
         audioManager.Init();
         // Background music starts at startup, at the shared SoundVolume.
-        audioManager.PlayMusic(BallGameDefine.SoundName.Music_Background.ToString(), 1f, BallGameDefine.SoundVolume);
+        audioManager.PlayMusic(BallGameDefine.SoundName.Music_Background.ToString(), 1f, BallGameDefine.Music_BackGroundScale);
         OutLog.Init("ball game");
     }
 
@@ -244,9 +242,9 @@ public class Game : MonoBehaviour
             eventManager.Update();
         }
 
-        if (datapool != null && datapool.Updater != null)
+        if (datapool != null && datapool.m_LifeMng != null)
         {
-            datapool.Updater.Update();
+            datapool.m_LifeMng.Update();
         }
 
         // isQuitGame blocks repeat exit dialogs while the key is held; it clears one second later.
@@ -291,7 +289,7 @@ public class Game : MonoBehaviour
         }
         else
         {
-            Umeng.Analytics.onResume(BallGameDefine.umeng_key, BallGameDefine.ChannelEnum.Mobogenie.ToString());
+            Umeng.Analytics.onResume(BallGameDefine.AppID, BallGameDefine.ChannelEnum.Mobogenie.ToString());
         }
     }
 

@@ -11,7 +11,7 @@ public class GameConfig : MonoBehaviour
     public Camera gameBallCamera;
     public Camera uiBallCamera;
 
-    public GameObject gameEnableGameObject;
+    public GameObject gameBackGround;
 
     public Transform setupPartTransform;
     public Transform mergingPartTransform;
@@ -25,4 +25,14 @@ public class GameConfig : MonoBehaviour
     public GameObject playerPrefab;
     public Transform playerPlaceTransform;
     public Transform extraTransform;
+
+    public Transform _Windows;
+    public Transform _Widgets;
+    public Transform _Boxes;
+    public GameObject PopupMask;
+    public Transform _EffectSamples;
+    public Transform propsAnimRoot;
+    public Transform mMapRoot;
+    public Transform mBarrier;
+    public Transform animation_recycle;
 }

@@ -25,14 +25,14 @@ public class GemShopCell : MonoBehaviour
         m_Tab_ShopID = id;
         Tab_Shop info = DataPool.GetShopTab((BallGameDefine.ShopTabItem)m_Tab_ShopID);
       
-        lbFreeValue.text = "¥ " + float.Parse(info.Price).ToString("f2");
+        lbFreeValue.text = "¥ " + float.Parse(info.price_RMB).ToString("f2");
        
-        lbCount.text = "X" + info.BuyNum.ToString();
+        lbCount.text = "X" + info.number.ToString();
 
 
-        if (info.FreeNum > 0)
+        if (info.discount > 0)
         {
-            lbFreeCount.text = "X" + info.FreeNum.ToString();
+            lbFreeCount.text = "X" + info.discount.ToString();
             goFreeLabel.SetActive(true);
         }
         else
@@ -40,15 +40,15 @@ public class GemShopCell : MonoBehaviour
             goFreeLabel.SetActive(false);
         }
 
-        spIcon.spriteName = info.Icon;
+        spIcon.spriteName = info.icon;
         spIcon.MakePixelPerfect();
     }
 
     void OnIconClick(GameObject go)
     {
-        GameObject cellDetaial = Game.ࠋ.ShowUIItem(UINames.BuyConfirm);
+        GameObject cellDetaial = Game.UI.ShowUIItem(UINames.BuyConfirm);
 
-        cellDetaial.transform.parent = GetComponentInParent<ShopWidget>().tl;
+        cellDetaial.transform.parent = GetComponentInParent<ShopWidget>().root;
         cellDetaial.transform.localPosition = Vector3.zero;
         cellDetaial.transform.localScale = Vector3.one;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Framework.Data;
 using BallGame;
-using BallGameDefine;
+using static BallGameDefine;
 using Framework;
 using Framework.Event;
 
@@ -99,13 +99,13 @@ public class GiftBagWidget : BaseWidget
                 daoJuItemsObject.SetActive(true);
 
                 tShop = DataPool.GetShopTab(shopTabItem);
-                tGift = DataTable.GetGiftByID(tShop.aby + (int)propsType);
+                tGift = DataTable.GetGiftByID(tShop.item_id + (int)propsType);
 
                 tItem = DataTable.GetItemByID(tGift.GetItemIDbyIndex(0));
-                firstItemSprite.spriteName = tItem.abs;
+                firstItemSprite.spriteName = tItem.sIcon;
 
                 tItem = DataTable.GetItemByID(tGift.GetItemIDbyIndex(1));
-                secondItemSprite.spriteName = tItem.abs;
+                secondItemSprite.spriteName = tItem.sIcon;
 
                 firstItemCount.text = tGift.GetItemNumbyIndex(0).ToString();
                 secondItemCount.text = tGift.GetItemNumbyIndex(1).ToString();
@@ -157,7 +157,7 @@ public class GiftBagWidget : BaseWidget
         }
 
 
-        nameLabel.text = Game.ace.GetWord(DataPool.GetShopTab(shopTabItem).abz);				//名字
+        nameLabel.text = Game.Globalization.GetWord(DataPool.GetShopTab(shopTabItem).name);				//名字
     }
 
     void ConnectChinaMobileHE(GameObject arg_1)
@@ -167,7 +167,7 @@ public class GiftBagWidget : BaseWidget
         tGoodID = DataPool.GetPayGoodID(shopTabItem);
 
         Game.Log("Buy GoodID = " + tGoodID);
-        CarrierIAPManager.zr.Pay(tGoodID, gameObject.name, "OnChinaMobileHEPayFinished");
+        CarrierIAPManager.Instance.Pay(tGoodID, gameObject.name, "OnChinaMobileHEPayFinished");
     }
 
     public void OnPayResult(string arg_)
@@ -204,7 +204,7 @@ public class GiftBagWidget : BaseWidget
 
     void ShowPayFailedNotice()
     {
-        Game.acf.ShowNoticeBox(Game.ace.GetWord(LanguageIDDefine.CarrierIAPFailed));
+        Game.Box.ShowNoticeBox(Game.Globalization.GetWord(LanguageIDDefine.CarrierIAPFailed));
         return;
     }
 
@@ -219,16 +219,16 @@ public class GiftBagWidget : BaseWidget
         GameObject tGainEffect;
 
         Game.Log("OnGetGiftFinished Success");
-        nGoodID = DataPool.GetShopTab(shopTabItem).aby;
+        nGoodID = DataPool.GetShopTab(shopTabItem).item_id;
         if (shopTabItem == ShopTabItem.GiftBag_DaoJu)
         {
             nGoodID += (int)propsType;
         }
         tGift = DataTable.GetGiftByID(nGoodID);
 
-        if (tGift.abl > 0)
+        if (tGift.nMoneyNum > 0)
         {
-            Game.acg.ࢣ += tGift.abl;
+            Game.DataPool.DiamondCount += tGift.nMoneyNum;
         }
 
         int i;
@@ -236,35 +236,35 @@ public class GiftBagWidget : BaseWidget
         {
             tProps = tGift.GetItemIDbyIndex(i);
             tPropsCount = tGift.GetItemNumbyIndex(i);
-            Game.acg.IncreaseProps((BallGamePropsType)tProps, tPropsCount);
+            Game.DataPool.IncreaseProps((BallGamePropsType)tProps, tPropsCount);
         }
 
         switch (giftBagType)
         {
             case GiftBagType.Android_NewPlayerBag:
-                PlayerPrefs.SetString(PlayerPrefsKeys.ࡹ, StringMyEncode.encode("WML"));
+                PlayerPrefs.SetString(PlayerPrefsKeys.AdsNewPlayerGift, StringMyEncode.encode("WML"));
                 break;
             case GiftBagType.Android_ShuangWanBag:
                 Game.Log(string.Empty);
                 break;
             case GiftBagType.Android_SurpriseBag:
-                PlayerPrefs.SetString(PlayerPrefsKeys.hi, StringMyEncode.encode("WML"));
+                PlayerPrefs.SetString(PlayerPrefsKeys.AdsSurpriseGiftBag, StringMyEncode.encode("WML"));
                 break;
             case GiftBagType.iOS_SurpriseBag:
-                PlayerPrefs.SetString(PlayerPrefsKeys.ࡅ, StringMyEncode.encode("WML"));
+                PlayerPrefs.SetString(PlayerPrefsKeys.IosSurpriseGiftBag, StringMyEncode.encode("WML"));
                 break;
             default:
                 break;
         }
 
-        Game.acc.Fire(EventDefine.GiftBagOpend);
-        Game.ࠋ.CloseWidget();
+        Game.EventMgr.Fire(EventDefine.GiftBagOpend);
+        Game.UI.CloseWidget();
 
-        tGainEffect = Game.ࠋ.ShowUIItem(UINames.GainShow);
+        tGainEffect = Game.UI.ShowUIItem(UINames.GainShow);
 
-        tGainEffect.GetComponent<GainShow>().Init(DataPool.GetShopTab(shopTabItem).ࡓ, 1);
+        tGainEffect.GetComponent<GainShow>().Init(DataPool.GetShopTab(shopTabItem).icon, 1);
 
-        tGainEffect.transform.parent = Game.ࢂ.ࢉ;
+        tGainEffect.transform.parent = Game.Config._Widgets;
         tGainEffect.transform.localPosition = Vector3.zero;
         tGainEffect.transform.localScale = Vector3.one;
     }
@@ -275,7 +275,7 @@ public class GiftBagWidget : BaseWidget
         string strForceShopJump = "";
         ShopWidget tShopScene = null;
 
-        Game.ࠋ.CloseWidget();
+        Game.UI.CloseWidget();
 
         bFromString = false;
         strForceShopJump = Umeng.Analytics.GetConfigParamForKey("EnableShopJump");
@@ -290,7 +290,7 @@ public class GiftBagWidget : BaseWidget
         if (giftBagType == GiftBagType.Android_ShuangWanBag
             || (giftBagType == GiftBagType.iOS_ChuangGuan && bFromString))
         {
-            tShopScene = Game.ࠋ.ShowWidget(UINames.ShopWidget) as ShopWidget;
+            tShopScene = Game.UI.ShowWidget(UINames.ShopWidget) as ShopWidget;
             tShopScene.Init(ShopWidget.ShopType.Gem_Shop);
         }
     }

@@ -2,7 +2,6 @@ using UnityEngine;
 using Framework.Data;
 using System.Collections.Generic;
 using BallGame;
-using BallGameDefine;
 
 /// <summary>
 /// Goal popup for one level: shows up to three ball-type icons, the three target scores and the
@@ -41,7 +40,7 @@ public class GoalWidget : BaseWidget
     {
         List<BallGameType> types = null;
         List<int> targetScores = null;
-        types = BallGameTypeManager.GetGameTypeListByLevelID(levelData.levelID);
+        types = BallGameTypeManager.GetGameTypeListByLevelID(levelData.LevelIndex);
         // Three or more types use the three-icon row, exactly two use the two-icon row, anything
         // else the single icon; an empty list throws on types[0].
         if (types.Count >= 3)
@@ -64,7 +63,7 @@ public class GoalWidget : BaseWidget
         }
 
         // Expects at least three scores, one per star, indexed 0..2 in the loop below.
-        targetScores = DataPool.GetLevelThreeStarScore(levelData.levelID);
+        targetScores = DataPool.GetLevelThreeStarScore(levelData.LevelIndex);
 
         for (int i = 0; i < 3; i++)
         {
@@ -76,26 +75,26 @@ public class GoalWidget : BaseWidget
 
         // starNum lights stars cumulatively: 2 shows stars 0 and 1, values above 3 still show only
         // three.
-        if (levelData.starNum >= 1)
+        if (levelData.StarCount >= 1)
         {
             stars[0].SetActive(true);
         }
-        if (levelData.starNum >= 2)
+        if (levelData.StarCount >= 2)
         {
             stars[1].SetActive(true);
         }
-        if (levelData.starNum >= 3)
+        if (levelData.StarCount >= 3)
         {
             stars[2].SetActive(true);
         }
 
-        desc.text = BallGameTypeManager.GetTypeIntroText(levelData.levelID, types);
-        title.text = string.Format(Game.language.GetWord(LanguageIDDefine.GoalWidgetTitle), levelData.levelID.ToString());
+        desc.text = BallGameTypeManager.GetTypeIntroText(levelData.LevelIndex, types);
+        title.text = string.Format(Game.Globalization.GetWord(LanguageIDDefine.GoalWidgetTitle), levelData.LevelIndex.ToString());
     }
 
     void OnOK(GameObject go)
     {
-        Game.widget.CloseWidget();
+        Game.UI.CloseWidget();
     }
 
     void OnStart(GameObject go) 
@@ -103,8 +102,8 @@ public class GoalWidget : BaseWidget
         // The popup is closed before the game is initialised, so the widget close happens first.
         OnOK(null);
         // The level id is stored encoded under the local level key before the level starts.
-        PlayerPrefs.SetString(PlayerPrefsKeys.LOCAL_LEVEL_KEY, StringMyEncode.encode(levelData.levelID.ToString()));
-        BallGameManager.instance.InitGame(levelData.levelID, false);
+        PlayerPrefs.SetString(PlayerPrefsKeys.LastEnterLevel, StringMyEncode.encode(levelData.LevelIndex.ToString()));
+        BallGameManager.Instance.InitGame(levelData.LevelIndex, false);
     }
 
     BallGameDefine.RewardType GetRewardType() 

@@ -27,7 +27,7 @@ public class GuideWidget : BaseWidget {
         // With no guide entry for the id the step counts as done at once and nothing is shown.
         if (guideInfo == null)
         {
-            BallGameManager.instance.mGuideManager.OnGuideBallSaved();
+            BallGameManager.Instance.mGuideManager.OnGuideBallSaved();
             return;
         }
 
@@ -37,7 +37,7 @@ public class GuideWidget : BaseWidget {
         bool enable = false;
         // Buttons only take clicks, and the tip only shows, when the current step has no guide
         // balls left.
-        if (BallGameManager.instance.mGuideManager.GetCurrentStepGuideBallCount() <= 0)
+        if (BallGameManager.Instance.mGuideManager.GetCurrentStepGuideBallCount() <= 0)
         {
             enable = true;
         }
@@ -45,18 +45,18 @@ public class GuideWidget : BaseWidget {
         button.collider.enabled = enable;
         tip.gameObject.SetActive(enable);
 
-        if (guideInfo.type == 1)
+        if (guideInfo.nType == 1)
         {
             btn.SetActive(true);
-            text.text = Game.language.GetWord(guideInfo.langid);
-            background.spriteName = guideInfo.picname;
-            transform.localPosition = new Vector3(guideInfo.deltaX, guideInfo.deltaY, transform.localPosition.z);
+            text.text = Game.Globalization.GetWord(guideInfo.nLanguage);
+            background.spriteName = guideInfo.sResource;
+            transform.localPosition = new Vector3(guideInfo.nPosX, guideInfo.nPosY, transform.localPosition.z);
         }
         else
         {
             // The picture is loaded from UITextures by name, sized to its pixels and centred in
             // the camera.
-            Texture texture = Game.m_resourceManager.LoadTexture("UITextures/" + guideInfo.picname);
+            Texture texture = Game.ResourceMgr.LoadTexture("UITextures/" + guideInfo.sResource);
             photoBackground.mainTexture = texture;
             photoBackground.MakePixelPerfect();
             gameObject.AddComponent<CenterInCamera>();
@@ -73,11 +73,11 @@ public class GuideWidget : BaseWidget {
 
     void DisEnableGuide(GameObject go) 
     {
-        BallGameManager.instance.mGuideManager.OnGuideBallSaved();
+        BallGameManager.Instance.mGuideManager.OnGuideBallSaved();
     }
 
     void OnClickBtn(GameObject go)
     {
-        BallGameManager.instance.mGuideManager.OnGuideBallSaved();
+        BallGameManager.Instance.mGuideManager.OnGuideBallSaved();
     }
 }

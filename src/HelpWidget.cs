@@ -17,6 +17,6 @@ public class HelpWidget : BaseWidget
 
     void CloseHelpWidget(GameObject go) 
     {
-		Game.widget.CloseWidget();
+		Game.UI.CloseWidget();
     }
 }

@@ -13,19 +13,19 @@ public class MapLevelInit : MonoBehaviour
         Tab_FubenArea fubenAreaInfo=DataTable.GetFubenAreaByID(areaid);
 
         #region  iter_all_level_initial
-        for (int levelindex = fubenAreaInfo.StartLevel; levelindex <= fubenAreaInfo.EndLevel; levelindex++)
+        for (int levelindex = fubenAreaInfo.cityidbegin; levelindex <= fubenAreaInfo.cityidend; levelindex++)
         {
             Tab_FubenCity fuben= DataTable.GetFubenCityByID(levelindex);
 
             //init level icon
-            GameObject level_icon = Game.ࡠ.LoadWidget(UINames.BallGameLevel.ToString());
+            GameObject level_icon = Game.ResourceMgr.LoadWidget(UINames.BallGameLevel.ToString());
             level_icon.name = levelindex.ToString();
             level_icon.transform.parent = goLevelNode.transform;
-            level_icon.transform.localPosition =new Vector3(fuben.OffsetX,fuben.OffsetY,1);
+            level_icon.transform.localPosition =new Vector3(fuben.PosX,fuben.PosY,1);
             level_icon.transform.localScale = Vector3.one;
 
             //init levelInfomation
-            Framework.Data.LevelData level = Game.acg.jp.GetLevelByIndex(levelindex);
+            Framework.Data.LevelData level = Game.DataPool.m_LevelDataManager.GetLevelByIndex(levelindex);
 
             if (level == null)
             {
@@ -35,7 +35,7 @@ public class MapLevelInit : MonoBehaviour
             {
                 level_icon.GetComponent<BallGameLevel>().InitNotOpen(levelindex);
             }
-            else if (levelindex == Framework.Data.LevelDataManager.GetLastLevel() && level.LevelStar <= 0)
+            else if (levelindex == Framework.Data.LevelDataManager.GetLastLevel() && level.StarCount <= 0)
             {
                 level_icon.GetComponent<BallGameLevel>().InitSOS(levelindex, level);
             }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Framework.Data;
-using BallGameDefine;
 
 /// <summary>
 /// Builds one map region: a locked look when unfinished, or the region's content prefab once
@@ -23,12 +22,12 @@ public class MapRegion : MonoBehaviour
 		
 		if (!isFinished)
 		{
-			Region_Back.GetComponent<UISprite>().spriteName = data.RegionBack;
-			Region_Yellow.GetComponent<UISprite>().spriteName = data.RegionYellow;
+			Region_Back.GetComponent<UISprite>().spriteName = data.img;
+			Region_Yellow.GetComponent<UISprite>().spriteName = data.jointimg;
 			return;
 		}
 		
-		GameObject go = Game.ResourceManager.LoadPrefab(data.RegionContent);
+		GameObject go = Game.ResourceMgr.LoadPrefab(data.prefabimg);
 		go.transform.parent = Region_Refer;
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localScale = Vector3.one;

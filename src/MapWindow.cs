@@ -60,9 +60,9 @@ public class MapWindow : BaseWindow {
 		UIEventListener.Get (chuangGuanPack).onClick = DebugGiftBag;
 		UIEventListener.Get (iosSurprisePack).onClick = DebugGiftBag;
 
-        Game.eventManager.RegisterEventHandler(EventDefine.BallGameLifeChanged, OnBallLifeChanged);
-        Game.eventManager.RegisterEventHandler(EventDefine.DiamondCountChanged, OnDiamondChanged);
-        Game.eventManager.RegisterEventHandler(EventDefine.GiftBagOpend, OnGiftBagOpend);
+        Game.EventMgr.RegisterEventHandler(EventDefine.BallGameLifeChanged, OnBallLifeChanged);
+        Game.EventMgr.RegisterEventHandler(EventDefine.DiamondCountChanged, OnDiamondChanged);
+        Game.EventMgr.RegisterEventHandler(EventDefine.GiftBagOpend, OnGiftBagOpend);
 
 	}
 
@@ -75,7 +75,7 @@ public class MapWindow : BaseWindow {
         InitGiftBag();
         InitMapRegions();
         ResetLife();
-        DiamondText.text = Game.gameConfigManager.Diamond.ToString();
+        DiamondText.text = Game.DataPool.DiamondCount.ToString();
     }
 
     void InitGiftBag()
@@ -94,20 +94,20 @@ public class MapWindow : BaseWindow {
         // A stored purchase record that does not decode to the marker value reopens the double
         // pack once, and then the record is removed. Without a purchase record, the new-player
         // flag does the same thing once.
-        if (PlayerPrefs.HasKey(PlayerPrefsKeys.PURCHASED_GIFT))
+        if (PlayerPrefs.HasKey(PlayerPrefsKeys.AdsShuangWanGift))
         {
-            string boughtGift = PlayerPrefs.GetString(PlayerPrefsKeys.PURCHASED_GIFT);
+            string boughtGift = PlayerPrefs.GetString(PlayerPrefsKeys.AdsShuangWanGift);
             boughtGift = StringMyEncode.deEncode(boughtGift);
             if (boughtGift != "WML")
             {
                 DebugGiftBag(richFriendDouble);
-                PlayerPrefs.DeleteKey(PlayerPrefsKeys.PURCHASED_GIFT);
+                PlayerPrefs.DeleteKey(PlayerPrefsKeys.AdsShuangWanGift);
             }
         }
-        else if (PlayerPrefs.HasKey(PlayerPrefsKeys.NEW_PLAYER_GIFTMODE))
+        else if (PlayerPrefs.HasKey(PlayerPrefsKeys.ShowAdsShuangWan))
         {
             DebugGiftBag(richFriendDouble);
-            PlayerPrefs.DeleteKey(PlayerPrefsKeys.NEW_PLAYER_GIFTMODE);
+            PlayerPrefs.DeleteKey(PlayerPrefsKeys.ShowAdsShuangWan);
         }
 
         // At level 10 the new-player pack pops up automatically, only while its button is shown,
@@ -116,12 +116,12 @@ public class MapWindow : BaseWindow {
         {
             // Any open widget is closed even when the pack was already shown and the method
             // returns early.
-            Game.uiManager.CloseWidget();
-            if (PlayerPrefs.HasKey(PlayerPrefsKeys.LEVEL10_GIFT_SHOWN))
+            Game.UI.CloseWidget();
+            if (PlayerPrefs.HasKey(PlayerPrefsKeys.NewPlayerGiftShowDate))
             {
                 return;
             }
-            PlayerPrefs.SetString(PlayerPrefsKeys.LEVEL10_GIFT_SHOWN, StringMyEncode.encode("WML"));
+            PlayerPrefs.SetString(PlayerPrefsKeys.NewPlayerGiftShowDate, StringMyEncode.encode("WML"));
             DebugGiftBag(rightGiftBtn);
         }
 
@@ -131,7 +131,7 @@ public class MapWindow : BaseWindow {
 
     void ResetLife()
     {
-        int life = Game.gameConfigManager.m_UserData.GetLife();
+        int life = Game.DataPool.m_LifeMng.GetLife();
 
         for (int i = 0; i < mapLifeSprite.Length; ++i)
         {
@@ -148,15 +148,15 @@ public class MapWindow : BaseWindow {
 		DateTime firstLaunchTime;
 		string[] firstLaunchArr;
 
-        if (!PlayerPrefs.HasKey(PlayerPrefsKeys.GAME_FIRSTLAUNCH))
+        if (!PlayerPrefs.HasKey(PlayerPrefsKeys.ShowGiftBagDate))
         {
             firstLaunchTime = DateTime.Now;
             // The launch time is kept encoded as "Y-M-D-h-m-s" with no zero padding. The split on
             // '-' below depends on this exact order.
-            PlayerPrefs.SetString(PlayerPrefsKeys.GAME_FIRSTLAUNCH, StringMyEncode.encode(firstLaunchTime.Year + "-" + firstLaunchTime.Month + "-" + firstLaunchTime.Day + "-" + firstLaunchTime.Hour + "-" + firstLaunchTime.Minute + "-" + firstLaunchTime.Second));
+            PlayerPrefs.SetString(PlayerPrefsKeys.ShowGiftBagDate, StringMyEncode.encode(firstLaunchTime.Year + "-" + firstLaunchTime.Month + "-" + firstLaunchTime.Day + "-" + firstLaunchTime.Hour + "-" + firstLaunchTime.Minute + "-" + firstLaunchTime.Second));
         }
 
-		firstLaunchArr = StringMyEncode.deEncode(PlayerPrefs.GetString(PlayerPrefsKeys.GAME_FIRSTLAUNCH)).Split(new char[]{'-'});
+		firstLaunchArr = StringMyEncode.deEncode(PlayerPrefs.GetString(PlayerPrefsKeys.ShowGiftBagDate)).Split(new char[]{'-'});
 
         // A stored launch string that holds only year, month and day counts as ending at 23:59:59
         // of that day, so the countdown runs to the end of the third day after it.
@@ -190,7 +190,7 @@ public class MapWindow : BaseWindow {
                 giftTimers[0].SetActive(true);
                 TimerObject newPlayerGiftTimer = new TimerObject();
                 newPlayerGiftTimer.Init(BallGameDefine.TimerUnicode.Android_NewPlayer, giftTimers[0].GetComponent<UILabel>(), endTime, HideTimer);
-                Game.timerManager.AddTimer(newPlayerGiftTimer);
+                Game.TimerUpdator.AddTimer(newPlayerGiftTimer);
             }
 
             if (richFriendDouble.activeSelf)
@@ -198,7 +198,7 @@ public class MapWindow : BaseWindow {
                 giftTimers[1].SetActive(true);
                 TimerObject doubleGiftTimer = new TimerObject();
                 doubleGiftTimer.Init(BallGameDefine.TimerUnicode.Android_ShuangWan, giftTimers[1].GetComponent<UILabel>(), endTime, HideTimer);
-                Game.timerManager.AddTimer(doubleGiftTimer);
+                Game.TimerUpdator.AddTimer(doubleGiftTimer);
             }
 		}
 
@@ -206,12 +206,12 @@ public class MapWindow : BaseWindow {
 
         #region 节日礼包
         Tab_Shop festivalShop = DataPool.GetShopTab(BallGameDefine.ShopTabItem.GiftBag_Festival);
-        Tab_Gift festivalPack = DataTable.GetGiftByID(festivalShop.GiftID);
+        Tab_Gift festivalPack = DataTable.GetGiftByID(festivalShop.item_id);
         // LimitTime "-1" means the festival pack has no window. Otherwise it reads "M|D-M|D" as
         // start and end.
-        if (festivalPack.LimitTime != "-1")
+        if (festivalPack.sTime != "-1")
         {
-            string[] festivalPackArr = festivalPack.LimitTime.Split(new char[] { '-' });
+            string[] festivalPackArr = festivalPack.sTime.Split(new char[] { '-' });
             string[] startDate = festivalPackArr[0].Split(new char[]{'|'});
             string[] lastDay = festivalPackArr[1].Split(new char[]{'|'});
 
@@ -241,7 +241,7 @@ public class MapWindow : BaseWindow {
 
 	void OnDiamondChanged(EventDefine eventEnum, params object[] paramsList)
 	{
-        DiamondText.text = Game.gameConfigManager.Diamond.ToString();  
+        DiamondText.text = Game.DataPool.DiamondCount.ToString();  
 	}
 
     void OnDestroy()
@@ -250,9 +250,9 @@ public class MapWindow : BaseWindow {
         // The event manager may already be gone when the game is shutting down.
         if (Game.instance != null)
         {
-            Game.eventManager.UnregisterEventHandler(EventDefine.BallGameLifeChanged, OnBallLifeChanged);
-            Game.eventManager.UnregisterEventHandler(EventDefine.GiftBagOpend, OnGiftBagOpend);
-            Game.eventManager.UnregisterEventHandler(EventDefine.DiamondCountChanged, OnDiamondChanged);
+            Game.EventMgr.UnregisterEventHandler(EventDefine.BallGameLifeChanged, OnBallLifeChanged);
+            Game.EventMgr.UnregisterEventHandler(EventDefine.GiftBagOpend, OnGiftBagOpend);
+            Game.EventMgr.UnregisterEventHandler(EventDefine.DiamondCountChanged, OnDiamondChanged);
         }
     }
 
@@ -269,7 +269,7 @@ public class MapWindow : BaseWindow {
         // The area after the last one opens once the last level passes the midpoint of its area.
         // For example, with levels 1 to 20 the sum is 21, so last level 11 gives 22 > 21 and opens
         // the next area, while level 10 gives 20 and does not.
-        if (lastLevel * 2 > lastArea.StartLevelID + lastArea.EndLevelID)
+        if (lastLevel * 2 > lastArea.cityidbegin + lastArea.cityidend)
         {
             showNextArea = true;
         }
@@ -278,13 +278,13 @@ public class MapWindow : BaseWindow {
         // CreateMapRegion finds it by that name.
         for (int areaID = areaCount; areaID > 0; areaID--)
         {
-            Tab_FubenArea areaTab = DataTable.GetFubenAreaByID(areaCount);
+            Tab_FubenArea areaTab = DataTable.GetFubenAreaByID(areaID);
             if (areaTab == null)
             {
                 Game.LogError("Why Area Tab = null");
             }
 
-            GameObject region = Game.resourceManager.LoadWindow(UINames.MapRegion.ToString());
+            GameObject region = Game.ResourceMgr.LoadWindow(UINames.MapRegion.ToString());
             region.name = areaID.ToString();
             region.transform.parent = mapRegionContainer.transform;
             region.transform.localPosition = Vector3.zero;
@@ -327,9 +327,9 @@ public class MapWindow : BaseWindow {
         // the regions first.
         MapLevelInit initer = mapRegionContainer.transform.FindChild(areanID.ToString()).GetComponentInChildren<MapLevelInit>();
         
-		Transform target =  initer.toolTipRoot.transform.FindChild(targetLevelID.ToString()).GetComponent<BallGameLevel>().insertPicture;
+		Transform target =  initer.goLevelNode.transform.FindChild(targetLevelID.ToString()).GetComponent<BallGameLevel>().SosTransform;
 
-        GameObject picture = Game.resourceManager.LoadWidget(UINames.FBPicWidget.ToString());
+        GameObject picture = Game.ResourceMgr.LoadWidget(UINames.FBPicWidget.ToString());
 
 		// The picture slot is cleared immediately so that it holds exactly one picture.
 		while (target.childCount > 0)
@@ -343,7 +343,7 @@ public class MapWindow : BaseWindow {
         // With no texture passed, the widget keeps its default picture.
         if (thePicture != null)
         {
-            picture.GetComponent<FBPicWidget>().FBPicture.mainTexture = thePicture;
+            picture.GetComponent<FBPicWidget>().mPhotoTexture.mainTexture = thePicture;
         }
         return picture;
 	}
@@ -373,7 +373,7 @@ public class MapWindow : BaseWindow {
 	void OnGiftBagOpend(EventDefine eventEnum, params object[] paramsList)
 	{
 		// Each pack button stays hidden once its purchase key exists.
-		if(PlayerPrefs.HasKey(PlayerPrefsKeys.PURCHASED_NEW_PLAYER_GIFT))
+		if(PlayerPrefs.HasKey(PlayerPrefsKeys.AdsNewPlayerGift))
 		{
 			rightGiftBtn.SetActive(false);
 		}
@@ -382,7 +382,7 @@ public class MapWindow : BaseWindow {
 			rightGiftBtn.SetActive(true);
 		}
 
-		if(PlayerPrefs.HasKey(PlayerPrefsKeys.PURCHASED_SURPRISE_GIFT))
+		if(PlayerPrefs.HasKey(PlayerPrefsKeys.AdsSurpriseGiftBag))
 		{
 			surprisePack.SetActive(false);
 		}
@@ -396,41 +396,41 @@ public class MapWindow : BaseWindow {
 
 	void OnGemBuyBtnClicked(GameObject btn)
 	{
-		ShopWidget theShopWidget = (Game.uiManager.ShowWidget(UINames.ShopWidget, false) as ShopWidget);
+		ShopWidget theShopWidget = (Game.UI.ShowWidget(UINames.ShopWidget, false) as ShopWidget);
 		theShopWidget.Init(ShopWidget.ShopType.Gem_Shop);
 	}
 
 	void OnGotoPlayerGuide(GameObject go)
 	{
-		Game.uiManager.ShowWindow(UINames.StartWindow);
+		Game.UI.ShowWindow(UINames.StartWindow);
 	}
 
 	void OnPropBuyBtnClicked(GameObject btn)
 	{
-		ShopWidget theShopWidget = Game.uiManager.ShowWidget(UINames.ShopWidget, false) as ShopWidget;
+		ShopWidget theShopWidget = Game.UI.ShowWidget(UINames.ShopWidget, false) as ShopWidget;
 		theShopWidget.Init(ShopWidget.ShopType.Prop_Shop);
 	}
 
 	void OnBagBtnClicked(GameObject btn)
 	{
-		BagWidget theBagWidget = Game.uiManager.ShowWidget(UINames.BagWidget, false) as BagWidget;
+		BagWidget theBagWidget = Game.UI.ShowWidget(UINames.BagWidget, false) as BagWidget;
 		theBagWidget.Init();
 	}
 
 	void OpenAddLifeWidget(GameObject btn)
 	{
-		AddLifeWidget theAddLifeWidget = Game.uiManager.ShowWidget(UINames.AddLifeWidget, false) as AddLifeWidget;
+		AddLifeWidget theAddLifeWidget = Game.UI.ShowWidget(UINames.AddLifeWidget, false) as AddLifeWidget;
 		theAddLifeWidget.Init();
 	}
 
     void OpenHelpWidget(GameObject go)
     {
-        Game.uiManager.ShowWidget(UINames.Helpwidget, false);
+        Game.UI.ShowWidget(UINames.Helpwidget, false);
     }
 
     void OnOpenSettingWidget(GameObject go)
     {
-        Game.uiManager.ShowWidget(UINames.SettingWidget, false);
+        Game.UI.ShowWidget(UINames.SettingWidget, false);
     }
 
     /// <summary>
@@ -439,7 +439,7 @@ public class MapWindow : BaseWindow {
     /// </summary>
     void DebugGiftBag (GameObject obj)
 	{
-        Game.uiManager.CloseWidget();
+        Game.UI.CloseWidget();
 		GiftBagWidget.GiftBagType theType = GiftBagWidget.GiftBagType.Android_NewPlayerBag;
         bool fromTimer = false;
         
@@ -478,7 +478,7 @@ public class MapWindow : BaseWindow {
 		{
 			theType = GiftBagWidget.GiftBagType.iOS_SurpriseBag;
         }
-        GiftBagWidget theGiftWidget = Game.uiManager.ShowWidget(UINames.GiftBagWidget, false) as GiftBagWidget;
+        GiftBagWidget theGiftWidget = Game.UI.ShowWidget(UINames.GiftBagWidget, false) as GiftBagWidget;
         theGiftWidget.Init(theType, fromTimer);
     }
 }

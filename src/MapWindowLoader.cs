@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Framework.Data;
-using BallGameDefine;
 
 public class MapWindowLoader : MonoBehaviour 
 {
@@ -39,15 +38,15 @@ public class MapWindowLoader : MonoBehaviour
 				continue;
 			}
 			if (init == null) continue;
-			if (init._normalLevel.transform.childCount > 0)
+			if (init.goLevelNode.transform.childCount > 0)
 			{
-				if (!init._normalLevel.activeInHierarchy)
+				if (!init.goLevelNode.activeInHierarchy)
 				{
 					init.Show();
 				}
 				continue;
 			}
-			init._normalLevel.SetActive(true);
+			init.goLevelNode.SetActive(true);
 			init.Init(i);
 		}
 	}
@@ -55,7 +54,7 @@ public class MapWindowLoader : MonoBehaviour
 	public void OnDragFinished()
 	{
 		// Scroll offset in map spacings; the grid moves vertically, so y is used despite the name.
-		float curX = Mathf.Abs(_mapGrid.transform.localPosition.y) / BallGameDefine.ConStantDefine.MapSpace;
+		float curX = Mathf.Abs(_mapGrid.transform.localPosition.y) / BallGameDefine.MapSpace;
 		
 		int centerArea = Mathf.RoundToInt(curX) + 1;
 		int startArea = centerArea - 1;

@@ -20,6 +20,6 @@ public class NoticeBox : MonoBehaviour
 
     void OnClickBtn(GameObject go) 
     {
-        Game.box.CloseBox();
+        Game.Box.CloseBox();
     }
 }

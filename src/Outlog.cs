@@ -56,7 +56,7 @@ public class OutLog : MonoBehaviour {
 		GameObject go = new GameObject( "OutLog" );
 		OutLog debug = go.AddComponent<OutLog>();
 		GameObject.DontDestroyOnLoad( debug.gameObject );		
-        go.transform.parent = Game._Scene.transform;
+        go.transform.parent = Game.Instance.transform;
 	}
 
 	/// <summary>

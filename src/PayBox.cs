@@ -33,7 +33,7 @@ public class PayBox : MonoBehaviour {
 			confirmCallBack ();
 
         }
-		Game.box.CloseBox();
+		Game.Box.CloseBox();
     }
 
     void OnClickBtnCancel(GameObject go)
@@ -43,7 +43,7 @@ public class PayBox : MonoBehaviour {
 			cancelCallBack ();
 		}
 
-		Game.box.CloseBox();
+		Game.Box.CloseBox();
 	
     }
 }

@@ -29,6 +29,16 @@ public class PlayerPrefsKeys
 	public static readonly string LevelStars;
 	public static readonly string ShowGiftBagDate;
 	public static readonly string ShowAdsShuangWan;
+	public static readonly string ORDER_KEY;
+	public static readonly string CURRENT_DIAMOND_COUNT;
+	public static readonly string LAST_DIAMOND_COUNT;
+	public static readonly string ACTIVITY_RECORD;
+	public static readonly string SHOW_SPECIAL_ITEM;
+	public static readonly string life;
+	public static readonly string EXIT_GUIDE_HAS_SHOW;
+	public static readonly string SECOND_GUIDE;
+	public static readonly string GAME_RESULT;
+	public static readonly string FailureCount;
 
 	/// <summary>
 	/// Reads BallGameDefine.UUID, so it also triggers BallGameDefine's static constructor. Changing
@@ -62,5 +72,15 @@ public class PlayerPrefsKeys
 		PlayerPrefsKeys.LevelStars = PlayerPrefsKeys.KeyPrefix + "lvs" + BallGameDefine.UUID;
 		PlayerPrefsKeys.ShowGiftBagDate = PlayerPrefsKeys.KeyPrefix + "sgbd" + BallGameDefine.UUID;
 		PlayerPrefsKeys.ShowAdsShuangWan = PlayerPrefsKeys.KeyPrefix + "sasw";
+		PlayerPrefsKeys.ORDER_KEY = PlayerPrefsKeys.KeyPrefix + "ok" + BallGameDefine.UUID;
+		PlayerPrefsKeys.CURRENT_DIAMOND_COUNT = PlayerPrefsKeys.KeyPrefix + "cd" + BallGameDefine.UUID + "c";
+		PlayerPrefsKeys.LAST_DIAMOND_COUNT = PlayerPrefsKeys.KeyPrefix + "ld" + BallGameDefine.UUID + "c";
+		PlayerPrefsKeys.ACTIVITY_RECORD = PlayerPrefsKeys.KeyPrefix + "ar" + BallGameDefine.UUID;
+		PlayerPrefsKeys.SHOW_SPECIAL_ITEM = PlayerPrefsKeys.KeyPrefix + "ssi" + BallGameDefine.UUID;
+		PlayerPrefsKeys.life = PlayerPrefsKeys.KeyPrefix + "lf" + BallGameDefine.UUID;
+		PlayerPrefsKeys.EXIT_GUIDE_HAS_SHOW = PlayerPrefsKeys.KeyPrefix + "egs" + BallGameDefine.UUID;
+		PlayerPrefsKeys.SECOND_GUIDE = PlayerPrefsKeys.KeyPrefix + "sg" + BallGameDefine.UUID;
+		PlayerPrefsKeys.GAME_RESULT = PlayerPrefsKeys.KeyPrefix + "gr" + BallGameDefine.UUID;
+		PlayerPrefsKeys.FailureCount = PlayerPrefsKeys.KeyPrefix + "fc" + BallGameDefine.UUID;
 	}
 }

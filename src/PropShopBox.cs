@@ -1,7 +1,6 @@
 using UnityEngine;
 using Framework.Data;
 using Framework.Event;
-using BallGameDefine;
 using BallGame;
 
 public class PropShopBox : MonoBehaviour 
@@ -32,14 +31,14 @@ public class PropShopBox : MonoBehaviour
 		itemTab = DataTable.GetItemByID(AvailaceItemID);
 		shopTab = DataPool.GetShopTab((BallGameDefine.ShopTabItem)AvailaceItemID);
 		
-		Pic.spriteName = itemTab.Icon;
+		Pic.spriteName = itemTab.sIcon;
 		
-		TextLabel.text = Game.LanguageManager.GetWord(itemTab.Describe);
-		NumLabel2.text = Game.LanguageManager.GetWord(itemTab.Name);
+		TextLabel.text = Game.Globalization.GetWord(itemTab.nDescribe);
+		NumLabel2.text = Game.Globalization.GetWord(itemTab.nName);
 		
 		// Default count is what the player's gems can pay for, held to 1..10; with too few gems it
 		// still starts at 1.
-		num = Game.PlayerData.Gem / shopTab.CostOfEachTimes;
+		num = Game.DataPool.DiamondCount / shopTab.price_diamond;
 		if (num > 10) num = 10;
 		else if (num <= 0) num = 1;
 		
@@ -49,7 +48,7 @@ public class PropShopBox : MonoBehaviour
 	private void LifeChange(int num)
 	{
 		NumLabel.text = num.ToString();
-		CostLabel.text = (DataPool.GetShopTab((BallGameDefine.ShopTabItem)AvailaceItemID).CostOfEachTimes
+		CostLabel.text = (DataPool.GetShopTab((BallGameDefine.ShopTabItem)AvailaceItemID).price_diamond
 			* num).ToString();
 		IncreBtn.SetActive(true);
 		DecreBtn.SetActive(true);
@@ -85,20 +84,20 @@ public class PropShopBox : MonoBehaviour
 		
 		GameObject ui;
 		
-		if (Game.PlayerData.Gem >= cost)
+		if (Game.DataPool.DiamondCount >= cost)
 		{
-			Game.PlayerData.IncreaseProps((BallGamePropsType)AvailaceItemID, int.Parse(NumLabel.text));
+			Game.DataPool.IncreaseProps((BallGamePropsType)AvailaceItemID, int.Parse(NumLabel.text));
 
-			Game.PlayerData.Gem -= cost;
+			Game.DataPool.DiamondCount -= cost;
 			
-			Game.EventManager.Fire(EventDefine.BallGameLifeChanged);
+			Game.EventMgr.Fire(EventDefine.BallGameLifeChanged);
 			
-			ui = Game.UIManager.ShowUIItem(UINames.GainShow);
+			ui = Game.UI.ShowUIItem(UINames.GainShow);
 
 			// Bought count is recovered from the total cost, matching the count shown in the
 			// label.
-			ui.GetComponent<GainShow>().Init(DataTable.GetItemByID(AvailaceItemID).Icon, cost / DataPool.GetShopTab((BallGameDefine.ShopTabItem)AvailaceItemID).CostOfEachTimes);
-			ui.transform.parent = Game.UIRoot.PopupRoot;
+			ui.GetComponent<GainShow>().Init(DataTable.GetItemByID(AvailaceItemID).sIcon, cost / DataPool.GetShopTab((BallGameDefine.ShopTabItem)AvailaceItemID).price_diamond);
+			ui.transform.parent = Game.Config._Widgets;
 			ui.transform.localPosition = Vector3.zero;
 			ui.transform.localScale = Vector3.one;
 			
@@ -107,7 +106,7 @@ public class PropShopBox : MonoBehaviour
 		}
 		else 
 		{
-			Game.DialogManager.ShowPayBox(Game.LanguageManager.GetWord(30002), NoEnoughGem_OKCallback, NoEnoughGem_NoCallback);
+			Game.Box.ShowPayBox(Game.Globalization.GetWord(30002), NoEnoughGem_OKCallback, NoEnoughGem_NoCallback);
 		}
 	}
 	
@@ -123,8 +122,8 @@ public class PropShopBox : MonoBehaviour
 		}
 		else
 		{
-			Game.UIManager.CloseWidget();
-			widget = Game.UIManager.ShowWidget(UINames.ShopWidget, false) as ShopWidget;
+			Game.UI.CloseWidget();
+			widget = Game.UI.ShowWidget(UINames.ShopWidget, false) as ShopWidget;
 			widget.Init(ShopWidget.ShopType.Gem_Shop);
 		}
 	}
@@ -140,10 +139,10 @@ public class PropShopBox : MonoBehaviour
 	void OnDestroy()
 	{
 		// Hide the mask only when this box is the last popup left.
-		if (Game.UIRoot.PopupRoot.childCount == 1
-			&& Game.UIRoot.PopupRoot.GetChild(0).gameObject == this.gameObject)
+		if (Game.Config._Widgets.childCount == 1
+			&& Game.Config._Widgets.GetChild(0).gameObject == this.gameObject)
 		{
-			Game.UIRoot.PopupMask.SetActive(false);
+			Game.Config.PopupMask.SetActive(false);
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Framework.Data;
-using BallGameDefine;
 using BallGame;
 
 /// <summary>

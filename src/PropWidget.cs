@@ -34,26 +34,26 @@ public class PropWidget : BaseWidget
 				mBuyPropsCallBack = call;
 			priceLabel.text = Framework.Data.DataPool.GetDiamondPriceOfProps (propType).ToString();
 			var itemData = Framework.Data.DataTable.GetItemByID((int)propType);
-			icon.spriteName = itemData.abs;
-			name.text = Game.LanguageMgr.GetWord(itemData.abr);
-			priceText.text = Game.LanguageMgr.GetWord(itemData.abt);
+			icon.spriteName = itemData.sIcon;
+			name.text = Game.Globalization.GetWord(itemData.nName);
+			priceText.text = Game.Globalization.GetWord(itemData.nDescribe);
 		}
 		 
 		private void OnClickBuyProps(GameObject obj){
 			mBuyPropsCallBack = null;
-			Game.PopToolManager.CloseWidget ();
+			Game.UI.CloseWidget ();
 		}
 
 		private void OnClickBuyProps2(GameObject obj){
 			//余额不足
-			if (int.Parse (priceLabel.text) > Game.UserData.totalDiamondCount) {
-				Game.GlobalNoticeBox.ShowNoticeBox (Game.LanguageMgr.GetWord(30002));
+			if (int.Parse (priceLabel.text) > Game.DataPool.DiamondCount) {
+				Game.Box.ShowNoticeBox (Game.Globalization.GetWord(30002));
 				return;
 			}
 			//扣钻石
-			Game.UserData.totalDiamondCount -= int.Parse (priceLabel.text);
+			Game.DataPool.DiamondCount -= int.Parse (priceLabel.text);
 			//传递购买对象
-			Game.UserData.IncreaseProps (mPropType, 1);
+			Game.DataPool.IncreaseProps (mPropType, 1);
 			AnalyticsTool.PropsType type;
 			// Any type other than bomb or color is recorded as a cross power-up.
 			if (mPropType == BallGame.BallGamePropsType.Props_Bomb) {

@@ -12,11 +12,11 @@ public class PropsAddTime : PropsBase
     //播放道具动画，使用道具时间轴
     public override void BeginUse()
     {
-        Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Props_AddTime);
+        Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Props_AddTime);
         // Adds 5 to the extra time through the data manager.
-        BallGameManager.Instance.dataManager.BuyExtraTimes(5);
+        BallGameManager.Instance.mBallGameData.BuyExtraTimes(5);
         // No balls are chosen, so the UI is told at once that the animation has finished.
-        BallGameManager.Instance.uiManager.AnimPlayFinished();
+        BallGameManager.Instance.mPropsManager.AnimPlayFinished();
     }
 
     //获得目标ball
@@ -37,13 +37,13 @@ public class PropsAddTime : PropsBase
     public override void PlayAnim()
     {
         // The right-hand view is hidden while the effect plays over the countdown.
-        BallGameManager.Instance.gameUI.rightView.SetActive(false);
-        GameObject effect = BallGameManager.Instance.effectManager.CreateEffect(BallGame.EffectType.AddTimePropEffect);
-        effect.transform.parent = BallGameManager.Instance.gameTopUI.advertiseAddTime.transform;
-        BallGameManager.Instance.gameTopUI.advertiseAddTime.SetActive(true);
+        BallGameManager.Instance.window.mPropsBar.SetActive(false);
+        GameObject effect = BallGameManager.Instance.mFactory.CreateEffect(BallGame.EffectType.AddTimePropEffect);
+        effect.transform.parent = BallGameManager.Instance.window.mStepEffectRoot.transform;
+        BallGameManager.Instance.window.mStepEffectRoot.SetActive(true);
         // The effect is placed on the countdown label, under the advertise-time object, which is
         // shown first.
-        effect.transform.position = BallGameManager.Instance.gameTopUI.countDownLabel.transform.position;
+        effect.transform.position = BallGameManager.Instance.window.mCurrentStep.transform.position;
         effect.transform.localScale = Vector3.one;
         CoroutineTools ct = effect.AddComponent<CoroutineTools>();
         // The coroutine helper calls back once the effect's own duration has passed, passing the
@@ -55,7 +55,7 @@ public class PropsAddTime : PropsBase
         // The effect is destroyed here rather than recycled, and only after that is the props-used
         // event fired.
         Object.DestroyImmediate(effect as GameObject);
-        Game.messageCenterComponent.Fire(EventDefine.BallGameOnPropsUsed);
+        Game.EventMgr.Fire(EventDefine.BallGameOnPropsUsed);
     }
     public override bool IsAutoUse()
     {

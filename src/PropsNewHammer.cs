@@ -10,20 +10,20 @@ public class PropsNewHammer : PropsBase
 {
     public override void BeginUse()
     {
-        foreach (BallObjectBase base2 in base.m_ballAimList)
+        foreach (BallObjectBase base2 in base._aimBallList)
         {
             if (base2 != null)
             {
                 if (base2 is JellyCube)
                 {
-                    GameObject effect = BallGameManager.Instance.ballGameResource.GetEffect(EffectType.UsePropEffect, null);
+                    GameObject effect = BallGameManager.Instance.mFactory.GetEffect(EffectType.UsePropEffect, null);
                     // The world position is set as a local position on an unparented effect, which
                     // only lines up while the effect has no parent.
                     effect.transform.localPosition = base2.gameObject.transform.position;
                 }
                 else if (base2 is GeneralBall)
                 {
-                    (base2 as GeneralBall).destroyEffectType = EffectType.UsePropEffect;
+                    (base2 as GeneralBall).Effect = EffectType.UsePropEffect;
                 }
                 base2.IsSaved(SaveCauseFactor.PropsNewHammer);
             }
@@ -32,9 +32,9 @@ public class PropsNewHammer : PropsBase
 
     public override List<BallObjectBase> GetAimBallList()
     {
-        List<BallObjectBase> blockInSceneByType = BallGameManager.Instance.ballGameCtrl.GetBlockInSceneByType<JellyCube>();
+        List<BallObjectBase> blockInSceneByType = BallGameManager.Instance.mBallGameData.GetBlockInSceneByType<JellyCube>();
         // Blocks come first, so the animation in PlayAnim lands on a block when any exist.
-        blockInSceneByType.AddRange(BallGameManager.Instance.ballGameCtrl.GetBlockInSceneByType<IceCube>());
+        blockInSceneByType.AddRange(BallGameManager.Instance.mBallGameData.GetBlockInSceneByType<IceCube>());
         List<Type> ballList = new List<Type> {
             typeof(CrossBall),
             typeof(BombBall),
@@ -42,7 +42,7 @@ public class PropsNewHammer : PropsBase
             typeof(ColorBall)
         };
         // Special balls are excluded so they are not destroyed by this item.
-        blockInSceneByType.AddRange(BallGameManager.Instance.ballGameCtrl.GetBallInSpawnExceptTypeList(ballList));
+        blockInSceneByType.AddRange(BallGameManager.Instance.mBallGameData.GetBallInSpawnExceptTypeList(ballList));
         return blockInSceneByType;
     }
 
@@ -54,11 +54,11 @@ public class PropsNewHammer : PropsBase
 
     public override void PlayAnim()
     {
-        GameObject gameObject = BallGameManager.Instance.ballGameResource.CreatePropsAnim(BallGamePropsAnims.Game_chuizi);
-        gameObject.transform.parent = Game.uiManager.propsAnimRoot;
+        GameObject gameObject = BallGameManager.Instance.mFactory.CreatePropsAnim(BallGamePropsAnims.Game_chuizi);
+        gameObject.transform.parent = Game.Config.propsAnimRoot;
         // Maps the target from the game camera into the UI camera, since the animation lives under
         // the UI root.
-        Vector3 position = UtilityTools.ConvertWorldPosByCamera(Game.uiManager.gameCamera, Game.uiManager.uiCamera, base.m_ballAimList[0].transform.position);
+        Vector3 position = UtilityTools.ConvertWorldPosByCamera(Game.Config.gameBallCamera, Game.Config.uiBallCamera, base._aimBallList[0].transform.position);
         gameObject.transform.position = new Vector3(position.x, position.y, -8f);
         // Scaled to 0.01 to fit UI units; z stays 1.
         gameObject.transform.localScale = new Vector3(0.01f, 0.01f, 1f);

@@ -14,32 +14,32 @@ public class PropsRefresh : PropsBase
     public override void AutoUse()
     {
         // Targets are gathered here because no selection step fills them for auto use.
-        base.m_ballAimList = this.GetAimBallList();
+        base._aimBallList = this.GetAimBallList();
         base.BeforeUse();
     }
 
     public override void BeginUse()
     {
-        Game.soundManager.PlaySound(BallGameDefine.SoundName.Sound_Props_Refresh);
-        for (int i = 0; i < base.m_ballAimList.Count; i++)
+        Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Props_Refresh);
+        for (int i = 0; i < base._aimBallList.Count; i++)
         {
-            if (base.m_ballAimList[i] == null)
+            if (base._aimBallList[i] == null)
             {
                 continue;
             }
             // Checks the game object as well, since a destroyed ball can remain in the list.
-            if (base.m_ballAimList[i].gameObject == null)
+            if (base._aimBallList[i].gameObject == null)
             {
                 continue;
             }
             // Random.Range with ints excludes the upper bound, so the colour values are 1 to 5.
-            BallGameManager.Instance.ballGameResource.ChangeGeneralBallColor(base.m_ballAimList[i].gameObject, (ObjectColor)UnityEngine.Random.Range(1, 6));
+            BallGameManager.Instance.mFactory.ChangeGeneralBallColor(base._aimBallList[i].gameObject, (ObjectColor)UnityEngine.Random.Range(1, 6));
         }
-        BallGameManager.Instance.gameUIOverlay.AnimPlayFinished();
+        BallGameManager.Instance.mPropsManager.AnimPlayFinished();
     }
 
     public override List<BallObjectBase> GetAimBallList() => 
-        BallGameManager.Instance.ballGameCtrl.GetBallInSpawnByType<BallObjectBase>(typeof(GeneralBall));
+        BallGameManager.Instance.mBallGameData.GetBallInSpawnByType<BallObjectBase>(typeof(GeneralBall));
 
     public override int GetMyTabID() => 
         1;
@@ -49,8 +49,8 @@ public class PropsRefresh : PropsBase
 
     public override void PlayAnim()
     {
-        GameObject obj2 = BallGameManager.Instance.ballGameResource.CreateEffect(EffectType.RefreshPropEffect);
-        obj2.transform.parent = BallGameManager.Instance.uIRoot.grid;
+        GameObject obj2 = BallGameManager.Instance.mFactory.CreateEffect(EffectType.RefreshPropEffect);
+        obj2.transform.parent = BallGameManager.Instance.mBallGameSceneManager.goMainGameWindow.transform;
         CoroutineTools tools = obj2.AddComponent<CoroutineTools>();
         // Destroys the effect and fires the used event once the effect's duration has elapsed.
         tools.Init(new CoroutineTools.CoroutineDelegate(OnEffectFinished), UtilityTools.GetEffectDuaration(obj2), obj2);
@@ -59,6 +59,6 @@ public class PropsRefresh : PropsBase
     private void OnEffectFinished(UnityEngine.Object obj)
     {
         UnityEngine.Object.DestroyImmediate(obj as GameObject);
-        Game.eventManager.Fire(Framework.Event.EventDefine.BallGameOnPropsUsed);
+        Game.EventMgr.Fire(Framework.Event.EventDefine.BallGameOnPropsUsed);
     }
 }

@@ -23,25 +23,25 @@ public class SettingWidget : BaseWidget {
         {
 			// The "close" overlay shows while audio is on, so its active state is the inverse of
 			// the closed flag.
-			musicCloseObj.SetActive(!Game.audioManager.IsClose);
-			soundCloseObj.SetActive(!Game.audioManager.SoundClose);
+			musicCloseObj.SetActive(Game.Audio.EnableMusic);
+			soundCloseObj.SetActive(Game.Audio.EnableSound);
 			// Minor is cast to int before printing, so a minor of 5 with major 1 shows as "1.5".
 			version.text = BallGameDefine.BallGameVersionMajor + "." + ((int)BallGameDefine.BallGameVersionMinor).ToString();
         }
 
 		private void OnClickClose(GameObject obj){
-			Game.PopToolManager.CloseWidget ();
+			Game.UI.CloseWidget ();
 		}
 
 		private void OnClickMusic(GameObject obj){
 			// Toggling writes the flag first and then redraws from it, keeping overlay and setting
 			// in step.
-			Game.audioManager.IsClose = !Game.audioManager.IsClose;
-			musicCloseObj.SetActive(!Game.audioManager.IsClose);
+			Game.Audio.EnableMusic = !Game.Audio.EnableMusic;
+			musicCloseObj.SetActive(Game.Audio.EnableMusic);
 		}
 
 		private void OnClickSound(GameObject obj){
-			Game.audioManager.SoundClose = !Game.audioManager.SoundClose;
-			soundCloseObj.SetActive(!Game.audioManager.SoundClose);
+			Game.Audio.EnableSound = !Game.Audio.EnableSound;
+			soundCloseObj.SetActive(Game.Audio.EnableSound);
 		}
 }

@@ -26,10 +26,10 @@ public partial class ShopWidget : BaseWidget {
 			UIEventListener.Get (closeBtn).onClick = OnClickClose;
 			UIEventListener.Get(propBtn).onClick = OnClickTab;
 			UIEventListener.Get(gemBtn).onClick = OnClickTab;
-			GameMoney.text = Game.UserData.totalDiamondCount.ToString();
+			GameMoney.text = Game.DataPool.DiamondCount.ToString();
 			// Registered here and removed in OnDestroy, so the label follows gem changes only
 			// while the panel exists.
-			Game.ThreadEvent.RegisterEventHandler (EventDefine.DiamondCountChanged, onDiamondCountChange);
+			Game.EventMgr.RegisterEventHandler (EventDefine.DiamondCountChanged, onDiamondCountChange);
 
 		}
 
@@ -70,8 +70,19 @@ public partial class ShopWidget : BaseWidget {
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void InitPropShop(){
+			// Each prop entry is named by its item id and opens the gem purchase box for that item.
+			PropShopCell[] cells = propPanel.GetComponentsInChildren<PropShopCell> (true);
+			for (int i = 0; i < cells.Length; i++) {
+				int id = int.Parse (cells[i].name);
+				cells[i].Init (Framework.Data.DataTable.GetItemByID (id).sIcon, Game.DataPool.GetPropsCountByType ((BallGame.BallGamePropsType)id));
+				UIEventListener.Get (cells[i].gameObject).onClick = MoreCoins;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void MoreCoins(GameObject obj){
-			var _widget = Game.PopToolManager.ShowUIItem (UINames.PropShopBox);
+			var _widget = Game.UI.ShowUIItem (UINames.PropShopBox);
 			// The box is parented under root and reset to zero position and unit scale so it sits
 			// at the root's origin.
 			_widget.transform.parent = root;
@@ -81,18 +92,18 @@ public partial class ShopWidget : BaseWidget {
 			_widget.GetComponent<PropShopBox>().Init(int.Parse(obj.name));
 		}
 		private void onDiamondCountChange(EventDefine eventDefine,object[] parameters){
-			GameMoney.text = Game.UserData.totalDiamondCount.ToString();
+			GameMoney.text = Game.DataPool.DiamondCount.ToString();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnClickClose(GameObject obj){
-			Game.PopToolManager.BackToBeforeWidget ();
+			Game.UI.BackToBeforeWidget ();
 		}
 
 		/**销毁UI面板的时候解除事件绑定*/
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void OnDestroy ()
 		{
-			Game.ThreadEvent.UnregisterEventHandler(EventDefine.DiamondCountChanged,onDiamondCountChange);
+			Game.EventMgr.UnregisterEventHandler(EventDefine.DiamondCountChanged,onDiamondCountChange);
 		}
 }

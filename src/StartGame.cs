@@ -6,6 +6,6 @@ public class StartGame : MonoBehaviour {
         // Touching both singletons forces their creation before the score service key is set.
         Game game = Game.Instance;
         CarrierIAPManager iapManager = CarrierIAPManager.Instance;
-        Social.SetAppKey(BallGameDefine.OpenScoreId);
+        Social.SetAppKey(BallGameDefine.AppID);
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using BallGame;
-using DG.Tweening;
 
 
 /// <summary>
@@ -15,25 +14,26 @@ public class TimeBall : BallBase
 	{
 		base.Init(objColor);
 		mTimeToAdd = timeToAdd;
-		mType = BallType.TimeBall;
-		mNodes.mImagePile.SetActive(true);
-		UtilityTools.SetBallGameSpriteRender(mNodes.mImagePile, "Time_" + timeToAdd.ToString());
+		CurrentBallType = BallType.TimeBall;
+		ObjectStruct.Label.SetActive(true);
+		ObjectStruct.Label.GetComponent<SpriteRenderer>().enabled = true;
+		UtilityTools.SetBallGameSpriteRender(ObjectStruct.Label, "Time_" + timeToAdd.ToString());
 		PlayBallSprite(mTimeToAdd);
 		// The handler stays registered until OnDestroy, so every live time ball ticks on each
 		// update.
-		Game.acc.RegisterEventHandler(Framework.Event.EventDefine.BallGameTimesUpdated, OnTimeUpdate);
+		Game.EventMgr.RegisterEventHandler(Framework.Event.EventDefine.BallGameTimesUpdated, OnTimeUpdate);
 	}
 
 	private void PlayBallSprite(int symbol = 0)
 	{
 		// Recycling the first child is expected to detach it; each pass must lower childCount or
 		// this loop never ends.
-		while (0 < mNodes.mAnimRoot.childCount)
+		while (0 < ObjectStruct.TriggerTranslate.childCount)
 		{
-			BallGameManager.Instance.m_gameAnimManager.RecycleAnim(mNodes.mAnimRoot.GetChild(0).gameObject);
+			BallGameManager.Instance.mAnimationRecycle.RecycleAnim(ObjectStruct.TriggerTranslate.GetChild(0).gameObject);
 		}
-		GameObject obj = BallGameManager.Instance.m_GameResourceManager.GetHumanAnimator("shizhong");
-		obj.transform.parent = mNodes.mAnimRoot;
+		GameObject obj = BallGameManager.Instance.mFactory.GetHumanAnimator("shizhong");
+		obj.transform.parent = ObjectStruct.TriggerTranslate;
 		obj.transform.localPosition = Vector3.zero;
 		obj.transform.localScale = Vector3.one;
 		// Counts above 5 play state "1" and 5 or less play "2", so a ball starting at 6 switches
@@ -62,12 +62,12 @@ public class TimeBall : BallBase
 
 	protected override void SaveSelf()
 	{
-		BallGameManager.Instance.m_Stage.OnTimeBallSaved();
+		BallGameManager.Instance.mBallGameData.OnTimeBallSaved();
 	}
 
 	protected override void SaveImpact()
 	{
-		GameObject effectObj = BallGameManager.Instance.m_GameResourceManager.GetEffect(mEffectType);
+		GameObject effectObj = BallGameManager.Instance.mFactory.GetEffect(Effect);
 		effectObj.transform.localPosition = gameObject.transform.position;
 		effectObj.transform.position -= Vector3.forward;
 		DestroySelf();
@@ -75,21 +75,21 @@ public class TimeBall : BallBase
 
 	public override void IsSelected()
 	{
-		if (!mIsClicked)
+		if (!Selected)
 		{
-			BallGameManager.Instance.m_Stage.RemoveBallFromSelectedList(this);
+			BallGameManager.Instance.mBallGameData.RemoveBallFromSelectedList(this);
 		}
 		else
 		{
-			BallGameManager.Instance.m_Stage.PauserBall = true;
-			BallGameManager.Instance.m_Stage.AddBallToSelectedList(this);
+			BallGameManager.Instance.mBallGameData.HasSpecialBallSelected = true;
+			BallGameManager.Instance.mBallGameData.AddBallToSelectedList(this);
 		}
 	}
 
 	public void OnTimeUpdate(Framework.Event.EventDefine message, object[] args)
 	{
 		// A hidden number sprite marks a ball that has already run out, so later ticks do nothing.
-		if (!mNodes.mImagePile.GetComponent<SpriteRenderer>().enabled)
+		if (!ObjectStruct.Label.GetComponent<SpriteRenderer>().enabled)
 		{
 			return;
 		}
@@ -102,7 +102,7 @@ public class TimeBall : BallBase
 		// At zero the failure is raised once and the sprite is not updated to "Time_0".
 		if (0 >= mTimeToAdd)
 		{
-			mNodes.mImagePile.GetComponent<SpriteRenderer>().enabled = false;
+			ObjectStruct.Label.GetComponent<SpriteRenderer>().enabled = false;
 			BallGameManager.Instance.GameQuitWithStatus(BallGameStatus.TimeBallFailure);
 			return;
 		}
@@ -116,13 +116,13 @@ public class TimeBall : BallBase
 		{
 			PlayerPrefs.SetInt(GetBallType().ToString() + "_Remain", PlayerPrefs.GetInt(GetBallType().ToString() + "_Remain") + 1);
 		}
-		UtilityTools.SetBallGameSpriteRender(mNodes.mImagePile, "Time_" + mTimeToAdd.ToString());
+		UtilityTools.SetBallGameSpriteRender(ObjectStruct.Label, "Time_" + mTimeToAdd.ToString());
 	}
 
 	// when this object destroy, it need to unregister the Event system too
 	public void OnDestroy()
 	{
-		Game.acc.UnregisterEventHandler(Framework.Event.EventDefine.BallGameTimesUpdated,OnTimeUpdate);
+		Game.EventMgr.UnregisterEventHandler(Framework.Event.EventDefine.BallGameTimesUpdated,OnTimeUpdate);
 	}
 	
 }

@@ -19,7 +19,7 @@ public class TimeWidget : BaseWidget {
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Update()
         {
-			int time = Game.UserData.HeartMgr.GetRemainSecond();
+			int time = Game.DataPool.m_LifeMng.GetRemainSecond();
 			if (time > 0) {
 				int min = time/60;
 				// For 125 seconds this gives 02:05; minutes are not capped, so 3600 seconds shows
@@ -34,7 +34,7 @@ public class TimeWidget : BaseWidget {
 		
 		//关闭事件
 		private void OnCloseUI(GameObject obj){
-			Game.PopToolManager.CloseWidget ();
+			Game.UI.CloseWidget ();
 		}
 
 		//花钻石加一条命
@@ -42,12 +42,12 @@ public class TimeWidget : BaseWidget {
 		{
             // Gems are only spent when the balance covers the full cost; otherwise a notice shows
             // and nothing changes.
-            if (Game.UserData.totalDiamondCount < BallGameDefine.oneLifeWasteDiamond) {
-				Game.GlobalNoticeBox.ShowNoticeBox (Game.LanguageMgr.GetWord(30002));
+            if (Game.DataPool.DiamondCount < BallGameDefine.oneLifeWasteDiamond) {
+				Game.Box.ShowNoticeBox (Game.Globalization.GetWord(30002));
 				return;
 			}
-			Game.UserData.totalDiamondCount -= BallGameDefine.oneLifeWasteDiamond;
-			Game.UserData.HeartMgr.AddLife (1);
+			Game.DataPool.DiamondCount -= BallGameDefine.oneLifeWasteDiamond;
+			Game.DataPool.m_LifeMng.AddLife (1);
 			OnCloseUI(null);
 
 		}

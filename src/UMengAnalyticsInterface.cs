@@ -35,7 +35,7 @@ public class UMengAnalyticsInterface : AnalyticsTool
     public override bool Init()
     {
         // The channel is sent as the enum's integer text, not its name.
-        Umeng.Analytics.StartWithAppKeyAndChannelId(BallGameDefine.UMENG_APPKEY, ((int)BallGameDefine.CHANNEL).ToString());
+        Umeng.Analytics.StartWithAppKeyAndChannelId(BallGameDefine.AppID, ((int)BallGameDefine.CurrentChannel).ToString());
         Umeng.Analytics.UpdateOnlineConfig();
         // Logging is turned off after startup, so SDK messages from startup itself may still
         // appear.

@@ -5,9 +5,6 @@ namespace BallGame
 {
     public class AnimationRecycle
     {
-        /// <summary>
-        /// This must be assigned before any call, or every lookup below throws.
-        /// </summary>
         private Dictionary<string, List<GameObject>> _unUseAnimationDict
         {
             get
@@ -25,7 +22,7 @@ namespace BallGame
                 }
             }
         }
-        public Dictionary<string, List<GameObject>> _unuseAnimationList;
+        public Dictionary<string, List<GameObject>> _unuseAnimationList = new Dictionary<string, List<GameObject>>();
 
         public GameObject GetUnuseAnimObj(string animationName)
         {
@@ -62,7 +59,7 @@ namespace BallGame
         public GameObject CreateAnimObj(string animationName)
         {
             // use in simulator
-            var simulatorMatchNode = Game.Instance.game_field;
+            var simulatorMatchNode = Game.Config._EffectSamples;
             // A template under the game field takes priority over the resource prefab.
             var animPrefab = simulatorMatchNode.FindChild(animationName);
             if (animPrefab != null)
@@ -72,7 +69,7 @@ namespace BallGame
                 animObj.SetActive(true);
                 return animObj;
             }
-            return Game.ResourceLoader.LoadPrefab("BallGame/Animator/" + animationName);
+            return Game.ResourceMgr.LoadPrefab("BallGame/Animator/" + animationName);
         }
 
         public void RecycleAnim(GameObject animObj)
@@ -87,7 +84,7 @@ namespace BallGame
 
             animObj.SetActive(false);
             // Parked copies sit under the recycle node at its origin until reused.
-            animObj.transform.parent = Game.Instance.animation_recycle;
+            animObj.transform.parent = Game.Config.animation_recycle;
             animObj.transform.localPosition = Vector3.zero;
 
             _unUseAnimationDict[animObj.name].Add(animObj);

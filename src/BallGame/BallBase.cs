@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using SDK.Lib;
 using BallGame;
 
 namespace BallGame
@@ -43,11 +42,11 @@ namespace BallGame
             }
             if (ObjectStruct != null)
             {
-                UtilityTools.SetBallGameSpriteRender(ObjectStruct.zp, ((BallIcon)CurrentColor).ToString() + "_mask");
+                UtilityTools.SetBallGameSpriteRender(ObjectStruct.Mask, ((BallIcon)CurrentColor).ToString() + "_mask");
             }
         }
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public override void RefreshHighLight()
+        public void RefreshHighLight()
         {
             if (Selected)
             {
@@ -59,8 +58,8 @@ namespace BallGame
                 {
                     // The highlight is created only on first selection; after that it is merely
                     // re-enabled.
-                    HighLightObject = BallGameManager.ࠉ.hs.CreateHighLight();
-                    HighLightObject.transform.parent = ObjectStruct.zn;
+                    HighLightObject = BallGameManager.Instance.mFactory.CreateHighLight();
+                    HighLightObject.transform.parent = ObjectStruct.EffectRoot;
                     // Local z of -1 places the highlight in front of the ball.
                     HighLightObject.transform.localPosition = new Vector3(0, 0, -1);
                 }
@@ -89,8 +88,8 @@ namespace BallGame
             {
                 return;
             }
-            GameObject effect = BallGameManager.ࠉ.hs.CreateEffect(EffectType.TwinkleEffect);
-            effect.transform.parent = ObjectStruct.zn;
+            GameObject effect = BallGameManager.Instance.mFactory.CreateEffect(EffectType.TwinkleEffect);
+            effect.transform.parent = ObjectStruct.EffectRoot;
             effect.transform.localPosition = Vector3.zero;
             effect.transform.localScale = Vector3.one;
             StartCoroutine(TwinkleAndSaveCoroutine(cause));
@@ -103,7 +102,7 @@ namespace BallGame
             // Only general balls play the break sound, and only when the save was not automatic.
             if (this is GeneralBall && cause != SaveCauseFactor.AutoSave)
             {
-                Game.ࢼ.PlaySound(BallGameDefine.SoundName.Sound_Ball_Broken);
+                Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Broken);
             }
             IsSaved(cause);
         }

@@ -32,6 +32,12 @@ namespace BallGame
 		
 		public int obstacleDefense;
 		
+		public bool IsPlaying = false;					// 游戏进行中
+		
+		public int lastFiredBall = -1;					// 上次蔓延火焰的火焰球ID
+		
+		public int modelIns = -1;						// 火焰块点燃小球时的火焰等级
+		
 		int cityId = 0;						//当前城市ID
 		
 		public int cityIdGet{
@@ -165,7 +171,7 @@ namespace BallGame
 			{
 				return;
 			}
-			if(BallGameManager.instance.b_IsGuideMode)
+			if(BallGameManager.Instance.mIsGuideLevel)
 			{
 				return;
 			}
@@ -176,6 +182,7 @@ namespace BallGame
 				bool b_HasNeighbour = false;
 				for(int j = this.ballsInSelect.Count - 1; j >= 0; j--)
 				{
+					compareDis = BallGameDefine.BallGeneralSize;
 					if(i == j)
 					{
 						continue;
@@ -200,7 +207,7 @@ namespace BallGame
 				}
 				if(b_HasNeighbour == false)
 				{
-					this.ballsInSelect[i].IsSelected = false;
+					this.ballsInSelect[i].Selected = false;
 				}
 			}
 		}
@@ -212,15 +219,15 @@ namespace BallGame
 		{
 			// In guide mode only guide balls are accepted, and only once fourClickNetIndex is
 			// above 1. Outside guide mode an empty selection always returns false.
-			var manager = BallGameManager.instance;
-			if(manager.b_IsGuideMode)
+			var manager = BallGameManager.Instance;
+			if(manager.mIsGuideLevel)
 			{
-				if(!manager.guideManager.CheckBallIsGuideBall(ballSelected))
+				if(!manager.mGuideManager.CheckBallIsGuideBall(ballSelected))
 				{
 					return false;
 				}
 				
-				if((int)manager.guideManager.fourClickNetIndex <= 1)
+				if((int)manager.mGuideManager.CurrGuideState <= 1)
 				{
 					return false;
 				}
@@ -251,7 +258,7 @@ namespace BallGame
 				{
 					return true;
 				}
-				if(ballSelected.BallColor == GetSelectedBallColor())
+				if(ballSelected.CurrentColor == GetSelectedBallColor())
 				{
 					return true;
 				}
@@ -272,7 +279,7 @@ namespace BallGame
 		{
 			// Returns true, clearing the selection and closing the box, only when the pointer is
 			// at least BallTouchSize from every live selected ball.
-			if(BallGameManager.instance.b_IsGuideMode)
+			if(BallGameManager.Instance.mIsGuideLevel)
 			{
 				return false;
 			}
@@ -320,7 +327,7 @@ namespace BallGame
 					this.ballsInSelect.Clear();
 					return;
 				}
-				this.ballsInSelect[i].IsSelected = false;
+				this.ballsInSelect[i].Selected = false;
 				
 				i--;
 			}
@@ -335,7 +342,7 @@ namespace BallGame
 			// Save rules: a single ball fires only if it is a bomb or a cross; two balls need a
 			// ColorBall among them; three or more always save. Nothing changes when an early
 			// return is taken.
-			var group = BallGameManager.instance;
+			var group = BallGameManager.Instance;
 			
 			if(ballsInSelect.Count <= 0)
 			{
@@ -344,9 +351,9 @@ namespace BallGame
 			
 			// In props guide mode a single selected ball is handed to the guide instead of being
 			// saved.
-			if(ballsInSelect.Count == 1 && group.b_IsGuideMode && group.guideManager.IsPropsGuideMode())
+			if(ballsInSelect.Count == 1 && group.mIsGuideLevel && group.mGuideManager.IsPropsGuideMode())
 			{
-				group.guideManager.OnPropsGuideUseOn(ballsInSelect[0]);
+				group.mGuideManager.OnPropsGuideUseOn(ballsInSelect[0]);
 				return;
 			}
 			
@@ -366,9 +373,9 @@ namespace BallGame
 				}
 			}
 			
-			if(group.b_IsGuideMode)
+			if(group.mIsGuideLevel)
 			{
-				group.guideManager.OnGuideBallSaved();
+				group.mGuideManager.OnGuideBallSaved();
 			}
 			
 			// Captured before ConvertBallBySavedColorBall swaps selection entries. The move charge
@@ -382,7 +389,7 @@ namespace BallGame
 			if(colorBalls.Count >= 2)
 			{
 				// 多个存档球 收集界面上的全部小球
-				var container = group.BallGroup.ballSpawner.transform;
+				var container = group.mBallGameSceneManager.m_SpawnManager.transform;
 				for(int i = container.childCount - 1; i >= 0; i--)
 				{
 					var ball = container.GetChild(i).GetComponent<BallBase>();
@@ -394,13 +401,13 @@ namespace BallGame
 					{
 						continue;
 					}
-					group.ballSaver.PushBallToSave(ball , SaveCauseFactor.ColorBall , true);
+					group.mSaveManager.PushBallToSave(ball , SaveCauseFactor.ColorBall , true);
 				}
 				
 				var jellyCubes = GetJellyCubeByColor(ObjectColor.None);
 				for(int i = jellyCubes.Count - 1; i >= 0; i--)
 				{
-					group.ballSaver.PushBallToSaveImmediately(jellyCubes[i] , SaveCauseFactor.ColorBall);
+					group.mSaveManager.PushBallToSaveImmediately(jellyCubes[i] , SaveCauseFactor.ColorBall);
 				}
 			}
 			else if(colorBalls.Count == 1)
@@ -416,7 +423,7 @@ namespace BallGame
 				{
 					return;
 				}
-				colorBalls[0].TargetColor = selectedColor;
+				colorBalls[0].saveColor = selectedColor;
 			}
 			
 			// Triggering a lone bomb or cross costs no move. Every other save uses one.
@@ -427,7 +434,7 @@ namespace BallGame
 			
 			// Passes a copy of the list, so later changes to ballsInSelect do not alter what the
 			// saver holds.
-			group.ballSaver.SaveSelectedBall(new List<BallObjectBase>(ballsInSelect));
+			group.mSaveManager.SaveSelectedBall(new List<BallObjectBase>(ballsInSelect));
 		}
 		
 		/// <summary>
@@ -445,7 +452,7 @@ namespace BallGame
 			if(listComVertBomb.Count > 0)
 			{
 				// 把与炸弹相同颜色的小球全部转换为炸弹
-				var bombColor = listComVertBomb[0].BallColor;
+				var bombColor = listComVertBomb[0].CurrentColor;
 				List<BallObjectBase> sameColorBalls = this.GetBallInSpawnByColor(bombColor);
 				for(int i = sameColorBalls.Count - 1; i >= 0; i--)
 				{
@@ -481,7 +488,7 @@ namespace BallGame
 				{
 					crossType = CrossBallType.BigCross;
 				}
-				var crossColor = listComVertCross[0].BallColor;
+				var crossColor = listComVertCross[0].CurrentColor;
 				List<BallObjectBase> sameColorBalls = this.GetBallInSpawnByColor(crossColor);
 				for(int i = sameColorBalls.Count - 1; i >= 0; i--)
 				{
@@ -509,7 +516,7 @@ namespace BallGame
 			
 			if(spawnCount > 0)
 			{
-				BallGameManager.instance.BallGroup.ballSpawner.SpawnBallsByType(BallType.General , spawnCount , null);
+				BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.SpawnBallsByType(BallType.General , spawnCount , null);
 			}
 		}
 		
@@ -561,7 +568,7 @@ namespace BallGame
 		{
 			List<T> ballsRetBase = new List<T>();
 			
-			var container = BallGameManager.instance.BallGroup.ballSpawner.gameObject;
+			var container = BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.gameObject;
 			
 			var count = container.transform.childCount;
 			
@@ -589,7 +596,7 @@ namespace BallGame
 		{
 			List<BallObjectBase> ballsRetBase = new List<BallObjectBase>();
 			
-			var container = BallGameManager.instance.BallGroup.ballSpawner.gameObject;
+			var container = BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.gameObject;
 			
 			var count = container.transform.childCount;
 			
@@ -628,7 +635,7 @@ namespace BallGame
 			// spawner is expected to carry a BallObjectBase.
 			List<BallObjectBase> ballsRetBase = new List<BallObjectBase>();
 			
-			var container = BallGameManager.instance.BallGroup.ballSpawner.gameObject;
+			var container = BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.gameObject;
 			
 			var count = container.transform.childCount;
 			
@@ -638,7 +645,7 @@ namespace BallGame
 				
 				var childBall = child.GetComponent<BallObjectBase>();
 				
-				if(childBall.BallColor == color)
+				if(childBall.CurrentColor == color)
 				{
 					ballsRetBase.Add(childBall);
 				}
@@ -656,7 +663,7 @@ namespace BallGame
 			// regardless of colour.
 			List<BallObjectBase> ballsRetBase = new List<BallObjectBase>();
 			
-			var container = BallGameManager.instance.BallGroup.ObjContainerGet;
+			var container = BallGameManager.Instance.mBallGameSceneManager.goMapRoot;
 			
 			var count = container.transform.childCount;
 			
@@ -671,7 +678,7 @@ namespace BallGame
 					{
 						ballsRetBase.Add(childBall);
 					}
-					else if(childBall.BallColor == color)
+					else if(childBall.CurrentColor == color)
 					{
 						ballsRetBase.Add(childBall);
 					}
@@ -689,7 +696,7 @@ namespace BallGame
 			// Vector2.Distance drops z, so only the screen-plane distance counts.
 			List<IceCube> ballsRetBase = new List<IceCube>();
 			
-			var container = BallGameManager.instance.BallGroup.ObjContainerGet;
+			var container = BallGameManager.Instance.mBallGameSceneManager.goMapRoot;
 			
 			var count = container.transform.childCount;
 			
@@ -736,7 +743,7 @@ namespace BallGame
 		{
 			List<IceCube> ballsRetBase = new List<IceCube>();
 			
-			var container = BallGameManager.instance.BallGroup.ObjContainerGet;
+			var container = BallGameManager.Instance.mBallGameSceneManager.goMapRoot;
 			
 			var count = container.transform.childCount;
 			
@@ -768,7 +775,7 @@ namespace BallGame
 		{
 			List<BallObjectBase> ballsRetBase = new List<BallObjectBase>();
 			
-			var container = BallGameManager.instance.BallGroup.ObjContainerGet.transform;
+			var container = BallGameManager.Instance.mBallGameSceneManager.goMapRoot.transform;
 			
 			var count = container.childCount;
 			// Walks children from last to first, so the result is in reverse sibling order.
@@ -827,7 +834,7 @@ namespace BallGame
 				}
 				if((ball as ColorBall) == null)
 				{
-					return ball.BallColor;
+					return ball.CurrentColor;
 				}
 			}
 			return ObjectColor.None;
@@ -843,7 +850,7 @@ namespace BallGame
 		public GameObject ConvertBallTypeWithoutDestroy(GameObject ball_original , BallType typeConvertTo , ObjectColor colorConvertTo , int crossTypeToConvert= -1)
 		{
 			// Unlike ConvertBallType, this does not mark the original as saved.
-			return BallGameManager.instance.ballFactory.ConvertBall(ball_original , typeConvertTo , colorConvertTo , crossTypeToConvert);
+			return BallGameManager.Instance.mFactory.ConvertBall(ball_original , typeConvertTo , colorConvertTo , crossTypeToConvert);
 		}
 		
 		/// <summary>
@@ -877,7 +884,7 @@ namespace BallGame
 				return ball_original;
 			}
 			
-			var factory = BallGameManager.instance.ballFactory;
+			var factory = BallGameManager.Instance.mFactory;
 			GameObject otherBall = null;
 			switch(typeConvertTo)
 			{
@@ -1002,7 +1009,7 @@ namespace BallGame
 		{
 			// In score mode each general ball adds one point instead of being reported as a saved
 			// object.
-			if(BallGameManager.instance.b_IsScoreMode)
+			if(BallGameManager.Instance.mIsGameEnding)
 			{
 				this.fubenManager.AddScore(1);
 			}
@@ -1073,15 +1080,15 @@ namespace BallGame
 				if(this.iceBallIndexes == null || this.iceBallIndexes.Count <= 0)
 				{
 					iceBallIndexes = new List<int>();
-					if(cityData.IceBallOpen > 0)
+					if(cityData.IsHaveIceBall > 0)
 					{
-						string[] indexString = cityData.IceBallRadius.Split('|');
+						string[] indexString = cityData.IceBallType.Split('|');
 						for(int i = 0 ;i < indexString.Length ;i ++)
 						{
 							iceBallIndexes.Add(System.Int32.Parse(indexString[i]));
 						}
 					}
-					string[] indexString2 = cityData.IceBallExtraIndexes.Split('|');
+					string[] indexString2 = cityData.DropIceBallType.Split('|');
 					for(int i = 0 ;i < indexString2.Length ;i ++)
 					{
 						iceBallIndexes.Add(System.Int32.Parse(indexString2[i]));
@@ -1095,15 +1102,15 @@ namespace BallGame
 				if(this.timeBallIndexes == null || this.timeBallIndexes.Count <= 0)
 				{
 					timeBallIndexes = new List<int>();
-					if(cityData.TimeBallOpen > 0)
+					if(cityData.IsHaveBomb > 0)
 					{
-						string[] indexString = cityData.TimeBallRadius.Split('|');
+						string[] indexString = cityData.BombType.Split('|');
 						for(int i = 0 ;i < indexString.Length ;i ++)
 						{
 							timeBallIndexes.Add(System.Int32.Parse(indexString[i]));
 						}
 					}
-					string[] indexString2 = cityData.TimeBallExtraIndexes.Split('|');
+					string[] indexString2 = cityData.BombDropTimes.Split('|');
 					for(int i = 0 ;i < indexString2.Length ;i ++)
 					{
 						timeBallIndexes.Add(System.Int32.Parse(indexString2[i]));
@@ -1187,9 +1194,9 @@ namespace BallGame
 			// 10000 units.
 			BallObjectBase retBall = null;
 			
-			if(BallGameManager.instance.b_IsGuideMode)
+			if(BallGameManager.Instance.mIsGuideLevel)
 			{
-				var guideBalls = BallGameManager.instance.BallGroup.ballSpawner.guideBalls;
+				var guideBalls = BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.ach;
 				return guideBalls[guideBalls.Count - 1];
 			}
 			
@@ -1247,17 +1254,17 @@ namespace BallGame
 			if(b_NeedAutoSaveSpecialBalls)
 			{
 				Game.Log("NoTime But Need AutoSave " + needAutoSaveSpecialBalls.Count + " Special Balls");
-				Game.ins.PlaySound(BallGameDefine.SoundName.Sound_Ball_Bomb);
+				Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Bomb);
 				for(int k = needAutoSaveSpecialBalls.Count - 1 ;k >= 0 ; k--)
 				{
-					BallGameManager.instance.ballSaver.PushBallToSave(needAutoSaveSpecialBalls[k]  , SaveCauseFactor.NoTime , true);
+					BallGameManager.Instance.mSaveManager.PushBallToSave(needAutoSaveSpecialBalls[k]  , SaveCauseFactor.NoTime , true);
 				}
 			}
 			else
 			{
-				BallGameManager.instance.GameQuitWithStatus(BallGameStatus.NoTimes);
+				BallGameManager.Instance.GameQuitWithStatus(BallGameStatus.NoTimes);
 			}
-			Game.ECenter.Fire(Framework.Event.EventDefine.BallGameTimesUpdated);
+			Game.EventMgr.Fire(Framework.Event.EventDefine.BallGameTimesUpdated);
 		}
 		
 		
@@ -1267,7 +1274,7 @@ namespace BallGame
 		public int TotalTimesGet{
 			// Read from the table on every access: ClickTimes 20 plus 5 bought gives 25.
 			get{
-				return DataTable.GetFubenCityByID(cityIdGet).ClickTimes + extralTimes;
+				return DataTable.GetFubenCityByID(cityIdGet).Time + extralTimes;
 			}
 		}
 		/// <summary>
@@ -1299,7 +1306,7 @@ namespace BallGame
 				}
 			}
 			
-			Game.ECenter.Fire(Framework.Event.EventDefine.BallGameTimesUpdated);
+			Game.EventMgr.Fire(Framework.Event.EventDefine.BallGameTimesUpdated);
 		}
 		
 		/// <summary>
@@ -1309,9 +1316,9 @@ namespace BallGame
 		{
 			this.extralTimes += num;
 			
-			BallGameManager.instance.OnBuyTimes();
+			BallGameManager.Instance.OnBuyTimes();
 			
-			BallGameManager.instance.UIManager.TimesUpdate(Framework.Event.EventDefine.BallGameTimesUpdated , null);
+			BallGameManager.Instance.window.TimesUpdate(Framework.Event.EventDefine.BallGameTimesUpdated , null);
 		}
 		
 		/// <summary>
@@ -1321,7 +1328,7 @@ namespace BallGame
 		{
 			List<BallObjectBase> retList = new List<BallObjectBase>();
 			
-			var container = BallGameManager.instance.BallGroup.ballSpawner.gameObject;
+			var container = BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.gameObject;
 			
 			var count = container.transform.childCount;
 			
@@ -1354,16 +1361,16 @@ namespace BallGame
 			// and one move is used.
 			List<BallObjectBase> willSaved = new List<BallObjectBase>();
 			
-			var container = BallGameManager.instance.BallGroup.ballSpawner.gameObject;
+			var container = BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.gameObject;
 			
 			var specialBalls = GetSpecialBallList();
 			if(specialBalls.Count > 0)
 			{
 				// 优先触发特殊球
-				Game.ins.PlaySound(BallGameDefine.SoundName.Sound_Ball_Bomb);
+				Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Bomb);
 				foreach(var ball in specialBalls)
 				{
-					BallGameManager.instance.ballSaver.PushBallToSave(ball , SaveCauseFactor.AutoSave , true);
+					BallGameManager.Instance.mSaveManager.PushBallToSave(ball , SaveCauseFactor.AutoSave , true);
 				}
 				return;
 			}
@@ -1387,9 +1394,9 @@ namespace BallGame
 			
 			if(willSaved.Count <= 0)
 			{
-				if(BallGameManager.instance.BallGroup.ballSpawner.transform.childCount == 0)
+				if(GetBallInSpawnByColor(ObjectColor.None).Count == BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.transform.childCount)
 				{
-					BallGameManager.instance.BallGroup.ballSpawner.ReSpawnBall(ObjectColor.None);
+					BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.ReSpawnBall(ObjectColor.None);
 					return;
 				}
 				// Integer Random.Range excludes its upper bound, so colours 1 to 5 are drawn.
@@ -1405,10 +1412,10 @@ namespace BallGame
 			ObjectColor saveColor = GetMaxColorInBallList(willSaved);
 			if(saveColor == ObjectColor.None)
 			{
-				saveColor = willSaved[UnityEngine.Random.Range(0, willSaved.Count)].BallColor;
+				saveColor = willSaved[UnityEngine.Random.Range(0, willSaved.Count)].CurrentColor;
 			}
 			
-			Game.ins.PlaySound(BallGameDefine.SoundName.Sound_Ball_Broken);
+			Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Broken);
 			
 			for(int i = willSaved.Count - 1 ;i >= 0 ; i--)
 			{
@@ -1420,7 +1427,7 @@ namespace BallGame
 				{
 					continue;
 				}
-				if(willSaved[i].BallColor != saveColor)
+				if(willSaved[i].CurrentColor != saveColor)
 				{
 					continue;
 				}
@@ -1433,7 +1440,7 @@ namespace BallGame
 				{
 					continue;
 				}
-				BallGameManager.instance.ballSaver.PushBallToSave(willSaved[i] , SaveCauseFactor.AutoSave , true);
+				BallGameManager.Instance.mSaveManager.PushBallToSave(willSaved[i] , SaveCauseFactor.AutoSave , true);
 			}
 			
 			this.IncreaseTimes();
@@ -1494,19 +1501,19 @@ namespace BallGame
 			
 			foreach(var ball in panelList)
 			{
-				if(!firstStepCheck.ContainsKey(ball.BallColor))
+				if(!firstStepCheck.ContainsKey(ball.CurrentColor))
 				{
-					firstStepCheck.Add( ball.BallColor , 1);
+					firstStepCheck.Add( ball.CurrentColor , 1);
 				}
 				else
 				{
-					firstStepCheck[ball.BallColor] = firstStepCheck[ball.BallColor] + 1;
+					firstStepCheck[ball.CurrentColor] = firstStepCheck[ball.CurrentColor] + 1;
 				}
 				
-				if(maxNumInCatergory < firstStepCheck[ball.BallColor])
+				if(maxNumInCatergory < firstStepCheck[ball.CurrentColor])
 				{
-					maxNumInCatergory = firstStepCheck[ball.BallColor];
-					retColor = ball.BallColor;
+					maxNumInCatergory = firstStepCheck[ball.CurrentColor];
+					retColor = ball.CurrentColor;
 				}
 			}
 			
@@ -1514,64 +1521,41 @@ namespace BallGame
 		}
 		
 		/// <summary>
-		/// 获取冰块个数
+		/// 获取每批掉落的火焰球个数
 		/// </summary>
-		public int IcecubeNumberGet{
+		public int FireBallCount{
 			get{
-				return DataTable.GetFubenCityByID(cityIdGet).IceCubeNumber;
+				return DataTable.GetFubenCityByID(cityIdGet).FireBallNum;
 			}
 		}
 		
 		/// <summary>
-		/// 获取果冻个数
+		/// 获取每批掉落的冰球个数
 		/// </summary>
-		public int JellyCubeNumberGet{
+		public int IceBallCount{
 			get{
-				return DataTable.GetFubenCityByID(cityIdGet).JellyCubeNumber;
+				return DataTable.GetFubenCityByID(cityIdGet).IceBallBegin;
 			}
 		}
 		
 		/// <summary>
-		/// 获取特殊障碍个数
+		/// 获取每批掉落的时间球个数
 		/// </summary>
-		public int BarrierNumberGet{
+		public int TimeBallCount{
 			get{
 				var cityData = DataTable.GetFubenCityByID(cityIdGet);
-				if(cityData.BarrierOpen <= 0)
-				{
-					return 0;
-				}
-				return cityData.BarrierNumber;
+				return cityData.BombBegin;
 			}
 		}
 		
 		/// <summary>
-		/// 获取冻结障碍个数
+		/// 获取每批掉落的玻璃球个数
 		/// </summary>
-		public int FrozenNumberGet{
+		public int GlassBallCount{
 			get{
 				var cityData = DataTable.GetFubenCityByID(cityIdGet);
 				
-				if(cityData.FrozenOpen <= 0)
-				{
-					return 0;
-				}
-				return cityData.FrozenNumber;
-			}
-		}
-		
-		/// <summary>
-		/// 获取冰块包裹果冻障碍个数
-		/// </summary>
-		public int IcecubeWithJellyNumberGet{
-			get{
-				var cityData = DataTable.GetFubenCityByID(cityIdGet);
-				if(cityData.IceJellyOpen <= 0)
-				{
-					return 0;
-				}
-				
-				return cityData.IceJellyNumber;
+				return cityData.GlassBallBegin;
 			}
 		}
 		
@@ -1585,7 +1569,7 @@ namespace BallGame
 			// than an empty list.
 			var cityData = DataTable.GetFubenCityByID(cityIdGet);
 			
-			var copyMaps = cityData.BarrierMapRange;
+			var copyMaps = cityData.Barrier;
 			if(copyMaps == "-1" || copyMaps.Contains("|") == false)
 			{
 				return null;
@@ -1609,7 +1593,7 @@ namespace BallGame
 				// None.
 				for(int icon = 0 ; icon < 15 ; icon ++)
 				{
-					if(barrierID.Icon != ((BarrierIcon)icon).ToString())
+					if(barrierID.resource != ((BarrierIcon)icon).ToString())
 					{
 						continue;
 					}
@@ -1617,10 +1601,10 @@ namespace BallGame
 				}
 				retLList.Add(new BarrierDataMap
 				(
-					System.Single.Parse(barrierID.PosX),
-					System.Single.Parse(barrierID.PosY),
-					float.Parse(barrierID.Width),
-					float.Parse(barrierID.Height),
+					System.Single.Parse(barrierID.posx),
+					System.Single.Parse(barrierID.posy),
+					float.Parse(barrierID.posz),
+					float.Parse(barrierID.rotation),
 					iconBarrier
 				));
 			}
@@ -1647,56 +1631,56 @@ namespace BallGame
 			string[] iceRadius = new string[8]{string.Empty , string.Empty , string.Empty , string.Empty , string.Empty , string.Empty, string.Empty, string.Empty};
 			string[] iceDuration = new string[8]{string.Empty , string.Empty , string.Empty , string.Empty , string.Empty , string.Empty, string.Empty, string.Empty};
 			
-			if(cityData.Block0Open > 0)
+			if(cityData.IsHaveIce > 0)
 			{
-				iceYIndex[0] = cityData.Block0Y;
-				iceDuration[0] = cityData.Block0Duration;
-				iceRadius[0] = cityData.Block0Radius;
+				iceYIndex[0] = cityData.IcePosX;
+				iceDuration[0] = cityData.IcePosY;
+				iceRadius[0] = cityData.IceType;
 			}
-			if(cityData.Block1Open > 0)
+			if(cityData.IsHaveJelly > 0)
 			{
-				iceYIndex[1] = cityData.Block1Y;
-				iceDuration[1] = cityData.Block1Duration;
-				iceRadius[1] = cityData.Block1Radius;
+				iceYIndex[1] = cityData.JellyPosX;
+				iceDuration[1] = cityData.JellyPosY;
+				iceRadius[1] = cityData.JellyType;
 			}
-			if(cityData.IceBallOpen > 0)
+			if(cityData.IsHaveIceBall > 0)
 			{
-				iceYIndex[2] = cityData.IceBallY;
-				iceDuration[2] = cityData.IceBallDuration;
-				iceRadius[2] = cityData.IceBallRadius;
+				iceYIndex[2] = cityData.IceBallPosX;
+				iceDuration[2] = cityData.IceBallPosY;
+				iceRadius[2] = cityData.IceBallType;
 			}
-			if(cityData.Block3Open > 0)
+			if(cityData.IsHaveFireWall > 0)
 			{
-				iceYIndex[3] = cityData.Block3Y;
-				iceDuration[3] = cityData.Block3Duration;
+				iceYIndex[3] = cityData.FireWallPosX;
+				iceDuration[3] = cityData.FireWallPosY;
 			}
-			if(cityData.Block4Open > 0)
+			if(cityData.IsHavePutFireBall > 0)
 			{
-				iceYIndex[4] = cityData.Block4Y;
-				iceDuration[4] = cityData.Block4Duration;
+				iceYIndex[4] = cityData.FireBallPosX;
+				iceDuration[4] = cityData.FireBallPosY;
 			}
-			if(cityData.Block5Open > 0)
+			if(cityData.IsHaveGlassBall > 0)
 			{
-				iceYIndex[5] = cityData.Block5Y;
-				iceDuration[5] = cityData.Block5Duration;
+				iceYIndex[5] = cityData.GlassBallPosX;
+				iceDuration[5] = cityData.GlassBallPosY;
 			}
-			if(cityData.TimeBallOpen > 0)
+			if(cityData.IsHaveBomb > 0)
 			{
-				iceYIndex[6] = cityData.TimeBallY;
-				iceDuration[6] = cityData.TimeBallDuration;
-				iceRadius[6] = cityData.TimeBallRadius;
+				iceYIndex[6] = cityData.BombPosX;
+				iceDuration[6] = cityData.BombPosY;
+				iceRadius[6] = cityData.BombType;
 				
-				iceXIndex[6] = cityData.TimeBallX;
+				iceXIndex[6] = cityData.BombColor;
 			}
 			
-			if(cityData.PlayType == 3)
+			if(cityData.GravityType == 3)
 			{
-				if(cityData.ObstacleRadius != "-1")
+				if(cityData.GravityBallType != "-1")
 				{
 					
-					iceRadius[7] = cityData.ObstacleRadius;
-					iceYIndex[7] = cityData.ObstacleY;
-					iceDuration[7] = cityData.ObstacleDuration;
+					iceRadius[7] = cityData.GravityBallType;
+					iceYIndex[7] = cityData.GravityPosX;
+					iceDuration[7] = cityData.GravityPosY;
 					
 					// Side effect: obstacleDefense is the number of '|' separated obstacle radius
 					// entries, so "2|3|4" gives 3. It is only written when PlayType is 3 and

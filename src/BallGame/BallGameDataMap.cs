@@ -10,6 +10,15 @@ namespace BallGame
         public BallGame.BallMapObjType ObjType;
         public int Direct;
         public int ExtraParam;
+
+        public BlockDataMap(int row, int column, BallGame.BallMapObjType type, int typeOrColor, int x)
+        {
+            PosX = row;
+            PosY = column;
+            ObjType = type;
+            Direct = typeOrColor;
+            ExtraParam = x;
+        }
     }
 
     public class BarrierDataMap
@@ -22,5 +31,14 @@ namespace BallGame
         public float PosZ;
         public BallGame.BarrierIcon BarrierIcon;
         public float FloatReserve;
+
+        public BarrierDataMap(float x, float y, float z, float angle, BallGame.BarrierIcon icon)
+        {
+            PosX = x;
+            PosY = y;
+            PosZ = z;
+            FloatReserve = angle;
+            BarrierIcon = icon;
+        }
     }
 }

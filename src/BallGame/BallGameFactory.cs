@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using System.Resources;
 
 namespace BallGame
 {
@@ -53,7 +52,7 @@ namespace BallGame
                 ball = tempBall as BallBase;
                 // Converting to the same type and colour is logged and returns the ball unchanged,
                 // with no copy made.
-                if (ball.GetBallType() == Type && ball.BallColor == Color)
+                if (ball.GetBallType() == Type && ball.CurrentColor == Color)
                 {
                     Game.LogError("Type Color Equal Why Convert : " +Type);
                     return Ball;
@@ -88,7 +87,7 @@ namespace BallGame
                     Ball.AddComponent<FireBall>().Init();
                     // For fire balls the IceType argument carries the fire level, so the default
                     // of -1 is stored as is when the caller passes none.
-                    Ball.GetComponent<FireBall>().FireLevel = IceType;
+                    Ball.GetComponent<FireBall>().firedBallIndexID = IceType;
                     break;
                 case BallType.Bomb:
                     Ball.AddComponent<BombBall>().Init(Color);
@@ -125,7 +124,7 @@ namespace BallGame
             }
             // The converted ball keeps the ID of the ball it replaces, so the id counters do not
             // advance on conversion.
-            Ball.GetComponent<BallObjectBase>().ID = oldBall.ID;
+            Ball.GetComponent<BallObjectBase>().Index = oldBall.Index;
             GameObject.DestroyImmediate(oldBall.gameObject);
             oldBall = null;
             
@@ -163,12 +162,12 @@ namespace BallGame
         /// </summary>
         public GameObject CreateGeneralBall(ObjectColor Color)
         {
-            GameObject Ball = BallGameManager.Instance.UnuseBallSpool.GetUnUseBall();
+            GameObject Ball = BallGameManager.Instance.mBallRecycle.GetUnUseBall();
             Ball.AddComponent<GeneralBall>().Init(Color);
             // The counter goes up before it is used, so the first ball after a reset gets ID 1 and
             // the name "1". The same id is used as the object name.
             BallTotalCount++;
-            Ball.GetComponent<GeneralBall>().ID = BallTotalCount;
+            Ball.GetComponent<GeneralBall>().Index = BallTotalCount;
             Ball.name = BallTotalCount.ToString();
             return Ball;
         }
@@ -182,10 +181,10 @@ namespace BallGame
         /// </summary>
         public GameObject CreateBombBall(ObjectColor Color)
         {
-            GameObject Ball = BallGameManager.Instance.UnuseBallSpool.GetUnUseBall();
+            GameObject Ball = BallGameManager.Instance.mBallRecycle.GetUnUseBall();
             Ball.AddComponent<BombBall>().Init(Color);
             BallTotalCount++;
-            Ball.GetComponent<BombBall>().ID = BallTotalCount;
+            Ball.GetComponent<BombBall>().Index = BallTotalCount;
             Ball.name = BallTotalCount.ToString();
             return Ball;
         }
@@ -206,30 +205,30 @@ namespace BallGame
                 Color = ObjectColor.Blue;
             }
 
-            GameObject Ball = BallGameManager.Instance.UnuseBallSpool.GetUnUseBall();
+            GameObject Ball = BallGameManager.Instance.mBallRecycle.GetUnUseBall();
             Ball.AddComponent<CrossBall>().Init(Type, Color);
             BallTotalCount++;
-            Ball.GetComponent<CrossBall>().ID = BallTotalCount;
+            Ball.GetComponent<CrossBall>().Index = BallTotalCount;
             Ball.name = BallTotalCount.ToString();
             return Ball;
         }
         //创建综合球
         public GameObject CreateColorBall()
         {
-            GameObject Ball = BallGameManager.Instance.UnuseBallSpool.GetUnUseBall();
+            GameObject Ball = BallGameManager.Instance.mBallRecycle.GetUnUseBall();
             Ball.AddComponent<ColorBall>().Init();
             BallTotalCount++;
-            Ball.GetComponent<ColorBall>().ID = BallTotalCount;
+            Ball.GetComponent<ColorBall>().Index = BallTotalCount;
             Ball.name = BallTotalCount.ToString();
             return Ball;
         }
         //创建冰块球
         public GameObject CreateIceBall(IceBallType Type)
         {
-            GameObject Ball = BallGameManager.Instance.UnuseBallSpool.GetUnUseBall();
+            GameObject Ball = BallGameManager.Instance.mBallRecycle.GetUnUseBall();
             Ball.AddComponent<IceBall>().Init(Type);
             BallTotalCount++;
-            Ball.GetComponent<IceBall>().ID = BallTotalCount;
+            Ball.GetComponent<IceBall>().Index = BallTotalCount;
             Ball.name = BallTotalCount.ToString();
             return Ball;
         }
@@ -238,12 +237,12 @@ namespace BallGame
         {
             // Glass balls come from a prefab load and not from the unused-ball pool, but they
             // still share BallTotalCount with pooled balls.
-            GameObject Ball = Game.resourceMgr.LoadPrefab("BallGame/Ball/Glass");
+            GameObject Ball = Game.ResourceMgr.LoadPrefab("BallGame/Ball/Glass");
             //重量相关
             Ball.GetComponent<Rigidbody>().mass +=20;
             Ball.AddComponent<GlassBall>().Init();
             BallTotalCount++;
-            Ball.GetComponent<GlassBall>().ID = BallTotalCount;
+            Ball.GetComponent<GlassBall>().Index = BallTotalCount;
             Ball.name = BallTotalCount.ToString();
             return Ball;
         }
@@ -251,10 +250,10 @@ namespace BallGame
 
         public GameObject CreateFireBall()
         {
-            GameObject Ball = BallGameManager.Instance.UnuseBallSpool.GetUnUseBall();
+            GameObject Ball = BallGameManager.Instance.mBallRecycle.GetUnUseBall();
             Ball.AddComponent<FireBall>().Init();
             BallTotalCount++;
-            Ball.GetComponent<FireBall>().ID = BallTotalCount;
+            Ball.GetComponent<FireBall>().Index = BallTotalCount;
             Ball.name = BallTotalCount.ToString();
             return Ball;
         }
@@ -263,10 +262,10 @@ namespace BallGame
         //传入数据表的ID
         public GameObject CreateTimeBall(int ID, ObjectColor Color)
         {
-            GameObject Ball = BallGameManager.Instance.UnuseBallSpool.GetUnUseBall();
+            GameObject Ball = BallGameManager.Instance.mBallRecycle.GetUnUseBall();
             Ball.AddComponent<TimeBall>().Init(ID, Color);
             BallTotalCount++;
-            Ball.GetComponent<TimeBall>().ID = BallTotalCount;
+            Ball.GetComponent<TimeBall>().Index = BallTotalCount;
             Ball.name = BallTotalCount.ToString();
             return Ball;
         }
@@ -281,12 +280,12 @@ namespace BallGame
         //构造果冻
         public GameObject CreateJelly(ObjectColor Color)
         {
-            GameObject Ball = Game.resourceMgr.LoadPrefab("BallGame/Ball/Jelly");
+            GameObject Ball = Game.ResourceMgr.LoadPrefab("BallGame/Ball/Jelly");
             // Jelly and ice blocks draw from RedBallsCount, so a block and a ball can share the
             // same number, for example both named "3".
             RedBallsCount++;
             Ball.AddComponent<JellyCube>().Init(Color);
-            Ball.GetComponent<JellyCube>().ID = RedBallsCount;
+            Ball.GetComponent<JellyCube>().Index = RedBallsCount;
             Ball.name = RedBallsCount.ToString();
             return Ball;
         }
@@ -294,10 +293,10 @@ namespace BallGame
         //构造冰块
         public GameObject CreateIce(IceType Type)
         {
-            GameObject Ball = Game.resourceMgr.LoadPrefab("BallGame/Ball/Ice");   
+            GameObject Ball = Game.ResourceMgr.LoadPrefab("BallGame/Ball/Ice");   
             RedBallsCount++;
             Ball.AddComponent<IceCube>().Init(Type);
-            Ball.GetComponent<IceCube>().ID = RedBallsCount;
+            Ball.GetComponent<IceCube>().Index = RedBallsCount;
             Ball.name = RedBallsCount.ToString();
             return Ball;
         }
@@ -306,6 +305,7 @@ namespace BallGame
         {
             GameObject Tips = new GameObject();
             Tips.AddComponent<SpriteRenderer>();
+            Tips.name = Tip.ToString();
             // Tip values not listed here return an object with an empty SpriteRenderer.
             switch (Tip)
             {
@@ -334,7 +334,7 @@ namespace BallGame
         }
         public GameObject CreateHighLight()
         {
-            GameObject Sprite = Game.resourceMgr.LoadEffect("HighEffect");
+            GameObject Sprite = Game.ResourceMgr.LoadEffect("HighEffect");
             //设置角度
             Sprite.transform.rotation = Quaternion.identity;
             //设置大小
@@ -344,7 +344,7 @@ namespace BallGame
             Color color =Sprite.GetComponent<SpriteRenderer>().color;
             // While the mask panel is shown the highlight is drawn at alpha 0.3 so it stays dimmed
             // under the mask; otherwise it is fully opaque.
-            if (BallGameManager.Instance.Panel.MaskObj.activeSelf)
+            if (BallGameManager.Instance.mBallGameSceneManager.TouchController.activeSelf)
             {
                 color.a = 0.3f;
             }
@@ -362,11 +362,11 @@ namespace BallGame
         //获取效果
         public GameObject GetEffect(EffectType Type, Transform Trans = null)
         {
-            GameObject Effect = BallGameManager.Instance.Pool.GetUnuseEffect(Type);
+            GameObject Effect = BallGameManager.Instance.mEffectRecycle.GetUnuseEffect(Type);
             // With no parent given, the effect is placed under the panel's NodeObj.
             if(Trans == null)
             {
-                Trans = BallGameManager.Instance.Panel.NodeObj;
+                Trans = BallGameManager.Instance.mBallGameSceneManager.goReceiver;
             }
             Effect.transform.parent = Trans;
             Effect.SetActive(true);
@@ -392,84 +392,84 @@ namespace BallGame
             switch (Type)
             {
                 case EffectType.FireBallEffect:
-                    Effect = Game.resourceMgr.LoadEffect("huo1_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("huo1_effect");
                     break;
                 case EffectType.BlastEffect:
-                    Effect = Game.resourceMgr.LoadEffect("hebao_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("hebao_effect");
                     break;
                 case EffectType.StarEffect:
-                    Effect = Game.resourceMgr.LoadEffect("award_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("award_effect");
                     // The star and success-box background effects are moved to the BallGameBox
                     // layer, unlike the other effects, which keep the layer their prefab has.
                     UtilityTools.ChangeGameObjectLayer(Effect, BallGameDefine.GameObjectLayer.BallGameBox);
                     break;
                 case EffectType.ThreeSaveEffect:
-                    Effect = Game.resourceMgr.LoadEffect("baozha3_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("baozha3_effect");
                     break;
                 case EffectType.FourSaveEffect:
-                    Effect = Game.resourceMgr.LoadEffect("baozha4_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("baozha4_effect");
                     break;
                 case EffectType.FiveSaveEffect:
-                    Effect = Game.resourceMgr.LoadEffect("baozha5_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("baozha5_effect");
                     break;
                 case EffectType.ColorBallSaveEffect:
-                    Effect = Game.resourceMgr.LoadEffect("colourb_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("colourb_effect");
                     break;
                 case EffectType.FireBallSavedEffect:
-                    Effect = Game.resourceMgr.LoadEffect("huomie_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("huomie_effect");
                     break;
                 case EffectType.IceBallSavedEffect:
-                    Effect = Game.resourceMgr.LoadEffect("wusui_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("wusui_effect");
                     break;
                 case EffectType.IceSavedEffect:
-                    Effect = Game.resourceMgr.LoadEffect("bingbao_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("bingbao_effect");
                     break;
                 case EffectType.IceBrokenEffect:
-                    Effect = Game.resourceMgr.LoadEffect("bingsui_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("bingsui_effect");
                     break;
                 case EffectType.StoneBrokeEffect:
-                    Effect = Game.resourceMgr.LoadEffect("yansui_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("yansui_effect");
                     break;
                 case EffectType.LittleCrossEffect:
-                    Effect = Game.resourceMgr.LoadEffect("shizi_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("shizi_effect");
                     break;
                 case EffectType.BigCrossEffect:
-                    Effect = Game.resourceMgr.LoadEffect("bigshizi_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("bigshizi_effect");
                     break;
                 case EffectType.ShiZhiEffect:
-                    Effect = Game.resourceMgr.LoadEffect("shizibomb_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("shizibomb_effect");
                     break;
                 case EffectType.TipsEffect:
-                    Effect = Game.resourceMgr.LoadEffect("tishi_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("tishi_effect");
                     break;
                 case EffectType.BombEffect:
-                    Effect = Game.resourceMgr.LoadEffect("huanbao_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("huanbao_effect");
                     break;
                 case EffectType.TwinkleEffect:
-                    Effect = Game.resourceMgr.LoadEffect("pinlv_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("pinlv_effect");
                     break;
                 case EffectType.AddTimePropEffect:
-                    Effect = Game.resourceMgr.LoadEffect("addtime_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("addtime_effect");
                     break;
                 case EffectType.AddFiveEffect :
-                    Effect = Game.resourceMgr.LoadEffect("add5_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("add5_effect");
                     break;
                 case EffectType.UsePropEffect:
-                    Effect = Game.resourceMgr.LoadEffect("change_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("change_effect");
                     break;
                 case EffectType.RefreshPropEffect:
-                    Effect = Game.resourceMgr.LoadEffect("reset_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("reset_effect");
                     break;
                 case EffectType.BallSuccessBoxBGEffect:
                     
-                    Effect = Game.resourceMgr.LoadEffect("bg_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("bg_effect");
                     UtilityTools.ChangeGameObjectLayer(Effect, BallGameDefine.GameObjectLayer.BallGameBox);
                     break;
                 case EffectType.SpecialBallTipEffect:
-                    Effect = Game.resourceMgr.LoadEffect("bombtishi_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("bombtishi_effect");
                     break;
                 case EffectType.SpriteFlyEndEffect:
-                    Effect = Game.resourceMgr.LoadEffect("spritebomb_effect");
+                    Effect = Game.ResourceMgr.LoadEffect("spritebomb_effect");
                     break;
                 default:
                     // Unlisted types leave Effect null, and the transform access right after this
@@ -493,7 +493,7 @@ namespace BallGame
         ///引导
         public  GameObject CreatePrompt()
         {
-            GameObject Prompter = Game.resourceMgr.LoadEffect("Prompt");
+            GameObject Prompter = Game.ResourceMgr.LoadEffect("Prompt");
             return Prompter;
         }
 
@@ -502,7 +502,7 @@ namespace BallGame
         public GameObject CreateCrossCollider(CrossBallType Type)
         {
             GameObject Cross;
-            Cross = Game.resourceMgr.LoadPrefab("BallGame/Ball/CrossCollider");
+            Cross = Game.ResourceMgr.LoadPrefab("BallGame/Ball/CrossCollider");
             Cross.GetComponent<CrossCollider>().Init(Type);
             // The cross collider is moved to the Scene layer after loading, whatever layer its
             // prefab uses.
@@ -518,10 +518,10 @@ namespace BallGame
             switch (Type)
             {
                 case BallGameBoxType.Success:
-                    BallGameMessageBox = Game.resourceMgr.LoadPrefab("BallGame/Window/MessageBox_BallGameSuccess");
+                    BallGameMessageBox = Game.ResourceMgr.LoadPrefab("BallGame/Window/MessageBox_BallGameSuccess");
                     break;
                 case BallGameBoxType.Fail:
-                    BallGameMessageBox = Game.resourceMgr.LoadPrefab("BallGame/Window/MessageBox_BallGameFail");
+                    BallGameMessageBox = Game.ResourceMgr.LoadPrefab("BallGame/Window/MessageBox_BallGameFail");
                     break;
                 default:
                     // Any other box type returns null.
@@ -544,7 +544,7 @@ namespace BallGame
             // Human animators are taken from the anim-object pool by name, then renamed, turned on
             // and given a zeroed local rotation so that a reused object does not keep its earlier
             // state.
-            human = BallGameManager.Instance.UnuseAnimObjSpool.GetUnuseAnimObj(Name);
+            human = BallGameManager.Instance.mAnimationRecycle.GetUnuseAnimObj(Name);
             human.name = Name;
             human.SetActive(true);
             human.transform.localRotation = Quaternion.identity;
@@ -561,7 +561,7 @@ namespace BallGame
         {
             // The prefab path is built from the enum name, so each BallGamePropsAnims value needs
             // a prefab under BallGame/GameProps with exactly that name.
-            GameObject Anim = Game.resourceMgr.LoadPrefab( "BallGame/GameProps/"+ Type.ToString());
+            GameObject Anim = Game.ResourceMgr.LoadPrefab( "BallGame/GameProps/"+ Type.ToString());
             return Anim;
         }
 
@@ -570,7 +570,7 @@ namespace BallGame
         public GameObject CreateFireBlock()
         {
             
-            GameObject Block = Game.resourceMgr.LoadPrefab("BallGame/Ball/FireBlock");
+            GameObject Block = Game.ResourceMgr.LoadPrefab("BallGame/Ball/FireBlock");
             Block.AddComponent<FireBlock>().Init();
             return Block;
         }
@@ -583,16 +583,16 @@ namespace BallGame
             // added depends on which name list in BallGameDefine holds that name, and the lists
             // are checked in the order shown, so the first match wins. A name in no list gets no
             // barrier component.
-            barrier = Game.resourceMgr.LoadPrefab( "BallGame/Barriers/" + Type.ToString());
-            if (BallGameDefine.SpriteBarrier.Contains(Type.ToString()))
+            barrier = Game.ResourceMgr.LoadPrefab( "BallGame/Barriers/" + Type.ToString());
+            if (BallGameDefine.BarrierGroupOne.Contains(Type.ToString()))
             {
                 barrier.AddComponent<CrossBarrier>();
             }
-            else if (BallGameDefine.RandomBarrier.Contains(Type.ToString()))
+            else if (BallGameDefine.BarrierGroupTwo.Contains(Type.ToString()))
             {
                 barrier.AddComponent<StoneBarrier>();
             }
-            else if (BallGameDefine.AliveBarrier.Contains(Type.ToString()))
+            else if (BallGameDefine.BarrierGroupThree.Contains(Type.ToString()))
             {
                 barrier.AddComponent<IronBarrier>();
             }

@@ -4,7 +4,6 @@ using UnityEngine;
 using Framework.Data;
 using Framework.Event;
 using Framework.Audio;
-using Framework.ObjectPool;
 using Framework.UI;
 
 
@@ -57,10 +56,10 @@ namespace BallGame
             if (mGuideData == null)
                 mGuideData = new BallGameGuideData();
             // Guide data is reused across runs and re-initialised for the current chapter.
-            mGuideData.Init(BallGameManager.Instance.Chapter.InfoTabID);
+            mGuideData.Init(BallGameManager.Instance.mBallGameData.cityIdGet);
             mColliderList = new List<Collider>();
             // 禁用所有Collider
-            var colliders = Game.GameManager.CurrBallGameCasual.GetComponentsInChildren<Collider>();
+            var colliders = BallGameManager.Instance.window.GetComponentsInChildren<Collider>();
             // Only colliders that are both enabled and active are switched off and recorded.
             // OnGuideFinished then re-enables exactly these, leaving colliders that were already
             // off still off.
@@ -87,7 +86,7 @@ namespace BallGame
         private void CreateGuideBall()
         {
             CurrGuideState = BallGameGuideStep.BeingInit;
-            BallGameManager.Instance.Spawn.Spawner.CreateGuideBall(mGuideData.GetBallColorIndex(), mGuideData.Casuals, OnCreateBallDone);
+            BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.CreateGuideBall(mGuideData.GetBallColorIndex(), mGuideData.m_GuideBoxList, OnCreateBallDone);
         }
 
         private void OnCreateBallDone()
@@ -99,9 +98,9 @@ namespace BallGame
         {
             // The hand is hidden while the mask plays. BeginGuideHand shows it again once
             // OnShowGuideMaskFinished is called.
-            BallGameManager.Instance.Spawn.popGo.SetActive(false);
+            BallGameManager.Instance.mBallGameSceneManager.popGo.SetActive(false);
             CurrGuideState = BallGameGuideStep.ShowBallMask;
-            BallGameManager.Instance.Spawn.Spawner.ShowGuideMask(step);
+            BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.ShowGuideMask(step);
         }
         public void OnShowGuideMaskFinished()
         {
@@ -113,8 +112,8 @@ namespace BallGame
         {
             GuideWidget guw = null;
             // Any open widget is closed first, so only one guide widget is shown at a time.
-            Game.UIManager.CloseWidget();
-            guw = Game.UIManager.ShowWidget(UINames.GuideWidget, true) as GuideWidget;
+            Game.UI.CloseWidget();
+            guw = Game.UI.ShowWidget(UINames.GuideWidget, true) as GuideWidget;
             guw.Init(mGuideData.GetGuideInforTabIDByStep(CurrGuideStep));
         }
 
@@ -134,8 +133,8 @@ namespace BallGame
         {
             // This is a one-shot handler: OnQuitPropsMode unregisters itself the first time it
             // runs.
-            Game.EventManager.RegisterEventHandler(Framework.Event.EventDefine.BallGameQuitPropsMode, OnQuitPropsMode);
-            Game.UIManager.CloseWidget();
+            Game.EventMgr.RegisterEventHandler(Framework.Event.EventDefine.BallGameQuitPropsMode, OnQuitPropsMode);
+            Game.UI.CloseWidget();
             // Targeted power-ups advance the step here and are then applied through
             // OnPropsGuideUseOn. Refresh and AddTimes need no target and are used straight away.
             // Any other type does nothing.
@@ -164,12 +163,12 @@ namespace BallGame
         public void OnPropsGuideUse()
         {
             mPropsGuideMode = false;
-            BallGameManager.Instance.Props.OnGuideUseProps(mGuideProps , null);
+            BallGameManager.Instance.mPropsManager.OnGuideUseProps(mGuideProps , null);
         }
 
         public void OnPropsGuideUseOn(BallObjectBase ball)
         {
-            Game.UIManager.CloseWidget();
+            Game.UI.CloseWidget();
             mPropsGuideMode = false;
             // A tap on a ball outside this step's guide list still leaves props mode and closes
             // the widget, but uses no power-up.
@@ -177,13 +176,13 @@ namespace BallGame
                 return;
             List<BallObjectBase> balls = new List<BallObjectBase>();
             balls.Add(ball);
-            BallGameManager.Instance.Props.OnGuideUseProps(mGuideProps, balls);
+            BallGameManager.Instance.mPropsManager.OnGuideUseProps(mGuideProps, balls);
         }
         // 退出道具模式
         private void OnQuitPropsMode(Framework.Event.EventDefine evdef, object[] param)
         {
-            Game.EventManager.UnregisterEventHandler(Framework.Event.EventDefine.BallGameQuitPropsMode, OnQuitPropsMode);
-            BallGameManager.Instance.Spawn.popCol.SetActive(true);
+            Game.EventMgr.UnregisterEventHandler(Framework.Event.EventDefine.BallGameQuitPropsMode, OnQuitPropsMode);
+            BallGameManager.Instance.mBallGameSceneManager.TouchController.SetActive(true);
 
             OnGuideBallSaved();
         }
@@ -192,18 +191,18 @@ namespace BallGame
         {
             CurrGuideState = BallGameGuideStep.OnGuideBallSaved;
             CurrGuideStep++;
-            // Steps 1 to Casuals.Count each show a ball mask. Steps past that, up to
+            // Steps 1 to m_GuideBoxList.Count each show a ball mask. Steps past that, up to
             // GetGuideBoxCount, show only the guide widget, after a 1 second delay. Past both
             // counts, the tutorial ends.
-            if (CurrGuideStep <= mGuideData.Casuals.Count)
+            if (CurrGuideStep <= mGuideData.m_GuideBoxList.Count)
             {
                 OnShowGuideMask(CurrGuideStep);
-                Game.UIManager.CloseWidget();
+                Game.UI.CloseWidget();
                 return;
             }
             if (mGuideData.GetGuideBoxCount() >= CurrGuideStep)
             {
-                Game.UIManager.CloseWidget();
+                Game.UI.CloseWidget();
                 OnHidePropsClickMask();
                 // A throwaway GameObject hosts the delay coroutine. It is passed back to
                 // OnDelayShowGuideWidget, which destroys it.
@@ -214,7 +213,7 @@ namespace BallGame
             }
             OnHidePropsClickMask();
             OnGuideFinished();
-            Game.UIManager.CloseWidget();
+            Game.UI.CloseWidget();
         }
 
         private void OnDelayShowGuideWidget(UnityEngine.Object obj)
@@ -229,9 +228,9 @@ namespace BallGame
         }
         private void OnHidePropsClickMask()
         {
-            BallGameManager.Instance.IsGuideProcess = false;
-            BallGameManager.Instance.Spawn.popGo.SetActive(false);
-            BallGameManager.Instance.Spawn.Spawner.StartRemainBallCount(false);
+            BallGameManager.Instance.mIsGuideLevel = false;
+            BallGameManager.Instance.mBallGameSceneManager.popGo.SetActive(false);
+            BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.StartRemainBallCount(false);
         }
 
         public void OnGuideFinished()
@@ -249,9 +248,9 @@ namespace BallGame
             mColliderList = null;
             // 销毁Guide数据
             mGuideData.Destroy();
-            BallGameManager.Instance.Spawn.popCol.SetActive(false);
+            BallGameManager.Instance.mBallGameSceneManager.TouchController.SetActive(false);
             CurrGuideState = BallGameGuideStep.OnGuideFinished;
-            BallGameManager.Instance.Casual.QuitGuideMode();
+            BallGameManager.Instance.window.QuitGuideMode();
         }
         #region  辅助方法
 
@@ -260,7 +259,7 @@ namespace BallGame
             List<int> balls = mGuideData.GetGuideBallsByStep(CurrGuideStep);
             // The ball's GameObject name must parse as an integer, or int.Parse throws. A normal
             // ball matches only entries under 100. A BlockBase matches only entries of 100 or
-            // more, by comparing against that table row's zt value.
+            // more, by comparing against that table row's Posx value.
             int tarColorID = int.Parse(ball.gameObject.name);
             if (!(ball is BlockBase))
             {
@@ -273,7 +272,7 @@ namespace BallGame
                 if (balls[i] < 100)
                     continue;
                 // 颜色一致
-                if (tarColorID == int.Parse( DataTable.GetBallgameGuideByID(balls[i]).zt ))
+                if (tarColorID == int.Parse( DataTable.GetBallgameGuideByID(balls[i]).Posx ))
                     return true;
             }
             return false;
@@ -282,7 +281,7 @@ namespace BallGame
         public void BeginGuideHand()
         {
             CurrGuideState = BallGameGuideStep.OnShowGuideHand;
-            GameObject gameObject = BallGameManager.Instance.Spawn.popGo;
+            GameObject gameObject = BallGameManager.Instance.mBallGameSceneManager.popGo;
             // Each new step restarts the hand at the first pair of guide balls.
             gameObject.name = "0-1";
             PlayGuideHand();
@@ -290,7 +289,7 @@ namespace BallGame
         // 播动画
         void PlayGuideHand()
         {
-            BallGameSceneManager root = BallGameManager.Instance.Spawn;
+            BallGameSceneManager root = BallGameManager.Instance.mBallGameSceneManager;
             GameObject guideHand = root.popGo;
 
             string[] process = guideHand.name.Split('-');
@@ -306,18 +305,18 @@ namespace BallGame
             // The hand's GameObject name stores its current pair of indices into this step's guide
             // list as "from-to", starting at "0-1". The list holds two kinds of entry: values
             // under 100 name a ball under the Spawner, and values of 100 or more are guide table
-            // IDs whose zt field names a ball under Guide_BallRoot.
+            // IDs whose Posx field names a ball under goMapRoot.
             int startIndex = wholeGuide[int.Parse(process[0])];
             Transform preTarget_open = null;
             // 上个位置
             if (startIndex < 100)
             {
-                preTarget_open = root.Spawner.transform.FindChild(startIndex.ToString());
+                preTarget_open = root.m_SpawnManager.transform.FindChild(startIndex.ToString());
             }
             else
             {
-                startIndex = int.Parse(DataTable.GetBallgameGuideByID(startIndex).zt);
-                preTarget_open = root.Guide_BallRoot.transform.FindChild(startIndex.ToString());
+                startIndex = int.Parse(DataTable.GetBallgameGuideByID(startIndex).Posx);
+                preTarget_open = root.goMapRoot.transform.FindChild(startIndex.ToString());
             }
 
             // If the target ball cannot be found, the tutorial ends rather than pointing at
@@ -338,12 +337,12 @@ namespace BallGame
                 Transform nextTarget_open = null;
                 if (nextStep < 100)
                 {
-                    nextTarget_open = root.Spawner.transform.FindChild(nextStep.ToString());
+                    nextTarget_open = root.m_SpawnManager.transform.FindChild(nextStep.ToString());
                 }
                 else
                 {
-                    nextStep = int.Parse(DataTable.GetBallgameGuideByID(nextStep).zt);
-                    nextTarget_open = root.Guide_BallRoot.transform.FindChild(nextStep.ToString());
+                    nextStep = int.Parse(DataTable.GetBallgameGuideByID(nextStep).Posx);
+                    nextTarget_open = root.goMapRoot.transform.FindChild(nextStep.ToString());
                 }
 
                 var sp = guideHand.AddComponent<TweenPosition>();
@@ -371,7 +370,7 @@ namespace BallGame
         // 播完动画了，开始跑到指定位置
         private void OnGuideHandTweenFinished()
         {
-            GameObject popguide = BallGameManager.Instance.Spawn.popGo;
+            GameObject popguide = BallGameManager.Instance.mBallGameSceneManager.popGo;
 
             if (popguide.GetComponent<TweenPosition>() != null)
             {

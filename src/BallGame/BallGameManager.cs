@@ -32,6 +32,8 @@ namespace BallGame
         public bool mIsGuideLevel = false;
         public bool mIsFirstExitGuide = false;
         public bool mHasToShowUnlockBallGuide = false;
+        public bool mIsUsingProps = false;
+        public bool isClick = false;
 
         bool mPause = false;
 
@@ -54,6 +56,14 @@ namespace BallGame
                             mInstance.mBallRecycle = new BallRecycle();
                             mInstance.mEffectRecycle = new EffectRecycle();
                             mInstance.mAnimationRecycle = new AnimationRecycle();
+                            mInstance.mGameData = new BallGameData();
+                            mInstance.mGameData.fubenManager = new BallGameTypeManager();
+                            mInstance.mGameData.savedBalls = new List<BallObjectBase>();
+                            mInstance.mGameData.savedBarriers = new List<BarrierBase>();
+                            mInstance.mResult = new BallGameResult();
+                            mInstance.mFactory = new BallGameFactory();
+                            mInstance.mGuideManager = new BallGameGuideManager();
+                            mInstance.mPropsManager = new BallGamePropsManager();
                         }
                     }
                 }
@@ -120,12 +130,12 @@ namespace BallGame
         {
             // Entering a level always costs one of today's level uses and one life, and this
             // includes retries through RetryHandler.
-            Game.GameData.ballGameData.isLevelPassed = false;
+            Game.DataPool.m_LevelDataManager.levelFlag = false;
             //打点数据 - 进入关卡
             AnalyticsManager.Instance.RecordLevelBegin(mStageIndex.ToString());
             //扣除 当日闯关票
-            Game.GameData.usedLeveToday += 1;
-            Game.GameData.lifeData.SubLife(1);
+            Game.DataPool.m_nTrialSpaceLevel += 1;
+            Game.DataPool.m_LifeMng.SubLife(1);
 
             mBallGameData.Init(mStageIndex);
             mIsPause = false;
@@ -135,7 +145,7 @@ namespace BallGame
             // A guideId of "-1" or a retry turns the guide off. Otherwise the guide turns on only
             // for the last level or beyond. For an earlier level, mIsGuideLevel keeps its value
             // from the previous call.
-            if (DataTable.GetFubenCityByID(mStageIndex).guideId == "-1" || isAutoInit)
+            if (DataTable.GetFubenCityByID(mStageIndex).BallNewPlayer == "-1" || isAutoInit)
             {
                 mIsGuideLevel = false;
             }
@@ -165,7 +175,7 @@ namespace BallGame
                 mBallGameSceneManager = GameObject.FindGameObjectWithTag("BallGameSceneRoot").GetComponent<BallGameSceneManager>();
             }
             window = null;
-            Game.Instance.mBallBucketManager.Init((BallGameWallType)DataTable.GetFubenCityByID(mBallGameData.mStageIndex).wallType);
+            Game.Config.ballGameWallManager.Init((BallGameWallType)DataTable.GetFubenCityByID(mBallGameData.cityIdGet).GravityType);
             SetUpGame();
         }
         /// <summary>
@@ -178,13 +188,13 @@ namespace BallGame
             List<BarrierDataMap> mBarrierDataMaps;
             List<BlockDataMap> mBlockDataMaps;
 
-            Game.SoundManager.PlayMusic(BallGameDefine.SoundName.Music_Game.ToString(), 1,
+            Game.Audio.PlayMusic(BallGameDefine.SoundName.Music_Game.ToString(), 1,
                 BallGameDefine.Music_SoundScale);
             mFactory.ResetTotalCount();
 
-            GameObject gameBackGround = Game.Instance.gameBackGround;
+            GameObject gameBackGround = Game.Config.gameBackGround;
             gameBackGround.SetActive(true);
-            UtilityTools.SetSpriteRender(gameBackGround, DataTable.GetFubenCityByID(mBallGameData.mStageIndex).bgName);
+            UtilityTools.SetSpriteRender(gameBackGround, DataTable.GetFubenCityByID(mBallGameData.cityIdGet).Resource);
 
             // Stretches the background texture to exactly MapFixWidth by MapFixHeight. For
             // example, a 1024-wide texture with a fixed width of 2048 gets an x scale of 2. The
@@ -193,7 +203,7 @@ namespace BallGame
             scaleHeight = BallGameDefine.MapFixHeight / gameBackGround.GetComponent<SpriteRenderer>().sprite.texture.height;
             gameBackGround.transform.localScale = new Vector3(scaleWidth, scaleHeight, 1);
 
-            gamebgSize = Game.Instance.mMapRoot.transform.localPosition;
+            gamebgSize = Game.Config.mMapRoot.transform.localPosition;
             // Follows the map root's x and y, with z fixed at 1.
             gameBackGround.transform.localPosition = new Vector3(gamebgSize.x, gamebgSize.y, 1);
 
@@ -212,9 +222,9 @@ namespace BallGame
             {
                 InitBlocks(mBlockDataMaps);
             }
-            mBallGameSceneManager.window.StopTips();
+            mBallGameSceneManager.m_SpawnManager.StopTips();
 
-            Tab_FubenCity gameCityData = DataTable.GetFubenCityByID(mBallGameData.mStageIndex);
+            Tab_FubenCity gameCityData = DataTable.GetFubenCityByID(mBallGameData.cityIdGet);
             int ballCount = BallGameDefine.InitBallCount;
             // While the unlock-ball guide is pending, no starting balls are spawned and the level
             // guide is suppressed.
@@ -228,7 +238,7 @@ namespace BallGame
             // window yet, opens a new one.
             if (!isReset || window == null)
             {
-                window = Game.UIManager.ShowWindow(UINames.GameWindow) as BallGameWindow;
+                window = Game.UI.ShowWindow(UINames.GameWindow) as BallGameWindow;
             }
             window.GameInit();
 
@@ -236,21 +246,22 @@ namespace BallGame
             {
                 mGuideManager.Init();
             }
-            else if (gameCityData.wallType != 3)
+            else if (gameCityData.GravityType != 3)
             {
                 CreateBall(ballCount);
             }
 
             if (!mIsGuideLevel)
             {
-                mBallGameSceneManager.window.CheckRemainBallShowOrHide(gameCityData, Game.GameData.usedLeveToday);
+                mBallGameSceneManager.m_SpawnManager.CheckRemainBallShowOrHide(gameCityData, Game.DataPool.m_nTrialSpaceLevel);
+                mBallGameSceneManager.m_SpawnManager.DropOtherBalls(gameCityData, Game.DataPool.m_nTrialSpaceLevel);
             }
 
             //开启计时
             mBallGameData.IsPlaying = true;
             if (!mIsGuideLevel)
             {
-                mBallGameSceneManager.window.StartRemainBallCount(true);
+                mBallGameSceneManager.m_SpawnManager.StartRemainBallCount(true);
             }
         }
 
@@ -260,16 +271,16 @@ namespace BallGame
         public void GameQuit()
         {
             mIsPause = true;
-            Game.Instance.gameBackGround.SetActive(false);
-            mBallGameSceneManager.window.StopRemainBallCount();
+            Game.Config.gameBackGround.SetActive(false);
+            mBallGameSceneManager.m_SpawnManager.StopRemainBallCount();
             //退出游戏之后 讲退出游戏状态变完不退出
-            mBallGameSceneManager.window.mReturnToLowerLevel = 0;
+            mBallGameSceneManager.m_SpawnManager.mReturnToLowerLevel = 0;
             Destroy();
-            Game.SoundManager.PlayMusic(BallGameDefine.SoundName.Music_Background.ToString(), 1,
+            Game.Audio.PlayMusic(BallGameDefine.SoundName.Music_Background.ToString(), 1,
                 BallGameDefine.Music_BackGroundScale);
-            Game.Instance.mBallBucketManager.mExitGuideObj.SetActive(false);
-            Game.Instance.mBallBucketManager.mSecondExitGuideObj.SetActive(false);
-            Game.Instance.mBallBucketManager.mThirdExitGuideObj.SetActive(false);
+            Game.Config.ballGameWallManager.mExitGuideObj.SetActive(false);
+            Game.Config.ballGameWallManager.mSecondExitGuideObj.SetActive(false);
+            Game.Config.ballGameWallManager.mThirdExitGuideObj.SetActive(false);
 
             // After the exit guide has been shown three or more times, the second-guide flag is
             // stored and the counter is deleted so it starts over.
@@ -284,7 +295,7 @@ namespace BallGame
             {
                 PlayerPrefs.SetString(PlayerPrefsKeys.GAME_RESULT, StringMyEncode.encode("WD"));
             }
-            Game.UIManager.ShowWindow(UINames.MapWindow);
+            Game.UI.ShowWindow(UINames.MapWindow);
         }
         /// <summary>
         /// 暂停确认：确认则放弃本关并退出，否则继续游戏
@@ -296,11 +307,11 @@ namespace BallGame
                 mIsPause = false;
                 return;
             }
-            mResult.mStage = mBallGameData.mStageIndex;
+            mResult.Stage = mBallGameData.cityIdGet;
             // -1 marks that no stage was cleared, matching the other non-win results.
-            mResult.mCurStageIndex = -1;
-            mResult.mStars = mBallGameData.mValueSystem.mStarNeedCount;
-            mResult.mStatus = BallGameStatus.GiveUp;
+            mResult.StarCount = -1;
+            mResult.Score = mBallGameData.fubenManager.LevelScore;
+            mResult.Status = BallGameStatus.GiveUp;
             GameQuit();
         }
 
@@ -316,39 +327,39 @@ namespace BallGame
             // Returns while paused unless the new status is a win and no win is recorded yet. A
             // win can still end the level after a pause, but a second win or any non-win call
             // during a pause is ignored.
-            if (mIsPause && (mResult.mStatus == BallGameStatus.GameWin || type != BallGameStatus.GameWin))
+            if (mIsPause && (mResult.Status == BallGameStatus.GameWin || type != BallGameStatus.GameWin))
             {
                 return;
             }
 
             Game.Log("BallGame Quit With Status : " + type.ToString());
             mIsPause = true;
-            mResult.mStage = mBallGameData.mStageIndex;
-            mResult.mStars = mBallGameData.mValueSystem.mStarNeedCount;
-            mResult.mCurStageIndex = mBallGameData.mValueSystem.mStageIndex;
-            mResult.mStatus = type;
+            mResult.Stage = mBallGameData.cityIdGet;
+            mResult.Score = mBallGameData.fubenManager.LevelScore;
+            mResult.StarCount = mBallGameData.fubenManager.StarLevel;
+            mResult.Status = type;
 
             switch (type)
             {
                 case BallGameStatus.UnKnown:
                     // Overrides the stage index set just above, so a quit with an unknown status
                     // records no cleared stage.
-                    mResult.mCurStageIndex = -1;
+                    mResult.StarCount = -1;
                     GameQuit();
                     break;
                 case BallGameStatus.NoTimes:
-                    Game.SoundManager.PlayMusic(BallGameDefine.SoundName.Music_Game.ToString(), 1, 0);
-                    Game.SoundManager.PlaySound(BallGameDefine.SoundName.Sound_Ball_Lose);
+                    Game.Audio.PlayMusic(BallGameDefine.SoundName.Music_Game.ToString(), 1, 0);
+                    Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Lose);
                     // Lost levels record -1 as the cleared stage index, the same as the other
                     // failure and give-up paths.
-                    mResult.mCurStageIndex = -1;
+                    mResult.StarCount = -1;
                     mBallGameSceneManager.ShowGameFailBox();
                     break;
                 case BallGameStatus.GiveUp:
                     GameQuit();
                     break;
                 case BallGameStatus.TimeBallFailure:
-                    mResult.mCurStageIndex = -1;
+                    mResult.StarCount = -1;
                     mBallGameSceneManager.ShowGameFailBox();
                     break;
                 case BallGameStatus.GameWin:
@@ -356,19 +367,19 @@ namespace BallGame
                     // Manual balls count as left only while fewer than mClearanceEliminatedBallNum
                     // have been used and the ending sequence has not started. mIsGameEnding is
                     // always false here, because the method returns earlier when it is set.
-                    bool hasManualBallLeft = mBallGameData.mCurManualBall < mBallGameData.mClearanceEliminatedBallNum && !mIsGameEnding;
+                    bool hasManualBallLeft = mBallGameData.usedTimesGet < mBallGameData.TotalTimesGet && !mIsGameEnding;
                     // With no manual or special balls left, the result is handed off through
                     // BallGameResultWait. mIsGameEnding stays false and mIsPause stays true.
                     if (!hasManualBallLeft && mBallGameData.GetSpecialBallList().Count <= 0)
                     {
-                        Game.EventManager.Fire(EventDefine.BallGameResultWait, type);
+                        Game.EventMgr.Fire(EventDefine.BallGameResultWait, type);
                         break;
                     }
                     // Only non-gravity-wall levels get gravity reset to BallGameDefine.Gravity
                     // before the remaining balls play out.
-                    if (Game.Instance.mBallBucketManager.mWallType != BallGameWallType.GravityWalls)
+                    if (Game.Config.ballGameWallManager.wallType != BallGameWallType.GravityWalls)
                     {
-                        Physics.gravity = new Vector3(0, BallGameDefine.Gravity, 0);
+                        Physics.gravity = new Vector3(0, BallGameDefine.BallGravity, 0);
                     }
                     // Sets the ending flag so later calls return at the top. It also clears the
                     // pause so the remaining balls keep moving until AutoSave completes.
@@ -388,7 +399,7 @@ namespace BallGame
         public void OnBuyTimes()
         {
             mIsPause = false;
-            mResult.mStatus = BallGameStatus.UnKnown;
+            mResult.Status = BallGameStatus.UnKnown;
         }
 
         /// <summary>
@@ -396,10 +407,10 @@ namespace BallGame
         /// </summary>
         public void OnGameSuccess(BallGameStatus st)
         {
-            mResult.mStage = mBallGameData.mStageIndex;
-            mResult.mCurStageIndex = mBallGameData.mValueSystem.mStageIndex;
-            mResult.mStars = mBallGameData.mValueSystem.mStarNeedCount;
-            mResult.mStatus = st;
+            mResult.Stage = mBallGameData.cityIdGet;
+            mResult.StarCount = mBallGameData.fubenManager.StarLevel;
+            mResult.Score = mBallGameData.fubenManager.LevelScore;
+            mResult.Status = st;
             mBallGameSceneManager.ShowGameSuccessBox(mResult);
         }
 
@@ -408,7 +419,7 @@ namespace BallGame
         /// </summary>
         public void RetryHandler()
         {
-            int index = mBallGameData.mStageIndex;
+            int index = mBallGameData.cityIdGet;
             Destroy();
             InitGame(index, true);
         }
@@ -452,15 +463,15 @@ namespace BallGame
         public void GameReset()
         {
             //销毁球
-            int i = mBallGameSceneManager.window.transform.childCount - 1;
+            int i = mBallGameSceneManager.m_SpawnManager.transform.childCount - 1;
             // Walks children from the last index down, because recycling may detach each child
             // while the loop runs.
             while (i >= 0)
             {
-                mBallRecycle.RecycleBall(mBallGameSceneManager.window.transform.GetChild(i).gameObject);
+                mBallRecycle.RecycleBall(mBallGameSceneManager.m_SpawnManager.transform.GetChild(i).gameObject);
                 i--;
             }
-            Transform temp = mBallGameSceneManager.mBlockTransform.transform;
+            Transform temp = mBallGameSceneManager.goMapRoot.transform;
             i = temp.childCount - 1;
             while (i >= 0)
             {
@@ -496,15 +507,15 @@ namespace BallGame
             foreach (BarrierDataMap barXml in BarrierDataListXml)
             {
                 count++;
-                GameObject mTempObj = mFactory.CreateBarrier(barXml.mBarrierType);
+                GameObject mTempObj = mFactory.CreateBarrier(barXml.BarrierIcon);
                 // Names barriers "1", "2" and so on in list order.
                 mTempObj.name = count.ToString();
-                mTempObj.transform.parent = Game.Instance.mBarrier;
-                mTempObj.transform.localPosition = new Vector3(barXml.mPosX,
-                    barXml.mPosY, barXml.mPosZ);
+                mTempObj.transform.parent = Game.Config.mBarrier;
+                mTempObj.transform.localPosition = new Vector3(barXml.PosX,
+                    barXml.PosY, barXml.PosZ);
                 mTempObj.transform.localScale = Vector3.one;
                 // Rotation is only about the z axis and is set in world space.
-                Vector3 tempPos = new Vector3(0, 0, barXml.mAngle);
+                Vector3 tempPos = new Vector3(0, 0, barXml.FloatReserve);
                 mTempObj.transform.eulerAngles = tempPos;
             }
         }
@@ -515,20 +526,20 @@ namespace BallGame
         {
             foreach (BlockDataMap blockXml in BlockDataListXml)
             {
-                Vector3 tempPos = mBallGameSceneManager.GetBlockPos((int)blockXml.mPosI,
-                    (int)blockXml.mPosJ);
+                Vector3 tempPos = mBallGameSceneManager.GetBlockPos((int)blockXml.PosX,
+                    (int)blockXml.PosY);
                 GameObject tempObj;
-                BallMapObjType ballObjType = blockXml.mBlockType;
+                BallMapObjType ballObjType = blockXml.ObjType;
                 switch (ballObjType)
                 {
                     case BallMapObjType.Ice:
-                        tempObj = mFactory.CreateIce((IceType)blockXml.mTypeOrColor);
+                        tempObj = mFactory.CreateIce((IceType)blockXml.Direct);
                         break;
                     case BallMapObjType.Jelly:
-                        tempObj = mFactory.CreateJelly((ObjectColor)blockXml.mTypeOrColor);
+                        tempObj = mFactory.CreateJelly((ObjectColor)blockXml.Direct);
                         break;
                     case BallMapObjType.IceBall:
-                        tempObj = mFactory.CreateIceBall((IceBallType)blockXml.mTypeOrColor);
+                        tempObj = mFactory.CreateIceBall((IceBallType)blockXml.Direct);
                         break;
                     case BallMapObjType.FireBlock:
                         tempObj = mFactory.CreateFireBlock();
@@ -540,11 +551,11 @@ namespace BallGame
                         tempObj = mFactory.CreateGlassBall();
                         break;
                     case BallMapObjType.TimeBall:
-                        ObjectColor tempColor = (ObjectColor)blockXml.mColor;
-                        tempObj = mFactory.CreateTimeBall(blockXml.mTypeOrColor, tempColor);
+                        ObjectColor tempColor = (ObjectColor)blockXml.ExtraParam;
+                        tempObj = mFactory.CreateTimeBall(blockXml.Direct, tempColor);
                         break;
                     case BallMapObjType.GeneralBall:
-                        tempObj = mFactory.CreateGeneralBall((ObjectColor)blockXml.mTypeOrColor);
+                        tempObj = mFactory.CreateGeneralBall((ObjectColor)blockXml.Direct);
                         break;
                     default:
                         {
@@ -554,17 +565,17 @@ namespace BallGame
                             return;
                         }
                 }
-                tempObj.transform.parent = mBallGameSceneManager.mBlockTransform.transform;
+                tempObj.transform.parent = mBallGameSceneManager.goMapRoot.transform;
                 tempObj.transform.localPosition = tempPos;
                 tempObj.transform.localScale = Vector3.one;
                 // Ball-type blocks are positioned in block space first, then moved under the game
                 // window with z set to 0. That puts them with the spawned balls, which GameReset
                 // recycles from the window's children.
-                if (blockXml.mBlockType == BallMapObjType.IceBall || blockXml.mBlockType == BallMapObjType.FireBall ||
-                    blockXml.mBlockType == BallMapObjType.GlassBall || blockXml.mBlockType == BallMapObjType.TimeBall ||
-                    blockXml.mBlockType == BallMapObjType.GeneralBall)
+                if (blockXml.ObjType == BallMapObjType.IceBall || blockXml.ObjType == BallMapObjType.FireBall ||
+                    blockXml.ObjType == BallMapObjType.GlassBall || blockXml.ObjType == BallMapObjType.TimeBall ||
+                    blockXml.ObjType == BallMapObjType.GeneralBall)
                 {
-                    tempObj.transform.parent = mBallGameSceneManager.window.transform;
+                    tempObj.transform.parent = mBallGameSceneManager.m_SpawnManager.transform;
                     tempObj.transform.localPosition = Vector3.Scale(tempObj.transform.localPosition, new Vector3(1, 1, 0));
                 }
             }
@@ -579,23 +590,23 @@ namespace BallGame
                 return;
             }
 
-            mBallGameSceneManager.window.SpawnBallsByType(BallType.General, ballCount, null);
+            mBallGameSceneManager.m_SpawnManager.SpawnBallsByType(BallType.General, ballCount, null);
 
         }
 
         void ResetGlassCount()
         {
-            List<BaseBall> ballList_ = mBallGameData.GetBallInSpawnByType<GlassBall>(typeof(GlassBall));
+            List<GlassBall> ballList_ = mBallGameData.GetBallInSpawnByType<GlassBall>(typeof(GlassBall));
             // Glass balls are refilled only once none are left in the spawn area.
             if (ballList_.Count > 0)
                 return;
-            mBallGameSceneManager.window.SpawnBallsByType(BallType.Glass, mBallGameData.NowCircleUnbreakableCount, null);
+            mBallGameSceneManager.m_SpawnManager.SpawnBallsByType(BallType.Glass, mBallGameData.GlassBallCount, null);
         }
 
         // 用于将 此关卡信息保存
         public void SaveSuccessInfor(BallGameResult mResult)
         {
-            Game.GameData.ballGameData.UpdateLevelStarByIndex(mResult.mStage, mResult.mCurStageIndex);
+            Game.DataPool.m_LevelDataManager.UpdateLevelStarByIndex(mResult.Stage, mResult.StarCount);
         }
         /// <summary>
         /// 注销游戏
@@ -607,18 +618,18 @@ namespace BallGame
             mBallGameData.Destroy();
             mBallGameSceneManager.Destroy();
 
-            Transform tempTran = Game.Instance.mBallLayer;
+            Transform tempTran = Game.Config.ballGroupTransform;
             // Always removes child 0, because DestroyImmediate shrinks childCount at once.
             while (tempTran.childCount > 0)
             {
                 Object.DestroyImmediate(tempTran.GetChild(0).gameObject);
             }
 
-            int childCount = Game.Instance.mBarrier.childCount - 1;
+            int childCount = Game.Config.mBarrier.childCount - 1;
 
             while (childCount >= 0)
             {
-                Transform mRe = Game.Instance.mBarrier.GetChild(childCount);
+                Transform mRe = Game.Config.mBarrier.GetChild(childCount);
                 Object.DestroyImmediate(mRe.gameObject);
                 childCount--;
             }

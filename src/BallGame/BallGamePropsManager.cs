@@ -14,8 +14,8 @@ namespace BallGame
         {
             // Registered on every creation and removed only in QuitPropsMode, so each item use
             // should end there to keep this handler from piling up.
-            Game.acc.RegisterEventHandler(EventDefine.BallGameOnPropsUsed, new EventManager.EventHandler(OnPropsUsed));
-            BallGameManager.ࠉ.hw = true;
+            Game.EventMgr.RegisterEventHandler(EventDefine.BallGameOnPropsUsed, new EventManager.EventHandler(OnPropsUsed));
+            BallGameManager.Instance.mIsUsingProps = true;
             // A type with no case here leaves currentProps unchanged, so it may still hold an
             // earlier item or be null.
             switch (propsType)
@@ -78,7 +78,7 @@ namespace BallGame
         [MethodImpl(MethodImplOptions.NoInlining)]
         void BeginUseProps()
         {
-            BallGameManager.ࠉ.ࠇ.lg.SetActive(true);
+            BallGameManager.Instance.mBallGameSceneManager.TouchController.SetActive(true);
             if (this.currentProps.IsAutoUse())
             {
                 this.currentProps.AutoUse();
@@ -88,7 +88,7 @@ namespace BallGame
                 // aimBallList is refreshed only here, on the non-auto path; CheckIsCanUseOn reads
                 // it later.
                 aimBallList = this.currentProps.GetAimBallList();
-                BallGameManager.ࠉ.ࠇ.ࢬ.ShowPropsMask(aimBallList);
+                BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.ShowPropsMask(aimBallList);
             }
         }
 
@@ -114,33 +114,33 @@ namespace BallGame
         public void QuitPropsMode()
         {
             // Pairs with the registration in CreateProps.
-            Game.acc.UnregisterEventHandler(EventDefine.BallGameOnPropsUsed, new EventManager.EventHandler(OnPropsUsed));
-            var sceneManager = BallGameManager.ࠉ.ࠇ;
-            sceneManager.lg.SetActive(false);
-            BallGameManager.ࠉ.hw = false;
-            var maskTransform = sceneManager.ࢬ.transform;
+            Game.EventMgr.UnregisterEventHandler(EventDefine.BallGameOnPropsUsed, new EventManager.EventHandler(OnPropsUsed));
+            var sceneManager = BallGameManager.Instance.mBallGameSceneManager;
+            sceneManager.TouchController.SetActive(false);
+            BallGameManager.Instance.mIsUsingProps = false;
+            var maskTransform = sceneManager.m_SpawnManager.transform;
             // Walks the children from the last index down to 0; with no children the loop does not
             // run.
             int childCount = maskTransform.childCount - 1;
             while (childCount >= 0)
             {
-                maskTransform.GetChild(childCount).GetComponent<BallObjectStruct>().zo.SetActive(false);
+                maskTransform.GetChild(childCount).GetComponent<BallObjectStruct>().NPCHighLight.SetActive(false);
                 childCount--;
             }
-            var layerTransform = sceneManager.le.transform;
+            var layerTransform = sceneManager.goMapRoot.transform;
             childCount = layerTransform.childCount - 1;
             while (childCount >= 0)
             {
-                layerTransform.GetChild(childCount).GetComponent<BallObjectStruct>().zo.SetActive(false);
+                layerTransform.GetChild(childCount).GetComponent<BallObjectStruct>().NPCHighLight.SetActive(false);
                 childCount--;
             }
 
             // Cleared before the quit event fires, so listeners and CheckIfPlayingAnim already see
             // no current item.
             currentProps = null;
-            Game.acc.Fire(EventDefine.BallGameQuitPropsMode);
+            Game.EventMgr.Fire(EventDefine.BallGameQuitPropsMode);
             sceneManager.HidePropsChoose();
-            BallGameManager.ࠉ.ࢊ.QuitPropsMode();
+            BallGameManager.Instance.window.QuitPropsMode();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -170,19 +170,19 @@ namespace BallGame
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckIsBeProps()
         {
-            return BallGameManager.ࠉ.ࠇ.lg.activeSelf == true;
+            return BallGameManager.Instance.mBallGameSceneManager.TouchController.activeSelf == true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckIsHaveUse()
         {
             // A null list counts as nothing chosen.
-            return (currentProps.ࠤ != null && currentProps.ࠤ.Count > 0);
+            return (currentProps._aimBallList != null && currentProps._aimBallList.Count > 0);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckIsAimBall(BallObjectBase ball)
         {
-            return this.currentProps.ࠤ != null && this.currentProps.ࠤ.Contains(ball);
+            return this.currentProps._aimBallList != null && this.currentProps._aimBallList.Contains(ball);
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ namespace BallGame
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckHasCanUseTo()
         {
-            return (currentProps.ࠤ.Count > 0);
+            return (currentProps._aimBallList.Count > 0);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -225,7 +225,7 @@ namespace BallGame
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckIfPlayingAnim()
         {
-            return currentProps == null ? false : currentProps.iy;
+            return currentProps == null ? false : currentProps.beforeUseFinished;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -235,7 +235,7 @@ namespace BallGame
             {
                 // The flag is cleared before OnUseFinished, so that call already sees the
                 // animation as finished.
-                currentProps.iy = false;
+                currentProps.beforeUseFinished = false;
                 currentProps.OnUseFinished();
             }
         }

@@ -7,6 +7,7 @@ namespace BallGame
 	{
 		public int Score;
 		public int StarCount;
+		public int Stage;
 		private int m_RewardCount;
 		public BallGameStatus Status;
 

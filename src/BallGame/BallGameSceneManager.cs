@@ -30,16 +30,20 @@ namespace BallGame
         public Transform trAnchor2;
         // Trans广播管理器
         public Transform goReceiver;
+        // 新手引导的手
+        public GameObject popGo;
+        // 继续游戏时打开的黑色遮罩
+        public GameObject BlackMask;
         #endregion
 
-        private GameObject[] m_Props;
+        public GameObject[] m_Props;
         private BallGameStatus m_SaveStatus;
 
         public Vector3 GetBlockPos(int _Row,int _Column)
         {
             // Rows and columns are 1-based and capped by MaxRow and MaxColumn. Out-of-range input
             // is logged and returns (-10,-10,-10) instead of throwing.
-            if (_Row <= 0 || _Column <= 0 || _Row > BallGameDefine.MaxRow || _Column > BallGameDefine.MaxColumn) { Game.LogError("Get Block Pos But Row or Column Error : ( " + _Row + ", " + _Column + " )"); return new Vector3(-10, -10, -10); }
+            if (_Row <= 0 || _Column <= 0 || _Row > BallGameDefine.ItemPerRow || _Column > BallGameDefine.BoxRowCount) { Game.LogError("Get Block Pos But Row or Column Error : ( " + _Row + ", " + _Column + " )"); return new Vector3(-10, -10, -10); }
             Vector3 TopBlockPos=goBlockRoot[1].localPosition;         
             Vector3 TopRightBlockPos = goBlockRoot[0].localPosition;
             float RowDifference = (TopBlockPos.y-TopRightBlockPos.y);
@@ -54,9 +58,9 @@ namespace BallGame
 
         public void ShowGameFailBox()
         {
-            GameObject failbox = Game.UILoader.LoadWidget(UINames.ClearingWidget.ToString());
+            GameObject failbox = Game.ResourceMgr.LoadWidget(UINames.ClearingWidget.ToString());
             UtilityTools.ChangeGameObjectLayer(failbox, BallGameDefine.GameObjectLayer.NGUI);
-            failbox.transform.parent = BallGameManager.Instance.CurWindow.GetComponent<BallGameWindow>().goWidgetRoot.transform;
+            failbox.transform.parent = BallGameManager.Instance.window.GetComponent<BallGameWindow>().goWidgetRoot.transform;
             failbox.transform.localScale = Vector3.one;
             failbox.transform.localPosition = Vector3.zero;
             failbox.GetComponent<ClearingWidget>().DoShowFailure();
@@ -68,23 +72,23 @@ namespace BallGame
             // The clearing widget is shared. If goWidgetRoot already has a child, the first child
             // is reused, so the win, quit and save views all drive the same ClearingWidget
             // instance.
-            if (BallGameManager.Instance.CurWindow.goWidgetRoot.transform.childCount<=0)
+            if (BallGameManager.Instance.window.goWidgetRoot.transform.childCount<=0)
             {
-                winbox = Game.UILoader.LoadWidget(UINames.ClearingWidget.ToString());
+                winbox = Game.ResourceMgr.LoadWidget(UINames.ClearingWidget.ToString());
                 UtilityTools.ChangeGameObjectLayer(winbox, BallGameDefine.GameObjectLayer.NGUI);
-                winbox.transform.parent = BallGameManager.Instance.CurWindow.GetComponent<BallGameWindow>().goWidgetRoot.transform;
+                winbox.transform.parent = BallGameManager.Instance.window.GetComponent<BallGameWindow>().goWidgetRoot.transform;
                 winbox.transform.localScale = Vector3.one;
                 winbox.transform.localPosition = Vector3.zero;
             }
             else
             {
-                winbox = BallGameManager.Instance.CurWindow.goWidgetRoot.transform.GetChild(0).gameObject;
+                winbox = BallGameManager.Instance.window.goWidgetRoot.transform.GetChild(0).gameObject;
             }
             // The win animation plays only when tempLenthGate is off and the status is GameWin.
             // The win table is shown in every case.
-            if (!BallGameManager.Instance.tempLenthGate)
+            if (!BallGameManager.Instance.mIsGameEnding)
             {
-                if (BallGameManager.Instance.CurStatus.CurStatus == BallGameStatus.GameWin)
+                if (BallGameManager.Instance.mResult.Status == BallGameStatus.GameWin)
                 {
                     winbox.GetComponent<ClearingWidget>().DoShowWinAnim();
                 }
@@ -95,15 +99,15 @@ namespace BallGame
         public void ShowQuitConfirm()
         {
             GameObject boxObj=null;
-            if (BallGameManager.Instance.CurWindow.goWidgetRoot.transform.childCount > 0)
+            if (BallGameManager.Instance.window.goWidgetRoot.transform.childCount > 0)
             {
-                boxObj = BallGameManager.Instance.CurWindow.goWidgetRoot.transform.GetChild(0).gameObject;
+                boxObj = BallGameManager.Instance.window.goWidgetRoot.transform.GetChild(0).gameObject;
             }
             else
             {
-                boxObj = Game.UILoader.LoadWidget(UINames.ClearingWidget.ToString());
+                boxObj = Game.ResourceMgr.LoadWidget(UINames.ClearingWidget.ToString());
                 UtilityTools.ChangeGameObjectLayer(boxObj, BallGameDefine.GameObjectLayer.NGUI);
-                boxObj.transform.parent = BallGameManager.Instance.CurWindow.GetComponent<BallGameWindow>().goWidgetRoot.transform;
+                boxObj.transform.parent = BallGameManager.Instance.window.GetComponent<BallGameWindow>().goWidgetRoot.transform;
                 boxObj.transform.localScale = Vector3.one;
                 boxObj.transform.localPosition = Vector3.zero;
             }
@@ -113,15 +117,15 @@ namespace BallGame
         public void AutoSave(BallGameStatus _Status)
         {
             GameObject winbox = null;
-            if (BallGameManager.Instance.CurWindow.goWidgetRoot.transform.childCount > 0)
+            if (BallGameManager.Instance.window.goWidgetRoot.transform.childCount > 0)
             {
-                winbox = BallGameManager.Instance.CurWindow.goWidgetRoot.transform.GetChild(0).gameObject;
+                winbox = BallGameManager.Instance.window.goWidgetRoot.transform.GetChild(0).gameObject;
             }
             else
             {
-                winbox = Game.UILoader.LoadWidget(UINames.ClearingWidget.ToString());
+                winbox = Game.ResourceMgr.LoadWidget(UINames.ClearingWidget.ToString());
                 UtilityTools.ChangeGameObjectLayer(winbox, BallGameDefine.GameObjectLayer.NGUI);
-                winbox.transform.parent = BallGameManager.Instance.CurWindow.GetComponent<BallGameWindow>().goWidgetRoot.transform;
+                winbox.transform.parent = BallGameManager.Instance.window.GetComponent<BallGameWindow>().goWidgetRoot.transform;
                 winbox.transform.localScale = Vector3.one;
                 winbox.transform.localPosition = Vector3.zero;
             }
@@ -150,15 +154,15 @@ namespace BallGame
         /// </summary>
         public void BeginAutoSave(BallGameStatus _Status)
         {
-            if (BallGameManager.Instance.CurrentAvatar.BOX >= BallGameManager.Instance.CurrentAvatar.MAXBOX)
+            if (BallGameManager.Instance.mBallGameData.usedTimesGet >= BallGameManager.Instance.mBallGameData.TotalTimesGet)
             {
-                if (BallGameManager.Instance.CurrentAvatar.GetSpecialBallList().Count > 0)
+                if (BallGameManager.Instance.mBallGameData.GetSpecialBallList().Count > 0)
                 {
                     StartCoroutine(DoAutoSave());
                 }
                 else
                 {
-                    BallGameManager.Instance.tempLenthGate = false;
+                    BallGameManager.Instance.mIsGameEnding = false;
                     BallGameManager.Instance.GameQuitWithStatus(m_SaveStatus);
                 }
             }
@@ -180,14 +184,14 @@ namespace BallGame
             yield return new WaitForSeconds(0.1f);
             // AutoSave runs only when nothing is waiting to be saved. Otherwise the loop retries
             // after the 0.1 s delay, so one pass costs about 0.1 s, or 0.4 s when a save happens.
-            if (BallGameManager.Instance.CurStatus.GetWaitSaveCount() <= 0)
+            if (BallGameManager.Instance.mSaveManager.GetWaitSaveCount() <= 0)
             {
-                if (Game.UILoader.GetActivedWinName() == UINames.GameWindow)
+                if (Game.UI.GetActivedWinName() == UINames.GameWindow)
                 {
                     // While the game window is active, the save is pushed back by one frame.
                     yield return null;
                 }
-                BallGameManager.Instance.CurrentAvatar.AutoSave();
+                BallGameManager.Instance.mBallGameData.AutoSave();
                 yield return new WaitForSeconds(0.3f);
             }
             BeginAutoSave(m_SaveStatus);
@@ -215,7 +219,7 @@ namespace BallGame
             BallObjectBase TempNewBall = _AimBallObj[0];
             if (TempNewBall != null)
             {
-                BallIcon TempNewBallType = (BallIcon)TempNewBall.CurBallType;
+                BallIcon TempNewBallType = (BallIcon)TempNewBall.CurrentColor;
                 BallIcon PrevballType = BallIcon.None;
                 // Slot 0 shows the current colour on top of the target ball at z = -9. Its name is
                 // set to that colour's enum value so the chosen object can be mapped back to a

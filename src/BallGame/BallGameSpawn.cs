@@ -22,6 +22,12 @@ namespace BallGame
         int ballCount = 0;
         BallGameGuideManager mGuideManager;
         int m_Stage;
+        IEnumerator mDropOtherBallsProcess;
+
+        /// <summary>
+        /// Reset to 0 when the player leaves the level.
+        /// </summary>
+        public int mReturnToLowerLevel = 0;
 
         /// <summary>
         /// Balls highlighted by the current guide step. The list is created on first read, so
@@ -53,7 +59,7 @@ namespace BallGame
 
         BallGameGuideManager GetGuideManager ()
         {
-            return mGuideManager ?? (mGuideManager = BallGameManager.ࠉ.ࠂ);
+            return mGuideManager ?? (mGuideManager = BallGameManager.Instance.mGuideManager);
         }
 
         #region Remain Ball
@@ -68,9 +74,9 @@ namespace BallGame
 
             // On gravity walls the loop only runs when the level's configured maximum is positive.
             // Otherwise nothing is started.
-            if (Game.ࢂ.ky.ij == BallGameWallType.GravityWalls)
+            if (Game.Config.ballGameWallManager.wallType == BallGameWallType.GravityWalls)
             {
-                int maxBallForSpawn = Framework.Data.DataTable.GetFubenCityByID(BallGameManager.ࠉ.zj.ࡷ).ࡽ;
+                int maxBallForSpawn = Framework.Data.DataTable.GetFubenCityByID(BallGameManager.Instance.mBallGameData.cityIdGet).BallDropType;
 
                 if (maxBallForSpawn <= 0)
                     return;
@@ -85,13 +91,21 @@ namespace BallGame
         }
 
         /// <summary>
+        /// Shows or hides the remaining-ball indicator; the game window has none, so nothing
+        /// changes here.
+        /// </summary>
+        public void CheckRemainBallShowOrHide (Framework.Data.Tab_FubenCity city, int usedLevelsToday)
+        {
+        }
+
+        /// <summary>
         /// One pass of the refill loop. Every exit path calls StartRemainBallCount again, so the
         /// loop keeps going until it is stopped by name.
         /// </summary>
         IEnumerator RetainBallCount (bool isDelay)
         {
             float beforeTime = 1f;
-            if (BallGameManager.ࠉ.hu)
+            if (BallGameManager.Instance.mIsGameEnding)
                 beforeTime = 0.01f;
             if (!isDelay)
                 beforeTime = 0f;
@@ -106,11 +120,11 @@ namespace BallGame
                 yield break;
             }
 
-            int count = BallGameManager.ࠉ.zj.GetBallInSpawnByType<GeneralBall> (typeof(GeneralBall)).Count;
-            int maxCount = BallGameDefine.fu;
+            int count = BallGameManager.Instance.mBallGameData.GetBallInSpawnByType<GeneralBall> (typeof(GeneralBall)).Count;
+            int maxCount = BallGameDefine.InitBallCount;
 
             BallGameDefine.BallSpawnFactor factor = BallGameDefine.BallSpawnFactor.UnKnown;
-            if (Game.ࢂ.ky.ij == BallGameWallType.GravityWalls)
+            if (Game.Config.ballGameWallManager.wallType == BallGameWallType.GravityWalls)
                 factor = BallGameDefine.BallSpawnFactor.GravityRemainCount;
 
             object[] argList = {factor};
@@ -122,10 +136,10 @@ namespace BallGame
 
             // Any child that has fallen below ga, or below gb while far to either side, is moved
             // back to the top so it stays in play.
-            if (Game.ࢂ.ky.ij != BallGameWallType.GravityWalls)
+            if (Game.Config.ballGameWallManager.wallType != BallGameWallType.GravityWalls)
             {
                 int childCount = this.transform.childCount;
-                Vector3 spawnerPos = Game.ࢂ.ky.GetSpawnPos ();
+                Vector3 spawnerPos = Game.Config.ballGameWallManager.GetSpawnPos ();
                 bool atSpawner = true;
                 if (upOffSetPos != spawnerPos)
                     atSpawner = false;
@@ -134,8 +148,8 @@ namespace BallGame
                 {
                     Transform child = this.transform.GetChild (i);
 
-                    bool outOfArea = child.localPosition.y <= BallGameDefine.ga
-                        || (child.localPosition.y <= BallGameDefine.gb && Math.Abs (child.localPosition.x) >= BallGameDefine.gc);
+                    bool outOfArea = child.localPosition.y <= BallGameDefine.BallDestroyHeight
+                        || (child.localPosition.y <= BallGameDefine.BoxBottomOffsetValue && Math.Abs (child.localPosition.x) >= BallGameDefine.BoxSideOffsetValue);
 
                     if (!outOfArea)
                         continue;
@@ -162,10 +176,10 @@ namespace BallGame
         /// </summary>
         void Update ()
         {
-            if (Game.ࠋ.GetActivedWinName () != UINames.GameWindow)
+            if (Game.UI.GetActivedWinName () != UINames.GameWindow)
                 return;
 
-            if (Game.ࢂ.ky.ij == BallGameWallType.GravityWalls)
+            if (Game.Config.ballGameWallManager.wallType == BallGameWallType.GravityWalls)
             {
                     Physics.gravity = Input.acceleration * 9.81f;
             }
@@ -193,13 +207,13 @@ namespace BallGame
 
         public void StopDropOtherBalls ()
         {
-            StopCoroutine ("DropOtherBalls");
+            if (mDropOtherBallsProcess != null) StopCoroutine (mDropOtherBallsProcess);
         }
 
         public void DropOtherBalls (Framework.Data.Tab_FubenCity cityDat, int curPool)
         {
             StopDropOtherBalls ();
-            StartCoroutine (DropOtherBallsProcess(cityDat, curPool));
+            StartCoroutine (mDropOtherBallsProcess = DropOtherBallsProcess(cityDat, curPool));
         }
 
         /// <summary>
@@ -208,12 +222,12 @@ namespace BallGame
         /// </summary>
         IEnumerator DropOtherBallsProcess (Framework.Data.Tab_FubenCity cityDat, int curPool)
         {
-            yield return new WaitForSeconds (BallGameDefine.ࢢ);
+            yield return new WaitForSeconds (BallGameDefine.DropOtherBallsDelay);
 
-            if (cityDat != Framework.Data.DataTable.GetFubenCityByID (BallGameManager.ࠉ.zj.ࡷ))
+            if (cityDat != Framework.Data.DataTable.GetFubenCityByID (BallGameManager.Instance.mBallGameData.cityIdGet))
                 yield break;
 
-            if (curPool != Game.acg.jr)
+            if (curPool != Game.DataPool.m_nTrialSpaceLevel)
                 yield break;
 
             // While another batch is pending, this waits again and retries rather than overwriting
@@ -221,33 +235,33 @@ namespace BallGame
             if (aci > 0)
             {
                 StopCoroutine (DropOtherBallsProcess (cityDat, curPool));
-                StartCoroutine (DropOtherBallsProcess (cityDat, curPool));
+                StartCoroutine (mDropOtherBallsProcess = DropOtherBallsProcess (cityDat, curPool));
                 yield break;
             }
 
-            BallGameData data = BallGameManager.ࠉ.zj;
+            BallGameData data = BallGameManager.Instance.mBallGameData;
 
-            if (cityDat.aax > 0)
-                SpawnBallsByType (BallType.FireBall, data.ze, null);
+            if (cityDat.IsHaveDropFireBall > 0)
+                SpawnBallsByType (BallType.FireBall, data.FireBallCount, null);
 
             // Ice, time and glass balls are only added when none of that kind is on the board.
             // Each gets its per-ball subtypes from the first N entries of the level's list.
-            if (cityDat.ࡠ > 0 && data.GetBallInSpawnByType<IceBall>(typeof(IceBall)).Count <= 0)
+            if (cityDat.IsHaveDropIceBall > 0 && data.GetBallInSpawnByType<IceBall>(typeof(IceBall)).Count <= 0)
             {
-                object[] args = {data.GetBallTypeByIndexRange(BallType.IceBall, 0, data.ࢶ)};
-                SpawnBallsByType (BallType.IceBall, data.ࢶ, args);
+                object[] args = {data.GetBallTypeByIndexRange(BallType.IceBall, 0, data.IceBallCount)};
+                SpawnBallsByType (BallType.IceBall, data.IceBallCount, args);
             }
 
-            if (cityDat.aaw > 0 && data.GetBallInSpawnByType<TimeBall>(typeof(TimeBall)).Count <= 0)
+            if (cityDat.IsHaveDropBomb > 0 && data.GetBallInSpawnByType<TimeBall>(typeof(TimeBall)).Count <= 0)
             {
-                object[] args = {data.GetBallTypeByIndexRange(BallType.TimeBall, 0, data.ࡣ)};
-                SpawnBallsByType (BallType.TimeBall, data.ࡣ, args);
+                object[] args = {data.GetBallTypeByIndexRange(BallType.TimeBall, 0, data.TimeBallCount)};
+                SpawnBallsByType (BallType.TimeBall, data.TimeBallCount, args);
             }
 
-            if (cityDat.aay > 0 && data.GetBallInSpawnByType<GlassBall>(typeof(GlassBall)).Count <= 0)
+            if (cityDat.IsHaveDropGlassBall > 0 && data.GetBallInSpawnByType<GlassBall>(typeof(GlassBall)).Count <= 0)
             {
-                object[] args = {data.GetBallTypeByIndexRange(BallType.Glass, 0, data.zf)};
-                SpawnBallsByType (BallType.Glass, data.zf, args);
+                object[] args = {data.GetBallTypeByIndexRange(BallType.Glass, 0, data.GlassBallCount)};
+                SpawnBallsByType (BallType.Glass, data.GlassBallCount, args);
             }
         }
 
@@ -270,7 +284,7 @@ namespace BallGame
             mOnCreateGuideBallDone = cb;
             // Copies the config so later changes by the caller do not alter the guide in progress.
             guideCfg = new Dictionary<int, List<int>>(cfg);
-            BallGameManager.ࠉ.ࠇ.lg.SetActive(true);
+            BallGameManager.Instance.mBallGameSceneManager.TouchController.SetActive(true);
             CreateGuideBalls(stage);
         }
 
@@ -280,7 +294,7 @@ namespace BallGame
 
             // A pipe-separated list of guide ball names that should become ice balls. The value
             // "-1" means there are none.
-            string rowStr = Framework.Data.DataTable.GetFubenCityByID (BallGameManager.ࠉ.zj.ࡷ).ࠔ;
+            string rowStr = Framework.Data.DataTable.GetFubenCityByID (BallGameManager.Instance.mBallGameData.cityIdGet).MonsterGuide;
 
             List<int> row = new List<int>();
 
@@ -300,33 +314,33 @@ namespace BallGame
             {
                 Framework.Data.Tab_BallgameGuide conditionDat = Framework.Data.DataTable.GetBallgameGuideByID (i + 1);
 
-                int color = int.Parse (conditionDat.zs.Split ('|') [stage - 1]);
-                float xOff = float.Parse (conditionDat.zt.Split ('|') [stage - 1]);
-                float addOffset = float.Parse (conditionDat.zu.Split ('|') [stage - 1]);
+                int color = int.Parse (conditionDat.Color.Split ('|') [stage - 1]);
+                float xOff = float.Parse (conditionDat.Posx.Split ('|') [stage - 1]);
+                float addOffset = float.Parse (conditionDat.Posy.Split ('|') [stage - 1]);
 
-                Vector3 spawnPos = BallGameManager.ࠉ.ࠇ.GetBlockPos ((int)xOff, (int)addOffset);
+                Vector3 spawnPos = BallGameManager.Instance.mBallGameSceneManager.GetBlockPos ((int)xOff, (int)addOffset);
 
                 // Alternate rows are nudged in opposite directions. An even row index moves +0.05
                 // and an odd one -0.05, so 3 % 2 = 1 gives -0.05.
                 spawnPos = new Vector3 (spawnPos.x + (((addOffset % 2) < 1) ? 0.05f : -0.05f), spawnPos.y, spawnPos.z);
 
-                GameObject ball = BallGameManager.ࠉ.hs.CreateGeneralBall (ObjectColor.Blue);
+                GameObject ball = BallGameManager.Instance.mFactory.CreateGeneralBall (ObjectColor.Blue);
 
                 // Balls listed in the ice row keep their creation colour here. After parenting,
                 // they are converted into ice balls that carry the configured colour instead.
                 if (!row.Contains (int.Parse (ball.name)))
-                    BallGameManager.ࠉ.hs.ChangeGeneralBallColor (ball, (ObjectColor)color);
+                    BallGameManager.Instance.mFactory.ChangeGeneralBallColor (ball, (ObjectColor)color);
 
                 ball.transform.parent = this.transform;
                 ball.transform.position = spawnPos;
 
                 if (row.Contains (int.Parse (ball.name)))
-                    BallGameManager.ࠉ.zj.ConvertBallTypeWithoutDestroy (ball, BallType.IceBall, ObjectColor.None, color);
+                    BallGameManager.Instance.mBallGameData.ConvertBallTypeWithoutDestroy (ball, BallType.IceBall, ObjectColor.None, color);
             }
 
             // For level ids above 4 the guide is ready at once. Earlier levels first check that
             // the pink guide balls landed close together.
-            if (BallGameManager.ࠉ.zj.ࡷ > 4)
+            if (BallGameManager.Instance.mBallGameData.cityIdGet > 4)
             {
                 if (mOnCreateGuideBallDone != null)
                     mOnCreateGuideBallDone ();
@@ -352,7 +366,7 @@ namespace BallGame
             bool tooFar = false;
             for (int i = 0; i < pinkBall.Count - 1; i++)
             {
-                float maxDistance = BallGameDefine.gk;
+                float maxDistance = BallGameDefine.GuideBallMaxGap;
                 // If any two consecutive balls are gk or more apart, the whole layout is placed
                 // again and checked again. This repeats until the balls are close enough.
                 if (Vector2.Distance (pinkBall [i].transform.position, pinkBall [i + 1].transform.position) >= maxDistance)
@@ -383,14 +397,14 @@ namespace BallGame
             {
                 Framework.Data.Tab_BallgameGuide conditionDat = Framework.Data.DataTable.GetBallgameGuideByID (i + 1);
 
-                string[] getResult = conditionDat.zu.Split ('|');
-                string[] offsetResult = conditionDat.zt.Split ('|');
+                string[] getResult = conditionDat.Posy.Split ('|');
+                string[] offsetResult = conditionDat.Posx.Split ('|');
 
                 float addOffset = float.Parse (getResult [m_Stage - 1]);
 
                 float xOff = float.Parse (offsetResult [m_Stage - 1]);
 
-                Vector3 spawnPos = BallGameManager.ࠉ.ࠇ.GetBlockPos ((int)xOff, (int)addOffset);
+                Vector3 spawnPos = BallGameManager.Instance.mBallGameSceneManager.GetBlockPos ((int)xOff, (int)addOffset);
 
                 spawnPos = new Vector3 (spawnPos.x + (((addOffset % 2) < 1) ? 0.05f : -0.05f), spawnPos.y, spawnPos.z);
 
@@ -413,7 +427,7 @@ namespace BallGame
             if (list.Count == 1 && list [0] >= 200)
             {
                 cfg = Framework.Data.DataTable.GetBallgameGuideByID (list [0]);
-                StartCoroutine (ShowPropsGuideMask ((BallGamePropsType)int.Parse (cfg.zt)));
+                StartCoroutine (ShowPropsGuideMask ((BallGamePropsType)int.Parse (cfg.Posx)));
                 return;
             }
 
@@ -430,7 +444,7 @@ namespace BallGame
                 else
                 {
                     cfg = Framework.Data.DataTable.GetBallgameGuideByID (list [i]);
-                    ball = BallGameManager.ࠉ.ࠇ.le.transform.FindChild (cfg.zt).gameObject;
+                    ball = BallGameManager.Instance.mBallGameSceneManager.goMapRoot.transform.FindChild (cfg.Posx).gameObject;
                 }
 
                 if (ball != null)
@@ -442,7 +456,7 @@ namespace BallGame
 
         IEnumerator ShowPropsGuideMask (BallGamePropsType type)
         {
-            yield return new WaitForSeconds (BallGameDefine.ࢡ);
+            yield return new WaitForSeconds (BallGameDefine.GuideMaskDelay);
 
             ShowPropsGuide ((int)type);
             GetGuideManager ().OnShowPropsGuideMaskFinished (type);
@@ -452,47 +466,47 @@ namespace BallGame
         {
             // Grants one prop when the player has none, so the prop button shown by the guide can
             // actually be used.
-            if (Game.acg.GetPropsCountByType ((BallGamePropsType)propsType) <= 0)
+            if (Game.DataPool.GetPropsCountByType ((BallGamePropsType)propsType) <= 0)
             {
                 Game.LogWarning ("PropsCount <= 0");
-                Game.acg.IncreaseProps ((BallGamePropsType)propsType, 1);
+                Game.DataPool.IncreaseProps ((BallGamePropsType)propsType, 1);
             }
 
-            BallGameWindow window = BallGameManager.ࠉ.ࢊ;
-            window.od.gameObject.SetActive (true);
-            window.od.GetComponentInChildren<UIRect> ().alpha = 1f;
-            window.ࠐ.SetActive (true);
+            BallGameWindow window = BallGameManager.Instance.window;
+            window.mPropsBar.gameObject.SetActive (true);
+            window.mPropsBar.GetComponentInChildren<UIRect> ().alpha = 1f;
+            window.mPropsGuideMask.SetActive (true);
 
             // Every prop button's collider is disabled, so only the guide overlay placed over the
             // chosen button takes the tap.
-            for (int i = 0; i < window.ࢡ.Length; i++)
+            for (int i = 0; i < window.mPropsButtons.Length; i++)
             {
-                window.ࢡ [i].collider.enabled = false;
+                window.mPropsButtons [i].collider.enabled = false;
             }
 
             // Prop types are 1-based and index the button array from 0.
-            GameObject propsButton = window.ࢡ [propsType - 1];
+            GameObject propsButton = window.mPropsButtons [propsType - 1];
             Vector3 buttonPos = propsButton.transform.localPosition;
-            window.ࢇ.transform.localPosition = buttonPos;
-            window.of.transform.localPosition = new Vector3 (buttonPos.x - 80f, buttonPos.y - 60f, 0f);
-            UIEventListener.Get (window.ࢇ).onClick = OnPropsGuideClick;
+            window.mPropsGuideButton.transform.localPosition = buttonPos;
+            window.mPropsGuideHand.transform.localPosition = new Vector3 (buttonPos.x - 80f, buttonPos.y - 60f, 0f);
+            UIEventListener.Get (window.mPropsGuideButton).onClick = OnPropsGuideClick;
         }
 
         void OnPropsGuideClick (GameObject go)
         {
-            BallGameWindow window = BallGameManager.ࠉ.ࢊ;
-            window.ࠐ.SetActive (false);
+            BallGameWindow window = BallGameManager.Instance.window;
+            window.mPropsGuideMask.SetActive (false);
             GetGuideManager ().OnPropsGuideClicked ();
         }
 
         IEnumerator ShowGuideMaskProcess()
         {
-            float delayTime = BallGameDefine.ࢡ;
+            float delayTime = BallGameDefine.GuideMaskDelay;
 
             // Later guide steps use a different delay, and prop guide mode shows the highlight
             // immediately.
-            if (GetGuideManager ().ࢍ > 1)
-                delayTime = BallGameDefine.ࢥ;
+            if (GetGuideManager ().CurrGuideStep > 1)
+                delayTime = BallGameDefine.GuideMaskNextDelay;
 
             if (GetGuideManager ().IsPropsGuideMode ())
                 delayTime = 0f;
@@ -505,7 +519,7 @@ namespace BallGame
 
         public void ShowPropsMask(List<BallObjectBase> mBallPropsList)
         {
-            BallGameManager.ࠉ.ࠇ.lg.SetActive(true);
+            BallGameManager.Instance.mBallGameSceneManager.TouchController.SetActive(true);
             ShowHighLight(mBallPropsList);
         }
 
@@ -516,7 +530,7 @@ namespace BallGame
                 // Skips entries whose ball was destroyed after the list was built.
                 if (balls[i] == null || balls[i].gameObject == null)
                     continue;
-                balls[i].em.zo.SetActive(true);
+                balls[i].ObjectStruct.NPCHighLight.SetActive(true);
             }
         }
 
@@ -525,7 +539,7 @@ namespace BallGame
             GameObject tmp;
             for (int i = 0; i < this.transform.childCount; i++)
             {
-                tmp = this.transform.GetChild(i).GetComponent<BallObjectStruct>().zo;
+                tmp = this.transform.GetChild(i).GetComponent<BallObjectStruct>().NPCHighLight;
                 if (tmp != null)
                 {
                     tmp.SetActive(false);
@@ -572,6 +586,7 @@ namespace BallGame
                 if (args[0] == null)
                 {
                     Game.LogError("Arg = null ");
+                    aci = 0;
                     return;
                 }
 
@@ -585,6 +600,7 @@ namespace BallGame
                 if (args[0] == null)
                 {
                     Game.LogError("Arg = null ");
+                    aci = 0;
                     return;
                 }
 
@@ -598,13 +614,13 @@ namespace BallGame
 
         IEnumerator SpawnUnlimitBalls (BallGameDefine.BallSpawnFactor factor)
         {
-            Vector3 spawnerPos = Game.ࢂ.ky.GetSpawnPos ();
-            float timeSpawn = BallGameDefine.ࡑ;
+            Vector3 spawnerPos = Game.Config.ballGameWallManager.GetSpawnPos ();
+            float timeSpawn = BallGameDefine.SpawnInterval;
             bool atSpawner = true;
 
             if (upOffSetPos != spawnerPos)
             {
-                timeSpawn = BallGameDefine.gt;
+                timeSpawn = BallGameDefine.SpawnPointInterval;
                 atSpawner = false;
             }
 
@@ -619,13 +635,13 @@ namespace BallGame
                 else
                     spawnPos = spawnerPos;
 
-                GameObject sObj = BallGameManager.ࠉ.hs.CreateGeneralBall ((ObjectColor)ran);
+                GameObject sObj = BallGameManager.Instance.mFactory.CreateGeneralBall ((ObjectColor)ran);
                 sObj.transform.parent = this.transform;
                 sObj.transform.position = spawnPos;
 
-                int force = BallGameDefine.ࡘ;
-                if (BallGameManager.ࠉ.hu)
-                    force = BallGameDefine.fy;
+                int force = BallGameDefine.SpawnDownSpeed;
+                if (BallGameManager.Instance.mIsGameEnding)
+                    force = BallGameDefine.EndingSpawnDownSpeed;
 
                 // When balls scatter around the spawner, or when refilling on gravity walls, they
                 // get a downward push. The push uses a velocity change, so it does not depend on
@@ -646,13 +662,13 @@ namespace BallGame
         IEnumerator SpawnIceBalls (List<int> iceTypeList)
         {
             int index = 0;
-            Vector3 spawnerPos = Game.ࢂ.ky.GetSpawnPos ();
-            float timeSpawn = BallGameDefine.ࡑ;
+            Vector3 spawnerPos = Game.Config.ballGameWallManager.GetSpawnPos ();
+            float timeSpawn = BallGameDefine.SpawnInterval;
             bool atSpawner = true;
 
             if (spawnerPos != upOffSetPos)
             {
-                timeSpawn = BallGameDefine.gt;
+                timeSpawn = BallGameDefine.SpawnPointInterval;
                 atSpawner = false;
             }
 
@@ -669,7 +685,7 @@ namespace BallGame
                 else
                     spawnPos = spawnerPos;
 
-                GameObject ball = BallGameManager.ࠉ.hs.CreateIceBall (iceType);
+                GameObject ball = BallGameManager.Instance.mFactory.CreateIceBall (iceType);
                 ball.transform.parent = this.transform;
                 ball.transform.position = spawnPos;
 
@@ -683,14 +699,14 @@ namespace BallGame
 
         IEnumerator CreateGlassBalls()
         {
-            Vector3 spawnerPos = Game.ࢂ.ky.GetSpawnPos ();
-            float timeSpawn = BallGameDefine.ࡑ;
+            Vector3 spawnerPos = Game.Config.ballGameWallManager.GetSpawnPos ();
+            float timeSpawn = BallGameDefine.SpawnInterval;
             bool atSpawner = true;
 
             if (upOffSetPos != spawnerPos)
             {
                 atSpawner = false;
-                timeSpawn = BallGameDefine.gt;
+                timeSpawn = BallGameDefine.SpawnPointInterval;
             }
 
             while (aci > 0)
@@ -701,7 +717,7 @@ namespace BallGame
                 else
                     spawnPos = spawnerPos;
 
-                GameObject ball = BallGameManager.ࠉ.hs.CreateGlassBall ();
+                GameObject ball = BallGameManager.Instance.mFactory.CreateGlassBall ();
                 ball.transform.localPosition = spawnPos;
                 ball.transform.parent = this.transform;
 
@@ -715,14 +731,14 @@ namespace BallGame
 
         IEnumerator SpawnFireBalls ()
         {
-            Vector3 spawnerPos = Game.ࢂ.ky.GetSpawnPos ();
-            float timeSpawn = BallGameDefine.ࡑ;
+            Vector3 spawnerPos = Game.Config.ballGameWallManager.GetSpawnPos ();
+            float timeSpawn = BallGameDefine.SpawnInterval;
             bool atSpawner = true;
 
             if (upOffSetPos != spawnerPos)
             {
                 atSpawner = false;
-                timeSpawn = BallGameDefine.gt;
+                timeSpawn = BallGameDefine.SpawnPointInterval;
             }
 
             while (aci > 0)
@@ -733,7 +749,7 @@ namespace BallGame
                 else
                     spawnPos = spawnerPos;
 
-                GameObject ball = BallGameManager.ࠉ.hs.CreateFireBall ();
+                GameObject ball = BallGameManager.Instance.mFactory.CreateFireBall ();
                 ball.transform.parent = this.transform;
                 ball.transform.position = spawnPos;
 
@@ -748,14 +764,14 @@ namespace BallGame
         IEnumerator SpawnMagicBall (List<int> timeTypeList)
         {
             int index = 0;
-            Vector3 spawnerPos = Game.ࢂ.ky.GetSpawnPos ();
-            float timeSpawn = BallGameDefine.ࡑ;
+            Vector3 spawnerPos = Game.Config.ballGameWallManager.GetSpawnPos ();
+            float timeSpawn = BallGameDefine.SpawnInterval;
             bool atSpawner = true;
 
             if (upOffSetPos != spawnerPos)
             {
                 atSpawner = false;
-                timeSpawn = BallGameDefine.gt;
+                timeSpawn = BallGameDefine.SpawnPointInterval;
             }
 
             while (aci > 0)
@@ -767,7 +783,7 @@ namespace BallGame
                     spawnPos = spawnerPos;
 
                 ObjectColor color = (ObjectColor)UnityEngine.Random.Range (1, 6);
-                GameObject ball = BallGameManager.ࠉ.hs.CreateTimeBall (timeTypeList [index++], color);
+                GameObject ball = BallGameManager.Instance.mFactory.CreateTimeBall (timeTypeList [index++], color);
                 ball.transform.parent = this.transform;
                 ball.transform.position = spawnPos;
 
@@ -790,7 +806,7 @@ namespace BallGame
 
                 // A colour of None removes every general ball. Any other colour limits removal to
                 // balls of that colour.
-                if ((int)limitColor != 0 && ball.ࡵ != limitColor)//All Ball Can Remove
+                if ((int)limitColor != 0 && ball.CurrentColor != limitColor)//All Ball Can Remove
                     continue;
 
                 if (ball.GetBallType() ==  BallType.General)
@@ -805,13 +821,13 @@ namespace BallGame
 
         public void ReSpawnBall(ObjectColor limitColor = ObjectColor.None)
         {
-            BallGameManager.ࠉ.zj.ClearSelect();
+            BallGameManager.Instance.mBallGameData.ClearSelect();
 
             int generalBallCount = RemoveAllBall(limitColor);
 
             // If nothing was removed, a full set of fu balls is spawned instead.
             if (generalBallCount == 0)
-                generalBallCount = BallGameDefine.fu;
+                generalBallCount = BallGameDefine.InitBallCount;
 
             SpawnBallsByType(BallType.General, generalBallCount);
         }
@@ -828,7 +844,7 @@ namespace BallGame
             StopCoroutine("Tips");
 
             // No idle hint is scheduled while any of these game states is set.
-            if (BallGameManager.ࠉ.hu || BallGameManager.ࠉ.zk || BallGameManager.ࠉ.hv || BallGameManager.ࠉ.hw || BallGameManager.ࠉ.hx)
+            if (BallGameManager.Instance.mIsGameEnding || BallGameManager.Instance.mIsPause || BallGameManager.Instance.mIsGuideLevel || BallGameManager.Instance.mIsUsingProps || BallGameManager.Instance.mHasToShowUnlockBallGuide)
                 return;
 
             StartCoroutine("Tips");
@@ -836,10 +852,10 @@ namespace BallGame
 
         IEnumerator Tips()
         {
-            float delayTime = BallGameDefine.gl;
+            float delayTime = BallGameDefine.TipsDelay;
 
-            if (Game.ࢂ.ky.ij == BallGameWallType.MultiSpawnWalls)
-                delayTime = BallGameDefine.gm;
+            if (Game.Config.ballGameWallManager.wallType == BallGameWallType.MultiSpawnWalls)
+                delayTime = BallGameDefine.MultiSpawnTipsDelay;
 
             yield return new WaitForSeconds (delayTime);
 
@@ -848,10 +864,10 @@ namespace BallGame
 
         void CheckTips ()
         {
-            if (BallGameManager.ࠉ.hw)
+            if (BallGameManager.Instance.mIsUsingProps)
                 return;
 
-            if (Game.ࢂ.ky.ij == BallGameWallType.GravityWalls)
+            if (Game.Config.ballGameWallManager.wallType == BallGameWallType.GravityWalls)
                 return;
 
             // Hints wait until spawning has finished, then try again.
@@ -869,7 +885,7 @@ namespace BallGame
 
                 // Only balls at or below ࢲ are considered, which excludes balls that have not yet
                 // landed.
-                if (child.localPosition.y > BallGameDefine.ࢲ)
+                if (child.localPosition.y > BallGameDefine.LandedBallMaxY)
                     continue;
 
                 if (child.GetComponent<IceBall> () != null || child.GetComponent<FireBall> () != null || child.GetComponent<GlassBall> () != null)
@@ -880,7 +896,7 @@ namespace BallGame
 
                 // A match hint needs at least three balls of the same colour within radius gp of a
                 // ball. The ball itself counts as one of the three.
-                Collider[] colliders = Physics.OverlapSphere (child.position, BallGameDefine.gp);
+                Collider[] colliders = Physics.OverlapSphere (child.position, BallGameDefine.TipsRadius);
                 for (int j = 0; j < colliders.Length; j++)
                 {
                     BallObjectBase ball = colliders [j].transform.GetComponent<BallObjectBase> ();
@@ -893,22 +909,22 @@ namespace BallGame
                         continue;
 
                     Vector3 ballPos = ball.gameObject.transform.localPosition;
-                    if (ballPos.y > BallGameDefine.ࢲ || ballPos.x > BallGameDefine.ࡲ || ballPos.x < BallGameDefine.gn)
+                    if (ballPos.y > BallGameDefine.LandedBallMaxY || ballPos.x > BallGameDefine.TipsRightLimit || ballPos.x < BallGameDefine.TipsLeftLimit)
                         continue;
 
                     if (ball is FireBall || ball is IceBall || ball is GlassBall)
                         continue;
 
-                    if (ball.ࡵ == child.GetComponent<BallObjectBase> ().ࡵ)
+                    if (ball.CurrentColor == child.GetComponent<BallObjectBase> ().CurrentColor)
                         matchList.Add (ball);
 
                     if (matchList.Count >= 3)
                     {
                         foreach (BallObjectBase item in matchList)
                         {
-                            GameObject sObj = BallGameManager.ࠉ.hs.GetEffect (EffectType.TipsEffect, null);
-                            sObj.transform.localPosition = item.em.zn.position;
-                            sObj.transform.parent = item.em.zn;
+                            GameObject sObj = BallGameManager.Instance.mFactory.GetEffect (EffectType.TipsEffect, null);
+                            sObj.transform.localPosition = item.ObjectStruct.EffectRoot.position;
+                            sObj.transform.parent = item.ObjectStruct.EffectRoot;
                             sObj.transform.localScale = new Vector3 (0.8f, 0.8f, 1);
                             // Restarts the idle timer, so the hint is shown again if the player
                             // stays idle.
@@ -919,7 +935,7 @@ namespace BallGame
                 }
             }
 
-            GameObject jellyRoot = BallGameManager.ࠉ.ࠇ.le;
+            GameObject jellyRoot = BallGameManager.Instance.mBallGameSceneManager.goMapRoot;
             for (int i = 0; i < jellyRoot.transform.childCount; i++)
             {
                 matchList.Clear ();
@@ -930,7 +946,7 @@ namespace BallGame
 
                 // Jelly cubes count as targets too, when three balls of the jelly's colour are
                 // near it.
-                Collider[] colliders = Physics.OverlapSphere (jelly.transform.position, BallGameDefine.ࢶ);
+                Collider[] colliders = Physics.OverlapSphere (jelly.transform.position, BallGameDefine.JellyTipsRadius);
                 for (int j = 0; j < colliders.Length; j++)
                 {
                     BallObjectBase ball = colliders [j].transform.GetComponent<BallObjectBase> ();
@@ -942,7 +958,7 @@ namespace BallGame
                     if (matchList.Contains (ball))
                         continue;
 
-                    if (ball.ࡵ == jelly.ࡵ)
+                    if (ball.CurrentColor == jelly.CurrentColor)
                         matchList.Add (ball);
 
                     if (matchList.Count >= 3)
@@ -950,9 +966,9 @@ namespace BallGame
                         Game.LogError ("4");
                         foreach (BallObjectBase item in matchList)
                         {
-                            GameObject sObj = BallGameManager.ࠉ.hs.GetEffect (EffectType.TipsEffect, null);
-                            sObj.transform.localPosition = item.em.zn.position;
-                            sObj.transform.parent = item.em.zn;
+                            GameObject sObj = BallGameManager.Instance.mFactory.GetEffect (EffectType.TipsEffect, null);
+                            sObj.transform.localPosition = item.ObjectStruct.EffectRoot.position;
+                            sObj.transform.parent = item.ObjectStruct.EffectRoot;
                             sObj.transform.localScale = new Vector3 (0.8f, 0.8f, 1);
                             ShowTips ();
                         }
@@ -961,17 +977,17 @@ namespace BallGame
                 }
             }
 
-            List<BallObjectBase> specialList = BallGameManager.ࠉ.zj.GetSpecialBallList ();
-            List<ColorBall> colorBallList = BallGameManager.ࠉ.zj.GetBallInSpawnByType<ColorBall> (typeof(ColorBall));
+            List<BallObjectBase> specialList = BallGameManager.Instance.mBallGameData.GetSpecialBallList ();
+            List<ColorBall> colorBallList = BallGameManager.Instance.mBallGameData.GetBallInSpawnByType<ColorBall> (typeof(ColorBall));
 
             // Special balls are pointed out, except when every special ball is a colour ball.
             if (specialList.Count > 0 && specialList.Count != colorBallList.Count)
             {
                 foreach (BallObjectBase item in specialList)
                 {
-                    GameObject sObj = BallGameManager.ࠉ.hs.GetEffect (EffectType.TipsEffect, null);
-                    sObj.transform.localPosition = item.em.zn.position;
-                    sObj.transform.parent = item.em.zn;
+                    GameObject sObj = BallGameManager.Instance.mFactory.GetEffect (EffectType.TipsEffect, null);
+                    sObj.transform.localPosition = item.ObjectStruct.EffectRoot.position;
+                    sObj.transform.parent = item.ObjectStruct.EffectRoot;
                     sObj.transform.localScale = new Vector3 (0.8f, 0.8f, 1);
                     ShowTips ();
                 }
@@ -979,8 +995,8 @@ namespace BallGame
             }
 
             // No possible move was found, so a notice is shown and all general balls are replaced.
-            BallGameManager.ࠉ.ࢊ.ࢹ.GetComponent<TweenAlpha> ().ResetToBeginning ();
-            BallGameManager.ࠉ.ࢊ.ࢹ.SetActive (true);
+            BallGameManager.Instance.window.mNoCanSave.GetComponent<TweenAlpha> ().ResetToBeginning ();
+            BallGameManager.Instance.window.mNoCanSave.SetActive (true);
             ReSpawnBall (ObjectColor.None);
         }
         #endregion

@@ -14,7 +14,7 @@ namespace BallGame
 		public void OnStarAnimation(int index)
 		{
 			// Index is one-based: star 1 uses starTrans[0].
-			GameObject effectByType = BallGameManager.instance.pool.GetEffect(EffectType.StarEffect, null);
+			GameObject effectByType = BallGameManager.Instance.mFactory.GetEffect(EffectType.StarEffect, null);
 			effectByType.transform.parent = starTrans[index - 1];
 			effectByType.transform.localPosition = Vector3.zero;
 			effectByType.transform.localScale = Vector3.one;
@@ -24,14 +24,14 @@ namespace BallGame
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnStarPlaySound()
 		{
-			Game.core.PlaySound(BallGameDefine.SoundName.Sound_Ball_Star);
+			Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Star);
 		}
 
 		//更新主页道具数量
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnPropsUse()
 		{
-			Game.acc.Fire(EventDefine.BallGameOnPropsUsed);
+			Game.EventMgr.Fire(EventDefine.BallGameOnPropsUsed);
 		}
 
 		//道具券动画结束后的操作
@@ -46,7 +46,7 @@ namespace BallGame
 		private void AnimPropsCountDown()
 		{
 			// The handler is told the animation finished before the fade, not after it.
-			BallGameManager.instance.handler.AnimPlayFinished();
+			BallGameManager.Instance.mPropsManager.AnimPlayFinished();
 			TweenAlpha tweenAlpha = level_undone.AddComponent<TweenAlpha>();
 			tweenAlpha.from = 1f;
 			tweenAlpha.to = 0f;
@@ -61,7 +61,7 @@ namespace BallGame
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void PlaySound(BallGameDefine.SoundName type)
 		{
-			Game.core.PlaySound(type);
+			Game.Audio.PlaySound(type);
 		}
 	}
 }

@@ -90,7 +90,7 @@ namespace BallGame
             currentData = data;
 
             //Get game type list ~~~~~~~~~~~
-            currentGameTypeList = GetGameTypeListByLevelID(currentData.ࡷ);
+            currentGameTypeList = GetGameTypeListByLevelID(currentData.cityIdGet);
 
             //Get all amount the player need to kill ~~~~~~~~~~
             InitTypeAmount();
@@ -103,7 +103,7 @@ namespace BallGame
         {
             // The same level record supplies both the game types and their target amounts, so
             // InitTypeAmount must run after currentGameTypeList is filled.
-            Tab_FubenCity tempFuBenCity = DataTable.GetFubenCityByID(currentData.ࡷ);
+            Tab_FubenCity tempFuBenCity = DataTable.GetFubenCityByID(currentData.cityIdGet);
 
             for (int i = 0; i < currentGameTypeList.Count; i++)
             {
@@ -120,7 +120,7 @@ namespace BallGame
                             // The needed count is the number of '|'-separated entries in this
                             // field; an empty field still splits into one entry, so it counts as
                             // 1.
-                            int iceCubeNum = tempFuBenCity.aar.Split('|').Length;
+                            int iceCubeNum = tempFuBenCity.IcePosX.Split('|').Length;
 
                             needTypeAmountDict.Add(typeof(IceCube), iceCubeNum);
 
@@ -134,7 +134,7 @@ namespace BallGame
                             currentAmountDict.Add(typeof(JellyCube), 0);
 
                             // Same rule as ice cubes: one needed jelly per '|'-separated entry.
-                            int num = tempFuBenCity.abe.Split('|').Length;
+                            int num = tempFuBenCity.JellyPosX.Split('|').Length;
 
                             needTypeAmountDict.Add(typeof(JellyCube), num);
 
@@ -149,9 +149,9 @@ namespace BallGame
 
                             // Glass, time, general and ice ball targets are read as plain numbers
                             // rather than counted from a list.
-                            needTypeAmountDict.Add(typeof(GlassBall), tempFuBenCity.aan);
+                            needTypeAmountDict.Add(typeof(GlassBall), tempFuBenCity.GlassBallNum);
 
-                            _totalNeedKill += tempFuBenCity.aan;
+                            _totalNeedKill += tempFuBenCity.GlassBallNum;
 
                             break;
                         }
@@ -160,9 +160,9 @@ namespace BallGame
                         {
                             currentAmountDict.Add(typeof(TimeBall), 0);
 
-                            needTypeAmountDict.Add(typeof(TimeBall), tempFuBenCity.ࡨ);
+                            needTypeAmountDict.Add(typeof(TimeBall), tempFuBenCity.BombNum);
 
-                            _totalNeedKill += tempFuBenCity.ࡨ;
+                            _totalNeedKill += tempFuBenCity.BombNum;
 
                             break;
                         }
@@ -171,9 +171,9 @@ namespace BallGame
                         {
                             currentAmountDict.Add(typeof(GeneralBall), 0);
 
-                            needTypeAmountDict.Add(typeof(GeneralBall), tempFuBenCity.abf);
+                            needTypeAmountDict.Add(typeof(GeneralBall), tempFuBenCity.Param);
 
-                            _totalNeedKill += tempFuBenCity.abf;
+                            _totalNeedKill += tempFuBenCity.Param;
 
                             break;
                         }
@@ -182,9 +182,9 @@ namespace BallGame
                         {
                             currentAmountDict.Add(typeof(IceBall), 0);
 
-                            needTypeAmountDict.Add(typeof(IceBall), tempFuBenCity.ࡺ);
+                            needTypeAmountDict.Add(typeof(IceBall), tempFuBenCity.IceBallNum);
 
-                            _totalNeedKill += tempFuBenCity.ࡺ;
+                            _totalNeedKill += tempFuBenCity.IceBallNum;
 
                             break;
                         }
@@ -222,7 +222,7 @@ namespace BallGame
 
             // Saves arriving after the game has flagged this state are dropped, so nothing is
             // counted or scored once it is set.
-            if (BallGameManager.instance.hu)
+            if (BallGameManager.Instance.mIsGameEnding)
                 return;
 
             // A type already at its target is ignored, so extra saves of the same type never raise
@@ -254,11 +254,11 @@ namespace BallGame
 
                 // Order matters here: the life and the analytics record are issued before
                 // GameQuitWithStatus, which may tear down the level.
-                Game.acg.jq.AddLife(1);
+                Game.DataPool.m_LifeMng.AddLife(1);
 
-                AnalyticsManager.ࣃ.RecordLevelFinish(currentData.ࡷ.ToString());
+                AnalyticsManager.Instance.RecordLevelFinish(currentData.cityIdGet.ToString());
 
-                BallGameManager.instance.GameQuitWithStatus(BallGameStatus.GameWin);
+                BallGameManager.Instance.GameQuitWithStatus(BallGameStatus.GameWin);
             }
 
             #endregion
@@ -285,7 +285,7 @@ namespace BallGame
                 if (currentData.GetBallInSpawnByType<IceBall>(type).Count > 1)
                     return;
 
-                spawnNumber = currentData.ࢶ;
+                spawnNumber = currentData.IceBallCount;
 
                 // The spawn batch is clipped to what remains of the target. Example: target 10,
                 // already 8, batch 5 gives 10 - 8 = 2 balls.
@@ -301,7 +301,7 @@ namespace BallGame
                            currentData.GetBallTypeByIndexRange(BallType.IceBall, currentAmountDict[type], spawnNumber)
                    };
 
-                BallGameManager.instance.ࠇ.ࢬ.SpawnBallsByType(BallType.IceBall, spawnNumber, extraData);
+                BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.SpawnBallsByType(BallType.IceBall, spawnNumber, extraData);
             }
 
             else if (type == typeof(GlassBall))
@@ -312,14 +312,14 @@ namespace BallGame
                 if (currentData.GetBallInSpawnByType<GlassBall>(type).Count > 1)
                     return;
 
-                spawnNumber = currentData.zf;
+                spawnNumber = currentData.GlassBallCount;
 
                 if (spawnNumber + currentAmountDict[type] > needTypeAmountDict[type])
                 {
                     spawnNumber = needTypeAmountDict[type] - currentAmountDict[type];
                 }
 
-                BallGameManager.instance.ࠇ.ࢬ.SpawnBallsByType(BallType.Glass, spawnNumber, null);
+                BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.SpawnBallsByType(BallType.Glass, spawnNumber, null);
             }
 
             else if (type == typeof(TimeBall))
@@ -330,7 +330,7 @@ namespace BallGame
                 if (currentData.GetBallInSpawnByType<TimeBall>(type).Count > 1)
                     return;
 
-                spawnNumber = currentData.ࡣ;
+                spawnNumber = currentData.TimeBallCount;
 
                 if (spawnNumber + currentAmountDict[type] > needTypeAmountDict[type])
                 {
@@ -342,7 +342,7 @@ namespace BallGame
                            currentData.GetBallTypeByIndexRange(BallType.TimeBall, currentAmountDict[type], spawnNumber)
                    };
 
-                BallGameManager.instance.ࠇ.ࢬ.SpawnBallsByType(BallType.TimeBall, spawnNumber, extraData);
+                BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.SpawnBallsByType(BallType.TimeBall, spawnNumber, extraData);
             }
         }
 
@@ -362,7 +362,7 @@ namespace BallGame
 
             LevelScore += a;
 
-            Game.acc.Fire(Framework.Event.EventDefine.BallGameScoreChanged);
+            Game.EventMgr.Fire(Framework.Event.EventDefine.BallGameScoreChanged);
 
             CheckScore();
 
@@ -386,7 +386,7 @@ namespace BallGame
             {
                 // The list must hold at least three ascending thresholds, for one, two and three
                 // stars; fewer entries throw on the index.
-                levelStarScoreList = DataPool.GetLevelThreeStarScore(currentData.ࡷ);
+                levelStarScoreList = DataPool.GetLevelThreeStarScore(currentData.cityIdGet);
 
                 #region ScoreLevel
 
@@ -415,26 +415,26 @@ namespace BallGame
                 {
                     data = new BallGameResult();
 
-                    data.zg = BallGameManager.instance.zj.ࡷ;
+                    data.Stage = BallGameManager.Instance.mBallGameData.cityIdGet;
 
-                    data.gz = BallGameStatus.GameWin;
+                    data.Status = BallGameStatus.GameWin;
 
-                    data.gy = LevelScore;
+                    data.Score = LevelScore;
 
-                    data.ࡒ = 3;
+                    data.StarCount = 3;
 
-                    BallGameManager.instance.ࠇ.ShowGameSuccessBox(data);
+                    BallGameManager.Instance.mBallGameSceneManager.ShowGameSuccessBox(data);
                 }
             }
             else
             {
                 // The widget may not exist yet; with no child there is no label to update.
-                if (BallGameManager.instance.ࢊ.nx.transform.childCount <= 0)
+                if (BallGameManager.Instance.window.goWidgetRoot.transform.childCount <= 0)
                     return;
 
-                GameObject a = BallGameManager.instance.ࢊ.nx.transform.GetChild(0).gameObject;
+                GameObject a = BallGameManager.Instance.window.goWidgetRoot.transform.GetChild(0).gameObject;
 
-                starNumLabel = a.GetComponent<ClearingWidget>().rq;
+                starNumLabel = a.GetComponent<ClearingWidget>().TotalScore;
 
                 // The label is only updated while it is visible in the hierarchy.
                 if (!starNumLabel.gameObject.activeInHierarchy)
@@ -465,7 +465,7 @@ namespace BallGame
 
             // The level's game types are stored as '|'-separated integers cast to BallGameType; a
             // non-numeric entry makes int.Parse throw.
-            string[] stringArray = DataTable.GetFubenCityByID(levelID).ࡕ.Split('|');
+            string[] stringArray = DataTable.GetFubenCityByID(levelID).PassType.Split('|');
 
             for (int i = 0; i < stringArray.Length; i++)
             {
@@ -487,21 +487,21 @@ namespace BallGame
             // Any three or more types fall back to a single fixed text, whatever the types are.
             if (typeList.Count >= 3)
             {
-                return Game.ace.GetWord(LanguageIDDefine.Aim_IceCube_Jelly_IceBall);
+                return Game.Globalization.GetWord(LanguageIDDefine.Aim_IceCube_Jelly_IceBall);
             }
             else if (typeList.Count == 2)
             {
                 if (typeList.Contains(BallGameType.KillNIceBall) && typeList.Contains(BallGameType.KillAllIceCube))
                 {
-                    return Game.ace.GetWord(LanguageIDDefine.Aim_IceCube_IceBall);
+                    return Game.Globalization.GetWord(LanguageIDDefine.Aim_IceCube_IceBall);
                 }
                 else if (typeList.Contains(BallGameType.KillNIceBall) && typeList.Contains(BallGameType.KillAllJelly))
                 {
-                    return Game.ace.GetWord(LanguageIDDefine.Aim_Jelly_IceBall);
+                    return Game.Globalization.GetWord(LanguageIDDefine.Aim_Jelly_IceBall);
                 }
                 else if (typeList.Contains(BallGameType.KillAllJelly) && typeList.Contains(BallGameType.KillAllIceCube))
                 {
-                    return Game.ace.GetWord(LanguageIDDefine.Aim_IceCube_Jelly);
+                    return Game.Globalization.GetWord(LanguageIDDefine.Aim_IceCube_Jelly);
                 }
             }
             else if (typeList.Count == 1)
@@ -509,29 +509,29 @@ namespace BallGame
                 if (typeList.Contains(BallGameType.KillNBalls))
                 {
                     // The KillNBalls text is a format string that takes the needed ball count.
-                    int neddKillNum = DataTable.GetFubenCityByID(levelId).abf;
+                    int neddKillNum = DataTable.GetFubenCityByID(levelId).Param;
 
-                    return string.Format(Game.ace.GetWord(LanguageIDDefine.Aim_Ball), neddKillNum);
+                    return string.Format(Game.Globalization.GetWord(LanguageIDDefine.Aim_Ball), neddKillNum);
                 }
                 else if (typeList.Contains(BallGameType.KillAllIceCube))
                 {
-                    return Game.ace.GetWord(LanguageIDDefine.Aim_IceCube);
+                    return Game.Globalization.GetWord(LanguageIDDefine.Aim_IceCube);
                 }
                 else if (typeList.Contains(BallGameType.KillAllJelly))
                 {
-                    return Game.ace.GetWord(LanguageIDDefine.Aim_Jelly);
+                    return Game.Globalization.GetWord(LanguageIDDefine.Aim_Jelly);
                 }
                 else if (typeList.Contains(BallGameType.KillNIceBall))
                 {
-                    return Game.ace.GetWord(LanguageIDDefine.Aim_IceBall);
+                    return Game.Globalization.GetWord(LanguageIDDefine.Aim_IceBall);
                 }
                 else if (typeList.Contains(BallGameType.KillAllGlassBall))
                 {
-                    return Game.ace.GetWord(LanguageIDDefine.Aim_Glass);
+                    return Game.Globalization.GetWord(LanguageIDDefine.Aim_Glass);
                 }
                 else if (typeList.Contains(BallGameType.KillAllTimeBall))
                 {
-                    return Game.ace.GetWord(LanguageIDDefine.Aim_TimeBall);
+                    return Game.Globalization.GetWord(LanguageIDDefine.Aim_TimeBall);
                 }
             }
 

@@ -22,6 +22,9 @@ namespace BallGame{
 		public Transform gravityTopWall;
 		public Transform gravitySpawnPoint;
 		public BallGameWallType wallType;
+		public GameObject mExitGuideObj;
+		public GameObject mSecondExitGuideObj;
+		public GameObject mThirdExitGuideObj;
 		private Vector3 singleWallAOrigin;
 		private Vector3 multiWallAOrigin;
 		private Vector3 singleWallBOrigin;
@@ -65,11 +68,11 @@ namespace BallGame{
 			// Spawn point depends on the layout string's first field (columns): more than one
 			// column uses the multi spawn point, otherwise the single one.
 			if(wallType==BallGameWallType.MultiSpawnWalls){
-				int cityId=BallGameManager.Instance.Mission.CityId;
+				int cityId=BallGameManager.Instance.mBallGameData.cityIdGet;
 				Framework.Data.Tab_FubenCity city=Framework.Data.DataTable.GetFubenCityByID(cityId);
 				// Parses the column count the same way MoveWallByCurrentMission does; a malformed
 				// layout throws here too.
-				if(int.Parse(city.WallLayout.Split(new char[]{'|'})[0])>1){
+				if(int.Parse(city.BallEnter.Split(new char[]{'|'})[0])>1){
 					return multiSpawnPoint.localPosition;
 				}
 				return singleSpawnPoint.localPosition;
@@ -79,26 +82,26 @@ namespace BallGame{
 			}
 			// Normal walls have no spawn transform of their own, so the launcher's local position
 			// is used.
-			return BallGameManager.Instance.Scene.Launcher.transform.localPosition;
+			return BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.transform.localPosition;
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void MoveWallByCurrentMission(){
 			RestoreWallOrigins();
-			int cityId=BallGameManager.Instance.Mission.CityId;
+			int cityId=BallGameManager.Instance.mBallGameData.cityIdGet;
 			Framework.Data.Tab_FubenCity city=Framework.Data.DataTable.GetFubenCityByID(cityId);
 			// "-1" means no custom layout; it falls back to normal walls before any parsing, since
 			// it has no second field.
-			if(city.WallLayout=="-1"){
+			if(city.BallEnter=="-1"){
 				Init(BallGameWallType.NormalWalls);
 				return;
 			}
-			string[] layout=city.WallLayout.Split(new char[]{'|'});
+			string[] layout=city.BallEnter.Split(new char[]{'|'});
 			int columns=int.Parse(layout[0]);
 			int rows=int.Parse(layout[1]);
 			// Full-width layouts move the multi walls down by the missing rows, e.g. with 2 rows
 			// fewer than the default, everything drops by 2 * RowHeight.
-			if(columns>=BallGameDefine.DefaultColumnCount){
-				float rowOffset=(BallGameDefine.DefaultRowCount-rows)*BallGameDefine.RowHeight;
+			if(columns>=BallGameDefine.ItemPerRow){
+				float rowOffset=(BallGameDefine.BoxRowCount-rows)*BallGameDefine.RowHeight;
 				multiSpawnPoint.localPosition=new Vector3(multiSpawnPointOrigin.x,multiSpawnPointOrigin.y-rowOffset,multiSpawnPointOrigin.z);
 				multiWallA.localPosition=new Vector3(multiWallAOrigin.x,multiWallAOrigin.y-rowOffset,multiWallAOrigin.z);
 				multiWallB.localPosition=new Vector3(multiWallBOrigin.x,multiWallBOrigin.y-rowOffset,multiWallBOrigin.z);
@@ -106,24 +109,24 @@ namespace BallGame{
 				multiWallD.localPosition=new Vector3(multiWallDOrigin.x,multiWallDOrigin.y-rowOffset,multiWallDOrigin.z);
 			}
 			else if(columns>1){
-				float columnOffset=(BallGameDefine.DefaultColumnCount-columns)*BallGameDefine.ColumnWidth;
+				float columnOffset=(BallGameDefine.ItemPerRow-columns)*BallGameDefine.ColumnWidth;
 				multiWallB.localPosition=new Vector3(multiWallBOrigin.x-columnOffset,multiWallBOrigin.y,multiWallBOrigin.z);
 				multiWallC.localPosition=new Vector3(multiWallCOrigin.x-columnOffset,multiWallCOrigin.y,multiWallCOrigin.z);
 				multiWallD.localPosition=new Vector3(multiWallDOrigin.x-columnOffset,multiWallDOrigin.y,multiWallDOrigin.z);
 				multiSpawnPoint.localPosition=new Vector3(multiSpawnPointOrigin.x-columnOffset,multiSpawnPointOrigin.y,multiSpawnPointOrigin.z);
 			}
 			else{
-				float rowOffset=(BallGameDefine.DefaultRowCount-rows)*BallGameDefine.RowHeight;
+				float rowOffset=(BallGameDefine.BoxRowCount-rows)*BallGameDefine.RowHeight;
 				singleSpawnPoint.localPosition=new Vector3(singleSpawnPointOrigin.x,singleSpawnPointOrigin.y-rowOffset,singleSpawnPointOrigin.z);
 				singleWallA.localPosition=new Vector3(singleWallAOrigin.x,singleWallAOrigin.y-rowOffset,singleWallAOrigin.z);
 				singleWallB.localPosition=new Vector3(singleWallBOrigin.x,singleWallBOrigin.y-rowOffset,singleWallBOrigin.z);
 				singleWallC.localPosition=new Vector3(singleWallCOrigin.x,singleWallCOrigin.y-rowOffset,singleWallCOrigin.z);
-				singleWallD.localPosition=new Vector3(singleWallCOrigin.x,singleWallCOrigin.y-rowOffset,singleWallCOrigin.z);
+				singleWallD.localPosition=new Vector3(singleWallDOrigin.x,singleWallDOrigin.y-rowOffset,singleWallDOrigin.z);
 			}
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void InitToGravityWall(){
-			int gravity=Framework.Data.DataTable.GetFubenCityByID(BallGameManager.Instance.Mission.CityId).Gravity;
+			int gravity=Framework.Data.DataTable.GetFubenCityByID(BallGameManager.Instance.mBallGameData.cityIdGet).BallDropType;
 			// Without gravity the top wall height comes from GravityWallHeight, scaled by 0.01;
 			// any positive gravity puts it at 10 instead.
 			float topHeight=(float)((BallGameDefine.GravityWallHeight-620f)*0.01);

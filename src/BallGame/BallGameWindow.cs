@@ -71,16 +71,24 @@ namespace BallGame
 
         public Transform mBuyConfirmParent;
 
+        public GameObject goWidgetRoot;
+
+        public GameObject mPropsGuideMask;
+
+        public GameObject mPropsGuideButton;
+
+        public GameObject mPropsGuideHand;
+
         private bool isPropsJustSelected;
 
         private BallGamePropsType usingPropsType;
 
         void Start()
         {
-            Game.eventManager.RegisterEventHandler(EventDefine.BallGameScoreChanged, OnScoreUpdate);
-            Game.eventManager.RegisterEventHandler(EventDefine.BallGameTimesUpdated, TimesUpdate);
-            Game.eventManager.RegisterEventHandler(EventDefine.BallGameResultWait, OnBallGameResultWait);
-            Game.eventManager.RegisterEventHandler(EventDefine.BallGameRefreshPropsCount, RefreshPropsCount);
+            Game.EventMgr.RegisterEventHandler(EventDefine.BallGameScoreChanged, OnScoreUpdate);
+            Game.EventMgr.RegisterEventHandler(EventDefine.BallGameTimesUpdated, TimesUpdate);
+            Game.EventMgr.RegisterEventHandler(EventDefine.BallGameResultWait, OnBallGameResultWait);
+            Game.EventMgr.RegisterEventHandler(EventDefine.BallGameRefreshPropsCount, RefreshPropsCount);
             UIEventListener.Get(mMenuButton).onClick = OnMenuButtonClick;
             UIEventListener.Get(mMenuIcons[0]).onClick = OnExitClick;
             UIEventListener.Get(mMenuIcons[1]).onClick = OnHelpClick;
@@ -95,31 +103,32 @@ namespace BallGame
 
         void Awake()
         {
+            manager = BallGameManager.Instance;
             if (currentGameCamera == null)
-                currentGameCamera = Game.gameRunner.mBallGameCamera;
+                currentGameCamera = Game.Config.gameBallCamera;
             if (gameSpawn == null)
-                gameSpawn = manager.mBoardManager.currentSpawn;
+                gameSpawn = manager.mBallGameSceneManager.m_SpawnManager;
             if (gameSpawn == null)
                 Game.LogError("Ball Game Spawn is Null");
         }
 
         void Update()
         {
-            if (manager.mIsPaused)
+            if (manager.mIsPause)
                 return;
-            if (manager.mIsGameOver)
+            if (manager.mIsGameEnding)
                 return;
 
             // Holding: select balls and show the tip of the special ball
-            if (manager.mCityManager.mCanSelect && Input.GetMouseButton(0))
+            if (manager.mBallGameData.CanOpenSelectedBox && Input.GetMouseButton(0))
             {
                 CheckTouchObject();
-                int selectedSteps = manager.mCityManager.mSelectedSteps;
+                int selectedSteps = manager.mBallGameData.SelectedBallCount;
                 SpecialBallTips tipType = SpecialBallTips.None;
                 // Order sets the ranges: 4–5 steps preview a bomb ball, 6–7 a big cross, 8 or more
                 // a color ball. With two or more color balls selected, no new tip type is chosen.
                 // OnTouchRelease uses the same ranges to create the balls.
-                if (manager.mCityManager.GetBallInSelectionByType<ColorBall>(typeof(ColorBall)).Count >= 2)
+                if (manager.mBallGameData.GetBallInSelectionByType<ColorBall>(typeof(ColorBall)).Count >= 2)
                     Game.Log("Two Color Or More");
                 else if (selectedSteps >= 4 && selectedSteps <= 5)
                     tipType = SpecialBallTips.BombBall;
@@ -137,11 +146,11 @@ namespace BallGame
                 if (tipType != SpecialBallTips.None)
                 {
                     if (specialBallTip == null)
-                        specialBallTip = manager.mObjectSpawnManager.CreateSpecialBallTip(tipType);
+                        specialBallTip = manager.mFactory.CreateSpecialBallTip(tipType);
                     else if (specialBallTip.name != tipType.ToString())
                     {
                         Destroy(specialBallTip);
-                        specialBallTip = manager.mObjectSpawnManager.CreateSpecialBallTip(tipType);
+                        specialBallTip = manager.mFactory.CreateSpecialBallTip(tipType);
                     }
                     specialBallTip.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
                     // The tip is scaled by 1.5 and drawn one unit above the touch point, offset by
@@ -153,35 +162,35 @@ namespace BallGame
             // Released
             if (Input.GetMouseButtonUp(0))
             {
-                if (!manager.mIsGuideMode)
+                if (!manager.mIsGuideLevel)
                     StartCoroutine(DelayShowMenu());
                 // OnTouchRelease reads the current selection, so the selection is cleared only
                 // after it.
                 OnTouchRelease();
-                manager.mCityManager.mTouchedBall = false;
+                manager.mBallGameData.HasSpecialBallSelected = false;
                 Destroy(specialBallTip);
                 specialBallTip = null;
-                manager.mCityManager.ClearSelect();
+                manager.mBallGameData.ClearSelect();
             }
         }
 
         public void GameInit()
         {
-            mScoreLab.text = manager.mCityManager.mBallGameLevel.GetTotalKilled().ToString() + "/" + manager.mCityManager.mBallGameLevel.GetTotalNeedKill().ToString();
-            mCurrentStep.text = (manager.mCityManager.mTotalSteps - manager.mCityManager.mUsedSteps).ToString();
+            mScoreLab.text = manager.mBallGameData.fubenManager.GetTotalKilled().ToString() + "/" + manager.mBallGameData.fubenManager.GetTotalNeedKill().ToString();
+            mCurrentStep.text = (manager.mBallGameData.TotalTimesGet - manager.mBallGameData.usedTimesGet).ToString();
             specialBallTip = null;
             mFiveTimesLab.GetComponent<CenterInCamera>().AdjustManually();
             RefreshMissionBar();
             usingPropsType = BallGamePropsType.None;
             RefreshPropsCount(EventDefine.BallGameRefreshPropsCount, null);
 
-            Color limitColor = manager.mBoardManager.limitBall.GetComponent<SpriteRenderer>().color;
+            Color limitColor = manager.mBallGameSceneManager.TouchController.GetComponent<SpriteRenderer>().color;
             // The limit ball is drawn at 48% opacity.
             limitColor.a = 0.48f;
-            manager.mBoardManager.limitBall.GetComponent<SpriteRenderer>().color = limitColor;
+            manager.mBallGameSceneManager.TouchController.GetComponent<SpriteRenderer>().color = limitColor;
 
             // In guide mode the menu, top bar and props bar stay hidden until QuitGuideMode.
-            if (manager.mIsGuideMode)
+            if (manager.mIsGuideLevel)
             {
                 mMenuTweenAlpha.gameObject.SetActive(false);
                 mTopBarTweenAlpha.gameObject.SetActive(false);
@@ -201,7 +210,7 @@ namespace BallGame
         IEnumerator ShowPropTip()
         {
             yield return new WaitForSeconds(3f);
-            if (!manager.mIsGameOver && !manager.mIsPaused && !manager.mIsGuideMode && !manager.mIsUsingProps)
+            if (!manager.mIsGameEnding && !manager.mIsPause && !manager.mIsGuideLevel && !manager.mIsUsingProps)
             {
                 // Buttons of the props that the player owns
                 List<GameObject> ownedProps = new List<GameObject>();
@@ -247,7 +256,7 @@ namespace BallGame
         private void RefreshMissionBar()
         {
             mMissionBar.SetActive(true);
-            List<BallGameType> ballTypes = manager.mCityManager.mBallGameLevel.mBallTypes;
+            List<BallGameType> ballTypes = manager.mBallGameData.fubenManager.currentGameTypeList;
             mSingleMission.SetActive(false);
             mDoubleMission.SetActive(false);
             mMultiMission.SetActive(false);
@@ -269,7 +278,7 @@ namespace BallGame
                 mSingleMission.SetActive(true);
                 mMissionSprite.spriteName = ((BallGameTypeIcon)ballTypes[0]).ToString();
             }
-            mMissionIntroLab.text = BallGameTypeManager.GetTypeIntroText(manager.mCityManager.mCurrentCityId, ballTypes);
+            mMissionIntroLab.text = BallGameTypeManager.GetTypeIntroText(manager.mBallGameData.cityIdGet, ballTypes);
             StartCoroutine(HideMissionBar());
         }
 
@@ -277,7 +286,7 @@ namespace BallGame
         {
             yield return new WaitForSeconds(1f);
             mMissionBar.SetActive(false);
-            if (Game.gameRunner.mMap.mBallGameWallType == BallGameWallType.GravityWalls)
+            if (Game.Config.ballGameWallManager.wallType == BallGameWallType.GravityWalls)
             {
                 mGravityHint.SetActive(true);
                 StartCoroutine(HideGravityHint());
@@ -345,12 +354,12 @@ namespace BallGame
 
         void OnHelpClick(GameObject go)
         {
-            Game.UIManager.ShowWidget(UINames.Helpwidget, false);
+            Game.UI.ShowWidget(UINames.Helpwidget, false);
         }
 
         void OnSettingClick(GameObject go)
         {
-            Game.UIManager.ShowWidget(UINames.SettingWidget, false);
+            Game.UI.ShowWidget(UINames.SettingWidget, false);
         }
 
         void OnMenuMaskClick(GameObject go)
@@ -393,19 +402,19 @@ namespace BallGame
         void CheckTouchObject()
         {
             // Touches on the interface are ignored
-            Physics.Raycast(Game.gameRunner.mUICamera.ScreenPointToRay(Input.mousePosition), out mHit, 100f);
+            Physics.Raycast(Game.Config.uiBallCamera.ScreenPointToRay(Input.mousePosition), out mHit, 100f);
             if (mHit.collider != null)
                 return;
 
-            if (manager.mIsGuideMode && manager.mGuideManager.currentStepType != BallGameGuideStep.OnShowGuideHand)
+            if (manager.mIsGuideLevel && manager.mGuideManager.CurrGuideState != BallGameGuideStep.OnShowGuideHand)
                 return;
 
             if (manager.mIsUsingProps)
                 return;
 
-            manager.mCityManager.CheckSelectedBall();
+            manager.mBallGameData.CheckSelectedBall();
             if (currentGameCamera == null)
-                currentGameCamera = Game.gameRunner.mBallGameCamera;
+                currentGameCamera = Game.Config.gameBallCamera;
 
             Physics.Raycast(currentGameCamera.ScreenPointToRay(Input.mousePosition), out mHit, 100f);
             if (mHit.collider != null)
@@ -431,19 +440,19 @@ namespace BallGame
                         // Once a chain exists, each new ball must pass CheckIfCanSelected. Outside
                         // guide mode the first ball is always accepted. The early returns skip the
                         // out-of-range check below.
-                        if (manager.mCityManager.mSelectedSteps >= 1)
+                        if (manager.mBallGameData.SelectedBallCount >= 1)
                         {
-                            curBall.canBeSelected = manager.mCityManager.CheckIfCanSelected(curBall);
+                            curBall.Selected = manager.mBallGameData.CheckIfCanSelected(curBall);
                             CheckHideMenuByTouch(curBall.gameObject);
                         }
-                        else if (manager.mIsGuideMode)
+                        else if (manager.mIsGuideLevel)
                         {
-                            curBall.canBeSelected = manager.mCityManager.CheckIfCanSelected(curBall);
+                            curBall.Selected = manager.mBallGameData.CheckIfCanSelected(curBall);
                             return;
                         }
                         else
                         {
-                            curBall.canBeSelected = true;
+                            curBall.Selected = true;
                             CheckHideMenuByTouch(curBall.gameObject);
                             return;
                         }
@@ -455,27 +464,27 @@ namespace BallGame
                         // out-of-range check.
                         if (curBlock.GetBlockType() == BlockType.Jelly)
                         {
-                            if (manager.mCityManager.mSelectedSteps >= 1)
+                            if (manager.mBallGameData.SelectedBallCount >= 1)
                             {
-                                curBlock.canBeSelected = manager.mCityManager.CheckIfCanSelected(curBlock);
+                                curBlock.Selected = manager.mBallGameData.CheckIfCanSelected(curBlock);
                                 CheckHideMenuByTouch(curBlock.gameObject);
                             }
-                            else if (manager.mIsGuideMode)
+                            else if (manager.mIsGuideLevel)
                             {
-                                curBlock.canBeSelected = manager.mCityManager.CheckIfCanSelected(curBlock);
+                                curBlock.Selected = manager.mBallGameData.CheckIfCanSelected(curBlock);
                                 return;
                             }
                             else
                             {
                                 CheckHideMenuByTouch(curBlock.gameObject);
-                                curBlock.canBeSelected = true;
+                                curBlock.Selected = true;
                                 return;
                             }
                         }
                     }
                 }
             }
-            manager.mCityManager.CheckIfMouseOutRange(currentGameCamera.ScreenToWorldPoint(Input.mousePosition));
+            manager.mBallGameData.CheckIfMouseOutRange(currentGameCamera.ScreenToWorldPoint(Input.mousePosition));
         }
 
         void OnTouchRelease()
@@ -495,12 +504,12 @@ namespace BallGame
                 Physics.Raycast(ray, out mHit, 100f);
                 if (mHit.collider != null)
                 {
-                    if (manager.mBoardManager.IfChoosedObj(mHit.collider.gameObject))
+                    if (manager.mBallGameSceneManager.IfChoosedObj(mHit.collider.gameObject))
                     {
                         // Choice objects are named by their BallIcon integer value. Any other name
                         // makes int.Parse throw.
                         BallIcon ballIcon = (BallIcon)int.Parse(mHit.collider.gameObject.name);
-                        manager.mBoardManager.OnPropsChooseFinished(ballIcon);
+                        manager.mBallGameSceneManager.OnPropsChooseFinished(ballIcon);
                         return;
                     }
 
@@ -536,35 +545,35 @@ namespace BallGame
                 return;
             }
 
-            int selectedSteps = manager.mCityManager.mSelectedSteps;
+            int selectedSteps = manager.mBallGameData.SelectedBallCount;
             // In guide mode a chain shorter than the step's required count is not resolved.
             // Selection is reopened and Update then clears the chain.
-            if (manager.mIsGuideMode && selectedSteps < manager.mGuideManager.GetCurrentStepGuideBallCount())
+            if (manager.mIsGuideLevel && selectedSteps < manager.mGuideManager.GetCurrentStepGuideBallCount())
             {
-                manager.mCityManager.mCanSelect = true;
+                manager.mBallGameData.CanOpenSelectedBox = true;
                 return;
             }
 
             // A single ball is saved only in the props guide, or when a ball was actually touched
             // and it is not a color ball. A color ball needs exactly one partner (2 steps).
-            if (selectedSteps == 1 && manager.mIsGuideMode && manager.mGuideManager.IsPropsGuideMode())
+            if (selectedSteps == 1 && manager.mIsGuideLevel && manager.mGuideManager.IsPropsGuideMode())
             {
-                manager.mCityManager.SaveSelectedBall();
+                manager.mBallGameData.SaveSelectedBall();
             }
-            else if (manager.mCityManager.mTouchedBall && selectedSteps == 1 && !manager.mCityManager.HasColorBallSelected())
+            else if (manager.mBallGameData.HasSpecialBallSelected && selectedSteps == 1 && !manager.mBallGameData.HasColorBallSelected())
             {
-                manager.mCityManager.SaveSelectedBall();
+                manager.mBallGameData.SaveSelectedBall();
             }
-            else if (selectedSteps == 2 && manager.mCityManager.HasColorBallSelected())
+            else if (selectedSteps == 2 && manager.mBallGameData.HasColorBallSelected())
             {
-                manager.mCityManager.SaveSelectedBall();
+                manager.mBallGameData.SaveSelectedBall();
             }
             else if (selectedSteps >= 3)
             {
                 // The special ball is created before SaveSelectedBall because creation reorders
                 // the selection around the nearest ball. Exactly 3 steps saves the chain without a
                 // special ball.
-                if (manager.mCityManager.GetBallInSelectionByType<ColorBall>(typeof(ColorBall)).Count >= 2)
+                if (manager.mBallGameData.GetBallInSelectionByType<ColorBall>(typeof(ColorBall)).Count >= 2)
                     Game.Log("Remove All");
                 else if (selectedSteps == 4 || selectedSteps == 5)
                     CreateBombBall();
@@ -572,17 +581,17 @@ namespace BallGame
                     CreateColorBall();
                 else if (selectedSteps >= 6)
                     CreateCrossBall(CrossBallType.BigCross);
-                manager.mCityManager.SaveSelectedBall();
+                manager.mBallGameData.SaveSelectedBall();
             }
             else
             {
-                manager.mCityManager.ClearSelect();
+                manager.mBallGameData.ClearSelect();
             }
 
             // Selection reopens while used steps are at or below the total, so it is still allowed
             // when they are equal.
-            if (manager.mCityManager.mUsedSteps <= manager.mCityManager.mTotalSteps)
-                manager.mCityManager.mCanSelect = true;
+            if (manager.mBallGameData.usedTimesGet <= manager.mBallGameData.TotalTimesGet)
+                manager.mBallGameData.CanOpenSelectedBox = true;
         }
 
         void CheckHideMenuByTouch(GameObject touched)
@@ -591,8 +600,8 @@ namespace BallGame
             // menu button and score label. The bars fade out when the chain comes within
             // menuTouchRadius of the menu button or above the score label less topBarTouchOffset.
             Vector3 touchedPos = new Vector3(touched.transform.position.x, touched.transform.position.y, 0f);
-            Vector3 screenPos = Game.gameRunner.mBallGameCamera.WorldToScreenPoint(touchedPos);
-            Vector3 uiPos = Game.gameRunner.mUICamera.ScreenToWorldPoint(screenPos);
+            Vector3 screenPos = Game.Config.gameBallCamera.WorldToScreenPoint(touchedPos);
+            Vector3 uiPos = Game.Config.uiBallCamera.ScreenToWorldPoint(screenPos);
             Vector3 menuPos = mMenuButton.transform.position;
             Vector3 scorePos = mScoreLab.transform.position;
             if (Vector3.Distance(uiPos, menuPos) <= BallGameDefine.menuTouchRadius
@@ -607,52 +616,52 @@ namespace BallGame
             // The color ball takes no color from the chain. It is placed on the selected ball
             // nearest the touch, or at the touch point if there is none, with z forced to 0.
             Vector3 prefabPosition = currentGameCamera.ScreenToWorldPoint(Input.mousePosition);
-            BallObjectBase nearestBall = manager.mCityManager.GetNearestSelectedBall(prefabPosition);
+            BallObjectBase nearestBall = manager.mBallGameData.GetNearestSelectedBall(prefabPosition);
             if (nearestBall != null)
                 prefabPosition = nearestBall.transform.position;
-            manager.mCityManager.ReSortSelectedBall(nearestBall);
+            manager.mBallGameData.ReSortSelectedBall(nearestBall);
 
-            GameObject createdColorBall = manager.mObjectSpawnManager.CreateColorBall();
+            GameObject createdColorBall = manager.mFactory.CreateColorBall();
             createdColorBall.transform.position = new Vector3(prefabPosition.x, prefabPosition.y, 0f);
             createdColorBall.transform.parent = gameSpawn.transform;
         }
 
         void CreateBombBall()
         {
-            ObjectColor createColor = manager.mCityManager.GetSelectedBallColor();
+            ObjectColor createColor = manager.mBallGameData.GetSelectedBallColor();
             // Without a single chain color no bomb is created, but the chain is still saved by the
             // caller.
             if (createColor == ObjectColor.None)
                 return;
 
             Vector3 prefabPosition = currentGameCamera.ScreenToWorldPoint(Input.mousePosition);
-            BallObjectBase nearestBall = manager.mCityManager.GetNearestSelectedBall(prefabPosition);
+            BallObjectBase nearestBall = manager.mBallGameData.GetNearestSelectedBall(prefabPosition);
             if (nearestBall != null)
             {
                 prefabPosition = nearestBall.transform.position;
-                manager.mCityManager.ReSortSelectedBall(nearestBall);
+                manager.mBallGameData.ReSortSelectedBall(nearestBall);
             }
 
-            GameObject createdBombBall = manager.mObjectSpawnManager.CreateBombBall(createColor);
+            GameObject createdBombBall = manager.mFactory.CreateBombBall(createColor);
             createdBombBall.transform.position = new Vector3(prefabPosition.x, prefabPosition.y, 0f);
             createdBombBall.transform.parent = gameSpawn.transform;
         }
 
         void CreateCrossBall(CrossBallType type)
         {
-            ObjectColor createColor = manager.mCityManager.GetSelectedBallColor();
+            ObjectColor createColor = manager.mBallGameData.GetSelectedBallColor();
             if (createColor == ObjectColor.None)
                 return;
 
             Vector3 prefabPosition = currentGameCamera.ScreenToWorldPoint(Input.mousePosition);
-            BallObjectBase nearestBall = manager.mCityManager.GetNearestSelectedBall(prefabPosition);
+            BallObjectBase nearestBall = manager.mBallGameData.GetNearestSelectedBall(prefabPosition);
             if (nearestBall != null)
             {
                 prefabPosition = nearestBall.transform.position;
-                manager.mCityManager.ReSortSelectedBall(nearestBall);
+                manager.mBallGameData.ReSortSelectedBall(nearestBall);
             }
 
-            GameObject createdCrossBall = manager.mObjectSpawnManager.CreateCrossBall(type, createColor);
+            GameObject createdCrossBall = manager.mFactory.CreateCrossBall(type, createColor);
             createdCrossBall.transform.position = new Vector3(prefabPosition.x, prefabPosition.y, 0f);
             createdCrossBall.transform.parent = gameSpawn.transform;
         }
@@ -668,16 +677,16 @@ namespace BallGame
 
         public void ShowOrHideMenuAndTopBar(bool isShowing)
         {
-            int cityId = manager.mCityManager.mCurrentCityId;
+            int cityId = manager.mBallGameData.cityIdGet;
             if (isShowing)
             {
-                if (manager.mIsGuideMode)
+                if (manager.mIsGuideLevel)
                     return;
 
                 // The menu is handled only when the city has no intro ("-1") or the player has
                 // already passed this city. The top bar is always handled. Showing fades in over 2
                 // s and hiding fades out over 0.5 s.
-                if (DataTable.GetFubenCityByID(cityId).introId == "-1" || LevelDataManager.GetLastLevel() > cityId)
+                if (DataTable.GetFubenCityByID(cityId).GuideInfo == "-1" || LevelDataManager.GetLastLevel() > cityId)
                 {
                     if (!mMenuTweenAlpha.gameObject.activeSelf)
                         mMenuTweenAlpha.gameObject.SetActive(true);
@@ -697,7 +706,7 @@ namespace BallGame
             {
                 // Objects are activated before playing in reverse so the fade-out can run.
                 // OnBtnTweenAlphaFinished deactivates them once alpha reaches 0.
-                if (DataTable.GetFubenCityByID(cityId).introId == "-1" || LevelDataManager.GetLastLevel() > cityId)
+                if (DataTable.GetFubenCityByID(cityId).GuideInfo == "-1" || LevelDataManager.GetLastLevel() > cityId)
                 {
                     if (!mMenuTweenAlpha.gameObject.activeSelf)
                         mMenuTweenAlpha.gameObject.SetActive(true);
@@ -741,7 +750,7 @@ namespace BallGame
 
         public void TimesUpdate(EventDefine id, object[] pObjs)
         {
-            int remainSteps = manager.mCityManager.mTotalSteps - manager.mCityManager.mUsedSteps;
+            int remainSteps = manager.mBallGameData.TotalTimesGet - manager.mBallGameData.usedTimesGet;
             if (mCurrentStep == null)
                 return;
 
@@ -752,18 +761,18 @@ namespace BallGame
                 mCurrentStep.text = remainSteps.ToString();
 
             // Last five steps
-            if (remainSteps == 5 && !manager.mIsGameOver)
+            if (remainSteps == 5 && !manager.mIsGameEnding)
             {
                 mCurrentStep.gameObject.SetActive(false);
                 mLastStepLab.gameObject.SetActive(true);
-                if (manager.mCityManager.mTotalSteps <= 5)
+                if (manager.mBallGameData.TotalTimesGet <= 5)
                     return;
                 if (mStepEffectRoot.transform.childCount != 0)
                     return;
 
-                manager.mCityManager.ClearSelect();
+                manager.mBallGameData.ClearSelect();
                 mFiveTimesLab.SetActive(true);
-                mFiveTimesText.text = Game.wordManager.GetWord(LanguageIDDefine.LastFiveStep);
+                mFiveTimesText.text = Game.Globalization.GetWord(LanguageIDDefine.LastFiveStep);
 
                 // The label has two TweenPositions. Their y and z are aligned to the label's
                 // current position (set by CenterInCamera in GameInit). Whichever one starts off
@@ -788,7 +797,7 @@ namespace BallGame
                     tweens[1].PlayForward();
                 }
 
-                GameObject effect = manager.mObjectSpawnManager.CreateEffect(EffectType.AddFiveEffect);
+                GameObject effect = manager.mFactory.CreateEffect(EffectType.AddFiveEffect);
                 // The effect is placed under props button index 5, so mPropsButtons needs at least
                 // 6 entries. It is removed again once more than 5 steps remain.
                 effect.transform.parent = mPropsButtons[5].transform;
@@ -797,7 +806,7 @@ namespace BallGame
                 return;
             }
 
-            if (manager.mIsGameOver && remainSteps > 0)
+            if (manager.mIsGameEnding && remainSteps > 0)
             {
                 mCurrentStep.gameObject.SetActive(true);
                 mLastStepLab.gameObject.SetActive(false);
@@ -884,32 +893,32 @@ namespace BallGame
             float waitTime = BallGameDefine.specialBallCheckDelay;
             // Levels that watch glass balls wait longer. State is checked again after the wait,
             // because the game may have paused or ended meanwhile.
-            if (manager.mCityManager.mBallGameLevel.IsWatched(typeof(GlassBall)))
+            if (manager.mBallGameData.fubenManager.IsWatched(typeof(GlassBall)))
                 waitTime = BallGameDefine.glassSpecialBallCheckDelay;
             yield return new WaitForSeconds(waitTime);
 
-            int usedSteps = manager.mCityManager.mUsedSteps;
-            if (usedSteps >= manager.mCityManager.mTotalSteps && !manager.mIsPaused && !manager.mIsGameOver)
-                manager.mCityManager.NoTimeCheckSpecialBall();
+            int usedSteps = manager.mBallGameData.usedTimesGet;
+            if (usedSteps >= manager.mBallGameData.TotalTimesGet && !manager.mIsPause && !manager.mIsGameEnding)
+                manager.mBallGameData.NoTimeCheckSpecialBall();
         }
 
         IEnumerator FireGeneralBallsDelay()
         {
             yield return new WaitForSeconds(0.3f);
             // General balls fire 0.3 s after a step change, unless a fire ball is saved.
-            if (!manager.mCityManager.CheckHasFireBallSaved())
-                manager.mCityManager.FireGeneralBalls();
+            if (!manager.mBallGameData.CheckHasFireBallSaved())
+                manager.mBallGameData.FireGeneralBalls();
         }
 
         void OnScoreUpdate(EventDefine id, object[] pObjs)
         {
-            mScoreLab.text = manager.mCityManager.mBallGameLevel.killedCount.ToString() + "/"
-                + manager.mCityManager.mBallGameLevel.GetTotalNeedKill().ToString();
+            mScoreLab.text = manager.mBallGameData.fubenManager.GetTotalKilled().ToString() + "/"
+                + manager.mBallGameData.fubenManager.GetTotalNeedKill().ToString();
         }
 
         void OnPropsButtonClick(GameObject go)
         {
-            if (manager.mIsGuideMode || manager.mIsGameOver || manager.mIsPaused || manager.mIsUsingProps)
+            if (manager.mIsGuideLevel || manager.mIsGameEnding || manager.mIsPause || manager.mIsUsingProps)
                 return;
             if (mMenuMask.activeSelf)
                 return;
@@ -950,7 +959,7 @@ namespace BallGame
                     continue;
 
                 BallGamePropsType propsType = (BallGamePropsType)int.Parse(mPropsButtons[i].name);
-                int count = Game.playerData.GetPropsCountByType(propsType);
+                int count = Game.DataPool.GetPropsCountByType(propsType);
                 if (count > 0)
                 {
                     if (mPropsCountPresents[i] != null)
@@ -961,7 +970,7 @@ namespace BallGame
                         mPropsCountLables[i].text = count.ToString();
                     }
                     // During the props guide the colliders stay disabled even for owned props.
-                    if (!(manager.mIsGuideMode && manager.mGuideManager.IsPropsGuideMode()))
+                    if (!(manager.mIsGuideLevel && manager.mGuideManager.IsPropsGuideMode()))
                         mPropsButtons[i].GetComponent<BoxCollider>().enabled = true;
                 }
                 else
@@ -973,10 +982,10 @@ namespace BallGame
                     mPropsButtons[i].GetComponent<BoxCollider>().enabled = false;
 
                     // The props just used ran out: offer the gift bag
-                    if (manager.mCityManager.mCurrentCityId > 10 && propsType == usingPropsType)
+                    if (manager.mBallGameData.cityIdGet > 10 && propsType == usingPropsType)
                     {
-                        Game.UIManager.CloseWidget();
-                        GiftBagWidget giftBag = (object)Game.UIManager.ShowWidget(UINames.GiftBagWidget, false) as GiftBagWidget;
+                        Game.UI.CloseWidget();
+                        GiftBagWidget giftBag = (object)Game.UI.ShowWidget(UINames.GiftBagWidget, false) as GiftBagWidget;
                         giftBag.InitDaoJuGiftBag(usingPropsType);
                         usingPropsType = BallGamePropsType.None;
                     }
@@ -987,7 +996,7 @@ namespace BallGame
 
         void OnPropsBuyClick(GameObject go)
         {
-            if (manager.mIsGuideMode || manager.mIsGameOver || manager.mIsPaused || manager.mIsUsingProps)
+            if (manager.mIsGuideLevel || manager.mIsGameEnding || manager.mIsPause || manager.mIsUsingProps)
                 return;
             if (mMenuMask.activeSelf)
                 return;
@@ -995,9 +1004,9 @@ namespace BallGame
             // The buy button's parent is named by the shop tab integer. Without enough crystal a
             // buy confirm opens under mBuyConfirmParent instead of the shop box.
             int type = int.Parse(go.transform.parent.name);
-            if (Game.playerData.crystal < DataPool.GetShopTab((BallGameDefine.ShopTabItem)type).price)
+            if (Game.DataPool.DiamondCount < DataPool.GetShopTab((BallGameDefine.ShopTabItem)type).price_diamond)
             {
-                GameObject buyConfirm = Game.UIManager.ShowUIItem(UINames.BuyConfirm);
+                GameObject buyConfirm = Game.UI.ShowUIItem(UINames.BuyConfirm);
                 buyConfirm.transform.parent = mBuyConfirmParent;
                 buyConfirm.transform.localPosition = Vector3.zero;
                 buyConfirm.transform.localScale = Vector3.one;
@@ -1005,9 +1014,9 @@ namespace BallGame
                 return;
             }
 
-            Game.gameRunner.mPopupMask.SetActive(true);
-            GameObject propShopBox = Game.UIManager.ShowUIItem(UINames.PropShopBox);
-            propShopBox.transform.parent = Game.gameRunner.mPopupRoot;
+            Game.Config.PopupMask.SetActive(true);
+            GameObject propShopBox = Game.UI.ShowUIItem(UINames.PropShopBox);
+            propShopBox.transform.parent = Game.Config._Widgets;
             propShopBox.transform.localPosition = Vector3.zero;
             propShopBox.transform.localScale = Vector3.one;
             propShopBox.GetComponent<PropShopBox>().Init(type);
@@ -1025,7 +1034,7 @@ namespace BallGame
             stepScale.enabled = false;
             // The label text must stay a plain integer or int.Parse throws.
             int shownSteps = int.Parse(mCurrentStep.text);
-            int remainSteps = manager.mCityManager.mTotalSteps - manager.mCityManager.mUsedSteps;
+            int remainSteps = manager.mBallGameData.TotalTimesGet - manager.mBallGameData.usedTimesGet;
             if (stepScale.from.x == 1f)
             {
                 int nextSteps = shownSteps - 1;
@@ -1053,10 +1062,10 @@ namespace BallGame
 
         public void UnregisterEvents()
         {
-            Game.eventManager.UnregisterEventHandler(EventDefine.BallGameTimesUpdated, TimesUpdate);
-            Game.eventManager.UnregisterEventHandler(EventDefine.BallGameScoreChanged, OnScoreUpdate);
-            Game.eventManager.UnregisterEventHandler(EventDefine.BallGameResultWait, OnBallGameResultWait);
-            Game.eventManager.UnregisterEventHandler(EventDefine.BallGameRefreshPropsCount, RefreshPropsCount);
+            Game.EventMgr.UnregisterEventHandler(EventDefine.BallGameTimesUpdated, TimesUpdate);
+            Game.EventMgr.UnregisterEventHandler(EventDefine.BallGameScoreChanged, OnScoreUpdate);
+            Game.EventMgr.UnregisterEventHandler(EventDefine.BallGameResultWait, OnBallGameResultWait);
+            Game.EventMgr.UnregisterEventHandler(EventDefine.BallGameRefreshPropsCount, RefreshPropsCount);
         }
 
         public void OnDestroy()

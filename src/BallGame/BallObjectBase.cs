@@ -1,5 +1,4 @@
 using UnityEngine;
-using SDK.Lib;
 using System.Collections.Generic;
 using BallGame;
 using Object = UnityEngine.Object;
@@ -34,7 +33,7 @@ namespace BallGame
                     return;
                 }
                 isSelected = value;
-                RefreshHighLight();
+                HighLight();
                 IsSelected();
                 // Sounds play only when a ball becomes selected, never on deselect.
                 if (!isSelected)
@@ -43,7 +42,7 @@ namespace BallGame
                 }
                 if (this is BallBase)
                 {
-                    var selectedBalls = BallGameManager.ࠉ.zj.GetBallInSelectionByType<BallBase>(typeof(BallBase));
+                    var selectedBalls = BallGameManager.Instance.mBallGameData.GetBallInSelectionByType<BallBase>(typeof(BallBase));
                     // Ice balls are dropped from the count before picking a sound, so they never
                     // raise the click pitch; walking backwards keeps RemoveAt from skipping items.
                     for (int i = selectedBalls.Count - 1; i >= 0; i--)
@@ -57,23 +56,23 @@ namespace BallGame
                     // stops rising there.
                     if (selectedBalls.Count >= 12)
                     {
-                        Game.ࢼ.PlaySound(BallGameDefine.SoundName.Sound_Ball_Click_12);
+                        Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Click_12);
                     }
                     else if (selectedBalls.Count > 1)
                     {
                         // For n selected balls from 2 to 11 the sound is enum value 10 + n - 1, so
                         // 5 balls plays value 14; this relies on the click sounds being laid out
                         // consecutively in the enum.
-                        Game.ࢼ.PlaySound(((BallGameDefine.SoundName)(10 + selectedBalls.Count - 1)));
+                        Game.Audio.PlaySound(((BallGameDefine.SoundName)(10 + selectedBalls.Count - 1)));
                     }
                     else
                     {
-                        Game.ࢼ.PlaySound(BallGameDefine.SoundName.Sound_Ball_Click_01);
+                        Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Click_01);
                     }
                 }
                 else if (this is JellyCube)
                 {
-                    Game.ࢼ.PlaySound(BallGameDefine.SoundName.Sound_Ball_Jelly_Click);
+                    Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Jelly_Click);
                 }
             }
         }
@@ -101,12 +100,12 @@ namespace BallGame
             RemoveHumanAnim();
             // An animator is shown only if this type is watched or the manager's hu flag is set;
             // otherwise any old one is still cleared first.
-            if (!BallGameManager.ࠉ.zj.ࢧ.IsWatched(GetType()) && !BallGameManager.ࠉ.hu)
+            if (!BallGameManager.Instance.mBallGameData.fubenManager.IsWatched(GetType()) && !BallGameManager.Instance.mIsGameEnding)
             {
                 return;
             }
-            HumanAnim = BallGameManager.ࠉ.hs.GetHumanAnimator(animType.ToString());
-            HumanAnim.transform.parent = ObjectStruct.zm;
+            HumanAnim = BallGameManager.Instance.mFactory.GetHumanAnimator(animType.ToString());
+            HumanAnim.transform.parent = ObjectStruct.TriggerTranslate;
             HumanAnim.transform.localPosition = Vector3.zero;
             HumanAnim.transform.localScale = Vector3.one;
         }
@@ -115,9 +114,9 @@ namespace BallGame
         {
             // Every child under zm goes back to the pool, not only the tracked HumanAnim; walking
             // backwards keeps indices valid as children are detached.
-            for (int i = ObjectStruct.zm.childCount - 1; i >= 0; i--)
+            for (int i = ObjectStruct.TriggerTranslate.childCount - 1; i >= 0; i--)
             {
-                BallGameManager.ࠉ.hq.RecycleAnim(ObjectStruct.zm.GetChild(i).gameObject);
+                BallGameManager.Instance.mAnimationRecycle.RecycleAnim(ObjectStruct.TriggerTranslate.GetChild(i).gameObject);
             }
             HumanAnim = null;
         }
@@ -149,7 +148,7 @@ namespace BallGame
             // Balls go back to the pool; any other object type is destroyed outright.
             if (gameObject != null && GetObjectType() == ObjectType.Ball)
             {
-                BallGameManager.ࠉ.ࢢ.RecycleBall(gameObject);
+                BallGameManager.Instance.mBallRecycle.RecycleBall(gameObject);
             }
             else
             {
@@ -163,8 +162,8 @@ namespace BallGame
             {
                 // The animator's position is carried from the world camera to the UI camera via
                 // screen space, so the flying copy starts where the object was drawn.
-                var screenPosition = Game.ࢂ.ku.WorldToScreenPoint(HumanAnim.transform.position);
-                var worldPosition = Game.ࢂ.kv.ScreenToWorldPoint(screenPosition);
+                var screenPosition = Game.Config.gameBallCamera.WorldToScreenPoint(HumanAnim.transform.position);
+                var worldPosition = Game.Config.uiBallCamera.ScreenToWorldPoint(screenPosition);
                 var animName = HumanAnim.name;
                 BallGameDefine.HumanAnimType animType = BallGameDefine.HumanAnimType.huang;
                 // The last of values 1 to 5 whose name appears in the animator name wins; if none
@@ -178,25 +177,25 @@ namespace BallGame
                 }
                 // The old animator is returned to the pool before its flying replacement is
                 // fetched, and its name has already been read.
-                BallGameManager.ࠉ.hq.RecycleAnim(HumanAnim);
+                BallGameManager.Instance.mAnimationRecycle.RecycleAnim(HumanAnim);
                 // Ice and glass objects reuse the type read from the current animator, while other
                 // objects map their colour straight onto an animation type, so colour and
                 // animation enum values must line up.
                 if (this is IceCube || this is IceBall || this is GlassBall)
                 {
-                    HumanAnim = BallGameManager.ࠉ.hs.GetHumanAnimator(animType.ToString() + "_fei");
+                    HumanAnim = BallGameManager.Instance.mFactory.GetHumanAnimator(animType.ToString() + "_fei");
                 }
                 else
                 {
-                    HumanAnim = BallGameManager.ࠉ.hs.GetHumanAnimator(((BallGameDefine.HumanAnimType)CurrentColor).ToString() + "_fei");
+                    HumanAnim = BallGameManager.Instance.mFactory.GetHumanAnimator(((BallGameDefine.HumanAnimType)CurrentColor).ToString() + "_fei");
                 }
                 UtilityTools.ChangeGameObjectLayer(HumanAnim.gameObject, BallGameDefine.GameObjectLayer.UI);
-                HumanAnim.transform.parent = Game.ࢂ.kx;
+                HumanAnim.transform.parent = Game.Config.propsAnimRoot;
                 HumanAnim.transform.localScale = Vector3.one;
                 // Z is forced to 0 so the flyer sits on the UI plane regardless of the depth
                 // ScreenToWorldPoint returns.
                 HumanAnim.transform.position = new Vector3(worldPosition.x, worldPosition.y, 0);
-                var targetPosition = BallGameManager.ࠉ.ࢊ.ࡰ.transform.position;
+                var targetPosition = BallGameManager.Instance.window.mScoreLab.transform.position;
                 var bezier = HumanAnim.GetComponent<BezierController>();
                 if (bezier == null)
                 {
@@ -246,7 +245,7 @@ namespace BallGame
         {
             InitStruct();
         }
-        public abstract void RefreshHighLight();
+        public abstract void HighLight();
         public abstract void IsSelected();
         protected abstract void SaveSelf();
         protected abstract void SaveImpact();

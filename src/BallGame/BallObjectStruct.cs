@@ -29,7 +29,7 @@ namespace BallGame
             // Always take child 0: recycling reparents or removes that child, so the loop ends
             // when the slot is empty; a recycle that left the child in place would never end.
             while (TriggerTranslate.childCount > 0)
-                BallGameManager.Instance.PoolAnimManager.RecycleAnim(TriggerTranslate.GetChild(0).gameObject); //----->回收角色
+                BallGameManager.Instance.mAnimationRecycle.RecycleAnim(TriggerTranslate.GetChild(0).gameObject); //----->回收角色
             // DestroyImmediate is needed here, because a deferred Destroy keeps childCount
             // unchanged this frame and the loop would never end.
             while (EffectRoot.childCount > 0)

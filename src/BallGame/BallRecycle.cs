@@ -8,7 +8,7 @@ namespace BallGame{
 	/// returned by RecycleBall.
 	/// </summary>
 	public class BallRecycle{
-		private List<GameObject> unusedBalls;
+		private List<GameObject> unusedBalls = new List<GameObject>();
 		private List<GameObject> UnusedBalls{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]get{lock(this){return unusedBalls;}}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{lock(this){unusedBalls=value;}}
@@ -23,9 +23,9 @@ namespace BallGame{
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private GameObject CreateBall(){
-			GameObject ball=Game.Resource.LoadPrefab("BallGame/Ball/Ball");
+			GameObject ball=Game.ResourceMgr.LoadPrefab("BallGame/Ball/Ball");
 			ball.SetActive(false);
-			ball.transform.parent=BallGameManager.Instance.Scene.BallRoot;
+			ball.transform.parent=Game.Config.ballGroupTransform;
 			return ball;
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -55,7 +55,7 @@ namespace BallGame{
 					return true;
 				}
 				ball.SetActive(false);
-				ball.transform.parent=BallGameManager.Instance.Scene.BallRoot;
+				ball.transform.parent=Game.Config.ballGroupTransform;
 				ball.transform.localPosition=Vector3.zero;
 				// A ball already in the pool is rejected so it cannot be handed out twice.
 				if(UnusedBalls.Contains(ball)){

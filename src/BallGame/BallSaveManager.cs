@@ -20,13 +20,13 @@ namespace BallGame
         }
 
         //考虑两个或更多同时引爆的情况 
-        List<BallSaveStruct> m_lstWaitandSave;
+        List<BallSaveStruct> m_lstWaitandSave = new List<BallSaveStruct>();
 
         /// <summary>
         /// Serial numbers of balls already queued, so a ball hit twice before its turn is saved
         /// only once; cleared only by Destroy.
         /// </summary>
-        List<int> m_lstAlreadySaved;
+        List<int> m_lstAlreadySaved = new List<int>();
 
         /// <summary>
         /// Number of broken sounds still owed; the release coroutine plays at most one per 0.05
@@ -81,7 +81,7 @@ namespace BallGame
                 }
             }
 
-            if (m_lstAlreadySaved.Contains(ball.m_iSerialNumber))
+            if (m_lstAlreadySaved.Contains(ball.Index))
             { 
                 return;
             }
@@ -101,7 +101,7 @@ namespace BallGame
 
             BallSave.killAtNextLand = kill; 
 
-            m_lstAlreadySaved.Add(ball.m_iSerialNumber);
+            m_lstAlreadySaved.Add(ball.Index);
 
             m_lstWaitandSave.Add(BallSave);
         }
@@ -214,12 +214,12 @@ namespace BallGame
                     if (lstSelected[i] is GeneralBall)
                     {
                         var ball = lstSelected[i] as GeneralBall;
-                        ball.effectType = et;
+                        ball.Effect = et;
                         // Record selected general balls so a later PushBallToSave for them is
                         // ignored.
-                        if (!m_lstAlreadySaved.Contains(lstSelected[i].m_iSerialNumber))
+                        if (!m_lstAlreadySaved.Contains(lstSelected[i].Index))
                         {
-                            m_lstAlreadySaved.Add(lstSelected[i].m_iSerialNumber);
+                            m_lstAlreadySaved.Add(lstSelected[i].Index);
                         }
                     }
                 }
@@ -240,7 +240,7 @@ namespace BallGame
 
                 if (ball != null)
                 {
-                    Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Ball_Broken);
+                    Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Broken);
 
                     ball.IsSaved(SaveCauseFactor.Selected);
                 }
@@ -267,7 +267,7 @@ namespace BallGame
             // zero; e.g. three requests play over about 0.15 seconds.
             if (needPlayCount > 0)
             {
-                Game.Instance.PlaySoundWithVolume(BallGameDefine.SoundName.Sound_Ball_Broken, 0.2f);
+                Game.Audio.PlaySoundWithVolume(BallGameDefine.SoundName.Sound_Ball_Broken, 0.2f);
 
                 --needPlayCount;
             }

@@ -1,5 +1,4 @@
 using BallGame;
-using DG.Tweening;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -33,8 +32,8 @@ namespace BallGame
 			// Waiting to the end of the frame lets the rest of the frame finish before the object
 			// is destroyed.
 			yield return new WaitForEndOfFrame();
-			Game.acc.PlaySound(BallGameDefine.SoundName.Sound_Stone_Bomb);
-			GameObject mEffectObj = BallGameManager.Instance.m_GameResourceManager.GetEffect(EffectType.StoneBrokeEffect);
+			Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Stone_Bomb);
+			GameObject mEffectObj = BallGameManager.Instance.mFactory.GetEffect(EffectType.StoneBrokeEffect);
 			mEffectObj.transform.localPosition = transform.position + new Vector3(0.0f, 0.0f, -9.0f);
 			UnityEngine.Object.DestroyImmediate(gameObject);
 			yield break;

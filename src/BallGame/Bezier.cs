@@ -33,6 +33,13 @@ namespace BallGame
         private float bz;
         private float cz;
 
+        public Bezier(Vector3 p0, Vector3 p1, Vector3 p2, Vector3 p3)
+        {
+            P0 = p0;
+            P1 = p1;
+            P2 = p2;
+            P3 = p3;
+        }
 
         /// <summary>
         /// Coefficients are recomputed only when a control point has changed since the last call.

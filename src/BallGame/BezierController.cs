@@ -27,9 +27,8 @@ namespace BallGame
             mBezier = new Bezier(transform.position,
                 p1, Random.Range(0, 2) == 1 ? p2 : p3, endPos);
 
-            // Adds -0.1 to 0.2 seconds each call, so the duration accumulates across repeated Init
-            // calls on the same object.
-            TotalTime += Random.Range(-0.1f, 0.2f);
+            // About as long as the 1.5 s scale tween of the flyer, give or take -0.1 to 0.2 seconds.
+            TotalTime = 1.5f + Random.Range(-0.1f, 0.2f);
         }
 
         void Update()
@@ -44,25 +43,25 @@ namespace BallGame
             }
             else
             {
-                GameObject endEffect = BallGameManager.Instance.effectManager.GetEffect(EffectType.SpriteFlyEndEffect);
+                GameObject endEffect = BallGameManager.Instance.mFactory.GetEffect(EffectType.SpriteFlyEndEffect);
                 endEffect.transform.position = transform.position;
 
                 // Scales the effect by effect-camera size over main-camera size so it appears the
                 // same size under both views.
-                float scale = (float)Game.Instance.effectCamera.orthographicSize / Game.Instance.mainCamera.orthographicSize;
+                float scale = (float)Game.Config.uiBallCamera.orthographicSize / Game.Config.gameBallCamera.orthographicSize;
 
                 endEffect.transform.localScale = new Vector3(scale, scale, 1);
 
-                BallGameManager.Instance.animManager.RecycleAnim(gameObject);
+                BallGameManager.Instance.mAnimationRecycle.RecycleAnim(gameObject);
 
                 // Batch scoring plays the sound at volume 0.2.
-                if (!BallGameManager.Instance.isBatchScore)
+                if (!BallGameManager.Instance.mIsGameEnding)
                 {
-                    Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Ball_AddScore);
+                    Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_AddScore);
                 }
                 else
                 {
-                    Game.Instance.PlaySoundWithVolume(BallGameDefine.SoundName.Sound_Ball_AddScore, 0.2f);
+                    Game.Audio.PlaySoundWithVolume(BallGameDefine.SoundName.Sound_Ball_AddScore, 0.2f);
                 }
             }
         }

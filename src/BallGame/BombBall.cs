@@ -18,20 +18,19 @@ namespace BallGame
 		private const int BarrierLayerMask = 512;
 
 		/// <summary>
-		/// Never assigned here, so it stays 0 unless set elsewhere; with 0 the overlap sphere
-		/// reaches almost nothing.
+		/// Reach of the blast.
 		/// </summary>
-		private float MaxBlastRadius;
+		private float MaxBlastRadius = BallGameDefine.BOMB_BOX_RADIUS;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Init(ObjectColor ballColor)
 		{
 		    base.Init(ballColor);
-			GameObject iEffect = BallGameManager.Instance.EffectManager.CreateEffect(EffectType.BombEffect);
-		    iEffect.transform.parent = this.BallParts.BallObjectRoot;
+			GameObject iEffect = BallGameManager.Instance.mFactory.CreateEffect(EffectType.BombEffect);
+		    iEffect.transform.parent = this.ObjectStruct.EffectRoot;
 		    iEffect.transform.localPosition = Vector3.zero;
-			GameObject iTipEffect = BallGameManager.Instance.EffectManager.CreateEffect(EffectType.SpecialBallTipEffect);
-		    iTipEffect.transform.parent = this.BallParts.BallObjectRoot;
+			GameObject iTipEffect = BallGameManager.Instance.mFactory.CreateEffect(EffectType.SpecialBallTipEffect);
+		    iTipEffect.transform.parent = this.ObjectStruct.EffectRoot;
 		    iTipEffect.transform.localPosition = Vector3.zero;
 			this.CurrentBallType = BallType.Bomb;
 		    // Special pieces show no human animation.
@@ -41,7 +40,7 @@ namespace BallGame
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SaveSelf()
 		{
-			Game.SoundManager.PlaySound(BallGameDefine.SoundName.Sound_Ball_Bomb);
+			Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Bomb);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -56,14 +55,14 @@ namespace BallGame
 		public override void IsSelected()
 		{
 		    // When the piece cannot be used, selecting it takes it back out of the selected list.
-		    if (this.CanUse)
+		    if (this.Selected)
 		    {
-		        BallGameManager.Instance.BallManager.HasSpecialBallSelected = true;
-		        BallGameManager.Instance.BallManager.AddBallToSelectedList(this);
+		        BallGameManager.Instance.mBallGameData.HasSpecialBallSelected = true;
+		        BallGameManager.Instance.mBallGameData.AddBallToSelectedList(this);
 		    }
 		    else
 		    {
-		        BallGameManager.Instance.BallManager.RemoveBallFromSelectedList(this);
+		        BallGameManager.Instance.mBallGameData.RemoveBallFromSelectedList(this);
 		    }
 		}
 
@@ -72,7 +71,7 @@ namespace BallGame
 		{
 			yield return new WaitForSeconds(0.1f);
 
-			GameObject iBlastEffect = BallGameManager.Instance.EffectManager.GetEffect(EffectType.BlastEffect, null);
+			GameObject iBlastEffect = BallGameManager.Instance.mFactory.GetEffect(EffectType.BlastEffect, null);
 			// The effect has no parent, so its local position is its world position.
 			iBlastEffect.transform.localPosition = transform.gameObject.transform.position;
 			// Moves the effect one unit toward the camera so it draws in front of the pieces.
@@ -118,7 +117,7 @@ namespace BallGame
 				if(!flag1 && lastBarrier is IceCube)
 				{
 					flag1 = true;
-					Game.SoundManager.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
+					Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
 				}
 
 				Vector3 targetPosition = lastBarrier.transform.position;
@@ -146,7 +145,7 @@ namespace BallGame
 				}
 				if(lastBarrier is BallBase)
 				{
-				    BallGameManager.Instance.SaveManager.PushBallToSave(lastBarrier, SaveCauseFactor.BombBall, true);
+				    BallGameManager.Instance.mSaveManager.PushBallToSave(lastBarrier, SaveCauseFactor.BombBall, true);
 				}
 				else
 				{

@@ -18,13 +18,13 @@ namespace BallGame
 		{
 		    // The sprite key string is passed on as it stands.
 		    UtilityTools.SetBallGameSpriteRender(this.gameObject, "icon_cai");
-			GameObject iTipEffect = BallGameManager.Instance.EffectManager.CreateEffect(EffectType.SpecialBallTipEffect);
-		    iTipEffect.transform.parent = this.BallParts.BallObjectRoot;
+			GameObject iTipEffect = BallGameManager.Instance.mFactory.CreateEffect(EffectType.SpecialBallTipEffect);
+		    iTipEffect.transform.parent = this.ObjectStruct.EffectRoot;
 		    iTipEffect.transform.localPosition = Vector3.zero;
 		    this.CurrentBallType = BallType.ColorBall;
 		    this.RemoveHumanAnim();
 		    // The rainbow piece shows no mouth.
-		    this.BallParts.MouthRoot.SetActive(false);
+		    this.ObjectStruct.Mask.SetActive(false);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -35,11 +35,11 @@ namespace BallGame
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SaveImpact()
 		{
-			List<IceCube> iceCubeListInRange2 = BallGameManager.Instance.BallManager.GetNearestIceCubeList(base.transform.position);
+			List<IceCube> iceCubeListInRange2 = BallGameManager.Instance.mBallGameData.GetNearestIceCubeList(base.transform.position);
 			// The ice sound plays once, and only if there is ice nearby.
 			if(iceCubeListInRange2.Count > 0)
 			{
-				Game.SoundManager.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
+				Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
 				foreach(IceCube iceCube in iceCubeListInRange2)
 				{
 				    if (iceCube != null && iceCube.gameObject != null)
@@ -52,8 +52,8 @@ namespace BallGame
 			if(this.saveColor != ObjectColor.None)
 			{
 				List<BallObjectBase> ballList = new List<BallObjectBase>();
-				ballList.AddRange(BallGameManager.Instance.BallManager.GetJellyCubeByColor(this.saveColor));
-				ballList.AddRange(BallGameManager.Instance.BallManager.GetBallInSpawnByColor(this.saveColor));
+				ballList.AddRange(BallGameManager.Instance.mBallGameData.GetJellyCubeByColor(this.saveColor));
+				ballList.AddRange(BallGameManager.Instance.mBallGameData.GetBallInSpawnByColor(this.saveColor));
 				// Bomb and cross pieces are skipped so they are not set off through a colour
 				// match.
 				for(int j = ballList.Count - 1; j >= 0; j--)
@@ -71,8 +71,8 @@ namespace BallGame
 				        continue;
 				    }
 				    // Set before the push so the rescue shows the rainbow effect.
-				    ballList[j].BarrierSaveEffectType = EffectType.ColorBallSaveEffect;
-				    BallGameManager.Instance.SaveManager.PushBallToSave(ballList[j], SaveCauseFactor.ColorBall, true);
+				    ballList[j].Effect = EffectType.ColorBallSaveEffect;
+				    BallGameManager.Instance.mSaveManager.PushBallToSave(ballList[j], SaveCauseFactor.ColorBall, true);
 				}
 			}
 			else
@@ -86,14 +86,14 @@ namespace BallGame
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void IsSelected()
 		{
-		    if (this.CanUse)
+		    if (this.Selected)
 		    {
-		        BallGameManager.Instance.BallManager.HasSpecialBallSelected = true;
-		        BallGameManager.Instance.BallManager.AddBallToSelectedList(this);
+		        BallGameManager.Instance.mBallGameData.HasSpecialBallSelected = true;
+		        BallGameManager.Instance.mBallGameData.AddBallToSelectedList(this);
 		    }
 		    else
 		    {
-		        BallGameManager.Instance.BallManager.RemoveBallFromSelectedList(this);
+		        BallGameManager.Instance.mBallGameData.RemoveBallFromSelectedList(this);
 		    }
 		}
 	}

@@ -17,26 +17,26 @@ namespace BallGame
             Init(color);
             m_CrossBallType = type;
 
-            GameObject effectObject = BallGameManager.Instance.objectFactory.CreateEffect(type == CrossBallType.BigCross ? EffectType.CrossBigBallEffect : EffectType.CrossBallEffect);
-            effectObject.transform.parent = m_EffectRoot;
+            GameObject effectObject = BallGameManager.Instance.mFactory.CreateEffect(type == CrossBallType.BigCross ? EffectType.BigCrossEffect : EffectType.LittleCrossEffect);
+            effectObject.transform.parent = ObjectStruct.EffectRoot;
             effectObject.transform.localPosition = Vector3.zero;
 
-            GameObject otherEffect = BallGameManager.Instance.objectFactory.CreateEffect(EffectType.SpecialBallTipEffect);
-            otherEffect.transform.parent = m_EffectRoot;
+            GameObject otherEffect = BallGameManager.Instance.mFactory.CreateEffect(EffectType.SpecialBallTipEffect);
+            otherEffect.transform.parent = ObjectStruct.EffectRoot;
             otherEffect.transform.localPosition = Vector3.zero;
 
-            m_TipColliderRoot = BallGameManager.Instance.objectFactory.CreateCrossCollider(type);
+            m_TipColliderRoot = BallGameManager.Instance.mFactory.CreateCrossCollider(type);
             m_TipColliderRoot.transform.parent = transform;
             m_TipColliderRoot.transform.localPosition = Vector3.zero;
             m_TipColliderRoot.transform.localScale = Vector3.one;
-            ballType = BallType.Cross;
+            CurrentBallType = BallType.Cross;
             RemoveHumanAnim();
         }
 
         protected override void SaveSelf()
         {
-            Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Ball_Bomb);
-            GameObject effectObject = BallGameManager.Instance.objectFactory.GetEffect(EffectType.ShiZhiEffect);
+            Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Bomb);
+            GameObject effectObject = BallGameManager.Instance.mFactory.GetEffect(EffectType.ShiZhiEffect);
             // Fixed z of -3 keeps the effect in front of the board whatever the ball's depth.
             effectObject.transform.position = new Vector3(transform.position.x, transform.position.y, -3);   
         }
@@ -48,14 +48,14 @@ namespace BallGame
 
         public override void IsSelected()
         {
-            if (m_IsSelected)
+            if (Selected)
             {
-                BallGameManager.Instance.gameContorl.m_IsSavedTouchable = true;
-                BallGameManager.Instance.gameContorl.AddBallToSelectedList(this);
+                BallGameManager.Instance.mBallGameData.HasSpecialBallSelected = true;
+                BallGameManager.Instance.mBallGameData.AddBallToSelectedList(this);
             }
             else
             {
-                BallGameManager.Instance.gameContorl.RemoveBallFromSelectedList(this);
+                BallGameManager.Instance.mBallGameData.RemoveBallFromSelectedList(this);
             }
         }
 
@@ -65,11 +65,11 @@ namespace BallGame
             // stay axis-aligned however the ball has spun.
             m_TipColliderRoot.transform.localEulerAngles = -1f * transform.localEulerAngles;
             m_TipColliderRoot.GetComponent<CrossCollider>().CalculateBalls();
-            // Waits 0.1 s so the collider's CalculateBalls result can land in inFiredBallList
+            // Waits 0.1 s so the collider's CalculateBalls result can land in savedBalls
             // before it is read.
             yield return new WaitForSeconds(0.1f);
 
-            List<BallObjectBase> tempBallinFiredBallList = BallGameManager.Instance.gameContorl.inFiredBallList;
+            List<BallObjectBase> tempBallinFiredBallList = BallGameManager.Instance.mBallGameData.savedBalls;
             bool iceBrokenPlayed = false;
             // Walks backwards because each pass removes the current entry from the same list,
             // which would skip items going forwards.
@@ -89,25 +89,25 @@ namespace BallGame
                 if (!iceBrokenPlayed && tempBallinFiredBallList[i] is IceCube)
                 {
                     iceBrokenPlayed = true;
-                    Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
+                    Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
                 }
 
-                SaveCauseFactor factor = m_CrossBallType == CrossBallType.BigCross ? SaveCauseFactor.CrossBigBallImpact : SaveCauseFactor.CrossBallImpact;
+                SaveCauseFactor factor = m_CrossBallType == CrossBallType.BigCross ? SaveCauseFactor.BigCrossBall : SaveCauseFactor.LittleCrossBall;
 
                 // Balls go through the save queue; every other object reacts to IsSaved directly.
                 if (tempBallinFiredBallList[i] is BallBase)
                 {
-                    BallGameManager.Instance.gameContorl.PushBallToSave(tempBallinFiredBallList[i], factor);
+                    BallGameManager.Instance.mSaveManager.PushBallToSave(tempBallinFiredBallList[i], factor);
                 }
                 else
                 {
                     tempBallinFiredBallList[i].IsSaved(factor);
                 }
 
-                BallGameManager.Instance.gameContorl.inFiredBallList.Remove(tempBallinFiredBallList[i]);
+                BallGameManager.Instance.mBallGameData.savedBalls.Remove(tempBallinFiredBallList[i]);
             }
 
-            List<BarrierBase> tempBarrierList = BallGameManager.Instance.gameContorl.barrierList;
+            List<BarrierBase> tempBarrierList = BallGameManager.Instance.mBallGameData.savedBarriers;
             
             for (int j = 0; j < tempBarrierList.Count; j++)
             {

@@ -14,7 +14,7 @@ namespace BallGame
 
         private BoxCollider[] _activeColliders;
 
-        private List<GameObject> _dealObj;
+        private List<GameObject> _dealObj = new List<GameObject>();
 
         public void Init(CrossBallType type)
         {
@@ -71,7 +71,7 @@ namespace BallGame
             {
                 if (barrier.CanBreak())
                 {
-                    BallGameManager.Instance.barrierEntityController.AddBarriersByCross(barrier);
+                    BallGameManager.Instance.mBallGameData.AddBarriersByCross(barrier);
                 }
                 return;
             }
@@ -111,7 +111,7 @@ namespace BallGame
                 }
                 if (iceBarrier.GetBarrierType() == BarrierType.StoneBarrier)
                 {
-                    BallGameManager.Instance.barrierEntityController.AddBarriersByCross(iceBarrier);
+                    BallGameManager.Instance.mBallGameData.AddBarriersByCross(iceBarrier);
                     return;
                 }
                 if (iceBarrier.GetBarrierType() == BarrierType.IronBarrier)
@@ -121,7 +121,7 @@ namespace BallGame
             }
 
             // Reached only when no stone or iron barrier lies between the cross and the ball.
-            BallGameManager.Instance.barrierEntityController.AddSavedBallByCross(objOther);
+            BallGameManager.Instance.mBallGameData.AddSavedBallByCross(objOther);
         }
 
         public void OnTriggerStay(Collider other)

@@ -9,7 +9,7 @@ namespace BallGame
         /// <summary>
         /// Pool keyed by effect name; each list holds inactive instances waiting for reuse.
         /// </summary>
-        private Dictionary<string, List<GameObject>> _effectDict;
+        private Dictionary<string, List<GameObject>> _effectDict = new Dictionary<string, List<GameObject>>();
 
         private Dictionary<string, List<GameObject>> EffectDict
         {
@@ -70,7 +70,7 @@ namespace BallGame
                 EffectDict.Add(effect.name, effectList);
             }
             effect.SetActive(false);
-            effect.transform.parent = BallGameManager.Instance.gameUI.recycleRoot;
+            effect.transform.parent = BallGameManager.Instance.mBallGameSceneManager.goReceiver;
             effect.transform.localPosition = Vector3.zero;
             // The recycle helper is removed so a reused effect does not carry the old one's
             // component.
@@ -87,7 +87,7 @@ namespace BallGame
             {
                 if (((EffectType)i).ToString() == effectName)
                 {
-                    return BallGameManager.Instance.effectManager.CreateEffect((EffectType)i);
+                    return BallGameManager.Instance.mFactory.CreateEffect((EffectType)i);
                 }
             }
             // Fallback keeps callers from getting null, but the object has no effect content.

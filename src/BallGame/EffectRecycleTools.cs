@@ -12,7 +12,7 @@ namespace BallGame
             float delayTime = UtilityTools.GetEffectDuaration(gameObject);
             delayTime = delayTime <= 0 ? GetComponentInChildren<ParticleSystem>().duration : delayTime;
             yield return new WaitForSeconds(delayTime);
-            BallGameManager.Instance.PoolEffectManager.RecycleEffect(gameObject);
+            BallGameManager.Instance.mEffectRecycle.RecycleEffect(gameObject);
         }
     }
 }

@@ -13,11 +13,11 @@ namespace BallGame
         public int firedBallIndexID;
         public void Init()
         {
-            ballType = BallType.FireBall;
+            CurrentBallType = BallType.FireBall;
             UtilityTools.SetBallGameSpriteRender(gameObject, BallIcon.ball_yellow.ToString());
-            UtilityTools.SetBallGameSpriteRender(m_MaskRoot, BallIcon.ball_yellow.ToString() + "_mask");
-            GameObject effectObject = BallGameManager.Instance.objectFactory.CreateEffect(EffectType.FireBallEffect);
-            effectObject.transform.parent = m_EffectRoot;
+            UtilityTools.SetBallGameSpriteRender(ObjectStruct.Mask, BallIcon.ball_yellow.ToString() + "_mask");
+            GameObject effectObject = BallGameManager.Instance.mFactory.CreateEffect(EffectType.FireBallEffect);
+            effectObject.transform.parent = ObjectStruct.EffectRoot;
             effectObject.transform.localPosition = Vector3.zero;
             effectObject.transform.localScale = Vector3.one;
         }
@@ -28,8 +28,8 @@ namespace BallGame
         }
         protected override void SaveSelf()
         {
-            BallGameManager.Instance.gameContorl.OnFireBallSaved();
-            GameObject effectObject = BallGameManager.Instance.objectFactory.GetEffect(EffectType.FireBallSavedEffect);
+            BallGameManager.Instance.mBallGameData.OnFireBallSaved();
+            GameObject effectObject = BallGameManager.Instance.mFactory.GetEffect(EffectType.FireBallSavedEffect);
             effectObject.transform.localPosition = gameObject.transform.position;
             // Steps the effect one unit toward the camera so it draws over the ball.
             effectObject.transform.position -= Vector3.forward;
@@ -38,12 +38,12 @@ namespace BallGame
         public bool FiredGeneralBall()
         {
             // Returns false when this ball was the last to spread fire.
-            if (BallGameManager.Instance.gameContorl.lastFiredBall == firedBallIndexID)
+            if (BallGameManager.Instance.mBallGameData.lastFiredBall == firedBallIndexID)
                 return false;
 
             // The collider may sit on a child object, so the parent is checked as a fallback; a
             // collider with no parent would throw here.
-            Collider[] cols = Physics.OverlapSphere(transform.position, BallGameDefine.fireBallRange);
+            Collider[] cols = Physics.OverlapSphere(transform.position, BallGameDefine.FIRE_BALL_RANGE);
             List<GeneralBall> generalBallList = new List<GeneralBall>();
 
             GeneralBall generalBall = null;
@@ -60,14 +60,14 @@ namespace BallGame
 
             if (generalBallList.Count <= 0)
             {
-                Game.Log("No Ball Can Fired By FireBall : " + ballIndexID);
+                Game.Log("No Ball Can Fired By FireBall : " + Index);
                 return false;
             }
 
             // Picks one candidate uniformly; for example 3 nearby balls give each a 1 in 3 chance.
             // The chosen ball is converted in place to a yellow fire ball.
             int index = UnityEngine.Random.Range(0, generalBallList.Count);
-            BallGameManager.Instance.gameContorl.ConvertBallTypeWithoutDestroy(generalBallList[index].gameObject, BallType.FireBall, ObjectColor.Yellow);
+            BallGameManager.Instance.mBallGameData.ConvertBallTypeWithoutDestroy(generalBallList[index].gameObject, BallType.FireBall, ObjectColor.Yellow);
             return true;
         }
 
@@ -75,7 +75,7 @@ namespace BallGame
         void OnDrawGizmosSelected()
         {
             Gizmos.color = Color.white;
-            Gizmos.DrawSphere(transform.position, BallGameDefine.fireBallRange);
+            Gizmos.DrawSphere(transform.position, BallGameDefine.FIRE_BALL_RANGE);
         }
 
         protected override void SaveImpact()

@@ -1,7 +1,6 @@
 using Framework.Event;
 using UnityEngine;
 using System.Collections.Generic;
-using Game = Main.Game;
 
 namespace BallGame
 {
@@ -11,7 +10,7 @@ namespace BallGame
         {
             // Must be paired with the unregister in OnDestroy, or the handler would keep firing
             // for a destroyed block.
-            Game.EventManager.RegisterEventHandler(EventDefine.BallGameTimesUpdated, OnFire);
+            Game.EventMgr.RegisterEventHandler(EventDefine.BallGameTimesUpdated, OnFire);
         }
 
         private void OnFire(EventDefine eventDefine, params object[] args)
@@ -41,7 +40,7 @@ namespace BallGame
                 if (ball == null) continue;
                 
                 // Balls already saved are left unchanged.
-                if (BallGameManager.Instance.ballEntityController.CheckIfInAlreadySave(ball.baseData))
+                if (BallGameManager.Instance.mSaveManager.CheckIfInAlreadySave(ball.Index))
                     continue;
 
                 ballList.Add(ball);
@@ -59,8 +58,8 @@ namespace BallGame
                     if (ballList[i].gameObject == null)
                         continue;
                     // Balls become yellow fire balls in place without being destroyed.
-                    BallGameManager.Instance.barrierEntityController.ConvertBallTypeWithoutDestroy(ballList[i].gameObject, BallType.FireBall,
-                        ObjectColor.Yellow, BallGameManager.Instance.barrierEntityController.modelIns);
+                    BallGameManager.Instance.mBallGameData.ConvertBallTypeWithoutDestroy(ballList[i].gameObject, BallType.FireBall,
+                        ObjectColor.Yellow, BallGameManager.Instance.mBallGameData.modelIns);
                 }
             }
             else
@@ -99,7 +98,7 @@ namespace BallGame
 
         public void OnDestroy()
         {
-            Game.EventManager.UnregisterEventHandler(EventDefine.BallGameTimesUpdated, OnFire);
+            Game.EventMgr.UnregisterEventHandler(EventDefine.BallGameTimesUpdated, OnFire);
         }
     }
 }

@@ -9,36 +9,35 @@ namespace BallGame
         {
         }
 
-        public void Init(BallGameDefine.ObjectColor color)
+        public void Init(ObjectColor color)
         {
             base.Init(color);
-            ballType = BallGameDefine.BallType.General;
+            CurrentBallType = BallType.General;
 
             this.ShowHumanAnim((BallGameDefine.HumanAnimType)color);
         }
 
         /// <summary>
-        /// A disabled mask means the ball is not yet in the selection, so this call adds it;
-        /// otherwise it removes it. Each call toggles membership.
+        /// A selected ball is added to the selection; otherwise it is removed.
         /// </summary>
         public override void IsSelected()
         {
-            bool isSelected = spriteMask.enabled == false;
+            bool isSelected = Selected;
 
             if (isSelected)
-                BallGameManager.Instance.logicManager.AddBallToSelectedList(this);
+                BallGameManager.Instance.mBallGameData.AddBallToSelectedList(this);
             else
-                BallGameManager.Instance.logicManager.RemoveBallFromSelectedList(this);
+                BallGameManager.Instance.mBallGameData.RemoveBallFromSelectedList(this);
         }
 
         protected override void SaveSelf()
         {
             // The save is counted for every cause, including bombs, before the early return below.
-            BallGameManager.Instance.logicManager.OnGeneralBallSaved();
+            BallGameManager.Instance.mBallGameData.OnGeneralBallSaved();
             // Saves caused by a bomb skip this ball's own effect.
-            if (saveCauseType == BallGameDefine.SaveCauseFactor.BombBall)
+            if (SaveCause == SaveCauseFactor.BombBall)
                 return;
-            GameObject instance = BallGameManager.Instance.effectManager.GetEffect(EffectType, null);
+            GameObject instance = BallGameManager.Instance.mFactory.GetEffect(Effect, null);
             instance.transform.localPosition = gameObject.transform.position;
             // Shifting one unit along -Z places the effect in front of the ball.
             instance.transform.position -= Vector3.forward;
@@ -48,24 +47,24 @@ namespace BallGame
         {
             // Only these causes spread to neighbours. Neighbours are saved with the GeneralBall
             // cause, so a general ball cleared that way does not spread again.
-            if (saveCauseType == BallGameDefine.SaveCauseFactor.Selected
-                || saveCauseType == BallGameDefine.SaveCauseFactor.ColorBall
-                || saveCauseType == BallGameDefine.SaveCauseFactor.AutoSave)
+            if (SaveCause == SaveCauseFactor.Selected
+                || SaveCause == SaveCauseFactor.ColorBall
+                || SaveCause == SaveCauseFactor.AutoSave)
             {
-                List<IceCube> iceCubeList = BallGameManager.Instance.logicManager.GetNearestIceCubeList(transform.position);
+                List<IceCube> iceCubeList = BallGameManager.Instance.mBallGameData.GetNearestIceCubeList(transform.position);
 				foreach (IceCube iceCube in iceCubeList)
 				{
 					if(iceCube != null && iceCube.gameObject != null)
 					{
-						iceCube.IsSaved(BallGameDefine.SaveCauseFactor.GeneralBall);
+						iceCube.IsSaved(SaveCauseFactor.GeneralBall);
 					}
 				}
-               List<IceBall> iceBallList = BallGameManager.Instance.logicManager.GetNearestIceBallList(transform.position);
+               List<IceBall> iceBallList = BallGameManager.Instance.mBallGameData.GetNearestIceBallList(transform.position);
 				foreach (IceBall iceBall in iceBallList)
 				{
 					if(iceBall != null && iceBall.gameObject != null)
 					{
-						iceBall.IsSaved(BallGameDefine.SaveCauseFactor.GeneralBall);
+						iceBall.IsSaved(SaveCauseFactor.GeneralBall);
 					}
 				}
 				Collider[] tColliderContainer = Physics.OverlapSphere(transform.position, BallGameDefine.BOMB_BOX_RADIUS);
@@ -78,7 +77,7 @@ namespace BallGame
 					FireBall tMissBomb = tColliderContainer[i].GetComponent<FireBall>();
 					if (tMissBomb != null)
 					{
-						tMissBomb.IsSaved(BallGameDefine.SaveCauseFactor.GeneralBall);
+						tMissBomb.IsSaved(SaveCauseFactor.GeneralBall);
 					}
 				}
             }

@@ -15,9 +15,9 @@ namespace BallGame
         {
             // Reset so a reused instance can break again.
             isImpacted = false;
-            ballType = BallGameDefine.BallType.Glass;
+            CurrentBallType = BallType.Glass;
             UtilityTools.SetBallGameSpriteRender(gameObject, GlassBallIcon.bottle.ToString());
-			UtilityTools.SetBallGameSpriteRender(spriteMask, GlassBallIcon.bottle + "_mask");
+			UtilityTools.SetBallGameSpriteRender(ObjectStruct.Mask, GlassBallIcon.bottle + "_mask");
 			gameObject.transform.localScale = Vector3.one;
             // The integer overload excludes the maximum, so this picks one of 1 to 5.
             BallGameDefine.HumanAnimType animType = (BallGameDefine.HumanAnimType)UnityEngine.Random.Range(1,6);
@@ -38,11 +38,11 @@ namespace BallGame
 			if (isImpacted)
 				return;
 			isImpacted = true;
-            BallGameManager.Instance.logicManager.OnGlassBallSaved();
-            GameObject instance = BallGameManager.Instance.effectManager.GetEffect(EffectType.IceBallSavedEffect, null);
+            BallGameManager.Instance.mBallGameData.OnGlassBallSaved();
+            GameObject instance = BallGameManager.Instance.mFactory.GetEffect(EffectType.IceBallSavedEffect, null);
             instance.transform.localPosition = gameObject.transform.position;
             instance.transform.position -= Vector3.forward;
-			Game.Instance.PlaySound (BallGameDefine.SoundName.Sound_Ball_Break_Bottle);
+			Game.Audio.PlaySound (BallGameDefine.SoundName.Sound_Ball_Break_Bottle);
 			// Destruction waits until the end of the frame, after the effect and sound have
 			// started.
 			base.StartCoroutine (BreakBottle());

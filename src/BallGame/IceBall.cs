@@ -11,20 +11,20 @@ namespace BallGame
         /// </summary>
         private IceBallType iceBallType;
         /// <summary>
-        /// Saves are ignored while this is false. Only the cooldown coroutine sets it to true.
+        /// Saves are ignored while this is false, during the cooldown after a hit.
         /// </summary>
-        private bool isImpact = false;
+        private bool isImpact = true;
 
 
         public void Init(IceBallType status)
         {
 			StatusUpdate(status);
 			gameObject.transform.localScale = Vector3.one;
-			ballType = BallGameDefine.BallType.IceBall;
+			CurrentBallType = BallType.IceBall;
             // Sprite names come from casting the hit state to IceBallIcon, so the two enums must
             // keep matching values.
-            UtilityTools.SetBallGameSpriteRender(spriteMask, ((IceBallIcon)status).ToString() + "_mask");
-            if (spriteMask == null)
+            UtilityTools.SetBallGameSpriteRender(ObjectStruct.Mask, ((IceBallIcon)status).ToString() + "_mask");
+            if (HumanAnim == null)
             {
                 BallGameDefine.HumanAnimType animType = (BallGameDefine.HumanAnimType)UnityEngine.Random.Range(1,6);
                 ShowHumanAnim(animType);
@@ -36,25 +36,25 @@ namespace BallGame
             if (!isImpact)
                 return;
 
-            GameObject instance = BallGameManager.Instance.effectManager.GetEffect(EffectType.IceBallSavedEffect, null);
+            GameObject instance = BallGameManager.Instance.mFactory.GetEffect(EffectType.IceBallSavedEffect, null);
             instance.transform.localPosition = gameObject.transform.position;
             instance.transform.position -= Vector3.forward;
-            Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
+            Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
 
             // Hammer props break the ball at once, whatever hits remain. So does the last
             // remaining hit.
-            if (saveCauseType == BallGameDefine.SaveCauseFactor.PropsHammer
+            if (SaveCause == SaveCauseFactor.PropsHammer
                 || iceBallType == IceBallType.OneTime
-                || saveCauseType == BallGameDefine.SaveCauseFactor.PropsNewHammer)
+                || SaveCause == SaveCauseFactor.PropsNewHammer)
             {
                 // Only a full break is counted. Partial hits just step the state down.
-                BallGameManager.Instance.logicManager.OnIceBallSaved();
+                BallGameManager.Instance.mBallGameData.OnIceBallSaved();
                 DestroySelf();
             }
             else if (iceBallType == IceBallType.TwoTime)
             {
                 StatusUpdate(IceBallType.OneTime);
-                // After a partial hit, further saves are ignored for COLLIDER_CD_TIME seconds, so
+                // After a partial hit, further saves are ignored for BALL_BROKEN_TIME_GAP seconds, so
                 // one blast cannot remove several hits.
                 this.BrokeCD();
             }
@@ -77,7 +77,7 @@ namespace BallGame
             // Swaps both the ball sprite and its mask to match the new state.
             string str = ((IceBallIcon)status).ToString();
             UtilityTools.SetBallGameSpriteRender(gameObject, str);
-            UtilityTools.SetBallGameSpriteRender(spriteMask, str + "_mask");
+            UtilityTools.SetBallGameSpriteRender(ObjectStruct.Mask, str + "_mask");
         }
 
 		public void BrokeCD()
@@ -89,7 +89,7 @@ namespace BallGame
      
 		IEnumerator DelayBroke()
 		{
-			yield return new WaitForSeconds (BallGame.BallGameDefine.COLLIDER_CD_TIME);
+			yield return new WaitForSeconds (BallGameDefine.BALL_BROKEN_TIME_GAP);
 			isImpact = true;
 		}
 

@@ -1,15 +1,14 @@
 using System.Collections;
 using UnityEngine;
-using Game = Main.Game;
 
 namespace BallGame
 {
     public class IceCube : BlockBase
     {
         /// <summary>
-        /// Starts false, so hits before a cooldown finishes are ignored.
+        /// Hits are ignored while this is false, during the cooldown after a hit.
         /// </summary>
-        private bool canBroke = false;
+        private bool canBroke = true;
 
         public IceType iceType { get; private set; } = IceType.OneTimeBroke; 
 
@@ -24,10 +23,10 @@ namespace BallGame
             // each stage shows its own cracked sprite.
             UtilityTools.SetBallGameSpriteRender(gameObject, ((IceIcon)iceType).ToString());
 
-            UtilityTools.SetBallGameSpriteRender(barrierIcon.mask, ((IceIcon)iceType).ToString() + "_mask");
+            UtilityTools.SetBallGameSpriteRender(ObjectStruct.Mask, ((IceIcon)iceType).ToString() + "_mask");
 
             // The human animation is chosen only once; re-init at a lower stage keeps it.
-            if (humanAnim != null) return;
+            if (HumanAnim != null) return;
 
             // Random.Range with ints excludes the upper bound, giving values 1 to 5.
             animType = (BallGameDefine.HumanAnimType) Random.Range(1, 6);
@@ -46,14 +45,14 @@ namespace BallGame
 
             if (!canBroke) return;
 
-            temp = BallGameManager.Instance.poolController.GetEffect(EffectType.IceBrokenEffect, null);
+            temp = BallGameManager.Instance.mFactory.GetEffect(EffectType.IceBrokenEffect, null);
             temp.transform.localPosition = gameObject.transform.position;
-            Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
+            Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
 
             // Hammer props break ice outright whatever stage it is at.
-            if (propName == SaveCauseFactor.PropsHammer || iceType == IceType.OneTimeBroke || propName == SaveCauseFactor.PropsNewHammer)
+            if (SaveCause == SaveCauseFactor.PropsHammer || iceType == IceType.OneTimeBroke || SaveCause == SaveCauseFactor.PropsNewHammer)
             {
-                BallGameManager.Instance.barrierEntityController.OnIceCubeSaved();
+                BallGameManager.Instance.mBallGameData.OnIceCubeSaved();
                 DestroySelf();
             }
             else if (iceType == IceType.TwoTimeBroke)

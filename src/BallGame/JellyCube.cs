@@ -18,7 +18,7 @@ namespace BallGame
             // The ObjectColor value is cast straight to JellyIcon, so the two enums must keep
             // matching numeric values for the sprite names to line up.
             UtilityTools.SetBallGameSpriteRender(base.gameObject, ((JellyIcon) color).ToString());
-            UtilityTools.SetBallGameSpriteRender(this.blockView.maskSprite, ((JellyIcon) color).ToString() + "_mask");
+            UtilityTools.SetBallGameSpriteRender(this.ObjectStruct.Mask, ((JellyIcon) color).ToString() + "_mask");
             base.ShowHumanAnim((BallGameDefine.HumanAnimType) color);
         }
 
@@ -29,8 +29,8 @@ namespace BallGame
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void SaveSelf()
         {
-            BallGameManager.Instance.JellyCubeManager.OnJellyCubeSaved();
-            Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Ball_Jelly_Broken);
+            BallGameManager.Instance.mBallGameData.OnJellyCubeSaved();
+            Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Jelly_Broken);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -38,10 +38,10 @@ namespace BallGame
         {
             // Frees the frozen cubes nearest this block's position; an empty list skips the
             // breaking sound but the block still removes itself below.
-            List<IceCube> list = BallGameManager.Instance.JellyCubeManager.GetNearestIceCubeList(base.transform.position);
+            List<IceCube> list = BallGameManager.Instance.mBallGameData.GetNearestIceCubeList(base.transform.position);
             if (list.Count > 0)
             {
-                Game.Instance.PlaySound(BallGameDefine.SoundName.Sound_Ball_Jelly_Broken);
+                Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Jelly_Broken);
                 // Walks the list from the end, so entries dropped from it while their IsSaved runs
                 // do not shift the ones still to be visited.
                 for (int num = list.Count - 1; num >= 0; num--)
@@ -55,24 +55,24 @@ namespace BallGame
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void UpdateHighLight()
+        public void UpdateHighLight()
         {
-            if (this.selected)
+            if (this.Selected)
             {
-                if (this.highLightObject != null)
+                if (this.HighLightObject != null)
                 {
-                    this.highLightObject.SetActive(true);
+                    this.HighLightObject.SetActive(true);
                     return;
                 }
                 // The marker is created only on first selection; later selections just reactivate
                 // it, so its alpha is fixed by the dark-mask state at creation time.
-                this.highLightObject = BallGameManager.Instance.HighLightManager.CreateHighLight();
-                this.highLightObject.transform.parent = this.blockView.highLightSlot;
-                this.highLightObject.transform.localPosition = Vector3.zero;
-                Color color = this.highLightObject.GetComponent<SpriteRenderer>().color;
+                this.HighLightObject = BallGameManager.Instance.mFactory.CreateHighLight();
+                this.HighLightObject.transform.parent = this.ObjectStruct.EffectRoot;
+                this.HighLightObject.transform.localPosition = Vector3.zero;
+                Color color = this.HighLightObject.GetComponent<SpriteRenderer>().color;
                 // Dims the marker to 0.7 alpha while the UI dark mask is showing, otherwise it is
                 // fully opaque.
-                if (BallGameManager.Instance.UIManager.darkMask.activeSelf)
+                if (BallGameManager.Instance.mBallGameSceneManager.TouchController.activeSelf)
                 {
                     color.a = 0.7f;
                 }
@@ -80,15 +80,15 @@ namespace BallGame
                 {
                     color.a = 1f;
                 }
-                this.highLightObject.GetComponent<SpriteRenderer>().color = color;
+                this.HighLightObject.GetComponent<SpriteRenderer>().color = color;
             }
-            else if (this.highLightObject != null)
+            else if (this.HighLightObject != null)
             {
-                this.highLightObject.SetActive(false);
+                this.HighLightObject.SetActive(false);
                 // Deselection destroys the marker and clears the field, so the next selection
                 // builds a fresh one.
-                Destroy(this.highLightObject);
-                this.highLightObject = null;
+                Destroy(this.HighLightObject);
+                this.HighLightObject = null;
             }
         }
 
@@ -96,13 +96,13 @@ namespace BallGame
         public override void IsSelected()
         {
             // Keeps the manager's selection list in step with the selected flag.
-            if (this.selected)
+            if (this.Selected)
             {
-                BallGameManager.Instance.JellyCubeManager.AddBallToSelectedList(this);
+                BallGameManager.Instance.mBallGameData.AddBallToSelectedList(this);
             }
             else
             {
-                BallGameManager.Instance.JellyCubeManager.RemoveBallFromSelectedList(this);
+                BallGameManager.Instance.mBallGameData.RemoveBallFromSelectedList(this);
             }
         }
 

@@ -48,8 +48,8 @@ namespace BallGame
             _aimBallList.Clear();
             _aimBallList = null;
             //使用道具那个一刻 count-1
-            Game.analyticsManager.UseProps(GetPropsType());
-            BallGameManager.Instance.uiManager.QuitPropsMode();
+            Game.DataPool.UseProps(GetPropsType());
+            BallGameManager.Instance.mPropsManager.QuitPropsMode();
         }
 
         //播放浏览动画

@@ -15,30 +15,30 @@ namespace BallGame
         public override List<BallObjectBase> GetAimBallList()
         {
             // Only GeneralBall balls in the spawn area are targets.
-            return BallGameManager.Instance.dataManager.GetBallInSpawnByType<BallObjectBase>(typeof(GeneralBall));
+            return BallGameManager.Instance.mBallGameData.GetBallInSpawnByType<BallObjectBase>(typeof(GeneralBall));
         }
         //播放道具动画，使用道具时间轴
         public override void BeginUse()
         {
 
-            Game.Instance.PlaySound(BallGameDefine.SoundName.UI_Click);
+            Game.Audio.PlaySound(BallGameDefine.SoundName.UI_Click);
             
             foreach (BallObjectBase ball in this._aimBallList)
             {
                 // Targets can be destroyed between selection and use, so null entries are skipped.
                 if (ball != null)
                 {
-                    GameObject effect = BallGameManager.Instance.effectManager.GetEffect(BallGame.EffectType.UsePropEffect, null);
-                    effect.transform.parent = ball.ball.effectContainer.transform;
+                    GameObject effect = BallGameManager.Instance.mFactory.GetEffect(BallGame.EffectType.UsePropEffect, null);
+                    effect.transform.parent = ball.ObjectStruct.EffectRoot;
                     effect.transform.localPosition = Vector3.zero;
                     // The ball becomes a bomb while keeping its ballID and its object.
-                    BallGameManager.Instance.dataManager.ConvertBallTypeWithoutDestroy(ball.transform.gameObject, BallType.Bomb, ball.ballID, -1);
+                    BallGameManager.Instance.mBallGameData.ConvertBallTypeWithoutDestroy(ball.transform.gameObject, BallType.Bomb, ball.CurrentColor, -1);
                 }
             }
             //道具使用量统计
-            AnalyticsManager.Instance.RecordEventWithTypeArg("5", BallGameManager.Instance.dataManager.currentLevel.ToString());
+            AnalyticsManager.Instance.RecordEventWithTypeArg("5", BallGameManager.Instance.mBallGameData.cityIdGet.ToString());
             // AnimPlayFinished is called even when every target was null.
-            BallGameManager.Instance.uiManager.AnimPlayFinished();
+            BallGameManager.Instance.mPropsManager.AnimPlayFinished();
         }
 
         //返回道具tab的id
@@ -56,7 +56,7 @@ namespace BallGame
         {
             
             // No animation of its own; firing the event starts the use flow.
-            Game.messageCenterComponent.Fire(EventDefine.BallGameOnPropsUsed);
+            Game.EventMgr.Fire(EventDefine.BallGameOnPropsUsed);
         }
 
     }

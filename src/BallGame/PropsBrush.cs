@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using BallGame;
 using Framework.Event;
-using Framework.Game;
 using System;
 
 namespace BallGame
@@ -23,7 +22,7 @@ namespace BallGame
             exceptTypeList.Add(typeof(IceBall));
             exceptTypeList.Add(typeof(ColorBall));
 
-            List<BallObjectBase> ballList = BallGameManager.Instance.dataManager.GetBallInSpawnExceptTypeList(exceptTypeList);
+            List<BallObjectBase> ballList = BallGameManager.Instance.mBallGameData.GetBallInSpawnExceptTypeList(exceptTypeList);
             
             return ballList;
         }
@@ -32,7 +31,7 @@ namespace BallGame
         {
             // The colour picker is shown; its callback BeforeUseFinished gets the chosen colour as
             // its parameter.
-            BallGameManager.Instance.gameUI.ShowPropsChoose(_aimBallList, new BallGameSceneManager.OnShowPropsChooseFinished(this.BeforeUseFinished));
+            BallGameManager.Instance.mBallGameSceneManager.ShowPropsChoose(_aimBallList, new BallGameSceneManager.OnShowPropsChooseFinished(this.BeforeUseFinished));
 
         }
         //由动画中的时间轴调用
@@ -50,7 +49,7 @@ namespace BallGame
             {
                 return;
             }
-            BallGameManager.Instance.gameUI.HidePropsChoose();
+            BallGameManager.Instance.mBallGameSceneManager.HidePropsChoose();
             foreach (BallObjectBase ball in this._aimBallList)
             {
                 // Only BallBase balls can report a type, and ice is skipped again in case the list
@@ -60,15 +59,15 @@ namespace BallGame
                     continue;
                 }
                 // Each ball keeps its type and changes only its colour.
-                BallGameManager.Instance.effectManager.ConvertBall(ball.transform.gameObject, (ball as BallBase).GetBallType(), color, -1);
+                BallGameManager.Instance.mFactory.ConvertBall(ball.transform.gameObject, (ball as BallBase).GetBallType(), color, -1);
             }
         }
         //创建刷子动画
         public override void PlayAnim()
         {
             //屏幕中间播放刷子动画
-            GameObject ani = BallGameManager.Instance.effectManager.CreatePropsAnim(BallGame.BallGamePropsAnims.Game_shuazi);
-            ani.transform.parent = BallGameManager.Instance.gameUI.transform;
+            GameObject ani = BallGameManager.Instance.mFactory.CreatePropsAnim(BallGame.BallGamePropsAnims.Game_shuazi);
+            ani.transform.parent = BallGameManager.Instance.mBallGameSceneManager.goMainGameWindow.transform;
             // Needs at least one target; an empty list throws here.
             Vector3 pos = this._aimBallList[0].transform.position;
             // z is set to -8 so the brush draws in front of the balls.

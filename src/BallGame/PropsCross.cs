@@ -11,27 +11,27 @@ namespace BallGame
     {
         public override void BeginUse()
         {
-            Game.soundManager.PlaySound(BallGameDefine.SoundName.UI_Click);
-            foreach (BallObjectBase base2 in base.m_ballAimList)
+            Game.Audio.PlaySound(BallGameDefine.SoundName.UI_Click);
+            foreach (BallObjectBase base2 in base._aimBallList)
             {
                 if (base2 != null)
                 {
-                    GameObject effect = BallGameManager.Instance.ballGameResource.GetEffect(EffectType.UsePropEffect, null);
-                    effect.transform.parent = base2.ballView.effectRoot;
+                    GameObject effect = BallGameManager.Instance.mFactory.GetEffect(EffectType.UsePropEffect, null);
+                    effect.transform.parent = base2.ObjectStruct.EffectRoot;
                     effect.transform.localPosition = Vector3.zero;
                     // Converts in place, so the ball keeps its slot; -1 is passed as the last
                     // argument unchanged.
-                    BallGameManager.Instance.ballGameCtrl.ConvertBallTypeWithoutDestroy(base2.gameObject, BallType.Cross, base2.objectColor, -1);
+                    BallGameManager.Instance.mBallGameData.ConvertBallTypeWithoutDestroy(base2.gameObject, BallType.Cross, base2.CurrentColor, -1);
                 }
             }
             // Records the use with the current level as the argument; 4 is the event type sent.
-            AnalyticsManager.Instance.RecordEventWithTypeArg(4.ToString(), BallGameManager.Instance.ballGameCtrl.gameLevel.ToString());
+            AnalyticsManager.Instance.RecordEventWithTypeArg(4.ToString(), BallGameManager.Instance.mBallGameData.cityIdGet.ToString());
             // Ends the overlay animation here because PlayAnim only fires the used event.
-            BallGameManager.Instance.gameUIOverlay.AnimPlayFinished();
+            BallGameManager.Instance.mPropsManager.AnimPlayFinished();
         }
 
         public override List<BallObjectBase> GetAimBallList() => 
-            BallGameManager.Instance.ballGameCtrl.GetBallInSpawnByType<BallObjectBase>(typeof(GeneralBall));
+            BallGameManager.Instance.mBallGameData.GetBallInSpawnByType<BallObjectBase>(typeof(GeneralBall));
 
         public override int GetMyTabID() => 
             1;
@@ -41,7 +41,7 @@ namespace BallGame
 
         public override void PlayAnim()
         {
-            Game.eventManager.Fire(Framework.Event.EventDefine.BallGameOnPropsUsed);
+            Game.EventMgr.Fire(Framework.Event.EventDefine.BallGameOnPropsUsed);
         }
     }
 }

@@ -11,10 +11,10 @@ namespace BallGame
         public override void BeginUse()
         {
             // Skips the sound when no blocks are targeted.
-            if (base.m_ballAimList.Count > 0)
+            if (base._aimBallList.Count > 0)
             {
-                Game.soundManager.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
-                foreach (BallObjectBase base2 in base.m_ballAimList)
+                Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
+                foreach (BallObjectBase base2 in base._aimBallList)
                 {
                     // Only ice cubes are hit; other blocks in the list stay untouched.
                     if ((base2 is IceCube) && (base2 != null))
@@ -26,7 +26,7 @@ namespace BallGame
         }
 
         public override List<BallObjectBase> GetAimBallList() => 
-            BallGameManager.Instance.ballGameCtrl.GetBlockInSceneByType<BlockBase>();
+            BallGameManager.Instance.mBallGameData.GetBlockInSceneByType<BlockBase>();
 
         public override int GetMyTabID() => 
             70000003;
@@ -36,10 +36,10 @@ namespace BallGame
 
         public override void PlayAnim()
         {
-            GameObject gameObject = BallGameManager.Instance.ballGameResource.CreatePropsAnim(BallGamePropsAnims.Game_chuizi);
-            gameObject.transform.parent = BallGameManager.Instance.uIRoot.transform;
+            GameObject gameObject = BallGameManager.Instance.mFactory.CreatePropsAnim(BallGamePropsAnims.Game_chuizi);
+            gameObject.transform.parent = BallGameManager.Instance.mBallGameSceneManager.goMainGameWindow.transform;
             // Assumes at least one target, since an empty list throws here.
-            Vector3 position = base.m_ballAimList[0].transform.position;
+            Vector3 position = base._aimBallList[0].transform.position;
             // A z of -8 draws the animation in front of the board.
             gameObject.transform.position = new Vector3(position.x, position.y, -8f);
             gameObject.GetComponentInChildren<Animator>().Play("Stand");

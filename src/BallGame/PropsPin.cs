@@ -11,10 +11,10 @@ namespace BallGame
         public override void BeginUse()
         {
             // An empty target list gives no sound and does nothing.
-            if (base.m_ballAimList.Count > 0)
+            if (base._aimBallList.Count > 0)
             {
-                Game.soundManager.PlaySound(BallGameDefine.SoundName.Sound_Ball_Broken);
-                foreach (BallObjectBase base2 in base.m_ballAimList)
+                Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Broken);
+                foreach (BallObjectBase base2 in base._aimBallList)
                 {
                     if (base2 != null)
                     {
@@ -28,7 +28,7 @@ namespace BallGame
         /// Targets BallBase, so special balls are included as well as ordinary ones.
         /// </summary>
         public override List<BallObjectBase> GetAimBallList() => 
-            BallGameManager.Instance.ballGameCtrl.GetBallInSpawnByType<BallObjectBase>(typeof(BallBase));
+            BallGameManager.Instance.mBallGameData.GetBallInSpawnByType<BallObjectBase>(typeof(BallBase));
 
         public override int GetMyTabID() => 
             70000001;
@@ -38,9 +38,9 @@ namespace BallGame
 
         public override void PlayAnim()
         {
-            GameObject gameObject = BallGameManager.Instance.ballGameResource.CreatePropsAnim(BallGamePropsAnims.Game_zhen);
-            gameObject.transform.parent = BallGameManager.Instance.uIRoot.transform;
-            Vector3 position = base.m_ballAimList[0].transform.position;
+            GameObject gameObject = BallGameManager.Instance.mFactory.CreatePropsAnim(BallGamePropsAnims.Game_zhen);
+            gameObject.transform.parent = BallGameManager.Instance.mBallGameSceneManager.goMainGameWindow.transform;
+            Vector3 position = base._aimBallList[0].transform.position;
             // Uses the first target's position; an empty list throws here.
             gameObject.transform.position = new Vector3(position.x, position.y, -8f);
             gameObject.GetComponentInChildren<Animator>().Play("Stand");

@@ -119,7 +119,7 @@ namespace Framework.Audio
         public void PlaySound(string sound , float tvolume=-1.0f)
         {
             //------->载入即将要播放的数据源
-            GameObject src = Game.Resource.LoadSound(sound);
+            GameObject src = Game.ResourceMgr.LoadSound(sound);
             if (src == null)
                 return;//-----> 不合法直接返回
 
@@ -179,7 +179,7 @@ namespace Framework.Audio
                 UnityEngine.Object.DestroyImmediate(currentMusic);
 
             //------> 载入数据源
-            currentMusic = Game.Resource.LoadSound(music);
+            currentMusic = Game.ResourceMgr.LoadSound(music);
             //------>为数据源设置父物体节点
             currentMusic.transform.parent = root;
             //------->获取数据源对应的音源组件

@@ -4,10 +4,8 @@ using UnityEngine;
 using Framework;
 using Framework.Data;
 using Framework.Event;
-using Framework.Sound;
 using Framework.UI;
 using Framework.Life;
-using DATA4CS;
 using BallGame;
 using Umeng;
 
@@ -26,6 +24,13 @@ namespace Framework.Data
         public string m_APKOutUrl;
         public string m_APKPackageUrl;
 
+        public DataPool()
+        {
+            m_LevelDataManager = new LevelDataManager();
+            m_LifeMng = new LifeManager();
+            m_PropsCount = new Dictionary<BallGamePropsType, int>();
+        }
+
         public int DiamondCount
         {
             get
@@ -39,11 +44,11 @@ namespace Framework.Data
                 // listeners reading DiamondCount still see the old balance; the recorded value is
                 // the new one.
                 Game.EventMgr.Fire(EventDefine.DiamondCountChanged);
-                AnalyticsManager.Instance.RecordEventWithArgsAndValue(((int)UMengAnalyticsInterface.SupportEvent.DiamondCountChanged).ToString(), new Dictionary<string, string>(), value);
+                AnalyticsManager.Instance.RecordEventWithArgsAndValue(((int)UMengAnalyticsInterface.SupportEvent.Remain_Gems).ToString(), new Dictionary<string, string>(), value);
                 m_DiamondCount = value;
                 // Every assignment persists immediately, so the stored balance always matches the
                 // last value set.
-                PlayerPrefs.SetString(PlayerPrefsKeys.RMB_COUNT_KEY, StringMyEncode.encode(m_DiamondCount.ToString()));
+                PlayerPrefs.SetString(PlayerPrefsKeys.DiamondCount, StringMyEncode.encode(m_DiamondCount.ToString()));
             }
         }
 
@@ -60,13 +65,13 @@ namespace Framework.Data
             m_LifeMng.Init();
             // Must run after the reset above so it reads the freshly saved all-zero prop string.
             PreparePropData();
-            if (!PlayerPrefs.HasKey(PlayerPrefsKeys.RMB_COUNT_KEY))
+            if (!PlayerPrefs.HasKey(PlayerPrefsKeys.DiamondCount))
             {
-                PlayerPrefs.SetString(PlayerPrefsKeys.RMB_COUNT_KEY, StringMyEncode.encode("0"));
+                PlayerPrefs.SetString(PlayerPrefsKeys.DiamondCount, StringMyEncode.encode("0"));
             }
             // The balance is stored encoded; a value that does not decode to an integer makes
             // int.Parse throw here.
-            m_DiamondCount = int.Parse(StringMyEncode.deEncode(PlayerPrefs.GetString(PlayerPrefsKeys.RMB_COUNT_KEY)));
+            m_DiamondCount = int.Parse(StringMyEncode.deEncode(PlayerPrefs.GetString(PlayerPrefsKeys.DiamondCount)));
             if (LevelDataManager.GetLastLevel() > 10)
             {
                 if (!PlayerPrefs.HasKey(PlayerPrefsKeys.ACTIVITY_RECORD))
@@ -96,17 +101,17 @@ namespace Framework.Data
             }
             Game.Log(GetLocalVersion());
             m_strConfigVersion = Umeng.Analytics.GetConfigParamForKey(BallGameDefine.configVersionKey);
-            m_APKInUrl = Umeng.Analytics.GetConfigParamForKey(BallGameDefine.APKInUrl);
-            m_APKOutUrl = Umeng.Analytics.GetConfigParamForKey(BallGameDefine.APKOutUrl);
+            m_APKInUrl = Umeng.Analytics.GetConfigParamForKey(BallGameDefine.SUVersion);
+            m_APKOutUrl = Umeng.Analytics.GetConfigParamForKey(BallGameDefine.SUVersionURL);
             m_APKPackageUrl = Umeng.Analytics.GetConfigParamForKey(BallGameDefine.APKPackageUrl);
         }
 
         public string GetLocalVersion()
         {
-            string _temp = BallGameDefine.zeroVersion;
-            if (PlayerPrefs.HasKey(PlayerPrefsKeys.CONFIG_VERSION))
+            string _temp = BallGameDefine.SCVersion;
+            if (PlayerPrefs.HasKey(BallGameDefine.SCVersionSetLocal))
             {
-                _temp = PlayerPrefs.GetString(PlayerPrefsKeys.CONFIG_VERSION);
+                _temp = PlayerPrefs.GetString(BallGameDefine.SCVersionSetLocal);
             }
             return _temp;
         }
@@ -138,7 +143,7 @@ namespace Framework.Data
 
         private void SetLocalVersion(string version)
         {
-            PlayerPrefs.SetString(PlayerPrefsKeys.CONFIG_VERSION, version);
+            PlayerPrefs.SetString(BallGameDefine.SCVersionSetLocal, version);
         }
 
         /// <summary>
@@ -167,7 +172,7 @@ namespace Framework.Data
             PlayerPrefs.DeleteKey(PlayerPrefsKeys.CURRENT_DIAMOND_COUNT);
             PlayerPrefs.DeleteKey(PlayerPrefsKeys.ORDER_KEY);
             PlayerPrefs.DeleteKey(PlayerPrefsKeys.LAST_DIAMOND_COUNT);
-            PlayerPrefs.DeleteKey(PlayerPrefsKeys.RMB_COUNT_KEY);
+            PlayerPrefs.DeleteKey(PlayerPrefsKeys.DiamondCount);
             PlayerPrefs.SetString(PlayerPrefsKeys.ORDER_KEY, string.Empty);
             m_PropsCount = new Dictionary<BallGamePropsType, int>();
             m_PropsCount.Add(BallGamePropsType.Props_Cross,0);
@@ -183,14 +188,14 @@ namespace Framework.Data
             m_PropsCount.Clear();
             // A fresh install, or any start without ORDER_KEY, begins with 20 gems; Init only
             // writes "0" when this key is missing.
-            PlayerPrefs.SetString(PlayerPrefsKeys.RMB_COUNT_KEY, StringMyEncode.encode("20"));
+            PlayerPrefs.SetString(PlayerPrefsKeys.DiamondCount, StringMyEncode.encode("20"));
         }
 
         private void PreparePropData()
         {
-            if (PlayerPrefs.HasKey(PlayerPrefsKeys.CURRENT_PROP_COUNT))
+            if (PlayerPrefs.HasKey(PlayerPrefsKeys.PropCount))
             {
-                string _data = StringMyEncode.deEncode(PlayerPrefs.GetString(PlayerPrefsKeys.CURRENT_PROP_COUNT));
+                string _data = StringMyEncode.deEncode(PlayerPrefs.GetString(PlayerPrefsKeys.PropCount));
                 string[] _dataArray = _data.Split('|');
                 int _index;
                 int _nCount;
@@ -287,9 +292,9 @@ namespace Framework.Data
                 if (m_PropsCount[type] > count)
                 {
                     // Uses are not recorded while the game window is active and the game state is
-                    // 6 or 8.
-                    if (Game.UIMgr.GetActivedWinName() != UINames.GameWindow
-                        || (BallGameManager.Instance.m_GameState.m_nState != 6 && BallGameManager.Instance.m_GameState.m_nState != 8))
+                    // a guide level.
+                    if (Game.UI.GetActivedWinName() != UINames.GameWindow
+                        || !BallGameManager.Instance.mIsGuideLevel)
                     {
                         AnalyticsManager.Instance.RecordUse(_propsType, 1, 0d);
                     }
@@ -323,7 +328,7 @@ namespace Framework.Data
             // Removes the trailing separator; an empty dictionary would make Length - 1 negative
             // and Substring throw.
             _tempString = _tempString.Substring(0, _tempString.Length - 1);
-            PlayerPrefs.SetString(PlayerPrefsKeys.CURRENT_PROP_COUNT, StringMyEncode.encode(_tempString));
+            PlayerPrefs.SetString(PlayerPrefsKeys.PropCount, StringMyEncode.encode(_tempString));
 
         }
 
@@ -340,22 +345,22 @@ namespace Framework.Data
         }
 
         public static int GetDiamondPriceOfProps(BallGamePropsType type) {
-            Tab_Shop _data = GetShopTab(BallGameDefine.channel, (BallGameDefine.ShopTabItem)type);
+            Tab_Shop _data = GetShopTab(BallGameDefine.CurrentChannel, (BallGameDefine.ShopTabItem)type);
             if (null != _data)
-                return _data.RMB;
+                return _data.price_diamond;
 		// A missing shop entry yields 9999 as the price.
 		return 9999;
         }
 
         public static Tab_Shop GetShopTab(BallGameDefine.ShopTabItem tab) {
-            return GetShopTab(BallGameDefine.channel,tab);
+            return GetShopTab(BallGameDefine.CurrentChannel,tab);
         }
 
         static Tab_Shop GetShopTab(BallGameDefine.ChannelEnum channel,BallGameDefine.ShopTabItem tab)
         {
             // The shop ID is the channel's base cell plus the tab's enum value, e.g. base 100 and
             // tab 3 give ID 103.
-            int _id = BallGameDefine.ShopTableRealCell[(int)channel] + (int)tab;
+            int _id = BallGameDefine.ChannelRewardValues[(int)channel] + (int)tab;
             Tab_Shop _result = DataTable.GetShopByID(_id);
             if (null != _result)
             {
@@ -392,7 +397,7 @@ namespace Framework.Data
             Tab_Shop _data = null;
             _data = GetShopTab(tab);
             if (null != _data)
-                return _data.payGoodID.Replace("|",string.Empty);
+                return _data.pay_code.Replace("|",string.Empty);
             else
                 return string.Empty;
         }

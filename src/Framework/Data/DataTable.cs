@@ -78,7 +78,7 @@ namespace Framework.Data
                 // "TableData/item". A name with no '.' is used whole.
                 filename = pListName.Split (new System.Char[]{'.'});
 
-                text = Game._Data.LoadTextSync ("TableData/" + filename [0]);
+                text = Game.ResourceMgr.LoadTextSync ("TableData/" + filename [0]);
 
                 // Only '\n' separates lines; with "\r\n" endings the last column of every row
                 // keeps a trailing '\r'.

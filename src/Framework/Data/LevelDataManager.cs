@@ -65,7 +65,7 @@ namespace Framework.Data
 
             saveString = StringMyEncode.encode(saveString);
 
-            PlayerPrefs.SetString(PlayerPrefsKeys.SAVE_LEVEL_DATA, saveString);
+            PlayerPrefs.SetString(PlayerPrefsKeys.LevelStars, saveString);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -77,10 +77,10 @@ namespace Framework.Data
             // dictionary.
             dataDics = tempDatas;
 
-            if (!PlayerPrefs.HasKey(PlayerPrefsKeys.SAVE_LEVEL_DATA))
+            if (!PlayerPrefs.HasKey(PlayerPrefsKeys.LevelStars))
                 return;
 
-            string dataString = PlayerPrefs.GetString(PlayerPrefsKeys.SAVE_LEVEL_DATA);
+            string dataString = PlayerPrefs.GetString(PlayerPrefsKeys.LevelStars);
 
             dataString = StringMyEncode.deEncode(dataString);
 
@@ -176,10 +176,10 @@ namespace Framework.Data
         {
             // The first call writes level 1, so a new install starts with only level 1 unlocked.
             // int.Parse throws if the decoded text is not an integer.
-            if (!PlayerPrefs.HasKey(PlayerPrefsKeys.SAVE_LASTLEVEL))
-                PlayerPrefs.SetString(PlayerPrefsKeys.SAVE_LASTLEVEL, StringMyEncode.encode("1"));
+            if (!PlayerPrefs.HasKey(PlayerPrefsKeys.LastLevel))
+                PlayerPrefs.SetString(PlayerPrefsKeys.LastLevel, StringMyEncode.encode("1"));
 
-            string level = PlayerPrefs.GetString(PlayerPrefsKeys.SAVE_LASTLEVEL);
+            string level = PlayerPrefs.GetString(PlayerPrefsKeys.LastLevel);
 
             level = StringMyEncode.deEncode(level);
 
@@ -240,7 +240,7 @@ namespace Framework.Data
             // events below are sent with an empty dictionary.
             if (!string.IsNullOrEmpty(str) && str == "true")
             {
-                parameter.Add(BallGameDefine.GameVersion, lastLevel.ToString());
+                parameter.Add(BallGameDefine.SCVersion, lastLevel.ToString());
 
                 AnalyticsManager.Instance.RecordEvent(1.ToString());
             }
@@ -250,7 +250,7 @@ namespace Framework.Data
             AnalyticsManager.Instance.RecordEventWithArgsAndValue(3.ToString(), parameter, lastLevel);
 
             // The new last level is written only after the analytics calls have run.
-            PlayerPrefs.SetString(PlayerPrefsKeys.SAVE_LASTLEVEL, StringMyEncode.encode(lastLevel.ToString()));
+            PlayerPrefs.SetString(PlayerPrefsKeys.LastLevel, StringMyEncode.encode(lastLevel.ToString()));
 
             Game.Log("Now LastLevel = " + lastLevel);
         }
@@ -276,7 +276,7 @@ namespace Framework.Data
                 dataDics.Add(level + 1, new LevelData(level + 1, 3));
             }
 
-            PlayerPrefs.SetString(PlayerPrefsKeys.SAVE_LASTLEVEL , StringMyEncode.encode(DataTable.GetFubenCity().Count.ToString()));
+            PlayerPrefs.SetString(PlayerPrefsKeys.LastLevel , StringMyEncode.encode(DataTable.GetFubenCity().Count.ToString()));
 
             SaveLevelLocal();
         }
@@ -312,9 +312,9 @@ namespace Framework.Data
             // Defaults to level 1 when nothing has been entered yet.
             int levelvalue = 1;
 
-            if (PlayerPrefs.HasKey(PlayerPrefsKeys.SAVE_LAST_ENTERLEVEL))
+            if (PlayerPrefs.HasKey(PlayerPrefsKeys.LastEnterLevel))
             {
-                string level = PlayerPrefs.GetString(PlayerPrefsKeys.SAVE_LAST_ENTERLEVEL);
+                string level = PlayerPrefs.GetString(PlayerPrefsKeys.LastEnterLevel);
 
                 level = StringMyEncode.deEncode(level);
 
@@ -327,6 +327,24 @@ namespace Framework.Data
                 levelvalue = GetLastLevel();
 
             return levelvalue;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static int GetAreaIDByLevelID(int levelID)
+        {
+            // The area whose level range holds levelID; a level outside every range falls back to
+            // the last area.
+            foreach (System.Collections.DictionaryEntry cell in DataTable.GetFubenArea())
+            {
+                Tab_FubenArea area = cell.Value as Tab_FubenArea;
+
+                if (area.cityidbegin <= levelID && levelID <= area.cityidend)
+                {
+                    return (int)cell.Key;
+                }
+            }
+
+            return DataTable.GetFubenArea().Count;
         }
         #endregion
     }

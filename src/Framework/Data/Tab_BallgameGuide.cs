@@ -76,7 +76,7 @@ namespace Framework.Data
                 // A false result from ReaderPList means a row had an empty first column.
                 if (!Framework.Data.DataTable.ReaderPList (GetInstanceFile (), new SerializableTable (this.SerializableTable), hashtable))
                     {
-                        throw Framework.Data.TableException.YE6xDN00m4 ("Load File{0} Fail!!!", new object[]{GetInstanceFile ()});
+                        throw Framework.Data.TableException.Create ("Load File{0} Fail!!!", new object[]{GetInstanceFile ()});
                     }
 
                 return true;
@@ -90,7 +90,7 @@ namespace Framework.Data
 
                 if (string.IsNullOrEmpty (keyFile))
                     {
-                        throw Framework.Data.TableException.YE6xDN00m4 ("Read File{0} as key is Empty Fail!!!", new object[]{GetInstanceFile ()});
+                        throw Framework.Data.TableException.Create ("Read File{0} as key is Empty Fail!!!", new object[]{GetInstanceFile ()});
                     }
 
                 // A row with more or fewer than three columns after the key stops loading. A
@@ -98,7 +98,7 @@ namespace Framework.Data
                 // when it is split off by a tab.
                 if (DataList.Count != (int)Framework.Data.Tab_BallgameGuide._ID.MAX_RECORD)
                     {
-                        throw Framework.Data.TableException.YE6xDN00m4 ("Load {0} error as CodeSize:{1} not Equal DataSize:{2}", new object[]{
+                        throw Framework.Data.TableException.Create ("Load {0} error as CodeSize:{1} not Equal DataSize:{2}", new object[]{
                             GetInstanceFile (),
                             Framework.Data.Tab_BallgameGuide._ID.MAX_RECORD,
                             DataList.Count});

@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 
-using Framework.Lua.Event;
-using Framework.Lua;
-using Framework.UserData;
 namespace Framework.Data
 {
 #region Table(tab_fuben_area)  
@@ -116,7 +113,7 @@ namespace Framework.Data
 	        // ever see true.
 	        if (!DataTable.ReaderPList(this.GetInstanceFile(), new SerializableTable(this.SerializableTable), ret))
 	        {
-	            throw new TableException("Load File{0} Fail!!!", this.GetInstanceFile());
+	            throw TableException.Create("Load File{0} Fail!!!", this.GetInstanceFile());
 	        }
 	        return true;
 	     }
@@ -131,11 +128,11 @@ namespace Framework.Data
 	
 	           ///  存储键为字符串型的值
 	           if (string.IsNullOrEmpty(strKey))
-	               throw new TableException("Read File{0} as key is Empty Fail!!!",GetInstanceFile());
+	               throw TableException.Create("Read File{0} as key is Empty Fail!!!",GetInstanceFile());
 	
 	           ///  对于记录里面的字段个数不等于表格的总字段个数
 	           if(tbLines.Count != (int)_ID.MAX_RECORD)
-	              throw new TableException("Load {0} error as CodeSize:{1} not Equal DataSize:{2}", GetInstanceFile() ,_ID.MAX_RECORD,tbLines.Count);
+	              throw TableException.Create("Load {0} error as CodeSize:{1} not Equal DataSize:{2}", GetInstanceFile() ,_ID.MAX_RECORD,tbLines.Count);
 
 	           ///  读取键,如果是别的类型，请手动修改这里转换的代码
 	           int key = Convert.ToInt32(strKey);

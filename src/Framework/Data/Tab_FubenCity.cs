@@ -137,7 +137,7 @@ namespace Framework.Data {
         private int m_Param;
         private string m_PassType;
         private string m_Resource;
-        private int[] m_Score;
+        private int[] m_Score = new int[3];
         private int m_Time;
 
         /// <summary>
@@ -223,7 +223,7 @@ namespace Framework.Data {
         /// </summary>
         public bool LoadTable(Hashtable _tab) {
             if (!DataTable.ReaderPList(GetInstanceFile(), new SerializableTable(SerializableTable), _tab))
-                throw TableException.YE6xDN00m4("Load File{0} Fail!!!", GetInstanceFile());
+                throw TableException.Create("Load File{0} Fail!!!", GetInstanceFile());
             return true;
         }
 
@@ -233,12 +233,12 @@ namespace Framework.Data {
         /// </summary>
         public void SerializableTable(ArrayList questl, string key, Hashtable _ht) {
             if (string.IsNullOrEmpty(key))
-                throw TableException.YE6xDN00m4("Read File{0} as key is Empty Fail!!!", GetInstanceFile());
+                throw TableException.Create("Read File{0} as key is Empty Fail!!!", GetInstanceFile());
             // Every row must have exactly MAX_RECORD cells. A column added to or removed from the
             // file without a matching enum change fails the whole load here, before any cell is
             // parsed.
             if (questl.Count != (int) _ID.MAX_RECORD)
-                throw TableException.YE6xDN00m4("Load {0} error as CodeSize:{1} not Equal DataSize:{2}", GetInstanceFile(), _ID.MAX_RECORD, questl.Count);
+                throw TableException.Create("Load {0} error as CodeSize:{1} not Equal DataSize:{2}", GetInstanceFile(), _ID.MAX_RECORD, questl.Count);
             // Convert.ToInt32 throws FormatException for a non-numeric key and OverflowException
             // for one outside the int range. The table is keyed by this int, not by the raw
             // string.

@@ -86,8 +86,8 @@ namespace Framework.Data
         /// <summary>
         /// These are parallel arrays: vItemID[i] and vItemNum[i] describe the same slot.
         /// </summary>
-        private int[] vItemID;
-        private int[] vItemNum;
+        private int[] vItemID = new int[10];
+        private int[] vItemNum = new int[10];
         private int m_nMoneyType;
         private int m_nMoneyNum;
         private String m_sTime;

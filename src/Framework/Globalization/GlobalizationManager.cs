@@ -54,7 +54,7 @@ namespace Framework.Globalization
             // Listeners are told through the queued bus, so they see the new language on the next
             // frame; unlike SetDefaultLanguage this does not store the choice in player
             // preferences.
-            Game.acc.Fire(EventDefine.Global_ChangeLanguage);
+            Game.EventMgr.Fire(EventDefine.Global_ChangeLanguage);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -23,7 +23,7 @@ namespace Framework.Life
                 {
                     // The change event is fired before the new value is stored, and since it is
                     // queued, handlers read the new value when it is dispatched.
-                    Game.acc.Fire(EventDefine.BallGameLifeChanged);
+                    Game.EventMgr.Fire(EventDefine.BallGameLifeChanged);
                 }
                 _currentLife = value;
             }
@@ -53,9 +53,9 @@ namespace Framework.Life
                 PlayerPrefs.SetString(PlayerPrefsKeys.life, StringMyEncode.encode(this.currentLife.ToString()));
             }
 
-            if (PlayerPrefs.HasKey(PlayerPrefsKeys.lifeTime))
+            if (PlayerPrefs.HasKey(PlayerPrefsKeys.EnergyTime))
             {
-                temp = PlayerPrefs.GetString(PlayerPrefsKeys.lifeTime);
+                temp = PlayerPrefs.GetString(PlayerPrefsKeys.EnergyTime);
 
                 // Only a signed integer string is accepted as a stored timestamp; anything else
                 // resets the timer to now.
@@ -66,13 +66,13 @@ namespace Framework.Life
                 else
                 {
                     lastTime = DateTime.Now;
-                    PlayerPrefs.SetString(PlayerPrefsKeys.lifeTime, string.Empty + lastTime.ToBinary());
+                    PlayerPrefs.SetString(PlayerPrefsKeys.EnergyTime, string.Empty + lastTime.ToBinary());
                 }
             }
             else
             {
                 lastTime = DateTime.Now;
-                PlayerPrefs.SetString(PlayerPrefsKeys.lifeTime, string.Empty + lastTime.ToBinary());
+                PlayerPrefs.SetString(PlayerPrefsKeys.EnergyTime, string.Empty + lastTime.ToBinary());
             }
 
             // Seconds elapsed since the last regeneration point. Example: 95 minutes away gives
@@ -187,7 +187,7 @@ namespace Framework.Life
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SaveLifeContext()
         {
-            PlayerPrefs.SetString(PlayerPrefsKeys.lifeTime, string.Empty + lastTime.ToBinary());
+            PlayerPrefs.SetString(PlayerPrefsKeys.EnergyTime, string.Empty + lastTime.ToBinary());
             PlayerPrefs.SetString(PlayerPrefsKeys.life, StringMyEncode.encode(this.currentLife.ToString()));
         }
 

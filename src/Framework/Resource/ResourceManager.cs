@@ -19,7 +19,7 @@ namespace Framework.Resource
 		public GameObject LoadWindow( string name )
 		{
 			GameObject go = this.LoadPrefab( "UIWindows/" + name );
-			go.transform.parent = Game._UI._Windows;
+			go.transform.parent = Game.Config._Windows;
 			go.transform.localPosition = Vector3.zero;
 			go.transform.localScale = Vector3.one;
 			return go;
@@ -33,7 +33,7 @@ namespace Framework.Resource
 		public GameObject LoadWidget( string name )
 		{
 			GameObject go = this.LoadPrefab( "UIWidgets/" + name );
-			go.transform.parent = Game._UI._Widgets;
+			go.transform.parent = Game.Config._Widgets;
 			go.transform.localPosition = Vector3.zero;
 			go.transform.localScale = Vector3.one;
 			return go;
@@ -47,7 +47,7 @@ namespace Framework.Resource
 		public GameObject LoadEffect( string name )
 		{
 			GameObject go;
-			Transform sampleFolder = Game._UI._EffectSamples;
+			Transform sampleFolder = Game.Config._EffectSamples;
 			Transform sample = sampleFolder.FindChild( name );
 			if ( sample != null )
 			{

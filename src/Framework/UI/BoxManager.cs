@@ -66,14 +66,14 @@ namespace Framework.UI
 			// Set before loading, so later Show calls are refused even if loading throws here.
 			m_isShowing = true;
 
-			GameObject go = Game.ࡠ.LoadWidget(type.ToString()); //动态加载各种盒子
+			GameObject go = Game.ResourceMgr.LoadWidget(type.ToString()); //动态加载各种盒子
 						
-			go.transform.parent = Game.ࢂ.kz;
+			go.transform.parent = Game.Config._Boxes;
 			go.transform.localPosition = Vector3.zero;
 			go.transform.localScale    = Vector3.one;
 
 		    // A box always turns the background on.
-		    Game.ࢂ.ࠑ.SetActive(true);  //显示背景
+		    Game.Config.PopupMask.SetActive(true);  //显示背景
 
 			return go;
 		}
@@ -82,16 +82,16 @@ namespace Framework.UI
 		public void CloseBox()
 		{
 		    //删除该窗口
-			for (int i = Game.ࢂ.kz.childCount - 1; i >= 0; --i)
+			for (int i = Game.Config._Boxes.childCount - 1; i >= 0; --i)
 			{
 			    // Destroys from the last child backwards, so the remaining indices stay valid.
-			    UnityEngine.Object.DestroyImmediate(Game.ࢂ.kz.GetChild(i).gameObject);
+			    UnityEngine.Object.DestroyImmediate(Game.Config._Boxes.GetChild(i).gameObject);
 			} 
 
 			//隐藏背景
-			if (Game.ࢂ.ࢉ.childCount <= 0)
+			if (Game.Config._Widgets.childCount <= 0)
 			{
-			    Game.ࢂ.ࠑ.SetActive(false);
+			    Game.Config.PopupMask.SetActive(false);
 			}
 
 			m_isShowing = false;

@@ -20,13 +20,13 @@ namespace Framework.UI
         {
             BaseWindow component = null;
             // Only one window lives under this parent; opening another destroys the current one.
-            Transform parent = Game.ࢂ.kt;
+            Transform parent = Game.Config._Windows;
 
             //记录地图窗口的偏移量
             if (m_activeWindow == UINames.MapWindow)
             {
                 MapWindow activeMap = parent.GetComponentInChildren<MapWindow>();
-                mapOffset = activeMap.ࡵ.transform.localPosition;
+                mapOffset = activeMap.mapScrollView.transform.localPosition;
             }
 
             //删除已打开的窗口
@@ -39,7 +39,7 @@ namespace Framework.UI
 
             m_activeWindow = _name;
             		
-            component = Game.ࡠ.LoadWindow(_name.ToString()).GetComponent<BaseWindow>();
+            component = Game.ResourceMgr.LoadWindow(_name.ToString()).GetComponent<BaseWindow>();
             
 			//选择区域进入
 			if (_name == UINames.MapWindow)
@@ -51,8 +51,8 @@ namespace Framework.UI
 					int enterArea = Framework.Data.LevelDataManager.GetLastEnterArea();
 					int enterLevel = Framework.Data.LevelDataManager.GetLastEnterLevel();
 					
-	                int realEndLevelId = Framework.Data.DataTable.GetFubenAreaByID(enterArea).zv;
-	                int realStartLevelId = Framework.Data.DataTable.GetFubenAreaByID(enterArea).zw;
+	                int realEndLevelId = Framework.Data.DataTable.GetFubenAreaByID(enterArea).cityidbegin;
+	                int realStartLevelId = Framework.Data.DataTable.GetFubenAreaByID(enterArea).cityidend;
 	                int areaCount = Framework.Data.DataTable.GetFubenArea().Count;
 	                
 					// Fraction of the way through the area, measured from its end level. For
@@ -80,15 +80,15 @@ namespace Framework.UI
 
 					// Each earlier area adds one area height. For example, area 3 at 0.2 gives
 					// (0.2 + 2) times that height.
-					float offset = (offsetPercent + (enterArea - 1)) * BallGameDefine.ࢉ;
+					float offset = (offsetPercent + (enterArea - 1)) * BallGameDefine.MapSpace;
 					mapOffset = new Vector3(0.0f, -1.0f * offset, 0.0f);
 				}
                 
 				MapWindow mapWindow = component as MapWindow;
-                mapWindow.ࡵ.transform.localPosition = mapOffset;
+                mapWindow.mapScrollView.transform.localPosition = mapOffset;
 				// The panel's clip offset uses the negated y, so the clipping follows the moved
 				// content.
-				mapWindow.ࡵ.GetComponent<UIPanel>().clipOffset = new Vector2(mapOffset.x, -1.0f * mapOffset.y);
+				mapWindow.mapScrollView.GetComponent<UIPanel>().clipOffset = new Vector2(mapOffset.x, -1.0f * mapOffset.y);
 				// Runs the loader's drag-finished handling after the position is set.
 				mapWindow.GetComponent<MapWindowLoader>().OnDragFinished();
             }
@@ -108,10 +108,10 @@ namespace Framework.UI
         {
             BaseWidget component = null;
             
-            component = Game.ࡠ.LoadWidget(_name.ToString()).GetComponent<BaseWidget>();
+            component = Game.ResourceMgr.LoadWidget(_name.ToString()).GetComponent<BaseWidget>();
 
 			// The background is on when isUseMask is false and off when it is true.
-			Game.ࢂ.ࠑ.SetActive(!isUseMask);
+			Game.Config.PopupMask.SetActive(!isUseMask);
 			
             return component;
         }
@@ -119,7 +119,7 @@ namespace Framework.UI
         //关闭部件
         public void CloseWidget()
         {
-            Transform parent = Game.ࢂ.ࢉ;
+            Transform parent = Game.Config._Widgets;
 
             for (int i = parent.childCount - 1; i >= 0; --i)
 			{
@@ -129,14 +129,14 @@ namespace Framework.UI
 			//隐藏背景
 			if (parent.childCount <= 0)
 			{
-				Game.ࢂ.ࠑ.SetActive(false);
+				Game.Config.PopupMask.SetActive(false);
             }
             
         }
 		//关闭此窗口
 		public void CloseThisWidget<T> (System.Type type) where T : BaseWidget
 		{
-		    Transform parent = Game.ࢂ.ࢉ;
+		    Transform parent = Game.Config._Widgets;
 
             for (int i = parent.childCount - 1; i >= 0; --i)
 			{
@@ -150,7 +150,7 @@ namespace Framework.UI
 			//隐藏背景
 			if (parent.childCount <= 0)
 			{
-				Game.ࢂ.ࠑ.SetActive(false);
+				Game.Config.PopupMask.SetActive(false);
             }
 		}
 		
@@ -200,7 +200,7 @@ namespace Framework.UI
 		//加载一个Item
 		public GameObject ShowUIItem(UINames _name)
 			{
-	            return Game.ࡠ.LoadPrefab("UIItem/" + _name.ToString());
+	            return Game.ResourceMgr.LoadPrefab("UIItem/" + _name.ToString());
 			}
 	}
 }
