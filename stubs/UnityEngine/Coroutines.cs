@@ -38,7 +38,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (owner.destroyed || owner.gameObject == null || !owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var co = new Coroutine { owner = owner, root = routine, methodName = methodName };

@@ -113,12 +113,14 @@ namespace UnityEngine
                     if (!c.destroyed) Messages.Send(c, message, argument);
         }
 
-        // A tap on the object as NGUI would deliver it: its UIEventListener.onClick. False if nobody listens.
+        // A tap on the object as NGUI would deliver it: its UIEventListener.onClick (an exception in it is
+        // handled like one in Update). False if nobody listens.
         public static bool Click(GameObject go)
         {
             UIEventListener listener = go != null ? go.GetComponent<UIEventListener>() : null;
             if (listener == null || listener.onClick == null || !go.activeInHierarchy) return false;
-            listener.onClick(go);
+            try { listener.onClick(go); }
+            catch (Exception ex) { ReportException(ex); }
             return true;
         }
 
