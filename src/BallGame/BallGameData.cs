@@ -61,6 +61,7 @@ namespace BallGame
 			cityIdGet = cityId;
 			
 			usedTimesGet = 0;
+			CanOpenSelectedBox = true;
 			
 			extralTimes = 0;
 			

@@ -178,6 +178,10 @@ namespace BallGame
         {
             mScoreLab.text = manager.mBallGameData.fubenManager.GetTotalKilled().ToString() + "/" + manager.mBallGameData.fubenManager.GetTotalNeedKill().ToString();
             mCurrentStep.text = (manager.mBallGameData.TotalTimesGet - manager.mBallGameData.usedTimesGet).ToString();
+            // A retry reuses the window, so what TimesUpdate hid at zero steps is shown again.
+            mCurrentStep.gameObject.SetActive(true);
+            mLastStepLab.gameObject.SetActive(false);
+            mMenuButton.SetActive(true);
             specialBallTip = null;
             mFiveTimesLab.GetComponent<CenterInCamera>().AdjustManually();
             RefreshMissionBar();

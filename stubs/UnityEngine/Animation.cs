@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Animator, Animation and AnimationClip. An Animator's states come from its view
-// (`~State LENGTH Event[:arg][@time]`); Play(state) fires the state's events at their times.
+// (`~State LENGTH Event[:arg][@time]`); Play(state) fires the state's events at their times, and the first
+// state is the default one, played whenever the Animator is enabled.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -39,6 +40,9 @@ namespace UnityEngine
         string current;
 
         internal string CurrentState => current;
+
+        // Like Unity's default state: enabling the Animator plays the first state its view lists.
+        void OnEnable() { if (states.Count > 0) Play(states[0].name); }
 
         public void Play(string stateName)
         {

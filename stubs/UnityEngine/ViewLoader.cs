@@ -130,8 +130,11 @@ namespace UnityEngine
         {
             if (typeCache.TryGetValue(name, out Type cached)) return cached;
             var found = new List<Type>();
-            foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+            Assembly engine = typeof(Component).Assembly;
+            // Only this load context's assemblies that can hold components: the stand-in and those referencing it.
+            foreach (Assembly asm in System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(engine).Assemblies)
             {
+                if (asm != engine && !asm.GetReferencedAssemblies().Any(n => n.Name == engine.GetName().Name)) continue;
                 Type[] types;
                 try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(x => x != null).ToArray(); }
                 foreach (Type t in types)
