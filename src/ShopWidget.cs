@@ -30,6 +30,7 @@ public partial class ShopWidget : BaseWidget {
 			// Registered here and removed in OnDestroy, so the label follows gem changes only
 			// while the panel exists.
 			Game.EventMgr.RegisterEventHandler (EventDefine.DiamondCountChanged, onDiamondCountChange);
+			Game.EventMgr.RegisterEventHandler (EventDefine.BallGameRefreshPropsCount, onPropsCountChange);
 
 		}
 
@@ -94,6 +95,9 @@ public partial class ShopWidget : BaseWidget {
 		private void onDiamondCountChange(EventDefine eventDefine,object[] parameters){
 			GameMoney.text = Game.DataPool.DiamondCount.ToString();
 		}
+		private void onPropsCountChange(EventDefine eventDefine,object[] parameters){
+			InitPropShop ();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnClickClose(GameObject obj){
@@ -105,5 +109,6 @@ public partial class ShopWidget : BaseWidget {
 		void OnDestroy ()
 		{
 			Game.EventMgr.UnregisterEventHandler(EventDefine.DiamondCountChanged,onDiamondCountChange);
+			Game.EventMgr.UnregisterEventHandler(EventDefine.BallGameRefreshPropsCount,onPropsCountChange);
 		}
 }

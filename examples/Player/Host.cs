@@ -66,6 +66,8 @@ namespace BallGamePlayer
             if (go == null) return "no object at " + path;
             if (!go.activeInHierarchy) return path + " is not active";
             if (!EngineHost.Click(go)) return "nothing listens to a tap on " + path;
+            // The tap's touch ends too: the game reads the release (GetMouseButtonUp) in the next frame.
+            EngineHost.MouseButton = true; EngineHost.MouseButton = false;
             Wait(0.5f);
             return null;
         }
@@ -118,6 +120,18 @@ namespace BallGamePlayer
             EngineHost.MouseButton = false;
             Wait(2f);
             return null;
+        }
+
+        // The back key: Escape held for one frame, then ~0.5 s of frames. True when the game asked the billing
+        // SDK for its exit dialog (the stand-in counts the requests).
+        public bool Back()
+        {
+            int asked = CmBillingAndroid.ExitWithUICount;
+            EngineHost.SetKey(KeyCode.Escape, true);
+            EngineHost.Frame();
+            EngineHost.SetKey(KeyCode.Escape, false);
+            Wait(0.5f);
+            return CmBillingAndroid.ExitWithUICount > asked;
         }
 
         // Error and exception lines the game logged since the last call.

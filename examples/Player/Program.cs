@@ -1,6 +1,6 @@
 // Not part of the game: the host program (the Unity player's part). Starts the game on the stand-ins, then
 // reads commands, one a line, from standard input and answers each with the screen as text:
-//   show | tap PATH | drag BALL BALL ... | wait SECONDS | quit        (quits also at EOF or Application.Quit)
+//   show | tap PATH | drag BALL BALL ... | back | wait SECONDS | quit        (quits also at EOF or Application.Quit)
 // Options: --prefs FILE (PlayerPrefs file, default ~/.ballgame/prefs.txt), --seed N (random seed, default 1).
 using System;
 using System.Globalization;
@@ -41,12 +41,15 @@ namespace BallGamePlayer
                     case "drag":
                         problem = host.Drag(w.Skip(1).ToArray());
                         break;
+                    case "back":
+                        Console.WriteLine(host.Back() ? "(back: the billing SDK's exit dialog was asked for)" : "(back: no exit dialog)");
+                        break;
                     case "wait":
                         if (w.Length == 2 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float s) && s >= 0) host.Wait(s);
                         else problem = "usage: wait SECONDS";
                         break;
                     case "quit": return 0;
-                    default: problem = "commands: show, tap PATH, drag BALL BALL ..., wait SECONDS, quit"; break;
+                    default: problem = "commands: show, tap PATH, drag BALL BALL ..., back, wait SECONDS, quit"; break;
                 }
                 Answer(host, problem);
             }

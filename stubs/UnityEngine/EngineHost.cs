@@ -114,11 +114,13 @@ namespace UnityEngine
         }
 
         // A tap on the object as NGUI would deliver it: its UIEventListener.onClick (an exception in it is
-        // handled like one in Update). False if nobody listens.
+        // handled like one in Update). False if nobody listens, or its collider is switched off (NGUI's ray misses it).
         public static bool Click(GameObject go)
         {
             UIEventListener listener = go != null ? go.GetComponent<UIEventListener>() : null;
             if (listener == null || listener.onClick == null || !go.activeInHierarchy) return false;
+            Collider collider = go.GetComponent<Collider>();
+            if (collider != null && !collider.enabled) return false;
             try { listener.onClick(go); }
             catch (Exception ex) { ReportException(ex); }
             return true;

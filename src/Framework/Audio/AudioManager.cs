@@ -77,8 +77,7 @@ namespace Framework.Audio
             }
             else
             {
-                enableMusic = true;
-                enableSound = true;
+                // otherwise the switches read from PlayerPrefs above stand
             }
 
             AddAudioListener();

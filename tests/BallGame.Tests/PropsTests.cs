@@ -1,0 +1,222 @@
+// Issue 6: the GameWindow's props bar in a level (balls.md §1.2, ballcore.md J7): each prop from its button,
+// and at 0 its buy paths (carrier billing, gems, the DaoJu gift pack past level 10).
+using System.Linq;
+using BallGame;
+using Framework.Data;
+using UnityEngine;
+using Xunit;
+
+public class PropsTests
+{
+    const string Bar = "Windows/GameWindow/PropsBar/", Top = "Windows/GameWindow/TopBar/";
+
+    // A fresh game with `props` of each bar prop and `gems` gems, in `level` (unlocked as the last level).
+    static Session EnterLevel(int level, int props, int gems = 0)
+    {
+        var s = new Session();
+        for (int i = 1; i <= 6; i++) Game.DataPool.IncreaseProps((BallGamePropsType)i, props);
+        Game.DataPool.DiamondCount = gems;
+        PlayerPrefs.SetString(PlayerPrefsKeys.LastLevel, StringMyEncode.encode(level.ToString()));
+        int region = level <= 6 ? 1 : 2;
+        s.Tap("Windows/StartWindow/startBtn");
+        s.Tap("Windows/MapWindow/MapScroll/Grid/" + region + "/Region_Refer/Region_" + region + "/Levels/" + level);
+        s.Tap("Widgets/GoalWidget/btnStart");
+        s.Wait(6);
+        return s;
+    }
+
+    // A landed general ball inside the box.
+    static string Target(Session s) => s.Balls().First(p => p.Value is GeneralBall
+        && Mathf.Abs(p.Value.transform.position.x) < 3f && p.Value.transform.position.y < 0f).Key;
+    static BallObjectBase Ball(Session s, string id) => s.Balls().FirstOrDefault(p => p.Key == id).Value;
+    static bool Masked(BallObjectBase b) => b.ObjectStruct.NPCHighLight.activeSelf;
+    static string Label(Session s, string path) => s.Get<UILabel>(path).text;
+    static int Props(BallGamePropsType t) => Game.DataPool.GetPropsCountByType(t);
+
+    // Props mode is over: no touch mask, no highlight, the bar back.
+    static void AssertPropsModeEnded(Session s)
+    {
+        Assert.False(BallGameManager.Instance.mIsUsingProps);
+        Assert.False(BallGameManager.Instance.mBallGameSceneManager.TouchController.activeSelf);
+        Assert.True(s.Find(Bar).activeSelf);
+        Assert.DoesNotContain(s.Balls(), p => Masked(p.Value));
+        s.AssertNoErrors();
+    }
+
+    // Cross, Bomb, Color: the button masks the general balls; a tap on one converts it in place (no move), one used.
+    [Theory]
+    [InlineData(nameof(Cross))]
+    [InlineData(nameof(Bomb))]
+    [InlineData(nameof(Color))]
+    public void TargetedPropConvertsTheTappedBallAndUsesOne(string body) => Isolated.Run(typeof(PropsTests), body);
+
+    static void Cross() => Convert(1, typeof(CrossBall));
+    static void Bomb() => Convert(2, typeof(BombBall));
+    static void Color() => Convert(3, typeof(ColorBall));
+
+    static void Convert(int prop, System.Type kind)
+    {
+        var s = EnterLevel(1, 3);
+        string id = Target(s);
+        ObjectColor colour = Ball(s, id).CurrentColor;
+
+        s.Tap(Bar + prop);
+        Assert.True(BallGameManager.Instance.mBallGameSceneManager.TouchController.activeSelf);
+        Assert.False(s.Find(Bar).activeSelf);
+        Assert.All(s.Balls().Where(p => p.Value is GeneralBall), p => Assert.True(Masked(p.Value), p.Key));
+
+        s.Drag(id);
+        Assert.IsType(kind, Ball(s, id));
+        if (prop != 3) Assert.Equal(colour, Ball(s, id).CurrentColor);
+        Assert.Equal("2", Label(s, Bar + prop + "/Count"));
+        string saved = StringMyEncode.deEncode(PlayerPrefs.GetString(PlayerPrefsKeys.PropCount));
+        Assert.StartsWith(string.Join("|", Enumerable.Range(1, 3).Select(i => i == prop ? 2 : 3)), saved);
+        Assert.Equal("20", Label(s, Top + "CurrentStep"));
+        Assert.Contains("Analytics.Event(" + (prop + 3) + ",1)", Umeng.Analytics.Calls);
+        AssertPropsModeEnded(s);
+    }
+
+    [Fact]
+    public void RefreshRecoloursTheBoardAndUsesOne() => Isolated.Run(typeof(PropsTests), nameof(Refresh));
+
+    static void Refresh()
+    {
+        var s = EnterLevel(1, 3);
+        var before = s.Balls().Where(p => p.Value is GeneralBall).ToDictionary(p => p.Key, p => p.Value.CurrentColor);
+        s.Tap(Bar + 4);
+        s.Wait(4);
+        Assert.Equal(before.Keys.OrderBy(k => k), s.Balls().Where(p => p.Value is GeneralBall).Select(p => p.Key).OrderBy(k => k));
+        Assert.True(before.Count(p => Ball(s, p.Key).CurrentColor != p.Value) > before.Count / 2, "not recoloured");
+        Assert.Equal("2", Label(s, Bar + "4/Count"));
+        Assert.Equal("20", Label(s, Top + "CurrentStep"));
+        AssertPropsModeEnded(s);
+    }
+
+    // NewHammer: its animation (BallGame/GameProps/Game_chuizi) fires OnPropsUse, which removes the touched target at
+    // once (a ball, or an ice cube that otherwise takes two hits), and OnPropsAnimFinished, which ends props mode.
+    [Theory]
+    [InlineData(nameof(HammerBall))]
+    [InlineData(nameof(HammerIce))]
+    public void NewHammerRemovesTheTouchedTarget(string body) => Isolated.Run(typeof(PropsTests), body);
+
+    static void HammerBall() => Hammer(1, null, "1/15");
+    static void HammerIce() => Hammer(3, "B3", "1/3");
+
+    static void Hammer(int level, string id, string score)
+    {
+        var s = EnterLevel(level, 3);
+        id = id ?? Target(s);
+        if (level == 3) Assert.Equal(IceType.TwoTimeBroke, ((IceCube)Ball(s, id)).iceType);
+        s.Tap(Bar + 5);
+        Assert.True(Masked(Ball(s, id)));
+        s.Drag(id);
+        Assert.Null(Ball(s, id));
+        Assert.Equal(score, Label(s, Top + "Score"));
+        Assert.Equal("2", Label(s, Bar + "5/Count"));
+        AssertPropsModeEnded(s);
+    }
+
+    [Fact]
+    public void AddTimesGivesFiveMoreMoves() => Isolated.Run(typeof(PropsTests), nameof(AddTimes));
+
+    static void AddTimes()
+    {
+        var s = EnterLevel(1, 3);
+        s.Tap(Bar + 6);
+        s.Wait(4);
+        Assert.Equal(25, BallGameManager.Instance.mBallGameData.TotalTimesGet);
+        Assert.Equal("25", Label(s, Top + "CurrentStep"));
+        Assert.Equal("2", Label(s, Bar + "6/Count"));
+        AssertPropsModeEnded(s);
+    }
+
+    // Only general balls are Cross targets: a tap on anything else (a bomb) leaves props mode with nothing used.
+    [Fact]
+    public void TapOnANonTargetCancelsWithoutUsingTheProp() => Isolated.Run(typeof(PropsTests), nameof(Cancel));
+
+    static void Cancel()
+    {
+        var s = EnterLevel(1, 3);
+        string id = Target(s);
+        s.Tap(Bar + 2);
+        s.Drag(id);
+        s.Tap(Bar + 1);
+        Assert.False(Masked(Ball(s, id)));
+        s.Drag(id);
+        Assert.IsType<BombBall>(Ball(s, id));
+        Assert.Equal("3", Label(s, Bar + "1/Count"));
+        AssertPropsModeEnded(s);
+    }
+
+    // At 0 with too few gems: BuyConfirm; billing answers unpaid (notice, nothing credited); a paid answer (the
+    // test's own) credits number + discount, closes the confirm and shows GainShow.
+    [Fact]
+    public void BuyConfirmPaysThroughCarrierBilling() => Isolated.Run(typeof(PropsTests), nameof(BuyWithBilling));
+
+    static void BuyWithBilling()
+    {
+        var s = EnterLevel(1, 0);
+        const string confirm = "Windows/GameWindow/BuyConfirmParent/BuyConfirm";
+        s.Tap(Bar + "1/Buy");
+        s.Tap(confirm + "/Buy");
+        Assert.Equal(DataPool.GetPayGoodID(BallGameDefine.ShopTabItem.Prop_Cross), CmBillingAndroid.LastBillingIndex);
+        Assert.Equal(Game.Globalization.GetWord(LanguageIDDefine.CarrierIAPFailed), Label(s, "Boxes/NoticeBox/Text"));
+        Assert.Null(s.Find(confirm));
+        Assert.Equal(0, Props(BallGamePropsType.Props_Cross));
+
+        s.Tap("Boxes/NoticeBox/OK");
+        s.Tap(Bar + "1/Buy");
+        GameObject.Find(CmBillingAndroid.LastBillingObject).SendMessage(CmBillingAndroid.LastBillingMethod, CmBillingAndroid.LastBillingIndex + "|1");
+        s.Wait(0.5f);
+        Assert.Equal(5, Props(BallGamePropsType.Props_Cross));
+        Assert.Equal("5", Label(s, Bar + "1/Count"));
+        Assert.False(s.Find(Bar + "1/Buy").activeSelf);
+        Assert.Null(s.Find(confirm));
+        Assert.NotNull(s.Find("Widgets/GainShow"));
+    }
+
+    // At 0 with enough gems: PropShopBox, +2 props for 20 gems, GainShow; no billing.
+    [Fact]
+    public void PropShopBoxBuysWithGems() => Isolated.Run(typeof(PropsTests), nameof(BuyWithGems));
+
+    static void BuyWithGems()
+    {
+        var s = EnterLevel(1, 0, 20);
+        s.Tap(Bar + "1/Buy");
+        Assert.Equal("2", Label(s, "Widgets/PropShopBox/Num"));
+        s.Tap("Widgets/PropShopBox/BuyBtn");
+        Assert.Equal(2, Props(BallGamePropsType.Props_Cross));
+        Assert.Equal(0, Game.DataPool.DiamondCount);
+        Assert.Equal("2", Label(s, Bar + "1/Count"));
+        Assert.Null(s.Find("Widgets/PropShopBox"));
+        Assert.NotNull(s.Find("Widgets/GainShow"));
+        Assert.Equal(0, CmBillingAndroid.BillingCount);
+        s.AssertNoErrors();
+    }
+
+    // Past level 10 the used prop running out offers its DaoJu gift pack (props at 0 that were not used offer
+    // nothing); up to level 10 nothing is offered. The prop is given in the level: the bar follows the event.
+    [Theory]
+    [InlineData(nameof(GiftPackAfterLevel10))]
+    [InlineData(nameof(NoGiftPackAtLevel10))]
+    public void UsedPropRunningOutOffersTheDaoJuPack(string body) => Isolated.Run(typeof(PropsTests), body);
+
+    static void GiftPackAfterLevel10() => RunOut(11);
+    static void NoGiftPackAtLevel10() => RunOut(10);
+
+    static void RunOut(int level)
+    {
+        var s = EnterLevel(level, 0);
+        Game.DataPool.IncreaseProps(BallGamePropsType.Props_Refresh, 1);
+        s.Wait(0.5f);
+        Assert.Equal("1", Label(s, Bar + "4/Count"));
+        s.Tap(Bar + 4);
+        s.Wait(4);
+        Assert.True(s.Find(Bar + "4/Buy").activeSelf);
+        int packs = s.Config._Widgets.GetComponentsInChildren<GiftBagWidget>().Length;
+        Assert.Equal(level > 10 ? 1 : 0, packs);
+        if (level > 10)
+            Assert.Equal(DataTable.GetItemByID((int)BallGamePropsType.Props_Refresh).sIcon,
+                s.Get<UISprite>("Widgets/GiftBagWidget/Content/DaoJuItems/FirstItem").spriteName);
+    }
+}
