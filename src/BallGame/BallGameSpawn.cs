@@ -129,12 +129,12 @@ namespace BallGame
 
             object[] argList = {factor};
 
-            // Tops general balls back up to BallGameDefine.fu. For example, a cap of 40 with 33
+            // Tops general balls back up to BallGameDefine.InitBallCount. For example, a cap of 40 with 33
             // present spawns 7.
             if (count < maxCount)
                 this.SpawnBallsByType (BallType.General, maxCount - count, argList);
 
-            // Any child that has fallen below ga, or below gb while far to either side, is moved
+            // Any child that has fallen below BallDestroyHeight, or below BoxBottomOffsetValue while far to either side, is moved
             // back to the top so it stays in play.
             if (Game.Config.ballGameWallManager.wallType != BallGameWallType.GravityWalls)
             {
@@ -367,7 +367,7 @@ namespace BallGame
             for (int i = 0; i < pinkBall.Count - 1; i++)
             {
                 float maxDistance = BallGameDefine.GuideBallMaxGap;
-                // If any two consecutive balls are gk or more apart, the whole layout is placed
+                // If any two consecutive balls are GuideBallMaxGap or more apart, the whole layout is placed
                 // again and checked again. This repeats until the balls are close enough.
                 if (Vector2.Distance (pinkBall [i].transform.position, pinkBall [i + 1].transform.position) >= maxDistance)
                 {
@@ -825,7 +825,7 @@ namespace BallGame
 
             int generalBallCount = RemoveAllBall(limitColor);
 
-            // If nothing was removed, a full set of fu balls is spawned instead.
+            // If nothing was removed, a full set of InitBallCount balls is spawned instead.
             if (generalBallCount == 0)
                 generalBallCount = BallGameDefine.InitBallCount;
 
@@ -883,7 +883,7 @@ namespace BallGame
             {
                 Transform child = this.transform.GetChild (i);
 
-                // Only balls at or below ࢲ are considered, which excludes balls that have not yet
+                // Only balls at or below LandedBallMaxY are considered, which excludes balls that have not yet
                 // landed.
                 if (child.localPosition.y > BallGameDefine.LandedBallMaxY)
                     continue;
@@ -894,7 +894,7 @@ namespace BallGame
                 matchList.Clear ();
                 matchList.Add (child.GetComponent<BallObjectBase> ());
 
-                // A match hint needs at least three balls of the same colour within radius gp of a
+                // A match hint needs at least three balls of the same colour within radius TipsRadius of a
                 // ball. The ball itself counts as one of the three.
                 Collider[] colliders = Physics.OverlapSphere (child.position, BallGameDefine.TipsRadius);
                 for (int j = 0; j < colliders.Length; j++)

@@ -98,7 +98,7 @@ namespace BallGame
         public void ShowHumanAnim(BallGameDefine.HumanAnimType animType)
         {
             RemoveHumanAnim();
-            // An animator is shown only if this type is watched or the manager's hu flag is set;
+            // An animator is shown only if this type is watched or the manager's mIsGameEnding flag is set;
             // otherwise any old one is still cleared first.
             if (!BallGameManager.Instance.mBallGameData.fubenManager.IsWatched(GetType()) && !BallGameManager.Instance.mIsGameEnding)
             {

@@ -1,10 +1,10 @@
 // Issue 9: the lives popup from the map's life button (ui.md §1.3): the countdown to the next life, an AddLife
 // prop for +1 life (the "full" notice at 5), buying one through carrier billing or with gems.
-using System;
 using BallGame;
 using Framework.Data;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class AddLifeTests
 {
@@ -14,8 +14,7 @@ public class AddLifeTests
     static Session AtMap(int lives)
     {
         var s = new Session();
-        PlayerPrefs.SetString(PlayerPrefsKeys.life, StringMyEncode.encode(lives.ToString()));
-        PlayerPrefs.SetString(PlayerPrefsKeys.EnergyTime, DateTime.Now.AddSeconds(-125).ToBinary().ToString());
+        StoreLives(lives, 125 / 60.0);
         Game.DataPool.m_LifeMng.Init();
         s.Tap("Windows/StartWindow/startBtn");
         return s;

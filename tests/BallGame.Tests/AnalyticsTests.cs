@@ -5,6 +5,7 @@ using System.Linq;
 using BallGame;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class AnalyticsTests
 {
@@ -23,33 +24,6 @@ public class AnalyticsTests
         }
     }
 
-    static void EnterLevelOne(Session s)
-    {
-        s.Tap("Windows/StartWindow/startBtn");
-        s.Tap("Windows/MapWindow/MapScroll/Grid/1/Region_Refer/Region_1/Levels/1");
-        s.Tap("Widgets/GoalWidget/btnStart");
-        s.Wait(6);
-    }
-
-    // The longest path of touching same-colour general balls in the box (ball ids), by a small search.
-    static string[] Chain(Session s)
-    {
-        var balls = s.Balls().Where(p => p.Value is GeneralBall && Mathf.Abs(p.Value.transform.position.x) < 3.2f).ToList();
-        string[] best = new string[0];
-        var path = new List<int>();
-        void Walk(int i)
-        {
-            path.Add(i);
-            if (path.Count > best.Length) best = path.Select(k => balls[k].Key).ToArray();
-            for (int j = 0; j < balls.Count && path.Count < 8; j++)
-                if (!path.Contains(j) && balls[j].Value.CurrentColor == balls[i].Value.CurrentColor
-                    && Vector3.Distance(balls[j].Value.transform.position, balls[i].Value.transform.position) < 1f) Walk(j);
-            path.RemoveAt(path.Count - 1);
-        }
-        for (int i = 0; i < balls.Count; i++) Walk(i);
-        return best;
-    }
-
     [Fact]
     public void StartLevelBeginAndWinReachUmeng() => Isolated.Run(typeof(AnalyticsTests), nameof(StartAndWin));
 
@@ -61,11 +35,11 @@ public class AnalyticsTests
             "Analytics.Event(2)", "GA.ProfileSignIn(" + BallGameDefine.UUID + ")");
 
         int n = Umeng.Analytics.Calls.Count;
-        EnterLevelOne(s);
+        s.Play(1);
         Sent(n, "GA.StartLevel(1)");
 
         n = Umeng.Analytics.Calls.Count;
-        for (int i = 0; i < 15 && !BallGameManager.Instance.mIsGameEnding; i++) s.Drag(Chain(s));
+        for (int i = 0; i < 15 && !M.mIsGameEnding; i++) s.Drag(s.Ids(s.Chain(3)));
         s.Wait(5);
         Assert.True(s.Find("Windows/GameWindow/WidgetRoot/ClearingWidget/Level_Success").activeInHierarchy);
         Sent(n, "GA.FinishLevel(1)", "GA.SetUserLevel(2)", "Analytics.Event(13,{})", "Analytics.Event(3,{},2)", "Analytics.Event(11,{},1)");
@@ -80,7 +54,7 @@ public class AnalyticsTests
     {
         var s = new Session();
         Game.DataPool.IncreaseProps(BallGamePropsType.Props_Bomb, 1);
-        EnterLevelOne(s);
+        s.Play(1);
 
         int n = Umeng.Analytics.Calls.Count;
         s.Tap(Bar + "2");

@@ -7,6 +7,7 @@ using BallGame;
 using Framework.Event;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class GiftTests
 {
@@ -17,7 +18,7 @@ public class GiftTests
 
     static void Buttons()
     {
-        var s = ShopTests.OpenMap();
+        var s = new Session().Map();
         foreach (var (button, name, content) in new[] {
             ("rightGiftBtn", "New Player Pack", "NewPlayerBag"), ("richFriendDouble", "Level Pack", "ShuangWanBag"),
             ("surprisePack", "Surprise Pack", "SurpriseBag"), ("richFriendDiscount", "Value Pack", "ChaoZhiBag") })
@@ -38,7 +39,7 @@ public class GiftTests
 
     static void Countdown()
     {
-        var s = ShopTests.OpenMap();
+        var s = new Session().Map();
         Assert.StartsWith("71", s.Get<UILabel>(Grid + "rightGiftBtn/Timer").text);
 
         DateTime d = DateTime.Now.AddDays(-3).AddSeconds(4);
@@ -66,7 +67,7 @@ public class GiftTests
 
     static void Buy()
     {
-        var s = ShopTests.OpenMap();
+        var s = new Session().Map();
         int opened = 0;
         Game.EventMgr.RegisterEventHandler(EventDefine.GiftBagOpend, (e, p) => opened++);
         s.Tap(Grid + "rightGiftBtn");
@@ -79,7 +80,7 @@ public class GiftTests
         s.Tap("Boxes/NoticeBox/OK");
 
         // Paid: gift 101 gives 50 gems and 2 each of props 1, 2, 3; the button goes.
-        ShopTests.Answer("1");
+        Answer("1");
         s.Wait(1.5f);
         Assert.Equal(70, Game.DataPool.DiamondCount);
         foreach (var prop in new[] { BallGamePropsType.Props_Cross, BallGamePropsType.Props_Bomb, BallGamePropsType.Props_Color })

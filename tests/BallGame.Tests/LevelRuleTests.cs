@@ -1,10 +1,11 @@
-// Issue 4: the rules the level jobs rest on, called on a level entered from the map (LevelTests' helpers).
+// Issue 4: the rules the level jobs rest on, called on a level entered from the map (the harness's and LevelTests' helpers).
 using System.Collections.Generic;
 using System.Linq;
 using BallGame;
 using UnityEngine;
 using Xunit;
 using static LevelTests;
+using static Session;
 
 public class LevelRuleTests
 {
@@ -15,10 +16,10 @@ public class LevelRuleTests
 
     static void CanSelect()
     {
-        var s = Play(1);
+        var s = new Session().Play(1);
         BallGameData d = M.mBallGameData;
-        List<GeneralBall> row = Chain(s, 3);                       // a, b, c touching in a row, one colour
-        GeneralBall a = row[0], near = row[1], far = Balls<GeneralBall>(s).First(o => InBox(o) && Vector2.Distance(o.transform.position, a.transform.position) > 2f);
+        List<GeneralBall> row = s.Chain(3);                       // a, b, c touching in a row, one colour
+        GeneralBall a = row[0], near = row[1], far = s.Balls<GeneralBall>().First(o => InBox(o) && Vector2.Distance(o.transform.position, a.transform.position) > 2f);
         ObjectColor other = a.CurrentColor == ObjectColor.Red ? ObjectColor.Blue : ObjectColor.Red;
         M.mFactory.ChangeGeneralBallColor(far.gameObject, a.CurrentColor);
         a.Selected = true;
@@ -43,7 +44,7 @@ public class LevelRuleTests
 
     static void Stars()
     {
-        var s = Play(1);
+        var s = new Session().Play(1);
         BallGameTypeManager f = M.mBallGameData.fubenManager;
         var stars = new List<int>();
         for (int i = 0; i < 15; i++) { f.AddScore(1); stars.Add(f.StarLevel); }
@@ -59,7 +60,7 @@ public class LevelRuleTests
 
     static void QuitWithStatus()
     {
-        var s = Play(1);
+        var s = new Session().Play(1);
         Transform root = M.window.goWidgetRoot.transform;
         M.GamePause();
         M.GameQuitWithStatus(BallGameStatus.NoTimes);

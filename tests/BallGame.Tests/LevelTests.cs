@@ -6,6 +6,7 @@ using System.Linq;
 using BallGame;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class LevelTests
 {
@@ -14,12 +15,12 @@ public class LevelTests
 
     static void Choose()
     {
-        var s = Map(1);
+        var s = new Session().Map(1);
         s.Tap(Icon(1));
-        Assert.Equal("Level 1", Text(s, "Widgets/GoalWidget/title"));
-        Assert.Equal("Clear 15 balls", Text(s, "Widgets/GoalWidget/desc"));
+        Assert.Equal("Level 1", s.Text("Widgets/GoalWidget/title"));
+        Assert.Equal("Clear 15 balls", s.Text("Widgets/GoalWidget/desc"));
         Assert.Equal("icon_qiu", s.Get<UISprite>("Widgets/GoalWidget/Icons1/1").spriteName);
-        Assert.Equal(new[] { "5", "10", "15" }, new[] { 1, 2, 3 }.Select(i => Text(s, "Widgets/GoalWidget/Scores/" + i)));
+        Assert.Equal(new[] { "5", "10", "15" }, new[] { 1, 2, 3 }.Select(i => s.Text("Widgets/GoalWidget/Scores/" + i)));
         s.Tap("Widgets/GoalWidget/okBtn");
 
         Game.DataPool.m_LifeMng.SubLife(5);
@@ -34,16 +35,16 @@ public class LevelTests
 
     static void Enter()
     {
-        var s = Map(1);
+        var s = new Session().Map(1);
         s.Tap(Icon(1));
         s.Tap("Widgets/GoalWidget/btnStart");
         Assert.Equal(4, Game.DataPool.m_LifeMng.GetLife());
         Assert.Equal(UINames.GameWindow, Game.UI.GetActivedWinName());
-        Assert.Equal("Clear 15 balls", Text(s, "Windows/GameWindow/MissionBar/Intro"));
-        Assert.Equal("0/15", Label(s, "Score"));
-        Assert.Equal("20", Label(s, "CurrentStep"));
+        Assert.Equal("Clear 15 balls", s.Text("Windows/GameWindow/MissionBar/Intro"));
+        Assert.Equal("0/15", s.Label("Score"));
+        Assert.Equal("20", s.Label("CurrentStep"));
         s.Wait(6f);
-        Assert.Equal(BallGameDefine.InitBallCount, Balls<GeneralBall>(s).Count(InBox));
+        Assert.Equal(BallGameDefine.InitBallCount, s.Balls<GeneralBall>().Count(InBox));
         s.AssertNoErrors();
     }
 
@@ -52,22 +53,22 @@ public class LevelTests
 
     static void Remove()
     {
-        var s = Play(1);
-        List<GeneralBall> two = Chain(s, 2);
-        s.Drag(Ids(s, two));
-        List<GeneralBall> mixed = Chain(s, 3);
+        var s = new Session().Play(1);
+        List<GeneralBall> two = s.Chain(2);
+        s.Drag(s.Ids(two));
+        List<GeneralBall> mixed = s.Chain(3);
         M.mFactory.ChangeGeneralBallColor(mixed[2].gameObject, mixed[0].CurrentColor == ObjectColor.Red ? ObjectColor.Blue : ObjectColor.Red);
-        s.Drag(Ids(s, mixed));
+        s.Drag(s.Ids(mixed));
         Assert.All(two.Concat(mixed), b => Assert.True(b != null, "removed " + b.name));
-        Assert.Equal("0/15", Label(s, "Score"));
-        Assert.Equal("20", Label(s, "CurrentStep"));
+        Assert.Equal("0/15", s.Label("Score"));
+        Assert.Equal("20", s.Label("CurrentStep"));
 
-        List<GeneralBall> three = Chain(s, 3);
-        s.Drag(Ids(s, three));
+        List<GeneralBall> three = s.Chain(3);
+        s.Drag(s.Ids(three));
         Assert.All(three, b => Assert.True(b == null));
-        Assert.Equal("3/15", Label(s, "Score"));
-        Assert.Equal("19", Label(s, "CurrentStep"));
-        Assert.True(WaitFor(s, () => Balls<GeneralBall>(s).Count == BallGameDefine.InitBallCount));   // the refill loop
+        Assert.Equal("3/15", s.Label("Score"));
+        Assert.Equal("19", s.Label("CurrentStep"));
+        Assert.True(WaitFor(s, () => s.Balls<GeneralBall>().Count == BallGameDefine.InitBallCount));   // the refill loop
         s.AssertNoErrors();
     }
 
@@ -78,15 +79,15 @@ public class LevelTests
 
     static void Specials()
     {
-        var s = Play(3);
+        var s = new Session().Play(3);
         foreach (var (n, kind) in new[] { (3, ""), (4, "Bomb Red"), (5, "Bomb Red"), (6, "BigCross Red"), (7, "BigCross Red"), (8, "ColorBall None") })
         {
-            List<BallObjectBase> before = Balls<BallObjectBase>(s);
-            List<GeneralBall> chain = Chain(s, n, b => b.transform.position.y > -3f);
+            List<BallObjectBase> before = s.Balls<BallObjectBase>();
+            List<GeneralBall> chain = s.Chain(n, b => b.transform.position.y > -3f);
             foreach (GeneralBall b in chain) M.mFactory.ChangeGeneralBallColor(b.gameObject, ObjectColor.Red);
-            s.Drag(Ids(s, chain));
+            s.Drag(s.Ids(chain));
             Assert.All(chain, b => Assert.True(b == null));
-            Assert.Equal(kind, string.Join(",", Balls<BallBase>(s).Where(b => !(b is GeneralBall) && !before.Contains(b))
+            Assert.Equal(kind, string.Join(",", s.Balls<BallBase>().Where(b => !(b is GeneralBall) && !before.Contains(b))
                 .Select(b => (b is CrossBall c ? c.GetCrossBallType().ToString() : b.GetBallType().ToString()) + " " + b.CurrentColor)));
         }
         s.AssertNoErrors();
@@ -98,13 +99,13 @@ public class LevelTests
 
     static void Win()
     {
-        var s = Play(1);
-        for (int i = 0; i < 5; i++) s.Drag(Ids(s, Chain(s, 3)));
+        var s = new Session().Play(1);
+        for (int i = 0; i < 5; i++) s.Drag(s.Ids(s.Chain(3)));
         Assert.True(s.Find(Widget + "Level_Success").activeInHierarchy);
         Assert.True(M.mBallGameData.usedTimesGet < 20 && M.mIsGameEnding);
         Assert.True(WaitFor(s, () => !M.mIsGameEnding && M.mBallGameData.usedTimesGet == 20));
         s.Wait(2f);
-        Assert.Equal(M.mBallGameData.fubenManager.LevelScore.ToString(), Text(s, Widget + "Level_Success/TotalScore"));
+        Assert.Equal(M.mBallGameData.fubenManager.LevelScore.ToString(), s.Text(Widget + "Level_Success/TotalScore"));
         Assert.True(M.mBallGameData.fubenManager.LevelScore > 15);
         Assert.Equal("win_Perfect", s.Get<UISprite>(Widget + "Level_Success/Sprite_Success").spriteName);
         Assert.Equal(3, Game.DataPool.m_LevelDataManager.GetLevelByIndex(1).StarCount);
@@ -123,9 +124,9 @@ public class LevelTests
 
     static void Lose()
     {
-        var s = Play(1);
+        var s = new Session().Play(1);
         Spend(19);
-        s.Drag(Ids(s, Chain(s, 3)));
+        s.Drag(s.Ids(s.Chain(3)));
         Assert.True(s.Find(Widget + "Level_Failure").activeInHierarchy);
         Assert.Equal(BallGameStatus.NoTimes, M.mResult.Status);
 
@@ -133,7 +134,7 @@ public class LevelTests
         s.Tap(Widget + "Level_Failure/Btn_Extra");
         Assert.Null(s.Find(Widget));
         Assert.Equal(0, Game.DataPool.GetPropsCountByType(BallGamePropsType.Props_AddTimes));
-        Assert.Equal("5", Label(s, "LastStep"));
+        Assert.Equal("5", s.Label("LastStep"));
         Assert.False(M.mIsPause);
 
         Spend(5);
@@ -141,8 +142,8 @@ public class LevelTests
         s.Tap(Widget + "Level_Failure/Btn_Retry");
         Assert.Null(s.Find(Widget));
         Assert.Equal(3, Game.DataPool.m_LifeMng.GetLife());
-        Assert.Equal("0/15", Label(s, "Score"));
-        Assert.Equal("20", Label(s, "CurrentStep"));
+        Assert.Equal("0/15", s.Label("Score"));
+        Assert.Equal("20", s.Label("CurrentStep"));
 
         Spend(20);
         s.Wait(2f);
@@ -161,7 +162,7 @@ public class LevelTests
 
     static void Leave()
     {
-        var s = Play(1);
+        var s = new Session().Play(1);
         s.Tap("Windows/GameWindow/Menu/MenuButton");
         s.Tap("Windows/GameWindow/Menu/Help");
         Assert.NotNull(s.Find("Widgets/Helpwidget"));
@@ -187,13 +188,13 @@ public class LevelTests
 
     static void Hints()
     {
-        var s = Play(1);
-        List<GeneralBall> hinted = WaitFor(s, () => Balls<GeneralBall>(s).Where(b => b.ObjectStruct.EffectRoot.FindChild("TipsEffect") != null).ToList());
+        var s = new Session().Play(1);
+        List<GeneralBall> hinted = WaitFor(s, () => s.Balls<GeneralBall>().Where(b => b.ObjectStruct.EffectRoot.FindChild("TipsEffect") != null).ToList());
         Assert.True(hinted.Count >= 3);
         Assert.Contains(hinted.GroupBy(b => b.CurrentColor), g => g.Count() >= 3);
 
         // Recolour so that no ball has two touching balls of its colour: no move is left.
-        List<GeneralBall> old = Balls<GeneralBall>(s);
+        List<GeneralBall> old = s.Balls<GeneralBall>();
         var colours = new[] { ObjectColor.Green, ObjectColor.Red, ObjectColor.Blue, ObjectColor.Yellow, ObjectColor.Purple };
         var done = new List<GeneralBall>();
         foreach (GeneralBall b in old.OrderBy(b => b.transform.position.y))
@@ -205,7 +206,7 @@ public class LevelTests
         Assert.True(WaitFor(s, () => M.window.mNoCanSave.activeSelf));
         s.Wait(3f);
         Assert.All(old, b => Assert.True(b == null));
-        Assert.Equal(BallGameDefine.InitBallCount, Balls<GeneralBall>(s).Count);
+        Assert.Equal(BallGameDefine.InitBallCount, s.Balls<GeneralBall>().Count);
         s.AssertNoErrors();
     }
 
@@ -215,16 +216,16 @@ public class LevelTests
 
     static void Drop()
     {
-        var s = Play(9);
-        Assert.Equal(2, Balls<FireBall>(s).Count);
-        WaitFor(s, () => Balls<FireBall>(s).Count == 4);
+        var s = new Session().Play(9);
+        Assert.Equal(2, s.Balls<FireBall>().Count);
+        WaitFor(s, () => s.Balls<FireBall>().Count == 4);
         s.Tap("Windows/GameWindow/Menu/MenuButton");
         s.Tap("Windows/GameWindow/Menu/Exit");
         s.Tap(Widget + "Quit_Confirm/Btn_EnsureQuit");
 
         s.Tap(Icon(9));
         s.Tap("Widgets/GoalWidget/btnStart");
-        Assert.Equal(2, Balls<FireBall>(s).Count);
+        Assert.Equal(2, s.Balls<FireBall>().Count);
         s.Tap("Windows/GameWindow/Menu/MenuButton");
         s.Tap("Windows/GameWindow/Menu/Exit");
         s.Tap(Widget + "Quit_Confirm/Btn_EnsureQuit");
@@ -253,65 +254,5 @@ public class LevelTests
         return default;
     }
 
-    internal static BallGameManager M => BallGameManager.Instance;
     internal const string Widget = "Windows/GameWindow/WidgetRoot/ClearingWidget/";
-
-    // The map, with levels up to `level` open.
-    internal static Session Map(int level)
-    {
-        var s = new Session();
-        PlayerPrefs.SetString(PlayerPrefsKeys.LastLevel, StringMyEncode.encode(level.ToString()));
-        s.Tap("Windows/StartWindow/startBtn");
-        return s;
-    }
-
-    internal static string Icon(int level)
-    {
-        int area = level > 6 ? 2 : 1;
-        return $"Windows/MapWindow/MapScroll/Grid/{area}/Region_Refer/Region_{area}/Levels/{level}";
-    }
-
-    // The level chosen on the map and started from its goal view; 6 s for the balls to land.
-    internal static Session Play(int level)
-    {
-        var s = Map(level);
-        s.Tap(Icon(level));
-        s.Tap("Widgets/GoalWidget/btnStart");
-        s.Wait(6f);
-        return s;
-    }
-
-    internal static string Text(Session s, string path) => s.Get<UILabel>(path).text;
-    internal static string Label(Session s, string name) => Text(s, "Windows/GameWindow/TopBar/" + name);
-    internal static List<T> Balls<T>(Session s) where T : BallObjectBase => s.Balls().Select(p => p.Value).OfType<T>().ToList();
-    internal static string[] Ids(Session s, IEnumerable<BallObjectBase> balls) => balls.Select(b => s.Balls().First(p => p.Value == b).Key).ToArray();
-    internal static bool InBox(BallObjectBase b) => Mathf.Abs(b.transform.position.x) < 3.15f && b.transform.position.y > -4.5f && b.transform.position.y < 5.4f;
-
-    // n general balls in the box, each touching the one before: a group of one colour if the board has one,
-    // else any touching balls recoloured to the first one's colour. Balls the refill loop has just put back
-    // may still sit inside another one: they are left out.
-    internal static List<GeneralBall> Chain(Session s, int n, System.Func<GeneralBall, bool> where = null)
-    {
-        List<BallObjectBase> all = Balls<BallObjectBase>(s);
-        List<GeneralBall> balls = Balls<GeneralBall>(s).Where(b => InBox(b) && (where == null || where(b))
-            && all.All(o => o == b || Vector2.Distance(o.transform.position, b.transform.position) > 0.8f)).ToList();
-        bool sameColour = true;
-        List<GeneralBall> Grow(List<GeneralBall> path)
-        {
-            if (path.Count == n) return path;
-            foreach (GeneralBall b in balls.Where(b => !path.Contains(b) && Vector2.Distance(b.transform.position, path[path.Count - 1].transform.position) < 1f
-                && (!sameColour || b.CurrentColor == path[0].CurrentColor)))
-            {
-                List<GeneralBall> found = Grow(path.Concat(new[] { b }).ToList());
-                if (found != null) return found;
-            }
-            return null;
-        }
-        List<GeneralBall> chain = balls.Select(b => Grow(new List<GeneralBall> { b })).FirstOrDefault(c => c != null);
-        sameColour = false;
-        chain = chain ?? balls.Select(b => Grow(new List<GeneralBall> { b })).FirstOrDefault(c => c != null);
-        Assert.True(chain != null, "no chain of " + n);
-        foreach (GeneralBall b in chain) M.mFactory.ChangeGeneralBallColor(b.gameObject, chain[0].CurrentColor);
-        return chain;
-    }
 }

@@ -1,19 +1,12 @@
-using System;
 using System.IO;
 using Framework.Life;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class LifeTests
 {
     static readonly string Prefs = Path.Combine(Path.GetTempPath(), "ballgame-life-tests.txt");
-
-    // LifeManager's stored state: lives and the time of the last regeneration point.
-    static void StoreLives(int lives, double minutesAgo)
-    {
-        PlayerPrefs.SetString(PlayerPrefsKeys.life, StringMyEncode.encode(lives.ToString()));
-        PlayerPrefs.SetString(PlayerPrefsKeys.EnergyTime, DateTime.Now.AddMinutes(-minutesAgo).ToBinary().ToString());
-    }
 
     static string Hearts(Session s)
     {

@@ -5,10 +5,11 @@ using BallGame;
 using Framework.Data;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class PropsTests
 {
-    const string Bar = "Windows/GameWindow/PropsBar/", Top = "Windows/GameWindow/TopBar/";
+    const string Bar = "Windows/GameWindow/PropsBar/";
 
     // A fresh game with `props` of each bar prop and `gems` gems, in `level` (unlocked as the last level).
     static Session EnterLevel(int level, int props, int gems = 0)
@@ -16,30 +17,21 @@ public class PropsTests
         var s = new Session();
         for (int i = 1; i <= 6; i++) Game.DataPool.IncreaseProps((BallGamePropsType)i, props);
         Game.DataPool.DiamondCount = gems;
-        PlayerPrefs.SetString(PlayerPrefsKeys.LastLevel, StringMyEncode.encode(level.ToString()));
-        int region = level <= 6 ? 1 : 2;
-        s.Tap("Windows/StartWindow/startBtn");
-        s.Tap("Windows/MapWindow/MapScroll/Grid/" + region + "/Region_Refer/Region_" + region + "/Levels/" + level);
-        s.Tap("Widgets/GoalWidget/btnStart");
-        s.Wait(6);
-        return s;
+        return s.Play(level);
     }
 
     // A landed general ball inside the box.
     static string Target(Session s) => s.Balls().First(p => p.Value is GeneralBall
         && Mathf.Abs(p.Value.transform.position.x) < 3f && p.Value.transform.position.y < 0f).Key;
-    static BallObjectBase Ball(Session s, string id) => s.Balls().FirstOrDefault(p => p.Key == id).Value;
-    static bool Masked(BallObjectBase b) => b.ObjectStruct.NPCHighLight.activeSelf;
-    static string Label(Session s, string path) => s.Get<UILabel>(path).text;
     static int Props(BallGamePropsType t) => Game.DataPool.GetPropsCountByType(t);
 
     // Props mode is over: no touch mask, no highlight, the bar back.
     static void AssertPropsModeEnded(Session s)
     {
-        Assert.False(BallGameManager.Instance.mIsUsingProps);
-        Assert.False(BallGameManager.Instance.mBallGameSceneManager.TouchController.activeSelf);
+        Assert.False(M.mIsUsingProps);
+        Assert.False(M.mBallGameSceneManager.TouchController.activeSelf);
         Assert.True(s.Find(Bar).activeSelf);
-        Assert.DoesNotContain(s.Balls(), p => Masked(p.Value));
+        Assert.DoesNotContain(s.Balls(), p => Lit(p.Value));
         s.AssertNoErrors();
     }
 
@@ -58,20 +50,20 @@ public class PropsTests
     {
         var s = EnterLevel(1, 3);
         string id = Target(s);
-        ObjectColor colour = Ball(s, id).CurrentColor;
+        ObjectColor colour = s.Ball(id).CurrentColor;
 
         s.Tap(Bar + prop);
-        Assert.True(BallGameManager.Instance.mBallGameSceneManager.TouchController.activeSelf);
+        Assert.True(M.mBallGameSceneManager.TouchController.activeSelf);
         Assert.False(s.Find(Bar).activeSelf);
-        Assert.All(s.Balls().Where(p => p.Value is GeneralBall), p => Assert.True(Masked(p.Value), p.Key));
+        Assert.All(s.Balls().Where(p => p.Value is GeneralBall), p => Assert.True(Lit(p.Value), p.Key));
 
         s.Drag(id);
-        Assert.IsType(kind, Ball(s, id));
-        if (prop != 3) Assert.Equal(colour, Ball(s, id).CurrentColor);
-        Assert.Equal("2", Label(s, Bar + prop + "/Count"));
+        Assert.IsType(kind, s.Ball(id));
+        if (prop != 3) Assert.Equal(colour, s.Ball(id).CurrentColor);
+        Assert.Equal("2", s.Text(Bar + prop + "/Count"));
         string saved = StringMyEncode.deEncode(PlayerPrefs.GetString(PlayerPrefsKeys.PropCount));
         Assert.StartsWith(string.Join("|", Enumerable.Range(1, 3).Select(i => i == prop ? 2 : 3)), saved);
-        Assert.Equal("20", Label(s, Top + "CurrentStep"));
+        Assert.Equal("20", s.Label("CurrentStep"));
         Assert.Contains("Analytics.Event(" + (prop + 3) + ",1)", Umeng.Analytics.Calls);
         AssertPropsModeEnded(s);
     }
@@ -86,9 +78,9 @@ public class PropsTests
         s.Tap(Bar + 4);
         s.Wait(4);
         Assert.Equal(before.Keys.OrderBy(k => k), s.Balls().Where(p => p.Value is GeneralBall).Select(p => p.Key).OrderBy(k => k));
-        Assert.True(before.Count(p => Ball(s, p.Key).CurrentColor != p.Value) > before.Count / 2, "not recoloured");
-        Assert.Equal("2", Label(s, Bar + "4/Count"));
-        Assert.Equal("20", Label(s, Top + "CurrentStep"));
+        Assert.True(before.Count(p => s.Ball(p.Key).CurrentColor != p.Value) > before.Count / 2, "not recoloured");
+        Assert.Equal("2", s.Text(Bar + "4/Count"));
+        Assert.Equal("20", s.Label("CurrentStep"));
         AssertPropsModeEnded(s);
     }
 
@@ -106,13 +98,13 @@ public class PropsTests
     {
         var s = EnterLevel(level, 3);
         id = id ?? Target(s);
-        if (level == 3) Assert.Equal(IceType.TwoTimeBroke, ((IceCube)Ball(s, id)).iceType);
+        if (level == 3) Assert.Equal(IceType.TwoTimeBroke, ((IceCube)s.Ball(id)).iceType);
         s.Tap(Bar + 5);
-        Assert.True(Masked(Ball(s, id)));
+        Assert.True(Lit(s.Ball(id)));
         s.Drag(id);
-        Assert.Null(Ball(s, id));
-        Assert.Equal(score, Label(s, Top + "Score"));
-        Assert.Equal("2", Label(s, Bar + "5/Count"));
+        Assert.Null(s.Ball(id));
+        Assert.Equal(score, s.Label("Score"));
+        Assert.Equal("2", s.Text(Bar + "5/Count"));
         AssertPropsModeEnded(s);
     }
 
@@ -124,9 +116,9 @@ public class PropsTests
         var s = EnterLevel(1, 3);
         s.Tap(Bar + 6);
         s.Wait(4);
-        Assert.Equal(25, BallGameManager.Instance.mBallGameData.TotalTimesGet);
-        Assert.Equal("25", Label(s, Top + "CurrentStep"));
-        Assert.Equal("2", Label(s, Bar + "6/Count"));
+        Assert.Equal(25, M.mBallGameData.TotalTimesGet);
+        Assert.Equal("25", s.Label("CurrentStep"));
+        Assert.Equal("2", s.Text(Bar + "6/Count"));
         AssertPropsModeEnded(s);
     }
 
@@ -141,10 +133,10 @@ public class PropsTests
         s.Tap(Bar + 2);
         s.Drag(id);
         s.Tap(Bar + 1);
-        Assert.False(Masked(Ball(s, id)));
+        Assert.False(Lit(s.Ball(id)));
         s.Drag(id);
-        Assert.IsType<BombBall>(Ball(s, id));
-        Assert.Equal("3", Label(s, Bar + "1/Count"));
+        Assert.IsType<BombBall>(s.Ball(id));
+        Assert.Equal("3", s.Text(Bar + "1/Count"));
         AssertPropsModeEnded(s);
     }
 
@@ -160,16 +152,16 @@ public class PropsTests
         s.Tap(Bar + "1/Buy");
         s.Tap(confirm + "/Buy");
         Assert.Equal(DataPool.GetPayGoodID(BallGameDefine.ShopTabItem.Prop_Cross), CmBillingAndroid.LastBillingIndex);
-        Assert.Equal(Game.Globalization.GetWord(LanguageIDDefine.CarrierIAPFailed), Label(s, "Boxes/NoticeBox/Text"));
+        Assert.Equal(Game.Globalization.GetWord(LanguageIDDefine.CarrierIAPFailed), s.Text("Boxes/NoticeBox/Text"));
         Assert.Null(s.Find(confirm));
         Assert.Equal(0, Props(BallGamePropsType.Props_Cross));
 
         s.Tap("Boxes/NoticeBox/OK");
         s.Tap(Bar + "1/Buy");
-        GameObject.Find(CmBillingAndroid.LastBillingObject).SendMessage(CmBillingAndroid.LastBillingMethod, CmBillingAndroid.LastBillingIndex + "|1");
+        Answer("1");
         s.Wait(0.5f);
         Assert.Equal(5, Props(BallGamePropsType.Props_Cross));
-        Assert.Equal("5", Label(s, Bar + "1/Count"));
+        Assert.Equal("5", s.Text(Bar + "1/Count"));
         Assert.False(s.Find(Bar + "1/Buy").activeSelf);
         Assert.Null(s.Find(confirm));
         Assert.NotNull(s.Find("Widgets/GainShow"));
@@ -183,11 +175,11 @@ public class PropsTests
     {
         var s = EnterLevel(1, 0, 20);
         s.Tap(Bar + "1/Buy");
-        Assert.Equal("2", Label(s, "Widgets/PropShopBox/Num"));
+        Assert.Equal("2", s.Text("Widgets/PropShopBox/Num"));
         s.Tap("Widgets/PropShopBox/BuyBtn");
         Assert.Equal(2, Props(BallGamePropsType.Props_Cross));
         Assert.Equal(0, Game.DataPool.DiamondCount);
-        Assert.Equal("2", Label(s, Bar + "1/Count"));
+        Assert.Equal("2", s.Text(Bar + "1/Count"));
         Assert.Null(s.Find("Widgets/PropShopBox"));
         Assert.NotNull(s.Find("Widgets/GainShow"));
         Assert.Equal(0, CmBillingAndroid.BillingCount);
@@ -209,7 +201,7 @@ public class PropsTests
         var s = EnterLevel(level, 0);
         Game.DataPool.IncreaseProps(BallGamePropsType.Props_Refresh, 1);
         s.Wait(0.5f);
-        Assert.Equal("1", Label(s, Bar + "4/Count"));
+        Assert.Equal("1", s.Text(Bar + "4/Count"));
         s.Tap(Bar + 4);
         s.Wait(4);
         Assert.True(s.Find(Bar + "4/Buy").activeSelf);

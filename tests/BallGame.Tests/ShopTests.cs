@@ -1,30 +1,18 @@
 // Issue 8: the shop's gem tab (carrier billing), its prop tab (gems), and what the billing answers do.
 using BallGame;
-using UnityEngine;
 using Xunit;
+using static Session;
 
 public class ShopTests
 {
     const string Box = "Widgets/ShopWidget/Root/PropShopBox/";
-
-    // The answer the carrier SDK would send to the object and method the last purchase named.
-    internal static void Answer(string code) =>
-        GameObject.Find(CmBillingAndroid.LastBillingObject)
-            .SendMessage(CmBillingAndroid.LastBillingMethod, CmBillingAndroid.LastBillingIndex + "|" + code);
-
-    internal static Session OpenMap()
-    {
-        var s = new Session();
-        s.Tap("Windows/StartWindow/startBtn");
-        return s;
-    }
 
     [Fact]
     public void GemTabBuysThroughBillingAndCreditsOnlyOnSuccess() => Isolated.Run(typeof(ShopTests), nameof(GemTab));
 
     static void GemTab()
     {
-        var s = OpenMap();
+        var s = new Session().Map();
         Assert.Equal(1, CmBillingAndroid.InitializeCount); // the manager made at start initialised its backend
         s.Tap("Windows/MapWindow/gemBuyBtn");
         Assert.Equal("X200", s.Get<UILabel>("Widgets/ShopWidget/GemPanel/Gem_200/Count").text);
@@ -62,7 +50,7 @@ public class ShopTests
 
     static void CancelAndNone()
     {
-        var s = OpenMap();
+        var s = new Session().Map();
         s.Tap("Windows/MapWindow/gemBuyBtn");
         s.Tap("Widgets/ShopWidget/GemPanel/Gem_20/Icon");
         s.Tap("Widgets/ShopWidget/Root/BuyConfirm/Buy");
@@ -86,7 +74,7 @@ public class ShopTests
 
     static void PropTab()
     {
-        var s = OpenMap();
+        var s = new Session().Map();
         Game.DataPool.IncreaseProps(BallGamePropsType.Props_Refresh, 1);
         s.Tap("Windows/MapWindow/propBuyBtn");
         Assert.Equal("prop_refresh", s.Get<UISprite>("Widgets/ShopWidget/PropPanel/4").spriteName);
@@ -128,7 +116,7 @@ public class ShopTests
 
     static void CountLimits()
     {
-        var s = OpenMap();
+        var s = new Session().Map();
         s.Tap("Windows/MapWindow/propBuyBtn");
         foreach (var (gems, count, decre, incre) in new[] { (0, "1", false, true), (1000, "10", true, false) })
         {

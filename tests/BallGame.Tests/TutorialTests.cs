@@ -5,10 +5,10 @@ using System.Linq;
 using BallGame;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 public class TutorialTests
 {
-    const string Map = "Windows/MapWindow/MapScroll/Grid/1/Region_Refer/Region_1/Levels/";
     const string Bubble = "Widgets/GuideWidget/btn/text";
 
     // A fresh game where level 1 is won (`won` more levels too), then into level 2 from the map.
@@ -16,17 +16,10 @@ public class TutorialTests
     {
         var s = new Session();
         for (int level = 1; level <= won; level++) Game.DataPool.m_LevelDataManager.UpdateLevelStarByIndex(level, 3);
-        s.Tap("Windows/StartWindow/startBtn");
-        s.Tap(Map + "2");
-        s.Tap("Widgets/GoalWidget/btnStart");
-        s.Wait(3);
-        return s;
+        return s.Play(2, 3);
     }
 
-    static BallGameManager Manager => BallGameManager.Instance;
-    static BallGameGuideManager Guide => Manager.mGuideManager;
-    static BallObjectBase Ball(Session s, string id) => s.Balls().FirstOrDefault(p => p.Key == id).Value;
-    static bool Lit(Session s, string id) => Ball(s, id).ObjectStruct.NPCHighLight.activeSelf;
+    static BallGameGuideManager Guide => M.mGuideManager;
 
     [Fact]
     public void TutorialRunsFromTheGuideBallsThroughThePropsStepIntoNormalPlay() => Isolated.Run(typeof(TutorialTests), nameof(Run));
@@ -34,15 +27,15 @@ public class TutorialTests
     static void Run()
     {
         var s = EnterLevel2();
-        BallGameWindow window = Manager.window;
+        BallGameWindow window = M.window;
 
         // Step 1: the 50 balls of ballgame_guide, the three red ones lit, the hand and the text bubble; no bars.
-        Assert.True(Manager.mIsGuideLevel);
+        Assert.True(M.mIsGuideLevel);
         Assert.Equal(50, s.Balls().Count);
-        Assert.All(new[] { "1", "2", "3" }, id => Assert.Equal(ObjectColor.Red, Ball(s, id).CurrentColor));
-        Assert.True(Vector3.Distance(Manager.mBallGameSceneManager.GetBlockPos(2, 1), Ball(s, "2").transform.position) < 0.1f);
-        Assert.True(Lit(s, "1") && Lit(s, "2") && Lit(s, "3") && !Lit(s, "4"));
-        Assert.True(Manager.mBallGameSceneManager.popGo.activeSelf);
+        Assert.All(new[] { "1", "2", "3" }, id => Assert.Equal(ObjectColor.Red, s.Ball(id).CurrentColor));
+        Assert.True(Vector3.Distance(M.mBallGameSceneManager.GetBlockPos(2, 1), s.Ball("2").transform.position) < 0.1f);
+        Assert.True(Lit(s.Ball("1")) && Lit(s.Ball("2")) && Lit(s.Ball("3")) && !Lit(s.Ball("4")));
+        Assert.True(M.mBallGameSceneManager.popGo.activeSelf);
         Assert.Equal("Drag across the three red balls to clear them!", s.Get<UILabel>(Bubble).text);
         Assert.False(s.Find("Windows/GameWindow/TopBar").activeSelf);
 
@@ -61,13 +54,13 @@ public class TutorialTests
         s.Tap("Windows/GameWindow/PropsGuideMask/Button");
         Assert.False(window.mPropsGuideMask.activeSelf);
         Assert.Equal("Now tap the pointed ball to turn it into a bomb!", s.Get<UILabel>(Bubble).text);
-        Assert.True(Lit(s, "4"));
+        Assert.True(Lit(s.Ball("4")));
         s.Drag("4");
-        Assert.IsType<BombBall>(Ball(s, "4"));
+        Assert.IsType<BombBall>(s.Ball("4"));
         Assert.Equal(0, Game.DataPool.GetPropsCountByType(BallGamePropsType.Props_Bomb));
 
         // Step 4: the picture, then its button ends the tutorial and brings back the bars.
-        Assert.False(Manager.mIsGuideLevel);
+        Assert.False(M.mIsGuideLevel);
         GuideWidget picture = s.Get<GuideWidget>("Widgets/GuideWidget");
         Assert.NotNull(picture.photoBackground.mainTexture);
         s.Tap("Widgets/GuideWidget/button");
@@ -100,7 +93,7 @@ public class TutorialTests
         s.Drag("1", "2", "3");
         s.Tap("Windows/GameWindow/PropsGuideMask/Button");
         s.Drag("5");
-        Assert.IsType<GeneralBall>(Ball(s, "5"));
+        Assert.IsType<GeneralBall>(s.Ball("5"));
         Assert.Equal(3, Guide.CurrGuideStep);
         Assert.True(Guide.IsPropsGuideMode());
         Assert.Equal(1, Game.DataPool.GetPropsCountByType(BallGamePropsType.Props_Bomb));
@@ -113,7 +106,7 @@ public class TutorialTests
     static void Replay()
     {
         var s = EnterLevel2(won: 2);
-        Assert.False(Manager.mIsGuideLevel);
+        Assert.False(M.mIsGuideLevel);
         Assert.Null(s.Find("Widgets/GuideWidget"));
         Assert.True(s.Find("Windows/GameWindow/TopBar").activeSelf);
         Assert.True(s.Find("Windows/GameWindow/PropsBar").activeSelf);
@@ -128,7 +121,7 @@ public class TutorialTests
     {
         var s = new Session();
         Game.DataPool.m_LevelDataManager.UpdateLevelStarByIndex(1, 3);
-        Manager.mIsGuideLevel = true;
+        M.mIsGuideLevel = true;
         s.Tap("Windows/StartWindow/startBtn");
         s.Wait(1);
         Assert.Equal("Level 2", s.Get<UILabel>("Widgets/GoalWidget/title").text);
