@@ -1,5 +1,16 @@
-// Part of the UnityEngine stand-in (no Unity counterpart): reads a view file (the stand-in's prefab, format in
-// /tmp/team/VIEWS.md) into a template GameObject tree, and converts view text to member values.
+// Part of the UnityEngine stand-in (no Unity counterpart): reads a view file (the stand-in's prefab) into a
+// template GameObject tree, and converts view text to member values. The format of `Resources/<path>.view`:
+// - `#` starts a comment line; 2 spaces of indentation per depth; the first object line is the root.
+// - object line: `Name [active=false] [tag=T] [layer=N] [pos=x,y,z] [scale=x,y,z] [rot=x,y,z]` (local values).
+// - component line, one level deeper than its object: `+Type member=value ...` (fields or properties, public
+//   or not; `+Transform` sets the object's own Transform).
+// - animator state line, under an object with `+Animator`: `~State LENGTH [Method[:arg][@time] ...]`; Play fires
+//   each method on the object's components at `time` (default LENGTH); the first state plays when enabled.
+// - values: `@` the root, `@A/B` a path from it (as GameObject, Transform or the member's component type);
+//   `null`; arrays and lists split on `|`; vectors and colours `x,y,z`; numbers, `true`/`false`, enum names;
+//   strings raw or "quoted" (`\n`, `\"`); an AudioClip/AnimationClip member takes a length in seconds; a
+//   Texture/TextAsset/Sprite member takes a Resources path; an EventDelegate list takes
+//   `@Path>Component.Method` or `@Path>Component.Method(@Arg)`.
 using System;
 using System.Collections;
 using System.Collections.Generic;
