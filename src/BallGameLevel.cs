@@ -85,15 +85,15 @@ public class BallGameLevel : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the level right after the last entered one is opened automatically, and only during the
-    /// tutorial with no popup open.
+    /// Only the level right after the last entered one is opened automatically, and only after the win
+    /// view's "Next level" with no popup open.
     /// </summary>
     void OpenMe4Teach()
     {
         if (m_LevelData.LevelIndex != LevelDataManager.GetLastEnterLevel() + 1)
             return;
 
-        if(BallGame.BallGameManager.Instance.mIsGuideLevel)
+        if(Game.DataPool.m_bSucceedTryFaceLevel)
         {
             if(LevelDataManager.GetLastLevel() == 10)
                 return;
@@ -115,6 +115,8 @@ public class BallGameLevel : MonoBehaviour
         if (Game.Config._Widgets.childCount > 0)
             yield break;
 
+        // The flag is used up by this click, so a later win left by "Quit" opens nothing.
+        Game.DataPool.m_bSucceedTryFaceLevel = false;
         Transform sosparent = Game.Config._Windows;
         MapWindow mw = sosparent.GetComponentInChildren<MapWindow>();
         if (mw == null)

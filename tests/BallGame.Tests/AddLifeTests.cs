@@ -28,7 +28,7 @@ public class AddLifeTests
         var s = AtMap(4);
         s.Tap("Windows/MapWindow/mapLifeBtn");
         Assert.Equal("4/5", s.Get<UILabel>(W + "_LifeLabel").text);
-        Assert.Matches("^27:5[0-5]$", s.Get<UILabel>(W + "_ClockImage/_CountDownLbl").text);
+        Assert.Matches("^27:5[0-5]$", s.Get<UILabel>(W + "_ClockImage/_EffTimerUnderClock/_CountDownLbl").text);
         Assert.True(s.Find(W + "_NoBombHelp").activeSelf);
         Assert.False(s.Find(W + "_AddBtn").activeSelf);
         s.Tap(W + "_NoticeBox");
@@ -43,6 +43,7 @@ public class AddLifeTests
         Assert.Equal(5, Game.DataPool.m_LifeMng.GetLife());
         Assert.Equal("5", StringMyEncode.deEncode(PlayerPrefs.GetString(PlayerPrefsKeys.life)));
         Assert.False(s.Find(W + "_ClockImage/_EffTimerUnderClock").activeSelf);
+        Assert.False(s.Find(W + "_ClockImage/_EffTimerUnderClock/_CountDownLbl").activeInHierarchy);
 
         // at 5 lives the prop is kept and the "full" notice opens
         s.Tap(W + "_AddBtn");

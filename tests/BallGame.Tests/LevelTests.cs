@@ -94,17 +94,14 @@ public class LevelTests
     }
 
     // Level 1: 15 balls to clear in 20 moves, stars at 5/10/15, so the 15th ball also gives the third star.
+    // "Next level" returns to the map, which opens level 2's goals by itself; "Quit" after a later win opens nothing.
     [Fact]
     public void GoalMetPlaysOutTheMovesShowsScoreAndStarsSavesThemAndOpensTheNextLevel() => Isolated.Run(typeof(LevelTests), nameof(Win));
 
     static void Win()
     {
         var s = new Session().Play(1);
-        for (int i = 0; i < 5; i++) s.Drag(s.Ids(s.Chain(3)));
-        Assert.True(s.Find(Widget + "Level_Success").activeInHierarchy);
-        Assert.True(M.mBallGameData.usedTimesGet < 20 && M.mIsGameEnding);
-        Assert.True(WaitFor(s, () => !M.mIsGameEnding && M.mBallGameData.usedTimesGet == 20));
-        s.Wait(2f);
+        WinLevel1(s);
         Assert.Equal(M.mBallGameData.fubenManager.LevelScore.ToString(), s.Text(Widget + "Level_Success/TotalScore"));
         Assert.True(M.mBallGameData.fubenManager.LevelScore > 15);
         Assert.Equal("win_Perfect", s.Get<UISprite>(Widget + "Level_Success/Sprite_Success").spriteName);
@@ -115,7 +112,29 @@ public class LevelTests
         Assert.Equal(2, Framework.Data.LevelDataManager.GetLastLevel());
         Assert.True(s.Find(Icon(2)).GetComponent<Collider>().enabled);
         Assert.Equal("map_star1", s.Get<UISprite>(Icon(1) + "/Star/3").spriteName);
+        s.Wait(1f);
+        Assert.Equal("Level 2", s.Text("Widgets/GoalWidget/title"));
+
+        s.Tap("Widgets/GoalWidget/okBtn");
+        s.Tap(Icon(1));
+        s.Tap("Widgets/GoalWidget/btnStart");
+        s.Wait(6f);
+        WinLevel1(s);
+        s.Tap(Widget + "Level_Success/Btn_Quit");
+        s.Wait(1f);
+        Assert.Equal(UINames.MapWindow, Game.UI.GetActivedWinName());
+        Assert.Equal(0, s.Config._Widgets.childCount);
         s.AssertNoErrors();
+    }
+
+    // Five chains of 3 meet level 1's goal; the rest of the moves play out.
+    static void WinLevel1(Session s)
+    {
+        for (int i = 0; i < 5; i++) s.Drag(s.Ids(s.Chain(3)));
+        Assert.True(s.Find(Widget + "Level_Success").activeInHierarchy);
+        Assert.True(M.mBallGameData.usedTimesGet < 20 && M.mIsGameEnding);
+        Assert.True(WaitFor(s, () => !M.mIsGameEnding && M.mBallGameData.usedTimesGet == 20));
+        s.Wait(2f);
     }
 
     // Level 1 with its moves spent but one: the last move fails it.
@@ -158,7 +177,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void MenuExitAsksThenReturnsToTheMapHelpAndSettingsOpen() => Isolated.Run(typeof(LevelTests), nameof(Leave));
+    public void MenuExitAsksOverTheBoardThenReturnsToTheMapHelpAndSettingsOpen() => Isolated.Run(typeof(LevelTests), nameof(Leave));
 
     static void Leave()
     {
@@ -171,9 +190,17 @@ public class LevelTests
         Assert.NotNull(s.Find("Widgets/SettingWidget"));
         s.Tap("Widgets/SettingWidget/closeBtn");
 
+        // the confirm's background takes the touch: a chain dragged behind it is not played until it closes
         s.Tap("Windows/GameWindow/Menu/Exit");
+        string[] chain = s.Ids(s.Chain(3));
+        s.Drag(chain);
+        Assert.Equal("0/15", s.Label("Score"));
+        Assert.Equal("20", s.Label("CurrentStep"));
         s.Tap(Widget + "Quit_Confirm/Btn_Close");
         Assert.Equal(UINames.GameWindow, Game.UI.GetActivedWinName());
+        s.Drag(chain);
+        Assert.Equal("3/15", s.Label("Score"));
+        Assert.Equal("19", s.Label("CurrentStep"));
         s.Tap("Windows/GameWindow/Menu/Exit");
         s.Tap(Widget + "Quit_Confirm/Btn_EnsureQuit");
         Assert.Equal(UINames.MapWindow, Game.UI.GetActivedWinName());

@@ -30,7 +30,7 @@ public class LifeTests
             Assert.Equal("11110", Hearts(s));
             s.Tap(MapTests.Map + "mapLifeBtn");
             Assert.Equal("4/5", s.Get<UILabel>("Widgets/AddLifeWidget/_LifeLabel").text);
-            string next = s.Get<UILabel>("Widgets/AddLifeWidget/_ClockImage/_CountDownLbl").text;   // 5 minutes of 30 carried over
+            string next = s.Get<UILabel>("Widgets/AddLifeWidget/_ClockImage/_EffTimerUnderClock/_CountDownLbl").text;   // 5 minutes of 30 carried over
             Assert.InRange(int.Parse(next.Substring(0, 2)) * 60 + int.Parse(next.Substring(3)), 1490, 1500);
             s.AssertNoErrors();
 

@@ -111,20 +111,4 @@ public class TutorialTests
         Assert.True(s.Find("Windows/GameWindow/TopBar").activeSelf);
         Assert.True(s.Find("Windows/GameWindow/PropsBar").activeSelf);
     }
-
-    // Back on the map while the guide flag is on, the level after the last entered one opens by itself
-    // (BallGameLevel.OpenMe4Teach). No play reaches the map with the flag on (FAULTS.md QUESTION), so it is set.
-    [Fact]
-    public void MapOpensTheNextLevelByItselfDuringTheTutorial() => Isolated.Run(typeof(TutorialTests), nameof(AutoOpen));
-
-    static void AutoOpen()
-    {
-        var s = new Session();
-        Game.DataPool.m_LevelDataManager.UpdateLevelStarByIndex(1, 3);
-        M.mIsGuideLevel = true;
-        s.Tap("Windows/StartWindow/startBtn");
-        s.Wait(1);
-        Assert.Equal("Level 2", s.Get<UILabel>("Widgets/GoalWidget/title").text);
-        Assert.False(s.Get<MapWindow>("Windows/MapWindow").helpTips.activeSelf);
-    }
 }
