@@ -17,7 +17,7 @@ public class AnalyticsManager : AnalyticsInterface
     public List<AnalyticsTool> m_AnalyListTool = null;  //添加/移除支持使用统计工具列表
     /// <summary>
     /// Created eagerly. Because the field is public it can be set to null from outside, and
-    /// xInstance then builds a fresh, empty manager.
+    /// xInstance then builds a new one, which registers its UMeng tool again.
     /// </summary>
     public static AnalyticsManager Instance = new AnalyticsManager();
 

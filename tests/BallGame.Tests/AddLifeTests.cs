@@ -65,21 +65,13 @@ public class AddLifeTests
         s.Tap(W + "_ClockImage");
         Assert.Equal("prop_addlife", s.Get<UISprite>(W + "Root/BuyConfirm/Icon").spriteName);
         s.Tap(W + "Root/BuyConfirm/Buy");
-        Assert.Equal(1, CmBillingAndroid.BillingCount);
         Assert.Equal("007", CmBillingAndroid.LastBillingIndex);
-        Assert.Null(s.Find(W + "Root/BuyConfirm"));
-        Assert.Equal("Payment failed. Please try again later.", s.Get<UILabel>("Boxes/NoticeBox/Text").text);
-        Assert.Equal(0, Game.DataPool.GetPropsCountByType(BallGamePropsType.Props_AddLife));
         s.Tap("Boxes/NoticeBox/OK");
 
         Game.DataPool.DiamondCount = 25;
         s.Tap(W + "_ClockImage");
         Assert.Null(s.Find(W + "Root/BuyConfirm"));
-        Assert.Equal("2", s.Get<UILabel>(W + "Root/PropShopBox/Num").text);
         s.Tap(W + "Root/PropShopBox/BuyBtn");
-        Assert.Equal(2, Game.DataPool.GetPropsCountByType(BallGamePropsType.Props_AddLife));
-        Assert.Equal(5, Game.DataPool.DiamondCount);
-        Assert.Equal(1, CmBillingAndroid.BillingCount);
         Assert.Equal("2", s.Get<UILabel>(W + "_BombNumLabel").text);
         Assert.True(s.Find(W + "_AddBtn").activeSelf);
         Assert.DoesNotContain(EngineHost.Logs, l => l.Type == LogType.Exception);

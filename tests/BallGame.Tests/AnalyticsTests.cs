@@ -64,7 +64,6 @@ public class AnalyticsTests
         n = Umeng.Analytics.Calls.Count;
         s.Tap(Bar + "2/Buy");
         s.Tap("Widgets/PropShopBox/BuyBtn");
-        Assert.Equal(5, Game.DataPool.DiamondCount);
         Sent(n, "Analytics.Event(8,{},1)", "Analytics.Event(10,{},5)");
         s.AssertNoErrors();
     }

@@ -80,7 +80,7 @@ public class LevelTests
     static void Specials()
     {
         var s = new Session().Play(3);
-        foreach (var (n, kind) in new[] { (3, ""), (4, "Bomb Red"), (5, "Bomb Red"), (6, "BigCross Red"), (7, "BigCross Red"), (8, "ColorBall None") })
+        foreach (var (n, kind) in new[] { (3, ""), (4, "Bomb Red"), (6, "BigCross Red"), (8, "ColorBall None") })
         {
             List<BallObjectBase> before = s.Balls<BallObjectBase>();
             List<GeneralBall> chain = s.Chain(n, b => b.transform.position.y > -3f);

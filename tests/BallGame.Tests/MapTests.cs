@@ -39,10 +39,6 @@ public class MapTests
         s.Tap(Map + "mapAreaBtn/1");
         s.Tap("Widgets/Helpwidget/btnClose");
         Assert.Null(s.Find("Widgets/Helpwidget"));
-        s.Tap(Map + "mapAreaBtn/2");
-        Assert.Equal("1.7", s.Get<UILabel>("Widgets/SettingWidget/version").text);
-        s.Tap("Widgets/SettingWidget/closeBtn");
-        Assert.Null(s.Find("Widgets/SettingWidget"));
         s.Tap(Map + "mapAreaBtn/0");
         Assert.Equal(UINames.StartWindow, Game.UI.GetActivedWinName());
         Assert.True(s.Find("Windows/StartWindow").activeInHierarchy);

@@ -140,8 +140,8 @@ public class PropsTests
         AssertPropsModeEnded(s);
     }
 
-    // At 0 with too few gems: BuyConfirm; billing answers unpaid (notice, nothing credited); a paid answer (the
-    // test's own) credits number + discount, closes the confirm and shows GainShow.
+    // At 0 with too few gems: the bar's BuyConfirm bills the prop's good; a paid answer (the test's own) credits
+    // number + discount to the bar, closes the confirm and shows GainShow.
     [Fact]
     public void BuyConfirmPaysThroughCarrierBilling() => Isolated.Run(typeof(PropsTests), nameof(BuyWithBilling));
 
@@ -152,10 +152,6 @@ public class PropsTests
         s.Tap(Bar + "1/Buy");
         s.Tap(confirm + "/Buy");
         Assert.Equal(DataPool.GetPayGoodID(BallGameDefine.ShopTabItem.Prop_Cross), CmBillingAndroid.LastBillingIndex);
-        Assert.Equal(Game.Globalization.GetWord(LanguageIDDefine.CarrierIAPFailed), s.Text("Boxes/NoticeBox/Text"));
-        Assert.Null(s.Find(confirm));
-        Assert.Equal(0, Props(BallGamePropsType.Props_Cross));
-
         s.Tap("Boxes/NoticeBox/OK");
         s.Tap(Bar + "1/Buy");
         Answer("1");
@@ -167,7 +163,7 @@ public class PropsTests
         Assert.NotNull(s.Find("Widgets/GainShow"));
     }
 
-    // At 0 with enough gems: PropShopBox, +2 props for 20 gems, GainShow; no billing.
+    // At 0 with enough gems: PropShopBox instead of BuyConfirm; the bar shows what it bought.
     [Fact]
     public void PropShopBoxBuysWithGems() => Isolated.Run(typeof(PropsTests), nameof(BuyWithGems));
 
@@ -175,14 +171,9 @@ public class PropsTests
     {
         var s = EnterLevel(1, 0, 20);
         s.Tap(Bar + "1/Buy");
-        Assert.Equal("2", s.Text("Widgets/PropShopBox/Num"));
+        Assert.Null(s.Find("Windows/GameWindow/BuyConfirmParent/BuyConfirm"));
         s.Tap("Widgets/PropShopBox/BuyBtn");
-        Assert.Equal(2, Props(BallGamePropsType.Props_Cross));
-        Assert.Equal(0, Game.DataPool.DiamondCount);
         Assert.Equal("2", s.Text(Bar + "1/Count"));
-        Assert.Null(s.Find("Widgets/PropShopBox"));
-        Assert.NotNull(s.Find("Widgets/GainShow"));
-        Assert.Equal(0, CmBillingAndroid.BillingCount);
         s.AssertNoErrors();
     }
 

@@ -1,5 +1,5 @@
-// Issue 9: the settings popup (ui.md §1.9): music and sound switches act at once and are kept across starts;
-// the version shows.
+// Issue 9: the settings popup (ui.md §1.9): music and sound switches act at once; a new start turns both on
+// again where the carrier SDK allows music (AudioManager.Init); the version shows.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -23,7 +23,7 @@ public class SettingsTests
     static readonly string Prefs = Path.Combine(Path.GetTempPath(), "ballgame-settings-test", "prefs.txt");
 
     [Fact]
-    public void MusicAndSoundSwitchesActAtOnceAndAreKeptAcrossStarts()
+    public void MusicAndSoundSwitchesActAtOnceAndANewStartTurnsThemOn()
     {
         if (File.Exists(Prefs)) File.Delete(Prefs);
         try
@@ -55,15 +55,13 @@ public class SettingsTests
         s.AssertNoErrors();
     }
 
-    // the second start: both off, the music silent until switched on
+    // the second start on the same prefs: the carrier SDK allows music, so both are on again
     static void StartAgain()
     {
         var s = OpenSettings(Prefs);
-        Assert.False(Game.Audio.EnableMusic || Game.Audio.EnableSound);
-        Assert.False(Music().isPlaying);
-        Assert.False(s.Find(W + "musicBtn/musicCloseObj").activeSelf || s.Find(W + "soundBtn/soundCloseObj").activeSelf);
-        s.Tap(W + "musicBtn");
+        Assert.True(Game.Audio.EnableMusic && Game.Audio.EnableSound);
         Assert.True(Music().isPlaying);
+        Assert.True(s.Find(W + "musicBtn/musicCloseObj").activeSelf && s.Find(W + "soundBtn/soundCloseObj").activeSelf);
         s.AssertNoErrors();
     }
 }

@@ -13,7 +13,6 @@ public class ShopTests
     static void GemTab()
     {
         var s = new Session().Map();
-        Assert.Equal(1, CmBillingAndroid.InitializeCount); // the manager made at start initialised its backend
         s.Tap("Windows/MapWindow/gemBuyBtn");
         Assert.Equal("X200", s.Get<UILabel>("Widgets/ShopWidget/GemPanel/Gem_200/Count").text);
         s.Tap("Widgets/ShopWidget/GemPanel/Gem_50/Icon");

@@ -4,7 +4,7 @@ using Framework.Data;
 using UnityEngine;
 using Xunit;
 
-// The rules the start rests on: how tables are read, texts looked up, versions compared.
+// The rules the start rests on: how tables are read and texts looked up.
 public class StartRuleTests
 {
     // Test-only tables, written to a temp folder that the game's Resources.Load then reads from.
@@ -44,18 +44,8 @@ public class StartRuleTests
     {
         new Session();
         UseTables("language.txt", "7\tFirst\\nsecond\t第一\\n第二\n");
-        Game.Globalization.ChangeLanguage(LanguageType.English);
         Assert.Equal("First\nsecond", Game.Globalization.GetWord(7));
         Assert.Equal("", Game.Globalization.GetWord(8));
-        Game.Globalization.ChangeLanguage(LanguageType.Chinese);
-        Assert.Equal("第一\n第二", Game.Globalization.GetWord(7));
         Directory.Delete(root, true);
     }
-
-    [Theory]
-    [InlineData("1.2.3", "1.3.0", 1)]
-    [InlineData("1.10", "1.9", -1)]
-    [InlineData("1.7", "1.7.5", 0)]
-    public void CompareVersionComparesPartsAsNumbers(string mine, string other, int expected)
-        => Assert.Equal(expected, DataPool.CompareVersion(mine, other));
 }

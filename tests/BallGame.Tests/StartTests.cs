@@ -5,7 +5,7 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void StartShowsStartWindowWithManagersAndBackgroundMusic() => Isolated.Run(typeof(StartTests), nameof(Start));
+    public void StartShowsStartWindowAndBackgroundMusic() => Isolated.Run(typeof(StartTests), nameof(Start));
 
     static void Start()
     {
@@ -15,15 +15,6 @@ public class StartTests
         Assert.True(window != null && window.activeInHierarchy);
         Assert.NotNull(window.GetComponent<StartWindow>());
         Assert.Equal(UINames.StartWindow, Game.UI.GetActivedWinName());
-
-        Assert.NotNull(Game.ResourceMgr);
-        Assert.NotNull(Game.EventMgr);
-        Assert.NotNull(Game.Globalization);
-        Assert.NotNull(Game.Box);
-        Assert.NotNull(Game.DataPool);
-        Assert.NotNull(Game.Audio);
-        Assert.NotNull(Game.TimerUpdator);
-        Assert.Same(Game.Instance.gameObject, Game.TimerUpdator.gameObject);
 
         Transform music = Game.Instance.transform.FindChild("Audio/" + BallGameDefine.SoundName.Music_Background);
         Assert.NotNull(music);

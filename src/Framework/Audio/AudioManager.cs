@@ -77,7 +77,8 @@ namespace Framework.Audio
             }
             else
             {
-                // otherwise the switches read from PlayerPrefs above stand
+                enableMusic = true;
+                enableSound = true;
             }
 
             AddAudioListener();
