@@ -39,6 +39,7 @@ namespace BallGamePlayer
             GameObject boxes = Make("Boxes", uiRoot, Vector3.zero);
             GameObject popupMask = Make("PopupMask", uiRoot, Vector3.zero);
             popupMask.AddComponent<UISprite>().spriteName = "mask";
+            popupMask.AddComponent<BoxCollider>().size = new Vector3(2000f, 2000f, 1f);   // over the screen: shields the board
             popupMask.SetActive(false);
             GameObject effectSamples = Make("EffectSamples", uiRoot, Vector3.zero);
             GameObject propsAnimRoot = Make("PropsAnimRoot", uiRoot, Vector3.zero);

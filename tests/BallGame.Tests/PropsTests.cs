@@ -163,17 +163,26 @@ public class PropsTests
         Assert.NotNull(s.Find("Widgets/GainShow"));
     }
 
-    // At 0 with enough gems: PropShopBox instead of BuyConfirm; the bar shows what it bought.
+    // At 0 with enough gems: PropShopBox instead of BuyConfirm; the bar shows what it bought. The popup mask
+    // shields the board until GainShow, the last popup, is tapped away.
     [Fact]
-    public void PropShopBoxBuysWithGems() => Isolated.Run(typeof(PropsTests), nameof(BuyWithGems));
+    public void PropShopBoxBuysWithGemsOverTheMaskedBoard() => Isolated.Run(typeof(PropsTests), nameof(BuyWithGems));
 
     static void BuyWithGems()
     {
         var s = EnterLevel(1, 0, 20);
         s.Tap(Bar + "1/Buy");
         Assert.Null(s.Find("Windows/GameWindow/BuyConfirmParent/BuyConfirm"));
+        string[] chain = s.Ids(s.Chain(3));
+        s.Drag(chain);
+        Assert.Equal("0/15", s.Label("Score"));
         s.Tap("Widgets/PropShopBox/BuyBtn");
         Assert.Equal("2", s.Text(Bar + "1/Count"));
+        s.Wait(1.5f);
+        s.Tap("Widgets/GainShow");
+        s.Drag(chain);
+        Assert.Equal("3/15", s.Label("Score"));
+        Assert.Equal("19", s.Label("CurrentStep"));
         s.AssertNoErrors();
     }
 
