@@ -444,8 +444,8 @@ namespace BallGame
 		public void ConvertBallBySavedColorBall()
 		{
 			// A selected bomb takes priority over a cross. The colour comes from the first one
-			// found. Every spawned ball of that colour except ColorBall and BombBall is replaced
-			// by a new object, and one General ball is spawned per replacement.
+			// found. Every spawned ball of that colour except ColorBall, BombBall and, for a cross,
+			// CrossBall is replaced by a new object, and one General ball is spawned per replacement.
 			int spawnCount = 0;
 			var listComVertBomb = this.GetBallInSelectionByType<BombBall>(typeof(BombBall));
 			var listComVertCross = this.GetBallInSelectionByType<CrossBall>(typeof(CrossBall));
@@ -498,6 +498,10 @@ namespace BallGame
 						continue;
 					}
 					if(sameColorBalls[i] is BombBall)
+					{
+						continue;
+					}
+					if(sameColorBalls[i] is CrossBall)
 					{
 						continue;
 					}

@@ -117,9 +117,9 @@ namespace BallGame
                     Ball.AddComponent<CrossBall>().Init(CrossBallType.BigCross, Color);
                     break;
                 // An unknown type returns null after the old components were already destroyed,
-                // which leaves Ball with no ball component, and the copy made above is never
-                // destroyed.
+                // which leaves Ball with no ball component; the copy made above is destroyed.
                 default:
+                    GameObject.DestroyImmediate(oldBall.gameObject);
                     return null;
             }
             // The converted ball keeps the ID of the ball it replaces, so the id counters do not

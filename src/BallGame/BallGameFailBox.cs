@@ -33,7 +33,7 @@ namespace BallGame
 		{
 			UIEventListener.Get(failBg).onClick = OnBtnClick;
 			UIEventListener.Get(quitBtnBg).onClick = ExitBtnClick;
-			UIEventListener.Get(replayBtnBg).onClick = ExitBtnClick;
+			UIEventListener.Get(replayBtnBg).onClick = OnBtnClick;
 		}
 
 		//点击事件处理回掉

@@ -345,6 +345,14 @@ namespace BallGame
                     nextTarget_open = root.goMapRoot.transform.FindChild(nextStep.ToString());
                 }
 
+                // A missing next ball ends the tutorial in the same way.
+                if (nextTarget_open == null)
+                {
+                    OnHidePropsClickMask();
+                    OnGuideFinished();
+                    return;
+                }
+
                 var sp = guideHand.AddComponent<TweenPosition>();
                 guideHand.SetActive(true);
                 sp.from = new Vector3(preTarget_open.position.x, preTarget_open.position.y, guideHand.transform.position.z);

@@ -143,8 +143,7 @@ namespace BallGame
             mIsFirstExitGuide = false;
 
             // A guideId of "-1" or a retry turns the guide off. Otherwise the guide turns on only
-            // for the last level or beyond. For an earlier level, mIsGuideLevel keeps its value
-            // from the previous call.
+            // for the last level or beyond, and stays off for an earlier level.
             if (DataTable.GetFubenCityByID(mStageIndex).BallNewPlayer == "-1" || isAutoInit)
             {
                 mIsGuideLevel = false;
@@ -152,6 +151,10 @@ namespace BallGame
             else if (mStageIndex >= LevelDataManager.GetLastLevel())
             {
                 mIsGuideLevel = true;
+            }
+            else
+            {
+                mIsGuideLevel = false;
             }
 
             // A retry keeps the loaded scene and only clears and rebuilds the objects. A fresh

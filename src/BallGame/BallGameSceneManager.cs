@@ -139,6 +139,7 @@ namespace BallGame
         public void StopAutoSave()
         {
             StopCoroutine("BeforeAutoSaveWait");
+            StopCoroutine("DoAutoSave");
         }
 
         public IEnumerator BeforeAutoSaveWait()
@@ -158,7 +159,7 @@ namespace BallGame
             {
                 if (BallGameManager.Instance.mBallGameData.GetSpecialBallList().Count > 0)
                 {
-                    StartCoroutine(DoAutoSave());
+                    StartCoroutine("DoAutoSave");
                 }
                 else
                 {
@@ -168,7 +169,7 @@ namespace BallGame
             }
             else
             {
-                StartCoroutine(DoAutoSave());
+                StartCoroutine("DoAutoSave");
             }
         }
 

@@ -901,7 +901,7 @@ namespace BallGame
                 {
                     BallObjectBase ball = colliders [j].transform.GetComponent<BallObjectBase> ();
                     if (ball == null)
-                        ball = colliders [j].transform.parent.GetComponentInParent<BallObjectBase> ();
+                        ball = colliders [j].transform.GetComponentInParent<BallObjectBase> ();
                     if (ball == null)
                         continue;
 
@@ -951,7 +951,7 @@ namespace BallGame
                 {
                     BallObjectBase ball = colliders [j].transform.GetComponent<BallObjectBase> ();
                     if (ball == null)
-                        ball = colliders [j].transform.parent.GetComponentInParent<BallObjectBase> ();
+                        ball = colliders [j].transform.GetComponentInParent<BallObjectBase> ();
                     if (ball == null)
                         continue;
 

@@ -18,11 +18,17 @@ namespace BallGame
 		public void Init(List<int> missionProps, BallGameType specialType)
 		{
 			// With fewer than two entries only the first goal is shown and the prop icon and count
-			// are hidden.
+			// are hidden; otherwise both are shown with the second entry's count.
 			if (missionProps.Count < 2)
 			{
 				missionPropCount.gameObject.SetActive(value: false);
 				missionProp.gameObject.SetActive(value: false);
+			}
+			else
+			{
+				missionPropCount.gameObject.SetActive(value: true);
+				missionProp.gameObject.SetActive(value: true);
+				missionPropCount.text = "x" + missionProps[1];
 			}
 			// Index 0 must exist; an empty list throws here.
 			levelCountLabel.text = "x" + missionProps[0];

@@ -59,7 +59,9 @@ namespace BallGame{
 				ball.transform.localPosition=Vector3.zero;
 				// A ball already in the pool is rejected so it cannot be handed out twice.
 				if(UnusedBalls.Contains(ball)){
-					Game.LogError("Why Ball Already in unuse List : "+ball.name+" Type : "+ball.GetComponentInChildren<BallObjectBase>().GetObjectType().ToString());
+					// A pooled ball has lost its behaviour at its first recycle, so it may have no type.
+					BallObjectBase pooled=ball.GetComponentInChildren<BallObjectBase>();
+					Game.LogError("Why Ball Already in unuse List : "+ball.name+" Type : "+(pooled==null?"None":pooled.GetObjectType().ToString()));
 					return false;
 				}
 				// The ball behaviour is reset and removed, so a reused ball starts with no

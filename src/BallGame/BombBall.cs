@@ -103,8 +103,8 @@ namespace BallGame
 				if(lastBarrier == null)
 				{
 					// Child colliders of a piece carry no component themselves, so the search
-					// starts from the parent.
-					lastBarrier = range1[i1].transform.parent.GetComponentInParent<BallObjectBase>();
+					// goes up through the parents; a root-level collider finds none.
+					lastBarrier = range1[i1].transform.GetComponentInParent<BallObjectBase>();
 				}
 				if(lastBarrier == null)
 				{

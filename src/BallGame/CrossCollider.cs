@@ -80,7 +80,7 @@ namespace BallGame
 
             // The trigger may belong to a child collider, so the ball component is looked up on
             // its parent.
-            if (objOther.GetComponent<BallObjectBase>() == null)
+            if (objOther.GetComponent<BallObjectBase>() == null && objOther.transform.parent != null)
             {
                 objOther = objOther.transform.parent.gameObject;
             }

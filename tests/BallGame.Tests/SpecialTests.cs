@@ -138,6 +138,29 @@ public class SpecialTests
         s.AssertNoErrors();
     }
 
+    // ConvertBallBySavedColorBall: a colour ball chained with a cross turns that colour's general balls into
+    // crosses and asks for one new ball for each; the cross itself stays and asks for none.
+    [Fact]
+    public void ColourBallWithACrossAsksOneNewBallForEachBallItTurns() => Isolated.Run(typeof(SpecialTests), nameof(ColourCross));
+
+    static void ColourCross()
+    {
+        var s = new Session().Play(3);
+        List<GeneralBall> pair = s.Chain(2);
+        ObjectColor colour = pair[0].CurrentColor;
+        CrossBall cross = M.mFactory.ConvertBall(pair[0].gameObject, BallType.Cross, colour).GetComponent<CrossBall>();
+        ColorBall any = M.mFactory.ConvertBall(pair[1].gameObject, BallType.ColorBall, ObjectColor.None).GetComponent<ColorBall>();
+        int turned = s.Balls<GeneralBall>().Count(b => b.CurrentColor == colour);
+        BallGameSpawn spawner = M.mBallGameSceneManager.m_SpawnManager;
+        Assert.Equal(0, spawner.aci);
+        cross.Selected = true;
+        any.Selected = true;
+        M.mBallGameData.ConvertBallBySavedColorBall();
+        Assert.Equal(turned, spawner.aci);
+        Assert.DoesNotContain(s.Balls<GeneralBall>(), b => b.CurrentColor == colour);
+        Assert.True(cross != null && cross.Selected);
+    }
+
     // Ice cube (level 3, a two-hit cube) and ice ball (level 5, a three-hit ball): hit by a chain saved next to
     // them, each steps down per hit and is removed and counted at its last.
     [Theory]
