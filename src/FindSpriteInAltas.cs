@@ -37,7 +37,7 @@ public class FindSpriteInAltas : MonoBehaviour {
             UISprite item = mySprites[j];
             // Frames are taken in hierarchy order, matching atlas then sprite name; extra matches
             // beyond the array length are dropped and unfilled slots stay null.
-            if (item.atlas.name == AltasName)
+            if (item.atlas != null && item.atlas.name == AltasName)
             {
                 if (item.spriteName == SpriteName)
                 {

@@ -22,7 +22,19 @@ public class Game : MonoBehaviour
     /// <summary>
     /// 游戏设置 唯一实例
     /// </summary>
-    public static GameConfig Config = GameObject.FindWithTag("GameConfig").GetComponent<GameConfig>();
+    private static GameConfig config = null;
+    public static GameConfig Config
+    {
+        get
+        {
+            // Found on first use, so Game can be touched before the tagged object exists.
+            if (config == null)
+            {
+                config = GameObject.FindWithTag("GameConfig").GetComponent<GameConfig>();
+            }
+            return config;
+        }
+    }
     
     /// <summary>
     /// 资源加载管理

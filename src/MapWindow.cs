@@ -114,11 +114,12 @@ public class MapWindow : BaseWindow {
         // and only once. The encoded key records that it has been shown.
         if (Framework.Data.LevelDataManager.GetLastLevel() == 10 && rightGiftBtn.activeSelf)
         {
-            // Any open widget is closed even when the pack was already shown and the method
-            // returns early.
+            // Any open widget is closed and the grid laid out even when the pack was already
+            // shown and the method returns early.
             Game.UI.CloseWidget();
             if (PlayerPrefs.HasKey(PlayerPrefsKeys.NewPlayerGiftShowDate))
             {
+                Grid.Reposition();
                 return;
             }
             PlayerPrefs.SetString(PlayerPrefsKeys.NewPlayerGiftShowDate, StringMyEncode.encode("WML"));
@@ -272,6 +273,12 @@ public class MapWindow : BaseWindow {
         if (lastLevel * 2 > lastArea.cityidbegin + lastArea.cityidend)
         {
             showNextArea = true;
+        }
+
+        // Regions from an earlier enable are removed first, so the map holds one set.
+        while (mapRegionContainer.transform.childCount > 0)
+        {
+            DestroyImmediate(mapRegionContainer.transform.GetChild(0).gameObject);
         }
 
         // Regions are added from the highest area down. Each is named after its area ID, and

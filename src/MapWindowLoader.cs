@@ -32,12 +32,12 @@ public class MapWindowLoader : MonoBehaviour
 		{
 			item = _mapGrid.transform.FindChild("Grid/" + i).gameObject;
 			init = item.GetComponentInChildren<MapLevelInit>();
+			if (init == null) continue;
 			if (!mapIDList.Contains(i))
 			{
 				init.Hide();
 				continue;
 			}
-			if (init == null) continue;
 			if (init.goLevelNode.transform.childCount > 0)
 			{
 				if (!init.goLevelNode.activeInHierarchy)

@@ -169,8 +169,7 @@ public class OutLog : MonoBehaviour {
 			return;
 		}
 		string content = string.Empty;
-		int count = 0;
-		while ( queue.Count > 0 && count++ < 3 )
+		while ( queue.Count > 0 )
 		{
 			content += queue.Dequeue() as string;
 		}

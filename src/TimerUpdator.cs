@@ -25,9 +25,9 @@ public class TimerUpdator : MonoBehaviour {
             _TimerObjectList.Clear();
         }
 
-        // The caller's list becomes the live list, so invalid entries are removed from the
-        // caller's own list and any earlier timers are dropped.
-        _TimerObjectList = list;
+        // A copy of the caller's list becomes the live list, so invalid entries are removed from
+        // the copy and any earlier timers are dropped.
+        _TimerObjectList = new List<TimerObject>(list);
 
         for (int i = _TimerObjectList.Count - 1; i >= 0;--i)
         {
@@ -88,10 +88,11 @@ public class TimerUpdator : MonoBehaviour {
 
             if (timeSpan.TotalSeconds <= 0)
             {
-                _TimerObjectList[i].OnTimerUp();
-                // The callback runs before removal, so a callback that adds a timer with the same
-                // unicode has it removed here.
+                // The timer is removed before its callback runs, so a callback may add a timer with
+                // the same unicode.
+                TimerObject upTimer = _TimerObjectList[i];
                 _TimerObjectList.RemoveAt(i);
+                upTimer.OnTimerUp();
                 continue;
             }
 

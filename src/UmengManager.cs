@@ -15,10 +15,10 @@ public class UmengManager : MonoBehaviour
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void OnApplicationPause()
+        void OnApplicationPause(bool pauseStatus)
         {						
-			// isPause starts false, so the first callback resumes; later callbacks alternate
-			// between onPause and onResume.
+			// Reports the state the callback gives: onPause when paused, onResume when resumed.
+			isPause = pauseStatus;
 			switch (isPause)
             {
                 case true:
@@ -28,7 +28,6 @@ public class UmengManager : MonoBehaviour
                     Analytics.onResume(Analytics.AppKey, Analytics.ChannelId);
                     break;
             }
-		    isPause = !isPause;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,7 +1,7 @@
 // Not part of the game: the host's part. Builds in code what the game's startup scene holds (the Unity player
 // would load it from the scene file): the "GameConfig"-tagged object and everything it references, "UI Root"
 // with its camera, the "BallGameSceneRoot"-tagged ball-game objects, and last the StartGame object, whose
-// Awake creates Game (Game's static initialiser finds the GameConfig tag, so that object comes first).
+// Awake creates Game (Game.Config finds the GameConfig tag when first read, so that object comes first).
 // Coordinates: see the team's SCENE.md (ball world around the origin, UI world at x = 100, scale 0.01).
 using BallGame;
 using UnityEngine;

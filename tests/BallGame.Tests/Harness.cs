@@ -1,5 +1,5 @@
 // Test harness. Isolated.Run runs a test body in its own collectible AssemblyLoadContext, so every test starts
-// from fresh statics (Game.Config's static initialiser, the game's singletons, the stand-in engine).
+// from fresh statics (Game.Config, the game's singletons, the stand-in engine).
 // Session starts the game the way the Player does and acts as a player would.
 using System;
 using System.Collections.Generic;

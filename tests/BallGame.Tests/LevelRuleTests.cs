@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using BallGame;
+using Framework.Data;
 using UnityEngine;
 using Xunit;
 using static LevelTests;
@@ -51,6 +52,22 @@ public class LevelRuleTests
         Assert.Equal(new[] { 0, 0, 0, 0, 1, 1, 1, 1, 1, 2, 2, 2, 2, 2, 3 }, stars);
         Assert.NotNull(s.Find(Widget));
         s.AssertNoErrors();
+    }
+
+    // LevelDataManager.UpdateLevelStarByIndex: the newest level won with no star keeps the next one locked; won
+    // again with stars, it opens it.
+    [Fact]
+    public void NewestLevelWonWithoutStarsOpensTheNextOnceWonWithStars() => Isolated.Run(typeof(LevelRuleTests), nameof(Unlock));
+
+    static void Unlock()
+    {
+        new Session();
+        LevelDataManager levels = Game.DataPool.m_LevelDataManager;
+        levels.UpdateLevelStarByIndex(1, 0);
+        Assert.Equal(1, LevelDataManager.GetLastLevel());
+        levels.UpdateLevelStarByIndex(1, 2);
+        Assert.Equal(2, LevelDataManager.GetLastLevel());
+        Assert.Equal(2, levels.GetLevelByIndex(1).StarCount);
     }
 
     // BallGameManager.GameQuitWithStatus: while paused only a first win gets through; while the moves play out

@@ -1,3 +1,4 @@
+using System.IO;
 using Framework.UI;
 using UnityEngine;
 using Xunit;
@@ -22,5 +23,33 @@ public class StartTests
         Assert.True(source.loop);
         Assert.True(source.isPlaying);
         s.AssertNoErrors();
+    }
+
+    // Game's statics can be read before the scene's GameConfig object exists; the start then runs as usual.
+    [Fact]
+    public void GameReadBeforeTheSceneStillStarts() => Isolated.Run(typeof(StartTests), nameof(ReadEarly));
+
+    static void ReadEarly()
+    {
+        Assert.Null(Game.TimerUpdator);
+        var s = new Session();
+        Assert.Equal(UINames.StartWindow, Game.UI.GetActivedWinName());
+        s.AssertNoErrors();
+    }
+
+    // OutLog, started with the game, writes every logged line to its file, however many come at once.
+    [Fact]
+    public void LogFileKeepsEveryLine() => Isolated.Run(typeof(StartTests), nameof(Log));
+
+    static void Log()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "ballgame-outlog");
+        if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        var s = new Session(Path.Combine(dir, "prefs.txt"));
+        for (int i = 0; i < 10; i++) Game.LogWarning("line " + i);
+        s.Wait(5f);
+        string text = File.ReadAllText(Path.Combine(dir, "warningOutLog.txt"));
+        for (int i = 0; i < 10; i++) Assert.Contains("[line " + i + "]", text);
+        Directory.Delete(dir, true);
     }
 }

@@ -40,9 +40,8 @@ namespace Framework.Data
 
             set
             {
-                // The event fires and the analytics value is recorded before the field changes, so
-                // listeners reading DiamondCount still see the old balance; the recorded value is
-                // the new one.
+                // The event is queued and reaches its listeners at the next event update, after the
+                // field changes, so they read the new balance; the recorded value is the new one.
                 Game.EventMgr.Fire(EventDefine.DiamondCountChanged);
                 AnalyticsManager.Instance.RecordEventWithArgsAndValue(((int)UMengAnalyticsInterface.SupportEvent.Remain_Gems).ToString(), new Dictionary<string, string>(), value);
                 m_DiamondCount = value;

@@ -131,11 +131,19 @@ namespace Framework.Data
                 // Only an improved count is saved. Equal or lower results change nothing.
                 if (dataDics[index].StarCount < count)
                 {
+                    // A level first cleared with zero stars unlocks the next one once it gains stars.
+                    bool unlockNext = dataDics[index].StarCount <= 0;
+
                     dataDics[index].UpdateStar(count);
 
                     UpdateLevel(dataDics[index]);
 
                     UpdateLevelStat(index);
+
+                    if (unlockNext)
+                    {
+                        UpdateLastLevel(index);
+                    }
                 }
             }
             else
