@@ -343,7 +343,7 @@ namespace BallGame
 			// Save rules: a single ball fires only if it is a bomb or a cross; two balls need a
 			// ColorBall among them; three or more always save. Nothing changes when an early
 			// return is taken.
-			var group = BallGameManager.Instance;
+			var manager = BallGameManager.Instance;
 			
 			if(ballsInSelect.Count <= 0)
 			{
@@ -352,9 +352,9 @@ namespace BallGame
 			
 			// In props guide mode a single selected ball is handed to the guide instead of being
 			// saved.
-			if(ballsInSelect.Count == 1 && group.mIsGuideLevel && group.mGuideManager.IsPropsGuideMode())
+			if(ballsInSelect.Count == 1 && manager.mIsGuideLevel && manager.mGuideManager.IsPropsGuideMode())
 			{
-				group.mGuideManager.OnPropsGuideUseOn(ballsInSelect[0]);
+				manager.mGuideManager.OnPropsGuideUseOn(ballsInSelect[0]);
 				return;
 			}
 			
@@ -374,9 +374,9 @@ namespace BallGame
 				}
 			}
 			
-			if(group.mIsGuideLevel)
+			if(manager.mIsGuideLevel)
 			{
-				group.mGuideManager.OnGuideBallSaved();
+				manager.mGuideManager.OnGuideBallSaved();
 			}
 			
 			// Captured before ConvertBallBySavedColorBall swaps selection entries. The move charge
@@ -390,7 +390,7 @@ namespace BallGame
 			if(colorBalls.Count >= 2)
 			{
 				// 多个存档球 收集界面上的全部小球
-				var container = group.mBallGameSceneManager.m_SpawnManager.transform;
+				var container = manager.mBallGameSceneManager.m_SpawnManager.transform;
 				for(int i = container.childCount - 1; i >= 0; i--)
 				{
 					var ball = container.GetChild(i).GetComponent<BallBase>();
@@ -402,13 +402,13 @@ namespace BallGame
 					{
 						continue;
 					}
-					group.mSaveManager.PushBallToSave(ball , SaveCauseFactor.ColorBall , true);
+					manager.mSaveManager.PushBallToSave(ball , SaveCauseFactor.ColorBall , true);
 				}
 				
 				var jellyCubes = GetJellyCubeByColor(ObjectColor.None);
 				for(int i = jellyCubes.Count - 1; i >= 0; i--)
 				{
-					group.mSaveManager.PushBallToSaveImmediately(jellyCubes[i] , SaveCauseFactor.ColorBall);
+					manager.mSaveManager.PushBallToSaveImmediately(jellyCubes[i] , SaveCauseFactor.ColorBall);
 				}
 			}
 			else if(colorBalls.Count == 1)
@@ -435,7 +435,7 @@ namespace BallGame
 			
 			// Passes a copy of the list, so later changes to ballsInSelect do not alter what the
 			// saver holds.
-			group.mSaveManager.SaveSelectedBall(new List<BallObjectBase>(ballsInSelect));
+			manager.mSaveManager.SaveSelectedBall(new List<BallObjectBase>(ballsInSelect));
 		}
 		
 		/// <summary>
