@@ -447,13 +447,13 @@ namespace BallGame
 			// found. Every spawned ball of that colour except ColorBall, BombBall and, for a cross,
 			// CrossBall is replaced by a new object, and one General ball is spawned per replacement.
 			int spawnCount = 0;
-			var listComVertBomb = this.GetBallInSelectionByType<BombBall>(typeof(BombBall));
-			var listComVertCross = this.GetBallInSelectionByType<CrossBall>(typeof(CrossBall));
+			var selectedBombs = this.GetBallInSelectionByType<BombBall>(typeof(BombBall));
+			var selectedCrosses = this.GetBallInSelectionByType<CrossBall>(typeof(CrossBall));
 			
-			if(listComVertBomb.Count > 0)
+			if(selectedBombs.Count > 0)
 			{
 				// 把与炸弹相同颜色的小球全部转换为炸弹
-				var bombColor = listComVertBomb[0].CurrentColor;
+				var bombColor = selectedBombs[0].CurrentColor;
 				List<BallObjectBase> sameColorBalls = this.GetBallInSpawnByColor(bombColor);
 				for(int i = sameColorBalls.Count - 1; i >= 0; i--)
 				{
@@ -480,7 +480,7 @@ namespace BallGame
 					spawnCount++;
 				}
 			}
-			else if(listComVertCross.Count > 0)
+			else if(selectedCrosses.Count > 0)
 			{
 				// 把与十字相同颜色的小球全部转换为十字
 				CrossBallType crossType = CrossBallType.LittleCross;
@@ -489,7 +489,7 @@ namespace BallGame
 				{
 					crossType = CrossBallType.BigCross;
 				}
-				var crossColor = listComVertCross[0].CurrentColor;
+				var crossColor = selectedCrosses[0].CurrentColor;
 				List<BallObjectBase> sameColorBalls = this.GetBallInSpawnByColor(crossColor);
 				for(int i = sameColorBalls.Count - 1; i >= 0; i--)
 				{
