@@ -1623,59 +1623,59 @@ namespace BallGame
 		public List<BlockDataMap> GetBlockMap()
 		{
 			// Builds eight slots, and the slot index is cast straight to BallMapObjType. Slots: 0
-			// and 1 from Block0/Block1, 2 from IceBall, 3 to 5 from Block3 to Block5, 6 from
-			// TimeBall, 7 from Obstacle. Only slots 0, 1, 2, 6 and 7 carry a radius, and only slot
-			// 6 carries an X. A slot whose Open flag is off keeps an empty Y and is skipped.
+			// and 1 from Ice/Jelly, 2 from IceBall, 3 to 5 from FireWall, FireBall and GlassBall, 6 from
+			// Bomb, 7 from Gravity. Only slots 0, 1, 2, 6 and 7 carry a type, and only slot
+			// 6 carries an extra value. A slot whose IsHave flag is off keeps an empty X and is skipped.
 			var cityData = DataTable.GetFubenCityByID(cityIdGet);
 			List<BlockDataMap> retLList = new List<BlockDataMap>();
 			
 			#region 获取被加载的数据
 			
-			string[] iceXIndex = new string[8]{string.Empty , string.Empty , string.Empty , string.Empty , string.Empty , string.Empty, string.Empty, string.Empty};
-			string[] iceYIndex = new string[8]{string.Empty , string.Empty , string.Empty , string.Empty , string.Empty , string.Empty, string.Empty, string.Empty};
-			string[] iceRadius = new string[8]{string.Empty , string.Empty , string.Empty , string.Empty , string.Empty , string.Empty, string.Empty, string.Empty};
-			string[] iceDuration = new string[8]{string.Empty , string.Empty , string.Empty , string.Empty , string.Empty , string.Empty, string.Empty, string.Empty};
+			string[] slotExtra = new string[8]{string.Empty , string.Empty , string.Empty , string.Empty , string.Empty , string.Empty, string.Empty, string.Empty};
+			string[] slotPosX = new string[8]{string.Empty , string.Empty , string.Empty , string.Empty , string.Empty , string.Empty, string.Empty, string.Empty};
+			string[] slotType = new string[8]{string.Empty , string.Empty , string.Empty , string.Empty , string.Empty , string.Empty, string.Empty, string.Empty};
+			string[] slotPosY = new string[8]{string.Empty , string.Empty , string.Empty , string.Empty , string.Empty , string.Empty, string.Empty, string.Empty};
 			
 			if(cityData.IsHaveIce > 0)
 			{
-				iceYIndex[0] = cityData.IcePosX;
-				iceDuration[0] = cityData.IcePosY;
-				iceRadius[0] = cityData.IceType;
+				slotPosX[0] = cityData.IcePosX;
+				slotPosY[0] = cityData.IcePosY;
+				slotType[0] = cityData.IceType;
 			}
 			if(cityData.IsHaveJelly > 0)
 			{
-				iceYIndex[1] = cityData.JellyPosX;
-				iceDuration[1] = cityData.JellyPosY;
-				iceRadius[1] = cityData.JellyType;
+				slotPosX[1] = cityData.JellyPosX;
+				slotPosY[1] = cityData.JellyPosY;
+				slotType[1] = cityData.JellyType;
 			}
 			if(cityData.IsHaveIceBall > 0)
 			{
-				iceYIndex[2] = cityData.IceBallPosX;
-				iceDuration[2] = cityData.IceBallPosY;
-				iceRadius[2] = cityData.IceBallType;
+				slotPosX[2] = cityData.IceBallPosX;
+				slotPosY[2] = cityData.IceBallPosY;
+				slotType[2] = cityData.IceBallType;
 			}
 			if(cityData.IsHaveFireWall > 0)
 			{
-				iceYIndex[3] = cityData.FireWallPosX;
-				iceDuration[3] = cityData.FireWallPosY;
+				slotPosX[3] = cityData.FireWallPosX;
+				slotPosY[3] = cityData.FireWallPosY;
 			}
 			if(cityData.IsHavePutFireBall > 0)
 			{
-				iceYIndex[4] = cityData.FireBallPosX;
-				iceDuration[4] = cityData.FireBallPosY;
+				slotPosX[4] = cityData.FireBallPosX;
+				slotPosY[4] = cityData.FireBallPosY;
 			}
 			if(cityData.IsHaveGlassBall > 0)
 			{
-				iceYIndex[5] = cityData.GlassBallPosX;
-				iceDuration[5] = cityData.GlassBallPosY;
+				slotPosX[5] = cityData.GlassBallPosX;
+				slotPosY[5] = cityData.GlassBallPosY;
 			}
 			if(cityData.IsHaveBomb > 0)
 			{
-				iceYIndex[6] = cityData.BombPosX;
-				iceDuration[6] = cityData.BombPosY;
-				iceRadius[6] = cityData.BombType;
+				slotPosX[6] = cityData.BombPosX;
+				slotPosY[6] = cityData.BombPosY;
+				slotType[6] = cityData.BombType;
 				
-				iceXIndex[6] = cityData.BombColor;
+				slotExtra[6] = cityData.BombColor;
 			}
 			
 			if(cityData.GravityType == 3)
@@ -1683,79 +1683,79 @@ namespace BallGame
 				if(cityData.GravityBallType != "-1")
 				{
 					
-					iceRadius[7] = cityData.GravityBallType;
-					iceYIndex[7] = cityData.GravityPosX;
-					iceDuration[7] = cityData.GravityPosY;
+					slotType[7] = cityData.GravityBallType;
+					slotPosX[7] = cityData.GravityPosX;
+					slotPosY[7] = cityData.GravityPosY;
 					
-					// Side effect: obstacleDefense is the number of '|' separated obstacle radius
-					// entries, so "2|3|4" gives 3. It is only written when PlayType is 3 and
-					// ObstacleRadius is not "-1".
-					obstacleDefense = iceRadius[7].Split('|').Length;
+					// Side effect: obstacleDefense is the number of '|' separated gravity ball type
+					// entries, so "2|3|4" gives 3. It is only written when GravityType is 3 and
+					// GravityBallType is not "-1".
+					obstacleDefense = slotType[7].Split('|').Length;
 				}
 			}
 			
 			#endregion
 			
-			for(int ballColor = 0 ; ballColor < iceYIndex.Length ; ballColor ++)
+			for(int slot = 0 ; slot < slotPosX.Length ; slot ++)
 			{
-				if(string.IsNullOrEmpty(iceYIndex[ballColor]))
+				if(string.IsNullOrEmpty(slotPosX[slot]))
 				{
 					continue;
 				}
 				
-				string[] indexAllY = iceYIndex[ballColor].Split('|');
-				string[] indexAllDuration = iceDuration[ballColor].Split('|');
+				string[] posXs = slotPosX[slot].Split('|');
+				string[] posYs = slotPosY[slot].Split('|');
 				
-				string[] indexAllRadius = null;
-				string[] indexAllXs = null;
-				if(string.IsNullOrEmpty(iceRadius[ballColor]) == false)
+				string[] typeValues = null;
+				string[] extraValues = null;
+				if(string.IsNullOrEmpty(slotType[slot]) == false)
 				{
-					indexAllRadius = iceRadius[ballColor].Split('|');
+					typeValues = slotType[slot].Split('|');
 				}
-				if(string.IsNullOrEmpty(iceXIndex[ballColor]) == false)
+				if(string.IsNullOrEmpty(slotExtra[slot]) == false)
 				{
-					indexAllXs = iceXIndex[ballColor].Split('|');
+					extraValues = slotExtra[slot].Split('|');
 				}
 				
-					// Y and Duration must have the same number of entries. Otherwise the whole map
+					// X and Y must have the same number of entries. Otherwise the whole map
 					// is dropped and null is returned, including slots already built.
-					if(indexAllY.Length != indexAllDuration.Length)
+					if(posXs.Length != posYs.Length)
 					{
 						Game.LogError("BlockMap X Pos != Y Pos");
 						return null;
 					}
 				
-				for(int i = 0; i< indexAllY.Length; i ++ )
+				for(int i = 0; i< posXs.Length; i ++ )
 				{
-					int Radius = -1;
+					int typeOrColor = -1;
 					
-					// Radius and X apply only when their entry count equals the Y count. Otherwise
-					// each entry gets -1. Y "2|5", Duration "10|20", Radius "1" gives two entries
-					// with Radius -1.
-					if(indexAllRadius != null)
+					// Type and extra values apply only when their entry count equals the X count. Otherwise
+					// each entry gets -1. X "2|5", Y "10|20", type "1" gives two entries
+					// with type -1.
+					if(typeValues != null)
 					{
-						if(indexAllRadius.Length == indexAllY.Length)
+						if(typeValues.Length == posXs.Length)
 						{
-							Radius = int.Parse(indexAllRadius[i]); 
+							typeOrColor = int.Parse(typeValues[i]); 
 						}
 					}
-					int x = -1;
+					int extraParam = -1;
 						
-					if(indexAllXs != null)
+					if(extraValues != null)
 					{
-						if(indexAllXs.Length == indexAllY.Length)
+						if(extraValues.Length == posXs.Length)
 						{
-							x = int.Parse(indexAllXs[i]);
+							extraParam = int.Parse(extraValues[i]);
 						}
 					}
 						
 					retLList.Add(new BlockDataMap
 						(
-							int.Parse(indexAllY[i]) , 
-							int.Parse(indexAllDuration[i]) , 
-							(BallMapObjType)ballColor , 
-							Radius,
-							x
+							int.Parse(posXs[i]) , 
+							int.Parse(posYs[i]) , 
+							(BallMapObjType)slot , 
+							typeOrColor,
+							extraParam
 						)
 					);
 				}
