@@ -11,13 +11,13 @@ namespace BallGame
         public int Direct;
         public int ExtraParam;
 
-        public BlockDataMap(int row, int column, BallGame.BallMapObjType type, int typeOrColor, int x)
+        public BlockDataMap(int posX, int posY, BallGame.BallMapObjType type, int typeOrColor, int extraParam)
         {
-            PosX = row;
-            PosY = column;
+            PosX = posX;
+            PosY = posY;
             ObjType = type;
             Direct = typeOrColor;
-            ExtraParam = x;
+            ExtraParam = extraParam;
         }
     }
 
