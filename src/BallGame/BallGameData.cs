@@ -218,8 +218,8 @@ namespace BallGame
 		/// </summary>
 		public bool CheckIfCanSelected(BallObjectBase ballSelected)
 		{
-			// In guide mode only guide balls are accepted, and only once fourClickNetIndex is
-			// above 1. Outside guide mode an empty selection always returns false.
+			// In guide mode only guide balls are accepted, and only once CurrGuideState is
+			// past ShowBallMask. Outside guide mode an empty selection always returns false.
 			var manager = BallGameManager.Instance;
 			if(manager.mIsGuideLevel)
 			{
@@ -228,7 +228,7 @@ namespace BallGame
 					return false;
 				}
 				
-				if((int)manager.mGuideManager.CurrGuideState <= 1)
+				if(manager.mGuideManager.CurrGuideState <= BallGameGuideStep.ShowBallMask)
 				{
 					return false;
 				}
