@@ -36,7 +36,7 @@ namespace BallGame
 		
 		public int lastFiredBall = -1;					// 上次蔓延火焰的火焰球ID
 		
-		public int modelIns = -1;						// 火焰块点燃小球时的火焰等级
+		public int fireBlockFireLevel = -1;						// 火焰块点燃小球时的火焰等级
 		
 		int cityId = 0;						//当前城市ID
 		

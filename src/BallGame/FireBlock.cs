@@ -59,7 +59,7 @@ namespace BallGame
                         continue;
                     // Balls become yellow fire balls in place without being destroyed.
                     BallGameManager.Instance.mBallGameData.ConvertBallTypeWithoutDestroy(ballList[i].gameObject, BallType.FireBall,
-                        ObjectColor.Yellow, BallGameManager.Instance.mBallGameData.modelIns);
+                        ObjectColor.Yellow, BallGameManager.Instance.mBallGameData.fireBlockFireLevel);
                 }
             }
             else
