@@ -134,11 +134,11 @@ namespace BallGame
                             currentAmountDict.Add(typeof(JellyCube), 0);
 
                             // Same rule as ice cubes: one needed jelly per '|'-separated entry.
-                            int num = tempFuBenCity.JellyPosX.Split('|').Length;
+                            int jellyNum = tempFuBenCity.JellyPosX.Split('|').Length;
 
-                            needTypeAmountDict.Add(typeof(JellyCube), num);
+                            needTypeAmountDict.Add(typeof(JellyCube), jellyNum);
 
-                            _totalNeedKill += num;
+                            _totalNeedKill += jellyNum;
 
                             break;
                         }
