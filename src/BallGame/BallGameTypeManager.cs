@@ -377,7 +377,7 @@ namespace BallGame
            
             int curLevel = 0;
             BallGameResult data = null;
-            UILabel starNumLabel = null;
+            UILabel scoreLabel = null;
             List<int> levelStarScoreList;
 
             // Once three stars are reached the thresholds are no longer checked; later score
@@ -432,15 +432,15 @@ namespace BallGame
                 if (BallGameManager.Instance.window.goWidgetRoot.transform.childCount <= 0)
                     return;
 
-                GameObject a = BallGameManager.Instance.window.goWidgetRoot.transform.GetChild(0).gameObject;
+                GameObject widget = BallGameManager.Instance.window.goWidgetRoot.transform.GetChild(0).gameObject;
 
-                starNumLabel = a.GetComponent<ClearingWidget>().TotalScore;
+                scoreLabel = widget.GetComponent<ClearingWidget>().TotalScore;
 
                 // The label is only updated while it is visible in the hierarchy.
-                if (!starNumLabel.gameObject.activeInHierarchy)
+                if (!scoreLabel.gameObject.activeInHierarchy)
                     return;
 
-                starNumLabel.text = LevelScore.ToString();
+                scoreLabel.text = LevelScore.ToString();
             }
         }
        
