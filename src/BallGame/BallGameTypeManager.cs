@@ -351,16 +351,16 @@ namespace BallGame
         /// Add score, notify listeners and check the star level
         /// </summary>
         /// <returns></returns>
-        public bool AddScore(int a)
+        public bool AddScore(int amount)
         {
             // Zero or negative amounts are rejected and logged so the score can only grow.
-            if (a <= 0)
+            if (amount <= 0)
             {
                 Game.LogError("Ball Game Add Score <= 0");
                 return false;
             }
 
-            LevelScore += a;
+            LevelScore += amount;
 
             Game.EventMgr.Fire(Framework.Event.EventDefine.BallGameScoreChanged);
 
