@@ -1678,7 +1678,7 @@ namespace BallGame
 				slotExtra[6] = cityData.BombColor;
 			}
 			
-			if(cityData.GravityType == 3)
+			if(cityData.GravityType == (int)BallGameWallType.GravityWalls)
 			{
 				if(cityData.GravityBallType != "-1")
 				{
@@ -1688,7 +1688,7 @@ namespace BallGame
 					slotPosY[7] = cityData.GravityPosY;
 					
 					// Side effect: obstacleDefense is the number of '|' separated gravity ball type
-					// entries, so "2|3|4" gives 3. It is only written when GravityType is 3 and
+					// entries, so "2|3|4" gives 3. It is only written when GravityType is GravityWalls and
 					// GravityBallType is not "-1".
 					obstacleDefense = slotType[7].Split('|').Length;
 				}
