@@ -1590,7 +1590,7 @@ namespace BallGame
 			List<BarrierDataMap> retLList = new List<BarrierDataMap>();
 			for(int i = startId ;i <= endId ; i++ )
 			{
-				var barrierID = Framework.Data.DataTable.GetFubenBarrierByID(i);
+				var barrierData = Framework.Data.DataTable.GetFubenBarrierByID(i);
 				
 				
 				BarrierIcon iconBarrier = BarrierIcon.None;
@@ -1598,7 +1598,7 @@ namespace BallGame
 				// None.
 				for(int icon = 0 ; icon < 15 ; icon ++)
 				{
-					if(barrierID.resource != ((BarrierIcon)icon).ToString())
+					if(barrierData.resource != ((BarrierIcon)icon).ToString())
 					{
 						continue;
 					}
@@ -1606,10 +1606,10 @@ namespace BallGame
 				}
 				retLList.Add(new BarrierDataMap
 				(
-					System.Single.Parse(barrierID.posx),
-					System.Single.Parse(barrierID.posy),
-					float.Parse(barrierID.posz),
-					float.Parse(barrierID.rotation),
+					System.Single.Parse(barrierData.posx),
+					System.Single.Parse(barrierData.posy),
+					float.Parse(barrierData.posz),
+					float.Parse(barrierData.rotation),
 					iconBarrier
 				));
 			}
