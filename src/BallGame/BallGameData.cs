@@ -23,7 +23,7 @@ namespace BallGame
 		public List<int> timeBallIndexes;
 		
 		// 每次操作被收集的火焰球数量
-		Dictionary<int , int> firedBallDepths = new Dictionary<int, int>();
+		Dictionary<int , int> firedBallCountByMove = new Dictionary<int, int>();
 		
 		public int extralTimes = 0;//额外购买次数
 		
@@ -65,7 +65,7 @@ namespace BallGame
 			
 			extralTimes = 0;
 			
-			firedBallDepths.Clear();
+			firedBallCountByMove.Clear();
 			ballsInSelect.Clear();
 			
 			iceBallIndexes = null;
@@ -1147,17 +1147,17 @@ namespace BallGame
 		/// </summary>
 		public void OnFireBallSaved()
 		{
-			if(this.firedBallDepths == null)
+			if(this.firedBallCountByMove == null)
 			{
-				this.firedBallDepths = new Dictionary<int, int>();
+				this.firedBallCountByMove = new Dictionary<int, int>();
 			}
-			if(this.firedBallDepths.ContainsKey(usedTimesGet))
+			if(this.firedBallCountByMove.ContainsKey(usedTimesGet))
 			{
-				this.firedBallDepths[usedTimesGet] = this.firedBallDepths[usedTimesGet] +1;
+				this.firedBallCountByMove[usedTimesGet] = this.firedBallCountByMove[usedTimesGet] +1;
 			}
 			else
 			{
-				this.firedBallDepths.Add(usedTimesGet , 1);
+				this.firedBallCountByMove.Add(usedTimesGet , 1);
 			}
 		}
 		
@@ -1166,7 +1166,7 @@ namespace BallGame
 		/// </summary>
 		public bool CheckHasFireBallSaved()
 		{
-			if(this.firedBallDepths.ContainsKey(usedTimesGet))
+			if(this.firedBallCountByMove.ContainsKey(usedTimesGet))
 			{
 				return true;
 			}
@@ -1953,7 +1953,7 @@ namespace BallGame
 			
 			extralTimes = 0;
 			
-			firedBallDepths.Clear();
+			firedBallCountByMove.Clear();
 			
 			ballsInSelect.Clear();
 			
