@@ -1093,10 +1093,10 @@ namespace BallGame
 							iceBallIndexes.Add(System.Int32.Parse(indexString[i]));
 						}
 					}
-					string[] indexString2 = cityData.DropIceBallType.Split('|');
-					for(int i = 0 ;i < indexString2.Length ;i ++)
+					string[] dropIndexString = cityData.DropIceBallType.Split('|');
+					for(int i = 0 ;i < dropIndexString.Length ;i ++)
 					{
-						iceBallIndexes.Add(System.Int32.Parse(indexString2[i]));
+						iceBallIndexes.Add(System.Int32.Parse(dropIndexString[i]));
 					}
 				}
 				
@@ -1115,10 +1115,10 @@ namespace BallGame
 							timeBallIndexes.Add(System.Int32.Parse(indexString[i]));
 						}
 					}
-					string[] indexString2 = cityData.BombDropTimes.Split('|');
-					for(int i = 0 ;i < indexString2.Length ;i ++)
+					string[] dropIndexString = cityData.BombDropTimes.Split('|');
+					for(int i = 0 ;i < dropIndexString.Length ;i ++)
 					{
-						timeBallIndexes.Add(System.Int32.Parse(indexString2[i]));
+						timeBallIndexes.Add(System.Int32.Parse(dropIndexString[i]));
 					}
 				}
 				
