@@ -1623,9 +1623,9 @@ namespace BallGame
 		public List<BlockDataMap> GetBlockMap()
 		{
 			// Builds eight slots, and the slot index is cast straight to BallMapObjType. Slots: 0
-			// and 1 from Ice/Jelly, 2 from IceBall, 3 to 5 from FireWall, FireBall and GlassBall, 6 from
-			// Bomb, 7 from Gravity. Only slots 0, 1, 2, 6 and 7 carry a type, and only slot
-			// 6 carries an extra value. A slot whose IsHave flag is off keeps an empty X and is skipped.
+			// and 1 from Ice/Jelly, 2 from IceBall, 3 to 5 from FireWall, FireBall and GlassBall,
+			// 6 from Bomb, 7 from Gravity. Only slots 0, 1, 2, 6 and 7 carry a type, and only
+			// slot 6 an extra value. A slot whose IsHave flag is off keeps an empty X and is skipped.
 			var cityData = DataTable.GetFubenCityByID(cityIdGet);
 			List<BlockDataMap> retLList = new List<BlockDataMap>();
 			
@@ -1688,8 +1688,8 @@ namespace BallGame
 					slotPosY[7] = cityData.GravityPosY;
 					
 					// Side effect: obstacleDefense is the number of '|' separated gravity ball type
-					// entries, so "2|3|4" gives 3. It is only written when GravityType is GravityWalls and
-					// GravityBallType is not "-1".
+					// entries, so "2|3|4" gives 3. It is only written when GravityType is GravityWalls
+					// and GravityBallType is not "-1".
 					obstacleDefense = slotType[7].Split('|').Length;
 				}
 			}
@@ -1729,8 +1729,8 @@ namespace BallGame
 				{
 					int typeOrColor = -1;
 					
-					// Type and extra values apply only when their entry count equals the X count. Otherwise
-					// each entry gets -1. X "2|5", Y "10|20", type "1" gives two entries
+					// Type and extra values apply only when their entry count equals the X count.
+					// Otherwise each entry gets -1. X "2|5", Y "10|20", type "1" gives two entries
 					// with type -1.
 					if(typeValues != null)
 					{
