@@ -790,7 +790,7 @@ namespace BallGame
 				
 				if(child.GetComponent<T>() != null)
 				{
-					ballsRetBase.Add(child.GetComponent<T>() as BallObjectBase);
+					ballsRetBase.Add(child.GetComponent<T>());
 				}
 			}
 			
