@@ -8,7 +8,7 @@ namespace BallGame
 {
     /// <summary>
     /// Spawns, refills and tidies the balls kept as children of this transform, and drives the
-    /// tutorial highlights and the idle match hints. The counter aci is the number of balls still
+    /// tutorial highlights and the idle match hints. The counter PendingSpawnCount is the number of balls still
     /// waiting to be spawned, and every spawn coroutine counts it down to zero.
     /// </summary>
     public class BallGameSpawn : MonoBehaviour
@@ -43,7 +43,7 @@ namespace BallGame
         /// Pending spawn count. While it is above zero, SpawnBallsByType postpones new requests,
         /// and the refill, drop and tip routines wait or retry instead of acting.
         /// </summary>
-        public int aci
+        public int PendingSpawnCount
         {
             get { return ballCount;}
             set { ballCount = value; }
@@ -114,7 +114,7 @@ namespace BallGame
 
             // A spawn is still in progress. This pass skips the refill and schedules the next
             // pass, so two batches never overlap.
-            if (aci > 0)
+            if (PendingSpawnCount > 0)
             {
                 StartRemainBallCount ();
                 yield break;
@@ -191,15 +191,15 @@ namespace BallGame
         /// </summary>
         public void SpawnGlassBall (int count)
         {
-            if (this.aci != 0)
+            if (this.PendingSpawnCount != 0)
             {
-                Game.LogError ("Have Ball Not Init Why Spawn Glass Ball : Count = " + this.aci);
+                Game.LogError ("Have Ball Not Init Why Spawn Glass Ball : Count = " + this.PendingSpawnCount);
                 return;
             }
 
-            this.aci = count;
-            if (this.aci < 0)
-                this.aci = 0;
+            this.PendingSpawnCount = count;
+            if (this.PendingSpawnCount < 0)
+                this.PendingSpawnCount = 0;
 
             StartCoroutine (CreateGlassBalls());
             ShowTips ();
@@ -232,7 +232,7 @@ namespace BallGame
 
             // While another batch is pending, this waits again and retries rather than overwriting
             // the counter.
-            if (aci > 0)
+            if (PendingSpawnCount > 0)
             {
                 StopCoroutine (DropOtherBallsProcess (cityDat, curPool));
                 StartCoroutine (mDropOtherBallsProcess = DropOtherBallsProcess (cityDat, curPool));
@@ -552,19 +552,19 @@ namespace BallGame
         #region Spawn Balls
         public void SpawnBallsByType(BallType type, int count = 1, object[] args = null)
         {
-            // Only one batch can run at a time, because all batches share the aci counter. Extra
+            // Only one batch can run at a time, because all batches share the PendingSpawnCount counter. Extra
             // requests are retried after a short random wait.
-            if (aci > 0)
+            if (PendingSpawnCount > 0)
             {
-                Game.LogWarning("Alreay Have : " + aci + " Ball To Spawn");
-                Game.LogWarning("Have Ball Not Init Why Spawn " + type.ToString() + " Ball : Count = " + aci);
+                Game.LogWarning("Alreay Have : " + PendingSpawnCount + " Ball To Spawn");
+                Game.LogWarning("Have Ball Not Init Why Spawn " + type.ToString() + " Ball : Count = " + PendingSpawnCount);
                 StartCoroutine(DelaySpawnBallsByType(type, count, args));
                 return;
             }
 
-            aci = count;
-            if (aci < 0)
-                aci = 0;
+            PendingSpawnCount = count;
+            if (PendingSpawnCount < 0)
+                PendingSpawnCount = 0;
 
             switch (type)
             {
@@ -586,7 +586,7 @@ namespace BallGame
                 if (args[0] == null)
                 {
                     Game.LogError("Arg = null ");
-                    aci = 0;
+                    PendingSpawnCount = 0;
                     return;
                 }
 
@@ -600,7 +600,7 @@ namespace BallGame
                 if (args[0] == null)
                 {
                     Game.LogError("Arg = null ");
-                    aci = 0;
+                    PendingSpawnCount = 0;
                     return;
                 }
 
@@ -624,7 +624,7 @@ namespace BallGame
                 atSpawner = false;
             }
 
-            while (aci > 0)
+            while (PendingSpawnCount > 0)
             {
                 // Colours are drawn from 1 to 5, since the upper bound is exclusive.
                 int ran = UnityEngine.Random.Range (1, 6);
@@ -649,11 +649,11 @@ namespace BallGame
                 if (atSpawner || factor == BallGameDefine.BallSpawnFactor.GravityRemainCount)
                     sObj.GetComponentInChildren<Rigidbody> ().AddForce (Vector3.down * force, ForceMode.VelocityChange);
 
-                // The counter drops only after the wait, so aci stays positive until the last ball
+                // The counter drops only after the wait, so PendingSpawnCount stays positive until the last ball
                 // of the batch has had time to settle.
                 yield return new WaitForSeconds (timeSpawn);
 
-                aci -= 1;
+                PendingSpawnCount -= 1;
             }
 
             ShowTips ();
@@ -672,7 +672,7 @@ namespace BallGame
                 atSpawner = false;
             }
 
-            while (aci > 0)
+            while (PendingSpawnCount > 0)
             {
                 // The list must hold at least as many entries as the batch count, one per ball in
                 // order.
@@ -691,7 +691,7 @@ namespace BallGame
 
                 yield return new WaitForSeconds (timeSpawn);
 
-                aci -= 1;
+                PendingSpawnCount -= 1;
             }
 
             ShowTips ();
@@ -709,7 +709,7 @@ namespace BallGame
                 timeSpawn = BallGameDefine.SpawnPointInterval;
             }
 
-            while (aci > 0)
+            while (PendingSpawnCount > 0)
             {
                 Vector3 spawnPos;
                 if (atSpawner)
@@ -723,7 +723,7 @@ namespace BallGame
 
                 yield return new WaitForSeconds (timeSpawn);
 
-                aci -= 1;
+                PendingSpawnCount -= 1;
             }
 
             ShowTips ();
@@ -741,7 +741,7 @@ namespace BallGame
                 timeSpawn = BallGameDefine.SpawnPointInterval;
             }
 
-            while (aci > 0)
+            while (PendingSpawnCount > 0)
             {
                 Vector3 spawnPos;
                 if (atSpawner)
@@ -755,7 +755,7 @@ namespace BallGame
 
                 yield return new WaitForSeconds (timeSpawn);
 
-                aci -= 1;
+                PendingSpawnCount -= 1;
             }
 
             ShowTips ();
@@ -774,7 +774,7 @@ namespace BallGame
                 timeSpawn = BallGameDefine.SpawnPointInterval;
             }
 
-            while (aci > 0)
+            while (PendingSpawnCount > 0)
             {
                 Vector3 spawnPos;
                 if (atSpawner)
@@ -789,7 +789,7 @@ namespace BallGame
 
                 yield return new WaitForSeconds (timeSpawn);
 
-                aci -= 1;
+                PendingSpawnCount -= 1;
             }
 
             ShowTips ();
@@ -871,7 +871,7 @@ namespace BallGame
                 return;
 
             // Hints wait until spawning has finished, then try again.
-            if (aci > 0)
+            if (PendingSpawnCount > 0)
             {
                 ShowTips ();
                 return;

@@ -152,11 +152,11 @@ public class SpecialTests
         ColorBall any = M.mFactory.ConvertBall(pair[1].gameObject, BallType.ColorBall, ObjectColor.None).GetComponent<ColorBall>();
         int turned = s.Balls<GeneralBall>().Count(b => b.CurrentColor == colour);
         BallGameSpawn spawner = M.mBallGameSceneManager.m_SpawnManager;
-        Assert.Equal(0, spawner.aci);
+        Assert.Equal(0, spawner.PendingSpawnCount);
         cross.Selected = true;
         any.Selected = true;
         M.mBallGameData.ConvertBallBySavedColorBall();
-        Assert.Equal(turned, spawner.aci);
+        Assert.Equal(turned, spawner.PendingSpawnCount);
         Assert.DoesNotContain(s.Balls<GeneralBall>(), b => b.CurrentColor == colour);
         Assert.True(cross != null && cross.Selected);
     }
