@@ -1201,7 +1201,7 @@ namespace BallGame
 			
 			if(BallGameManager.Instance.mIsGuideLevel)
 			{
-				var guideBalls = BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.ach;
+				var guideBalls = BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.GuideBalls;
 				return guideBalls[guideBalls.Count - 1];
 			}
 			

@@ -33,7 +33,7 @@ namespace BallGame
         /// Balls highlighted by the current guide step. The list is created on first read, so
         /// callers never get null.
         /// </summary>
-        public List<BallObjectBase> ach
+        public List<BallObjectBase> GuideBalls
         {
             get{ return mBallGuideList?? (mBallGuideList = new List<BallObjectBase>());}
             private set{ mBallGuideList = value;}
@@ -418,7 +418,7 @@ namespace BallGame
         #region 特殊小球
         public void ShowGuideMask (int arg = 1)
         {
-            ach.Clear ();
+            GuideBalls.Clear ();
 
             List<int> list = guideCfg [arg];
 
@@ -448,7 +448,7 @@ namespace BallGame
                 }
 
                 if (ball != null)
-                    ach.Add (ball.GetComponent<BallObjectBase> ());
+                    GuideBalls.Add (ball.GetComponent<BallObjectBase> ());
             }
 
             StartCoroutine (ShowGuideMaskProcess ());
@@ -513,7 +513,7 @@ namespace BallGame
 
             yield return new WaitForSeconds (delayTime);
 
-            ShowHighLight (ach);
+            ShowHighLight (GuideBalls);
             GetGuideManager ().OnShowGuideMaskFinished ();
         }
 
