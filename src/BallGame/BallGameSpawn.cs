@@ -312,17 +312,17 @@ namespace BallGame
             // pipe-separated value per stage, indexed by stage - 1, so stage is 1-based.
             for (int i = 0; i < 50; i++)
             {
-                Framework.Data.Tab_BallgameGuide conditionDat = Framework.Data.DataTable.GetBallgameGuideByID (i + 1);
+                Framework.Data.Tab_BallgameGuide guideDat = Framework.Data.DataTable.GetBallgameGuideByID (i + 1);
 
-                int color = int.Parse (conditionDat.Color.Split ('|') [stage - 1]);
-                float xOff = float.Parse (conditionDat.Posx.Split ('|') [stage - 1]);
-                float addOffset = float.Parse (conditionDat.Posy.Split ('|') [stage - 1]);
+                int color = int.Parse (guideDat.Color.Split ('|') [stage - 1]);
+                float posX = float.Parse (guideDat.Posx.Split ('|') [stage - 1]);
+                float posY = float.Parse (guideDat.Posy.Split ('|') [stage - 1]);
 
-                Vector3 spawnPos = BallGameManager.Instance.mBallGameSceneManager.GetBlockPos ((int)xOff, (int)addOffset);
+                Vector3 spawnPos = BallGameManager.Instance.mBallGameSceneManager.GetBlockPos ((int)posX, (int)posY);
 
                 // Alternate rows are nudged in opposite directions. An even row index moves +0.05
                 // and an odd one -0.05, so 3 % 2 = 1 gives -0.05.
-                spawnPos = new Vector3 (spawnPos.x + (((addOffset % 2) < 1) ? 0.05f : -0.05f), spawnPos.y, spawnPos.z);
+                spawnPos = new Vector3 (spawnPos.x + (((posY % 2) < 1) ? 0.05f : -0.05f), spawnPos.y, spawnPos.z);
 
                 GameObject ball = BallGameManager.Instance.mFactory.CreateGeneralBall (ObjectColor.Blue);
 
@@ -395,18 +395,18 @@ namespace BallGame
         {
             for (int i = 0; i < 50; i++)
             {
-                Framework.Data.Tab_BallgameGuide conditionDat = Framework.Data.DataTable.GetBallgameGuideByID (i + 1);
+                Framework.Data.Tab_BallgameGuide guideDat = Framework.Data.DataTable.GetBallgameGuideByID (i + 1);
 
-                string[] getResult = conditionDat.Posy.Split ('|');
-                string[] offsetResult = conditionDat.Posx.Split ('|');
+                string[] posYs = guideDat.Posy.Split ('|');
+                string[] posXs = guideDat.Posx.Split ('|');
 
-                float addOffset = float.Parse (getResult [m_Stage - 1]);
+                float posY = float.Parse (posYs [m_Stage - 1]);
 
-                float xOff = float.Parse (offsetResult [m_Stage - 1]);
+                float posX = float.Parse (posXs [m_Stage - 1]);
 
-                Vector3 spawnPos = BallGameManager.Instance.mBallGameSceneManager.GetBlockPos ((int)xOff, (int)addOffset);
+                Vector3 spawnPos = BallGameManager.Instance.mBallGameSceneManager.GetBlockPos ((int)posX, (int)posY);
 
-                spawnPos = new Vector3 (spawnPos.x + (((addOffset % 2) < 1) ? 0.05f : -0.05f), spawnPos.y, spawnPos.z);
+                spawnPos = new Vector3 (spawnPos.x + (((posY % 2) < 1) ? 0.05f : -0.05f), spawnPos.y, spawnPos.z);
 
                 transform.FindChild ((i + 1).ToString()).position = spawnPos;
             }
