@@ -423,7 +423,7 @@ namespace BallGame
             List<int> list = guideCfg [arg];
 
             Framework.Data.Tab_BallgameGuide cfg;
-            // A single id of 200 or more marks a prop step. Its zt field holds the prop type.
+            // A single id of 200 or more marks a prop step. Its Posx field holds the prop type.
             if (list.Count == 1 && list [0] >= 200)
             {
                 cfg = Framework.Data.DataTable.GetBallgameGuideByID (list [0]);
@@ -436,7 +436,7 @@ namespace BallGame
                 GameObject ball = null;
 
                 // Ids below 100 are guide ball names. Other ids are looked up in the guide table,
-                // and their zt names a child of the jelly root.
+                // and their Posx names a child of the jelly root.
                 if (list [i] < 100)
                 {
                     ball = transform.FindChild (list [i].ToString()).gameObject;
