@@ -536,13 +536,13 @@ namespace BallGame
 
         public void HideAllHighLight()
         {
-            GameObject tmp;
+            GameObject highLight;
             for (int i = 0; i < this.transform.childCount; i++)
             {
-                tmp = this.transform.GetChild(i).GetComponent<BallObjectStruct>().NPCHighLight;
-                if (tmp != null)
+                highLight = this.transform.GetChild(i).GetComponent<BallObjectStruct>().NPCHighLight;
+                if (highLight != null)
                 {
-                    tmp.SetActive(false);
+                    highLight.SetActive(false);
                 }
             }
         }
