@@ -806,7 +806,7 @@ namespace BallGame
 
                 // A colour of None removes every general ball. Any other colour limits removal to
                 // balls of that colour.
-                if ((int)limitColor != 0 && ball.CurrentColor != limitColor)//All Ball Can Remove
+                if (limitColor != ObjectColor.None && ball.CurrentColor != limitColor)//All Ball Can Remove
                     continue;
 
                 if (ball.GetBallType() ==  BallType.General)
