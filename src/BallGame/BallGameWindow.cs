@@ -989,7 +989,7 @@ namespace BallGame
                     if (manager.mBallGameData.cityIdGet > 10 && propsType == usingPropsType)
                     {
                         Game.UI.CloseWidget();
-                        GiftBagWidget giftBag = (object)Game.UI.ShowWidget(UINames.GiftBagWidget, false) as GiftBagWidget;
+                        GiftBagWidget giftBag = Game.UI.ShowWidget(UINames.GiftBagWidget, false) as GiftBagWidget;
                         giftBag.InitDaoJuGiftBag(usingPropsType);
                         usingPropsType = BallGamePropsType.None;
                     }
