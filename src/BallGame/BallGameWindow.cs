@@ -880,11 +880,11 @@ namespace BallGame
 
         public void OnFiveStepGoOutFinished()
         {
-            TweenPosition[] holds = mFiveTimesLab.GetComponents<TweenPosition>();
-            for (int i = 0; i < holds.Length; i++)
+            TweenPosition[] tweens = mFiveTimesLab.GetComponents<TweenPosition>();
+            for (int i = 0; i < tweens.Length; i++)
             {
-                holds[i].ResetToBeginning();
-                holds[i].enabled = false;
+                tweens[i].ResetToBeginning();
+                tweens[i].enabled = false;
             }
             // Parking the label at x = -1000 leaves it where the slide-in check (x < -900) expects
             // on the next run.
