@@ -294,17 +294,17 @@ namespace BallGame
 
             // A pipe-separated list of guide ball names that should become ice balls. The value
             // "-1" means there are none.
-            string rowStr = Framework.Data.DataTable.GetFubenCityByID (BallGameManager.Instance.mBallGameData.cityIdGet).MonsterGuide;
+            string iceBallCfg = Framework.Data.DataTable.GetFubenCityByID (BallGameManager.Instance.mBallGameData.cityIdGet).MonsterGuide;
 
-            List<int> row = new List<int>();
+            List<int> iceBallNames = new List<int>();
 
-            if (rowStr != "-1")
+            if (iceBallCfg != "-1")
             {
-                string[] rowCfg = rowStr.Split ('|');
+                string[] iceBallItems = iceBallCfg.Split ('|');
 
-                foreach (var item in rowCfg)
+                foreach (var item in iceBallItems)
                 {
-                    row.Add (int.Parse (item));
+                    iceBallNames.Add (int.Parse (item));
                 }
             }
 
@@ -326,15 +326,15 @@ namespace BallGame
 
                 GameObject ball = BallGameManager.Instance.mFactory.CreateGeneralBall (ObjectColor.Blue);
 
-                // Balls listed in the ice row keep their creation colour here. After parenting,
+                // Balls listed in iceBallNames keep their creation colour here. After parenting,
                 // they are converted into ice balls that carry the configured colour instead.
-                if (!row.Contains (int.Parse (ball.name)))
+                if (!iceBallNames.Contains (int.Parse (ball.name)))
                     BallGameManager.Instance.mFactory.ChangeGeneralBallColor (ball, (ObjectColor)color);
 
                 ball.transform.parent = this.transform;
                 ball.transform.position = spawnPos;
 
-                if (row.Contains (int.Parse (ball.name)))
+                if (iceBallNames.Contains (int.Parse (ball.name)))
                     BallGameManager.Instance.mBallGameData.ConvertBallTypeWithoutDestroy (ball, BallType.IceBall, ObjectColor.None, color);
             }
 
