@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Framework.Event;
-using System.Runtime.CompilerServices;
 
 namespace BallGame
 {
@@ -9,7 +8,6 @@ namespace BallGame
     {
         List<BallObjectBase> aimBallList;
         PropsBase currentProps;
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void CreateProps(BallGamePropsType propsType)
         {
             // Registered on every creation and removed only in QuitPropsMode, so each item use
@@ -51,7 +49,6 @@ namespace BallGame
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnGameUseProps(BallGamePropsType propsType)
         {
             CreateProps(propsType);
@@ -62,7 +59,6 @@ namespace BallGame
         /// sets aimBallList, so CheckIsBeProps stays false and CheckIsCanUseOn has no aim list for
         /// this use.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnGuideUseProps(BallGamePropsType propsType, List<BallObjectBase> balls)
         {
             CreateProps(propsType);
@@ -75,7 +71,6 @@ namespace BallGame
                 UseOn(balls);
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void BeginUseProps()
         {
             BallGameManager.Instance.mBallGameSceneManager.TouchController.SetActive(true);
@@ -92,13 +87,11 @@ namespace BallGame
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CancelUse()
         {
             this.QuitPropsMode();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void UseOn(List<BallObjectBase> balls)
         {
             // A null or empty pick ends item mode instead of reaching the item.
@@ -110,7 +103,6 @@ namespace BallGame
             this.currentProps.UseOn(balls);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void QuitPropsMode()
         {
             // Pairs with the registration in CreateProps.
@@ -143,7 +135,6 @@ namespace BallGame
             BallGameManager.Instance.window.QuitPropsMode();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckIsCanUseOn(BallObjectBase ball)
         {
             if (ball == null)
@@ -167,19 +158,16 @@ namespace BallGame
         /// Item mode is read from whether lg is active, which BeginUseProps turns on and
         /// QuitPropsMode turns off.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckIsBeProps()
         {
             return BallGameManager.Instance.mBallGameSceneManager.TouchController.activeSelf == true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckIsHaveUse()
         {
             // A null list counts as nothing chosen.
             return (currentProps._aimBallList != null && currentProps._aimBallList.Count > 0);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckIsAimBall(BallObjectBase ball)
         {
             return this.currentProps._aimBallList != null && this.currentProps._aimBallList.Contains(ball);
@@ -188,13 +176,11 @@ namespace BallGame
         /// <summary>
         /// Unlike CheckIsHaveUse, this reads the list without a null check.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckHasCanUseTo()
         {
             return (currentProps._aimBallList.Count > 0);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public BallGamePropsType GetPropsType()
         {
             if (currentProps is PropsPin)
@@ -213,7 +199,6 @@ namespace BallGame
             return BallGamePropsType.Props_Pin;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnPropsUsed(EventDefine eventId, object[] args)
         {
             if (this.currentProps != null)
@@ -222,13 +207,11 @@ namespace BallGame
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckIfPlayingAnim()
         {
             return currentProps == null ? false : currentProps.beforeUseFinished;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void AnimPlayFinished()
         {
             if (currentProps != null)
