@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace BallGame
@@ -35,7 +34,6 @@ namespace BallGame
         int needPlayCount;
 
         #region Public
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PushBallToSaveImmediately(BallObjectBase ball, SaveCauseFactor causeFactor)
         {
             if (ball != null)
@@ -44,7 +42,6 @@ namespace BallGame
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PushBallToSave(BallObjectBase ball, SaveCauseFactor causeFactor, bool kill = true)
         {
             if (ball == null)
@@ -106,7 +103,6 @@ namespace BallGame
             m_lstWaitandSave.Add(BallSave);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private IEnumerator RealSave()
         {
             // The first removal waits 0.03 seconds so nothing is removed in the frame that queued
@@ -159,13 +155,11 @@ namespace BallGame
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetWaitSaveCount()
         {
             return m_lstWaitandSave.Count;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool CheckIfInAlreadySave(int iSerID)
         {
             if (m_lstAlreadySaved.Contains(iSerID))
@@ -176,7 +170,6 @@ namespace BallGame
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SaveSelectedBall(List<BallObjectBase> lstSelected)
         { 
             // Walk backwards so RemoveAt keeps the lower indices valid.
@@ -248,7 +241,6 @@ namespace BallGame
                 yield return new WaitForSeconds(BallGameDefine.fSelectedSaveInterval);
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlayBallBrokenSound()
         {
             if (needPlayCount <= 0)
@@ -288,7 +280,6 @@ namespace BallGame
 
         #endregion
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Destroy()
         { 
             m_lstAlreadySaved.Clear();
