@@ -36,7 +36,6 @@ namespace BallGame{
 		private Vector3 gravityTopWallOrigin;
 		private Vector3 multiWallDOrigin;
 		private Vector3 singleWallDOrigin;
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void Init(BallGameWallType type){
 			wallType=type;
 			// Origins must be saved before any wall moves, or a later restore would return to
@@ -63,7 +62,6 @@ namespace BallGame{
 					break;
 			}
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public Vector3 GetSpawnPos(){
 			// Spawn point depends on the layout string's first field (columns): more than one
 			// column uses the multi spawn point, otherwise the single one.
@@ -84,7 +82,6 @@ namespace BallGame{
 			// is used.
 			return BallGameManager.Instance.mBallGameSceneManager.m_SpawnManager.transform.localPosition;
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void MoveWallByCurrentMission(){
 			RestoreWallOrigins();
 			int cityId=BallGameManager.Instance.mBallGameData.cityIdGet;
@@ -124,7 +121,6 @@ namespace BallGame{
 				singleWallD.localPosition=new Vector3(singleWallDOrigin.x,singleWallDOrigin.y-rowOffset,singleWallDOrigin.z);
 			}
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void InitToGravityWall(){
 			int gravity=Framework.Data.DataTable.GetFubenCityByID(BallGameManager.Instance.mBallGameData.cityIdGet).BallDropType;
 			// Without gravity the top wall height comes from GravityWallHeight, scaled by 0.01;
@@ -136,7 +132,6 @@ namespace BallGame{
 			// Only y changes; x and z stay at the saved origin.
 			gravityTopWall.localPosition=new Vector3(gravityTopWallOrigin.x,topHeight,gravityTopWallOrigin.z);
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void RestoreWallOrigins(){
 			singleWallA.localPosition=singleWallAOrigin;
 			multiWallA.localPosition=multiWallAOrigin;
@@ -149,7 +144,6 @@ namespace BallGame{
 			singleSpawnPoint.localPosition=singleSpawnPointOrigin;
 			multiSpawnPoint.localPosition=multiSpawnPointOrigin;
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void SaveWallOrigins(){
 			// A non-zero first origin means origins were already captured, so later calls keep the
 			// first scene positions rather than shifted ones.
