@@ -474,13 +474,13 @@ namespace BallGame
                 mBallRecycle.RecycleBall(mBallGameSceneManager.m_SpawnManager.transform.GetChild(i).gameObject);
                 i--;
             }
-            Transform temp = mBallGameSceneManager.goMapRoot.transform;
-            i = temp.childCount - 1;
+            Transform mapRoot = mBallGameSceneManager.goMapRoot.transform;
+            i = mapRoot.childCount - 1;
             while (i >= 0)
             {
                 // DestroyImmediate removes blocks before SetUpGame lays out new ones, so old and
                 // new blocks never coexist in the same frame.
-                Object.DestroyImmediate(temp.GetChild(i).gameObject);
+                Object.DestroyImmediate(mapRoot.GetChild(i).gameObject);
                 i--;
             }
             SetUpGame(true);
@@ -621,20 +621,20 @@ namespace BallGame
             mBallGameData.Destroy();
             mBallGameSceneManager.Destroy();
 
-            Transform tempTran = Game.Config.ballGroupTransform;
+            Transform ballGroup = Game.Config.ballGroupTransform;
             // Always removes child 0, because DestroyImmediate shrinks childCount at once.
-            while (tempTran.childCount > 0)
+            while (ballGroup.childCount > 0)
             {
-                Object.DestroyImmediate(tempTran.GetChild(0).gameObject);
+                Object.DestroyImmediate(ballGroup.GetChild(0).gameObject);
             }
 
-            int childCount = Game.Config.mBarrier.childCount - 1;
+            int i = Game.Config.mBarrier.childCount - 1;
 
-            while (childCount >= 0)
+            while (i >= 0)
             {
-                Transform mRe = Game.Config.mBarrier.GetChild(childCount);
-                Object.DestroyImmediate(mRe.gameObject);
-                childCount--;
+                Transform barrier = Game.Config.mBarrier.GetChild(i);
+                Object.DestroyImmediate(barrier.gameObject);
+                i--;
             }
 
         }
