@@ -510,16 +510,15 @@ namespace BallGame
             foreach (BarrierDataMap barXml in BarrierDataListXml)
             {
                 count++;
-                GameObject mTempObj = mFactory.CreateBarrier(barXml.BarrierIcon);
+                GameObject barrier = mFactory.CreateBarrier(barXml.BarrierIcon);
                 // Names barriers "1", "2" and so on in list order.
-                mTempObj.name = count.ToString();
-                mTempObj.transform.parent = Game.Config.mBarrier;
-                mTempObj.transform.localPosition = new Vector3(barXml.PosX,
+                barrier.name = count.ToString();
+                barrier.transform.parent = Game.Config.mBarrier;
+                barrier.transform.localPosition = new Vector3(barXml.PosX,
                     barXml.PosY, barXml.PosZ);
-                mTempObj.transform.localScale = Vector3.one;
+                barrier.transform.localScale = Vector3.one;
                 // Rotation is only about the z axis and is set in world space.
-                Vector3 tempPos = new Vector3(0, 0, barXml.FloatReserve);
-                mTempObj.transform.eulerAngles = tempPos;
+                barrier.transform.eulerAngles = new Vector3(0, 0, barXml.FloatReserve);
             }
         }
         /// <summary>
