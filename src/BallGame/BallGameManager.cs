@@ -528,36 +528,34 @@ namespace BallGame
         {
             foreach (BlockDataMap blockXml in BlockDataListXml)
             {
-                Vector3 tempPos = mBallGameSceneManager.GetBlockPos((int)blockXml.PosX,
+                Vector3 blockPos = mBallGameSceneManager.GetBlockPos((int)blockXml.PosX,
                     (int)blockXml.PosY);
-                GameObject tempObj;
-                BallMapObjType ballObjType = blockXml.ObjType;
-                switch (ballObjType)
+                GameObject block;
+                switch (blockXml.ObjType)
                 {
                     case BallMapObjType.Ice:
-                        tempObj = mFactory.CreateIce((IceType)blockXml.Direct);
+                        block = mFactory.CreateIce((IceType)blockXml.Direct);
                         break;
                     case BallMapObjType.Jelly:
-                        tempObj = mFactory.CreateJelly((ObjectColor)blockXml.Direct);
+                        block = mFactory.CreateJelly((ObjectColor)blockXml.Direct);
                         break;
                     case BallMapObjType.IceBall:
-                        tempObj = mFactory.CreateIceBall((IceBallType)blockXml.Direct);
+                        block = mFactory.CreateIceBall((IceBallType)blockXml.Direct);
                         break;
                     case BallMapObjType.FireBlock:
-                        tempObj = mFactory.CreateFireBlock();
+                        block = mFactory.CreateFireBlock();
                         break;
                     case BallMapObjType.FireBall:
-                        tempObj = mFactory.CreateFireBall();
+                        block = mFactory.CreateFireBall();
                         break;
                     case BallMapObjType.GlassBall:
-                        tempObj = mFactory.CreateGlassBall();
+                        block = mFactory.CreateGlassBall();
                         break;
                     case BallMapObjType.TimeBall:
-                        ObjectColor tempColor = (ObjectColor)blockXml.ExtraParam;
-                        tempObj = mFactory.CreateTimeBall(blockXml.Direct, tempColor);
+                        block = mFactory.CreateTimeBall(blockXml.Direct, (ObjectColor)blockXml.ExtraParam);
                         break;
                     case BallMapObjType.GeneralBall:
-                        tempObj = mFactory.CreateGeneralBall((ObjectColor)blockXml.Direct);
+                        block = mFactory.CreateGeneralBall((ObjectColor)blockXml.Direct);
                         break;
                     default:
                         {
@@ -567,9 +565,9 @@ namespace BallGame
                             return;
                         }
                 }
-                tempObj.transform.parent = mBallGameSceneManager.goMapRoot.transform;
-                tempObj.transform.localPosition = tempPos;
-                tempObj.transform.localScale = Vector3.one;
+                block.transform.parent = mBallGameSceneManager.goMapRoot.transform;
+                block.transform.localPosition = blockPos;
+                block.transform.localScale = Vector3.one;
                 // Ball-type blocks are positioned in block space first, then moved under the game
                 // window with z set to 0. That puts them with the spawned balls, which GameReset
                 // recycles from the window's children.
@@ -577,8 +575,8 @@ namespace BallGame
                     blockXml.ObjType == BallMapObjType.GlassBall || blockXml.ObjType == BallMapObjType.TimeBall ||
                     blockXml.ObjType == BallMapObjType.GeneralBall)
                 {
-                    tempObj.transform.parent = mBallGameSceneManager.m_SpawnManager.transform;
-                    tempObj.transform.localPosition = Vector3.Scale(tempObj.transform.localPosition, new Vector3(1, 1, 0));
+                    block.transform.parent = mBallGameSceneManager.m_SpawnManager.transform;
+                    block.transform.localPosition = Vector3.Scale(block.transform.localPosition, new Vector3(1, 1, 0));
                 }
             }
         }
