@@ -249,7 +249,7 @@ namespace BallGame
             {
                 mGuideManager.Init();
             }
-            else if (gameCityData.GravityType != 3)
+            else if ((BallGameWallType)gameCityData.GravityType != BallGameWallType.GravityWalls)
             {
                 CreateBall(ballCount);
             }
