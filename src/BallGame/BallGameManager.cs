@@ -187,7 +187,7 @@ namespace BallGame
         void SetUpGame(bool isReset = false)
         {
             float scaleWidth = 0, scaleHeight = 0;
-            Vector3 gamebgSize;
+            Vector3 mapRootPos;
             List<BarrierDataMap> mBarrierDataMaps;
             List<BlockDataMap> mBlockDataMaps;
 
@@ -206,9 +206,9 @@ namespace BallGame
             scaleHeight = BallGameDefine.MapFixHeight / gameBackGround.GetComponent<SpriteRenderer>().sprite.texture.height;
             gameBackGround.transform.localScale = new Vector3(scaleWidth, scaleHeight, 1);
 
-            gamebgSize = Game.Config.mMapRoot.transform.localPosition;
+            mapRootPos = Game.Config.mMapRoot.transform.localPosition;
             // Follows the map root's x and y, with z fixed at 1.
-            gameBackGround.transform.localPosition = new Vector3(gamebgSize.x, gamebgSize.y, 1);
+            gameBackGround.transform.localPosition = new Vector3(mapRootPos.x, mapRootPos.y, 1);
 
             //初始化障碍物
             mBarrierDataMaps = mBallGameData.GetBarrierMap();
@@ -596,9 +596,9 @@ namespace BallGame
 
         void ResetGlassCount()
         {
-            List<GlassBall> ballList_ = mBallGameData.GetBallInSpawnByType<GlassBall>(typeof(GlassBall));
+            List<GlassBall> glassBalls = mBallGameData.GetBallInSpawnByType<GlassBall>(typeof(GlassBall));
             // Glass balls are refilled only once none are left in the spawn area.
-            if (ballList_.Count > 0)
+            if (glassBalls.Count > 0)
                 return;
             mBallGameSceneManager.m_SpawnManager.SpawnBallsByType(BallType.Glass, mBallGameData.GlassBallCount, null);
         }
