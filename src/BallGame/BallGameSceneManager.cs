@@ -52,8 +52,7 @@ namespace BallGame
             // cell (1,1) and goBlockRoot[1] is the next cell. The row index scales the x
             // difference and the column index scales the y difference. For example, if root 0 is
             // at (2,3) and root 1 is at (1,4), cell (3,2) is at (2 + (-1)*2, 3 + 1*1) = (0,4).
-            Vector3 tempPos = goBlockRoot[0].localPosition + new Vector3(ScollDifference*(_Row-1), RowDifference*(_Column-1), 0);
-            return tempPos;
+            return goBlockRoot[0].localPosition + new Vector3(ScollDifference*(_Row-1), RowDifference*(_Column-1), 0);
         }
 
         public void ShowGameFailBox()
