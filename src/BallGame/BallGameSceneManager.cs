@@ -59,7 +59,7 @@ namespace BallGame
         {
             GameObject failbox = Game.ResourceMgr.LoadWidget(UINames.ClearingWidget.ToString());
             UtilityTools.ChangeGameObjectLayer(failbox, BallGameDefine.GameObjectLayer.NGUI);
-            failbox.transform.parent = BallGameManager.Instance.window.GetComponent<BallGameWindow>().goWidgetRoot.transform;
+            failbox.transform.parent = BallGameManager.Instance.window.goWidgetRoot.transform;
             failbox.transform.localScale = Vector3.one;
             failbox.transform.localPosition = Vector3.zero;
             failbox.GetComponent<ClearingWidget>().DoShowFailure();
@@ -75,7 +75,7 @@ namespace BallGame
             {
                 winbox = Game.ResourceMgr.LoadWidget(UINames.ClearingWidget.ToString());
                 UtilityTools.ChangeGameObjectLayer(winbox, BallGameDefine.GameObjectLayer.NGUI);
-                winbox.transform.parent = BallGameManager.Instance.window.GetComponent<BallGameWindow>().goWidgetRoot.transform;
+                winbox.transform.parent = BallGameManager.Instance.window.goWidgetRoot.transform;
                 winbox.transform.localScale = Vector3.one;
                 winbox.transform.localPosition = Vector3.zero;
             }
@@ -106,7 +106,7 @@ namespace BallGame
             {
                 boxObj = Game.ResourceMgr.LoadWidget(UINames.ClearingWidget.ToString());
                 UtilityTools.ChangeGameObjectLayer(boxObj, BallGameDefine.GameObjectLayer.NGUI);
-                boxObj.transform.parent = BallGameManager.Instance.window.GetComponent<BallGameWindow>().goWidgetRoot.transform;
+                boxObj.transform.parent = BallGameManager.Instance.window.goWidgetRoot.transform;
                 boxObj.transform.localScale = Vector3.one;
                 boxObj.transform.localPosition = Vector3.zero;
             }
@@ -124,7 +124,7 @@ namespace BallGame
             {
                 winbox = Game.ResourceMgr.LoadWidget(UINames.ClearingWidget.ToString());
                 UtilityTools.ChangeGameObjectLayer(winbox, BallGameDefine.GameObjectLayer.NGUI);
-                winbox.transform.parent = BallGameManager.Instance.window.GetComponent<BallGameWindow>().goWidgetRoot.transform;
+                winbox.transform.parent = BallGameManager.Instance.window.goWidgetRoot.transform;
                 winbox.transform.localScale = Vector3.one;
                 winbox.transform.localPosition = Vector3.zero;
             }
