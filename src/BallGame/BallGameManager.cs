@@ -367,7 +367,7 @@ namespace BallGame
                     break;
                 case BallGameStatus.GameWin:
                     window.OnFiveStepGoOutFinished();
-                    // Manual balls count as left only while fewer than mClearanceEliminatedBallNum
+                    // Manual balls count as left only while fewer than TotalTimesGet
                     // have been used and the ending sequence has not started. mIsGameEnding is
                     // always false here, because the method returns earlier when it is set.
                     bool hasManualBallLeft = mBallGameData.usedTimesGet < mBallGameData.TotalTimesGet && !mIsGameEnding;

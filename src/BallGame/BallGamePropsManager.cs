@@ -55,7 +55,7 @@ namespace BallGame
             BeginUseProps();
         }
         /// <summary>
-        /// Guide path: it applies the item directly to the given balls and never activates lg or
+        /// Guide path: it applies the item directly to the given balls and never activates TouchController or
         /// sets aimBallList, so CheckIsBeProps stays false and CheckIsCanUseOn has no aim list for
         /// this use.
         /// </summary>
@@ -155,7 +155,7 @@ namespace BallGame
         }
 
         /// <summary>
-        /// Item mode is read from whether lg is active, which BeginUseProps turns on and
+        /// Item mode is read from whether TouchController is active, which BeginUseProps turns on and
         /// QuitPropsMode turns off.
         /// </summary>
         public bool CheckIsBeProps()

@@ -41,7 +41,7 @@ namespace BallGame
 
         public Vector3 GetBlockPos(int _Row,int _Column)
         {
-            // Rows and columns are 1-based and capped by MaxRow and MaxColumn. Out-of-range input
+            // Rows and columns are 1-based and capped by ItemPerRow and BoxRowCount. Out-of-range input
             // is logged and returns (-10,-10,-10) instead of throwing.
             if (_Row <= 0 || _Column <= 0 || _Row > BallGameDefine.ItemPerRow || _Column > BallGameDefine.BoxRowCount) { Game.LogError("Get Block Pos But Row or Column Error : ( " + _Row + ", " + _Column + " )"); return new Vector3(-10, -10, -10); }
             Vector3 TopBlockPos=goBlockRoot[1].localPosition;         
@@ -83,7 +83,7 @@ namespace BallGame
             {
                 winbox = BallGameManager.Instance.window.goWidgetRoot.transform.GetChild(0).gameObject;
             }
-            // The win animation plays only when tempLenthGate is off and the status is GameWin.
+            // The win animation plays only when mIsGameEnding is off and the status is GameWin.
             // The win table is shown in every case.
             if (!BallGameManager.Instance.mIsGameEnding)
             {
@@ -149,8 +149,8 @@ namespace BallGame
 
         /// <summary>
         /// BeginAutoSave and DoAutoSave call each other, so saving repeats until StopAutoSave or
-        /// Destroy stops it. The run ends only when the box is at or above MAXBOX and no special
-        /// balls are left. tempLenthGate is cleared before quitting with the stored status.
+        /// Destroy stops it. The run ends only when usedTimesGet is at or above TotalTimesGet and no special
+        /// balls are left. mIsGameEnding is cleared before quitting with the stored status.
         /// </summary>
         public void BeginAutoSave(BallGameStatus _Status)
         {
