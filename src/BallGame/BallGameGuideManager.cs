@@ -281,9 +281,9 @@ namespace BallGame
         public void BeginGuideHand()
         {
             CurrGuideState = BallGameGuideStep.OnShowGuideHand;
-            GameObject gameObject = BallGameManager.Instance.mBallGameSceneManager.popGo;
+            GameObject guideHand = BallGameManager.Instance.mBallGameSceneManager.popGo;
             // Each new step restarts the hand at the first pair of guide balls.
-            gameObject.name = "0-1";
+            guideHand.name = "0-1";
             PlayGuideHand();
         }
         // 播动画
