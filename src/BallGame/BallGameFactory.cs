@@ -492,8 +492,7 @@ namespace BallGame
         ///引导
         public  GameObject CreatePrompt()
         {
-            GameObject Prompter = Game.ResourceMgr.LoadEffect("Prompt");
-            return Prompter;
+            return Game.ResourceMgr.LoadEffect("Prompt");
         }
 
 
@@ -560,8 +559,7 @@ namespace BallGame
         {
             // The prefab path is built from the enum name, so each BallGamePropsAnims value needs
             // a prefab under BallGame/GameProps with exactly that name.
-            GameObject Anim = Game.ResourceMgr.LoadPrefab( "BallGame/GameProps/"+ Type.ToString());
-            return Anim;
+            return Game.ResourceMgr.LoadPrefab( "BallGame/GameProps/"+ Type.ToString());
         }
 
 
