@@ -110,21 +110,21 @@ namespace BallGame
             var sceneManager = BallGameManager.Instance.mBallGameSceneManager;
             sceneManager.TouchController.SetActive(false);
             BallGameManager.Instance.mIsUsingProps = false;
-            var maskTransform = sceneManager.m_SpawnManager.transform;
+            var spawnRoot = sceneManager.m_SpawnManager.transform;
             // Walks the children from the last index down to 0; with no children the loop does not
             // run.
-            int childCount = maskTransform.childCount - 1;
-            while (childCount >= 0)
+            int i = spawnRoot.childCount - 1;
+            while (i >= 0)
             {
-                maskTransform.GetChild(childCount).GetComponent<BallObjectStruct>().NPCHighLight.SetActive(false);
-                childCount--;
+                spawnRoot.GetChild(i).GetComponent<BallObjectStruct>().NPCHighLight.SetActive(false);
+                i--;
             }
-            var layerTransform = sceneManager.goMapRoot.transform;
-            childCount = layerTransform.childCount - 1;
-            while (childCount >= 0)
+            var mapRoot = sceneManager.goMapRoot.transform;
+            i = mapRoot.childCount - 1;
+            while (i >= 0)
             {
-                layerTransform.GetChild(childCount).GetComponent<BallObjectStruct>().NPCHighLight.SetActive(false);
-                childCount--;
+                mapRoot.GetChild(i).GetComponent<BallObjectStruct>().NPCHighLight.SetActive(false);
+                i--;
             }
 
             // Cleared before the quit event fires, so listeners and CheckIfPlayingAnim already see
