@@ -78,17 +78,17 @@ namespace BallGame
 			iBlastEffect.transform.position -= Vector3.forward;
 
 			// Makes sure the ice sound plays once per blast, however many ice cubes are caught.
-			bool flag1 = false;
-			Collider[] range1 = Physics.OverlapSphere(base.transform.position, MaxBlastRadius);
+			bool iceBrokenPlayed = false;
+			Collider[] collidersInRange = Physics.OverlapSphere(base.transform.position, MaxBlastRadius);
 			List<BarrierBase> tempList = new List<BarrierBase>();
 
-			for(int i1 = range1.Length - 1; i1 >= 0; i1--)
+			for(int i = collidersInRange.Length - 1; i >= 0; i--)
 			{
-				if(range1[i1] == null || range1[i1].gameObject == null)
+				if(collidersInRange[i] == null || collidersInRange[i].gameObject == null)
 				{
 					continue;
 				}
-				BarrierBase barrier = range1[i1].GetComponent<BarrierBase>();
+				BarrierBase barrier = collidersInRange[i].GetComponent<BarrierBase>();
 				if(barrier != null)
 				{
 					// One obstacle can have several colliders, so duplicates are skipped.
@@ -99,36 +99,36 @@ namespace BallGame
 					continue;
 				}
 
-				BallObjectBase lastBarrier = range1[i1].GetComponent<BallObjectBase>();
-				if(lastBarrier == null)
+				BallObjectBase piece = collidersInRange[i].GetComponent<BallObjectBase>();
+				if(piece == null)
 				{
 					// Child colliders of a piece carry no component themselves, so the search
 					// goes up through the parents; a root-level collider finds none.
-					lastBarrier = range1[i1].transform.GetComponentInParent<BallObjectBase>();
+					piece = collidersInRange[i].transform.GetComponentInParent<BallObjectBase>();
 				}
-				if(lastBarrier == null)
+				if(piece == null)
 				{
 					continue;
 				}
 				// Glass, rainbow and fire pieces are never rescued by a bomb.
-				if (lastBarrier is GlassBall) continue;
-				if (lastBarrier is ColorBall) continue;
-				if (lastBarrier is FireBlock) continue;
-				if(!flag1 && lastBarrier is IceCube)
+				if (piece is GlassBall) continue;
+				if (piece is ColorBall) continue;
+				if (piece is FireBlock) continue;
+				if(!iceBrokenPlayed && piece is IceCube)
 				{
-					flag1 = true;
+					iceBrokenPlayed = true;
 					Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
 				}
 
-				Vector3 targetPosition = lastBarrier.transform.position;
+				Vector3 targetPosition = piece.transform.position;
 				Ray ray = new Ray(transform.position, targetPosition - transform.position);
 				RaycastHit[] hits = Physics.RaycastAll(ray, Mathf.Abs(Vector3.Distance(transform.position, targetPosition)), BarrierLayerMask);
 				bool reachable = true;
 				// An obstacle in the line of sight can still be broken, but one that cannot be
 				// crossed blocks the piece behind it.
-				for(int i2 = hits.Length - 1; i2 >= 0; i2--)
+				for(int j = hits.Length - 1; j >= 0; j--)
 				{
-					BarrierBase hitBarrier = hits[i2].transform.GetComponent<BarrierBase>();
+					BarrierBase hitBarrier = hits[j].transform.GetComponent<BarrierBase>();
 					if(hitBarrier.CanBreak() && !tempList.Contains(hitBarrier))
 					{
 						tempList.Add(hitBarrier);
@@ -143,13 +143,13 @@ namespace BallGame
 				{
 					continue;
 				}
-				if(lastBarrier is BallBase)
+				if(piece is BallBase)
 				{
-				    BallGameManager.Instance.mSaveManager.PushBallToSave(lastBarrier, SaveCauseFactor.BombBall, true);
+				    BallGameManager.Instance.mSaveManager.PushBallToSave(piece, SaveCauseFactor.BombBall, true);
 				}
 				else
 				{
-				    lastBarrier.IsSaved(SaveCauseFactor.BombBall);
+				    piece.IsSaved(SaveCauseFactor.BombBall);
 				}
 			}
 
