@@ -55,7 +55,7 @@ namespace BallGame
             Vector3 otherPos;
             Ray ray;
             BarrierBase barrier;
-            BarrierBase iceBarrier;
+            BarrierBase hitBarrier;
 
             objOther = other.gameObject;
 
@@ -103,18 +103,18 @@ namespace BallGame
             // barrier is broken instead of the ball, and an iron barrier blocks the ball entirely.
             for (int i = hits.Length - 1; i >= 0; i--)
             {
-                iceBarrier = hits[i].transform.GetComponent<BarrierBase>();
+                hitBarrier = hits[i].transform.GetComponent<BarrierBase>();
 
-                if (iceBarrier.GetBarrierType() == BarrierType.CrossBarrier)
+                if (hitBarrier.GetBarrierType() == BarrierType.CrossBarrier)
                 {
                     continue;
                 }
-                if (iceBarrier.GetBarrierType() == BarrierType.StoneBarrier)
+                if (hitBarrier.GetBarrierType() == BarrierType.StoneBarrier)
                 {
-                    BallGameManager.Instance.mBallGameData.AddBarriersByCross(iceBarrier);
+                    BallGameManager.Instance.mBallGameData.AddBarriersByCross(hitBarrier);
                     return;
                 }
-                if (iceBarrier.GetBarrierType() == BarrierType.IronBarrier)
+                if (hitBarrier.GetBarrierType() == BarrierType.IronBarrier)
                 {
                     return;
                 }
