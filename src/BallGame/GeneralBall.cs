@@ -74,10 +74,10 @@ namespace BallGame
 					// destroyed, so each entry is checked.
 					if(tColliderContainer[i] == null)
 						continue;
-					FireBall tMissBomb = tColliderContainer[i].GetComponent<FireBall>();
-					if (tMissBomb != null)
+					FireBall fireBall = tColliderContainer[i].GetComponent<FireBall>();
+					if (fireBall != null)
 					{
-						tMissBomb.IsSaved(SaveCauseFactor.GeneralBall);
+						fireBall.IsSaved(SaveCauseFactor.GeneralBall);
 					}
 				}
             }
