@@ -41,12 +41,12 @@ namespace BallGame
 
         protected override void SaveSelf()
         {
-            GameObject temp;
+            GameObject effect;
 
             if (!canBroke) return;
 
-            temp = BallGameManager.Instance.mFactory.GetEffect(EffectType.IceBrokenEffect, null);
-            temp.transform.localPosition = gameObject.transform.position;
+            effect = BallGameManager.Instance.mFactory.GetEffect(EffectType.IceBrokenEffect, null);
+            effect.transform.localPosition = gameObject.transform.position;
             Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
 
             // Hammer props break ice outright whatever stage it is at.
