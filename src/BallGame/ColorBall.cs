@@ -35,12 +35,12 @@ namespace BallGame
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SaveImpact()
 		{
-			List<IceCube> iceCubeListInRange2 = BallGameManager.Instance.mBallGameData.GetNearestIceCubeList(base.transform.position);
+			List<IceCube> nearbyIceCubes = BallGameManager.Instance.mBallGameData.GetNearestIceCubeList(base.transform.position);
 			// The ice sound plays once, and only if there is ice nearby.
-			if(iceCubeListInRange2.Count > 0)
+			if(nearbyIceCubes.Count > 0)
 			{
 				Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
-				foreach(IceCube iceCube in iceCubeListInRange2)
+				foreach(IceCube iceCube in nearbyIceCubes)
 				{
 				    if (iceCube != null && iceCube.gameObject != null)
 				    {
