@@ -44,9 +44,9 @@ namespace BallGame
                 Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Jelly_Broken);
                 // Walks the list from the end, so entries dropped from it while their IsSaved runs
                 // do not shift the ones still to be visited.
-                for (int num = list.Count - 1; num >= 0; num--)
+                for (int i = list.Count - 1; i >= 0; i--)
                 {
-                    list[num].IsSaved(SaveCauseFactor.JellyCube);
+                    list[i].IsSaved(SaveCauseFactor.JellyCube);
                 }
             }
             // Runs whether or not any ice cube was freed, so this block always leaves the board
