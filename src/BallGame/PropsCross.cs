@@ -12,16 +12,16 @@ namespace BallGame
         public override void BeginUse()
         {
             Game.Audio.PlaySound(BallGameDefine.SoundName.UI_Click);
-            foreach (BallObjectBase base2 in base._aimBallList)
+            foreach (BallObjectBase ball in base._aimBallList)
             {
-                if (base2 != null)
+                if (ball != null)
                 {
                     GameObject effect = BallGameManager.Instance.mFactory.GetEffect(EffectType.UsePropEffect, null);
-                    effect.transform.parent = base2.ObjectStruct.EffectRoot;
+                    effect.transform.parent = ball.ObjectStruct.EffectRoot;
                     effect.transform.localPosition = Vector3.zero;
                     // Converts in place, so the ball keeps its slot; -1 is passed as the last
                     // argument unchanged.
-                    BallGameManager.Instance.mBallGameData.ConvertBallTypeWithoutDestroy(base2.gameObject, BallType.Cross, base2.CurrentColor, -1);
+                    BallGameManager.Instance.mBallGameData.ConvertBallTypeWithoutDestroy(ball.gameObject, BallType.Cross, ball.CurrentColor, -1);
                 }
             }
             // Records the use with the current level as the argument; 4 is the event type sent.

@@ -14,12 +14,12 @@ namespace BallGame
             if (base._aimBallList.Count > 0)
             {
                 Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
-                foreach (BallObjectBase base2 in base._aimBallList)
+                foreach (BallObjectBase block in base._aimBallList)
                 {
                     // Only ice cubes are hit; other blocks in the list stay untouched.
-                    if ((base2 is IceCube) && (base2 != null))
+                    if ((block is IceCube) && (block != null))
                     {
-                        base2.IsSaved(SaveCauseFactor.PropsHammer);
+                        block.IsSaved(SaveCauseFactor.PropsHammer);
                     }
                 }
             }

@@ -14,11 +14,11 @@ namespace BallGame
             if (base._aimBallList.Count > 0)
             {
                 Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Broken);
-                foreach (BallObjectBase base2 in base._aimBallList)
+                foreach (BallObjectBase ball in base._aimBallList)
                 {
-                    if (base2 != null)
+                    if (ball != null)
                     {
-                        base2.IsSaved(SaveCauseFactor.PropsPin);
+                        ball.IsSaved(SaveCauseFactor.PropsPin);
                     }
                 }
             }
