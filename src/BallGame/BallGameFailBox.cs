@@ -45,7 +45,7 @@ namespace BallGame
 			}
 			// The retry callback may destroy this dialog, so check the Unity null before touching
 			// gameObject.
-			if ((UnityEngine.Object)this == null)
+			if (this == null)
 			{
 				return;
 			}
