@@ -37,7 +37,7 @@ namespace BallGame
             {
                 // Progress CalcTime/TotalTime runs 0 to below 1; the last frame may not reach
                 // endPos exactly.
-                transform.position = mBezier.GetPointAtTime(((float)CalcTime / (float)TotalTime));
+                transform.position = mBezier.GetPointAtTime(CalcTime / TotalTime);
 
                 CalcTime += Time.deltaTime;
             }
@@ -48,7 +48,7 @@ namespace BallGame
 
                 // Scales the effect by effect-camera size over main-camera size so it appears the
                 // same size under both views.
-                float scale = (float)Game.Config.uiBallCamera.orthographicSize / Game.Config.gameBallCamera.orthographicSize;
+                float scale = Game.Config.uiBallCamera.orthographicSize / Game.Config.gameBallCamera.orthographicSize;
 
                 endEffect.transform.localScale = new Vector3(scale, scale, 1);
 
