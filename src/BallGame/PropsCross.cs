@@ -25,7 +25,7 @@ namespace BallGame
                 }
             }
             // Records the use with the current level as the argument; 4 is the event type sent.
-            AnalyticsManager.Instance.RecordEventWithTypeArg(4.ToString(), BallGameManager.Instance.mBallGameData.cityIdGet.ToString());
+            AnalyticsManager.Instance.RecordEventWithTypeArg("4", BallGameManager.Instance.mBallGameData.cityIdGet.ToString());
             // Ends the overlay animation here because PlayAnim only fires the used event.
             BallGameManager.Instance.mPropsManager.AnimPlayFinished();
         }
