@@ -69,24 +69,24 @@ namespace BallGame
             // before it is read.
             yield return new WaitForSeconds(0.1f);
 
-            List<BallObjectBase> tempBallinFiredBallList = BallGameManager.Instance.mBallGameData.savedBalls;
+            List<BallObjectBase> savedBalls = BallGameManager.Instance.mBallGameData.savedBalls;
             bool iceBrokenPlayed = false;
             // Walks backwards because each pass removes the current entry from the same list,
             // which would skip items going forwards.
-            for (int i = tempBallinFiredBallList.Count - 1; i >= 0; i--)
+            for (int i = savedBalls.Count - 1; i >= 0; i--)
             {
-                if (tempBallinFiredBallList[i] == null)
+                if (savedBalls[i] == null)
                     continue;
 
-                if (tempBallinFiredBallList[i].gameObject == null)
+                if (savedBalls[i].gameObject == null)
                     continue;
 
-                if (tempBallinFiredBallList[i] == this)
+                if (savedBalls[i] == this)
                     continue;
 
                 // Plays the ice-break sound at most once per blast, however many ice cubes are
                 // hit.
-                if (!iceBrokenPlayed && tempBallinFiredBallList[i] is IceCube)
+                if (!iceBrokenPlayed && savedBalls[i] is IceCube)
                 {
                     iceBrokenPlayed = true;
                     Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Ice_Broken);
@@ -95,37 +95,37 @@ namespace BallGame
                 SaveCauseFactor factor = m_CrossBallType == CrossBallType.BigCross ? SaveCauseFactor.BigCrossBall : SaveCauseFactor.LittleCrossBall;
 
                 // Balls go through the save queue; every other object reacts to IsSaved directly.
-                if (tempBallinFiredBallList[i] is BallBase)
+                if (savedBalls[i] is BallBase)
                 {
-                    BallGameManager.Instance.mSaveManager.PushBallToSave(tempBallinFiredBallList[i], factor);
+                    BallGameManager.Instance.mSaveManager.PushBallToSave(savedBalls[i], factor);
                 }
                 else
                 {
-                    tempBallinFiredBallList[i].IsSaved(factor);
+                    savedBalls[i].IsSaved(factor);
                 }
 
-                BallGameManager.Instance.mBallGameData.savedBalls.Remove(tempBallinFiredBallList[i]);
+                BallGameManager.Instance.mBallGameData.savedBalls.Remove(savedBalls[i]);
             }
 
-            List<BarrierBase> tempBarrierList = BallGameManager.Instance.mBallGameData.savedBarriers;
+            List<BarrierBase> savedBarriers = BallGameManager.Instance.mBallGameData.savedBarriers;
             
-            for (int j = 0; j < tempBarrierList.Count; j++)
+            for (int j = 0; j < savedBarriers.Count; j++)
             {
-                if (tempBarrierList[j] == null)
+                if (savedBarriers[j] == null)
                     continue;
 
                 // Casts from the cross ball to each barrier; a barrier breaks only if nothing else
                 // on layer 9 lies in between.
-                Ray ray = new Ray(transform.position, tempBarrierList[j].transform.position - transform.position);
+                Ray ray = new Ray(transform.position, savedBarriers[j].transform.position - transform.position);
                 RaycastHit[] hits;
-                hits = Physics.RaycastAll(ray, Mathf.Abs(Vector3.Distance(transform.position, tempBarrierList[j].transform.position)), 1 << 9);
+                hits = Physics.RaycastAll(ray, Mathf.Abs(Vector3.Distance(transform.position, savedBarriers[j].transform.position)), 1 << 9);
                 bool reachable = true;
                 int k = 0;
                 while (k < hits.Length)
                 {
                     // Hits on the target barrier itself and on other cross barriers do not block
                     // the line.
-                    if (hits[k].transform.gameObject == tempBarrierList[j].gameObject)
+                    if (hits[k].transform.gameObject == savedBarriers[j].gameObject)
                     {
                         k++;
                         continue;
@@ -143,11 +143,11 @@ namespace BallGame
                 }
 
                 if (reachable)
-                    tempBarrierList[j].Break();
+                    savedBarriers[j].Break();
             }
             // Empties the shared barrier list after one pass, so a second blast finds no barriers
             // in it.
-            tempBarrierList.Clear();
+            savedBarriers.Clear();
             // The collider is destroyed before the ball so it can no longer gather balls.
             DestroyImmediate(m_TipColliderRoot);
             DestroySelf();
