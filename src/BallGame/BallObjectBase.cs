@@ -18,12 +18,10 @@ namespace BallGame
         private bool isSelected;
         public bool Selected
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return isSelected;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 // Setting the same value again returns early, so the highlight refresh, selection
@@ -78,23 +76,19 @@ namespace BallGame
         }
         public ObjectColor CurrentColor
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return objectColor;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             private set
             {
                 objectColor = value;
             }
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Init(ObjectColor color)
         {
             this.CurrentColor = color;
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ShowHumanAnim(BallGameDefine.HumanAnimType animType)
         {
             RemoveHumanAnim();
@@ -109,7 +103,6 @@ namespace BallGame
             HumanAnim.transform.localPosition = Vector3.zero;
             HumanAnim.transform.localScale = Vector3.one;
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RemoveHumanAnim()
         {
             // Every child under zm goes back to the pool, not only the tracked HumanAnim; walking
@@ -120,7 +113,6 @@ namespace BallGame
             }
             HumanAnim = null;
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void IsSaved(SaveCauseFactor cause)
         {
             // Unity's overloaded equality makes this true once the object is destroyed, so a
@@ -139,7 +131,6 @@ namespace BallGame
             SaveSelf();
             SaveImpact();
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void DestroySelf()
         {
             // The flying animator is detached before the object is recycled or destroyed, so it
@@ -155,7 +146,6 @@ namespace BallGame
                 DestroyImmediate(gameObject);
             }
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void ShowFlyAnim()
         {
             if (HumanAnim != null)
@@ -221,12 +211,10 @@ namespace BallGame
                 tweenScale.PlayForward();
             }
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void InitStruct()
         {
             ObjectStruct = GetComponent<BallObjectStruct>();
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Reset()
         {
             // Only balls reset their struct, matching the fact that only balls are pooled.
@@ -240,7 +228,6 @@ namespace BallGame
             isSelected = false;
             objectColor = ObjectColor.None;
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void Awake()
         {
             InitStruct();
