@@ -6,30 +6,25 @@ namespace BallGame
 {
     public abstract class BallBase : BallObjectBase
     {
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected BallBase()
         {
         }
         private BallType ballType;
         public BallType CurrentBallType
         {
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get
             {
                 return ballType;
             }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
                 ballType = value;
             }
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public BallType GetBallType()
         {
             return CurrentBallType;
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public new void Init(ObjectColor color)
         {
             base.Init(color);
@@ -45,7 +40,6 @@ namespace BallGame
                 UtilityTools.SetBallGameSpriteRender(ObjectStruct.Mask, ((BallIcon)CurrentColor).ToString() + "_mask");
             }
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void RefreshHighLight()
         {
             if (Selected)
@@ -73,12 +67,10 @@ namespace BallGame
                 HighLightObject = null;
             }
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override ObjectType GetObjectType()
         {
             return ObjectType.Ball;
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void TwinkleAndSave(SaveCauseFactor cause)
         {
             Status = BallObjectStatus.TwinkleAndSave;
@@ -94,7 +86,6 @@ namespace BallGame
             effect.transform.localScale = Vector3.one;
             StartCoroutine(TwinkleAndSaveCoroutine(cause));
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private IEnumerator TwinkleAndSaveCoroutine(SaveCauseFactor cause)
         {
             // The 0.3 second wait lets the flash effect show before the ball is saved.
@@ -106,7 +97,6 @@ namespace BallGame
             }
             IsSaved(cause);
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void HighLight()
         {
             RefreshHighLight();
