@@ -19,30 +19,30 @@ public class BallGameGuideData
 	/// </summary>
 	public void Init (int cityID)
 	{
-		Tab_FubenCity fubenCityByID = DataTable.GetFubenCityByID (cityID);
-		string[] array = fubenCityByID.BallNewPlayer.Split (new char[] {
+		Tab_FubenCity city = DataTable.GetFubenCityByID (cityID);
+		string[] colorAndSteps = city.BallNewPlayer.Split (new char[] {
 			'-'
 		});
-		string[] array2 = fubenCityByID.GuideInfo.Split (new char[] {
+		string[] guideTabIDs = city.GuideInfo.Split (new char[] {
 			'|'
 		});
-		this.m_DefaultColorIndex = int.Parse (array [0]);
+		this.m_DefaultColorIndex = int.Parse (colorAndSteps [0]);
 		this.m_GuideBoxList = new Dictionary<int, List<int>> ();
 		this.m_TabIDStepList = new List<int> ();
 		// Starts at 1 because element 0 is the default color, so step keys are 1-based: "3-1|2-4"
 		// gives color 3 and step 1 = [1, 2], step 2 = [4].
-		for (int step = 1; step < array.Length; step++) {
-			string[] array3 = array [step].Split (new char[] {
+		for (int step = 1; step < colorAndSteps.Length; step++) {
+			string[] stepBalls = colorAndSteps [step].Split (new char[] {
 				'|'
 			});
 			List<int> list = new List<int> ();
-			for (int i = 0; i < array3.Length; i++) {
-				list.Add (int.Parse (array3 [i]));
+			for (int i = 0; i < stepBalls.Length; i++) {
+				list.Add (int.Parse (stepBalls [i]));
 			}
 			this.m_GuideBoxList.Add (step, list);
 		}
-		for (int n = 0; n < array2.Length; n++) {
-			this.m_TabIDStepList.Add (int.Parse (array2 [n]));
+		for (int n = 0; n < guideTabIDs.Length; n++) {
+			this.m_TabIDStepList.Add (int.Parse (guideTabIDs [n]));
 		}
 	}
 	
