@@ -16,15 +16,15 @@ public class GainShow : BaseWidget
         countLabel.gameObject.SetActive(false);
         closeTip.SetActive(false);
     }
-    public void Init(string arg_1, int arg_2)
+    public void Init(string icon, int count)
     {
         Game.Audio.MusicMute(true);                                //音乐静音
         Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Get_Props);
-        countLabel.text = arg_2.ToString();
+        countLabel.text = count.ToString();
 
         if (propSprite != null)
         {
-            propSprite.spriteName = arg_1;									// 精灵图名字
+            propSprite.spriteName = icon;									// 精灵图名字
 
             propSprite.MakePixelPerfect();                                  //设置图片尺寸为原始尺寸
         }
