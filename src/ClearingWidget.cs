@@ -156,11 +156,11 @@ public class ClearingWidget : BaseWidget
         bIsHappyEnding = true;
         Battle_Success.SetActive(true);
 
-        int targetScore = BallGameManager.Instance.mBallGameData.cityIdGet;
-        TargetLabel.text = string.Format(Game.Globalization.GetWord(LanguageIDDefine.GoalWidgetTitle), targetScore);
+        int level = BallGameManager.Instance.mBallGameData.cityIdGet;
+        TargetLabel.text = string.Format(Game.Globalization.GetWord(LanguageIDDefine.GoalWidgetTitle), level);
 
         // Indexed at 1 and 2 below, so this list needs at least three entries.
-        List<int> iScores = DataPool.GetLevelThreeStarScore(targetScore);
+        List<int> iScores = DataPool.GetLevelThreeStarScore(level);
 
         // Only the next star thresholds still to reach are shown: one star shows the scores at
         // index 1 and 2, two stars show only index 2, and three stars show none. CloseAll has
