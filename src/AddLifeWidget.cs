@@ -58,7 +58,7 @@ public class AddLifeWidget : BaseWidget
                     box.transform.localPosition = Vector3.zero;
                     box.transform.localScale = Vector3.one;
 
-                    box.GetComponent<PropShopBox>().Init(7);
+                    box.GetComponent<PropShopBox>().Init((int)BallGameDefine.ShopTabItem.Prop_AddLife);
                 }
 
             };

@@ -300,7 +300,7 @@ public class ClearingWidget : BaseWidget
             Props.transform.parent = Game.Config._Widgets;
             Props.transform.localPosition = Vector3.zero;
             Props.transform.localScale = Vector3.one;
-            Props.GetComponent<PropShopBox>().Init(6);
+            Props.GetComponent<PropShopBox>().Init((int)BallGame.BallGamePropsType.Props_AddTimes);
         }
     }
 
