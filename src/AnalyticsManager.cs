@@ -100,11 +100,11 @@ public class AnalyticsManager : AnalyticsInterface
                 {
                     // parArray must match the target's parameter count and types in order, or
                     // Invoke throws. Exceptions from a tool also propagate and stop the loop.
-                    var obj = mInfo.Invoke(t, parArray);
+                    var result = mInfo.Invoke(t, parArray);
                     // The cast assumes tool methods return bool. A null return is ignored and does
                     // not count as success.
-                    if (obj != null && !isSuccess)
-                        isSuccess = (bool)obj;
+                    if (result != null && !isSuccess)
+                        isSuccess = (bool)result;
                 }
                 else
                     Game.LogError(t.GetType().ToString() + " No This Function : " + rType.ToString() + " Please Check and Confirm");
