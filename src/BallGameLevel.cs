@@ -117,8 +117,7 @@ public class BallGameLevel : MonoBehaviour
 
         // The flag is used up by this click, so a later win left by "Quit" opens nothing.
         Game.DataPool.m_bSucceedTryFaceLevel = false;
-        Transform sosparent = Game.Config._Windows;
-        MapWindow mw = sosparent.GetComponentInChildren<MapWindow>();
+        MapWindow mw = Game.Config._Windows.GetComponentInChildren<MapWindow>();
         if (mw == null)
         {
             OnLevelClick(this.gameObject);
