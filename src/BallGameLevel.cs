@@ -67,8 +67,8 @@ public class BallGameLevel : MonoBehaviour
     {
         m_LevelData = null;
         Number.text = ID.ToString();
-        // IsSOS equal to 3 picks the one-star back instead of the number back.
-        if (DataTable.GetFubenCityByID(ID).GravityType != 3)
+        // A gravity-wall level picks the one-star back instead of the number back.
+        if (DataTable.GetFubenCityByID(ID).GravityType != (int)BallGame.BallGameWallType.GravityWalls)
         {
             NumberBack.SetActive(true);
         }
@@ -144,7 +144,7 @@ public class BallGameLevel : MonoBehaviour
             }
 
             Number.text = ld.LevelIndex.ToString();
-            if (DataTable.GetFubenCityByID(ID).GravityType != 3)
+            if (DataTable.GetFubenCityByID(ID).GravityType != (int)BallGame.BallGameWallType.GravityWalls)
             {
                 Lock.SetActive(true);
                 Lock.GetComponent<UISprite>().spriteName = DataTable.GetFubenAreaByID(LevelDataManager.GetAreaIDByLevelID(ID)).baseimg;
@@ -190,7 +190,7 @@ public class BallGameLevel : MonoBehaviour
             Star[i].gameObject.SetActive(false);
         }
         
-        if (DataTable.GetFubenCityByID(ID).GravityType != 3)
+        if (DataTable.GetFubenCityByID(ID).GravityType != (int)BallGame.BallGameWallType.GravityWalls)
         {
             SOSBack.SetActive(true);
             GameObject item = Game.ResourceMgr.LoadWidget(UINames.BallGameSOS.ToString());
