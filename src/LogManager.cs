@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -6,12 +5,10 @@ using UnityEngine;
 /// </summary>
 public class LogManager : MonoBehaviour
 {
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	public LogManager ()
 	{
 	}
 
-	[MethodImpl(MethodImplOptions.NoInlining)]
 	void Start ()
 	{
 	}

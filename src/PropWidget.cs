@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Row offering one power-up for gems; Init must run before a click so the type, callback and price
@@ -17,7 +16,6 @@ public class PropWidget : BaseWidget
 		private BuyPropsCallBack mBuyPropsCallBack;
 		public delegate void BuyPropsCallBack (BallGame.BallGamePropsType p);
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Start ()
 		{
 			UIEventListener.Get (priceFlag).onClick = OnClickBuyProps;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 public class SettingWidget : BaseWidget {
 		public GameObject closeBtn;
@@ -10,7 +9,6 @@ public class SettingWidget : BaseWidget {
 		public UILabel version;
 
         // Use this for initialization
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void Start()
         {
 			UIEventListener.Get (closeBtn).onClick = OnClickClose;
@@ -18,7 +16,6 @@ public class SettingWidget : BaseWidget {
 			UIEventListener.Get (soundBtn).onClick = OnClickSound;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void OnEnable()
         {
 			// The "close" overlay shows while audio is on, so its active state is the inverse of

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Framework.Event;
-using System.Runtime.CompilerServices;
 
 public partial class ShopWidget : BaseWidget {
 		public GameObject closeBtn;
@@ -21,7 +20,6 @@ public partial class ShopWidget : BaseWidget {
 			Gem_Shop  = 1,
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Start(){
 			UIEventListener.Get (closeBtn).onClick = OnClickClose;
 			UIEventListener.Get(propBtn).onClick = OnClickTab;
@@ -34,7 +32,6 @@ public partial class ShopWidget : BaseWidget {
 
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnClickTab(GameObject obj){
 			if (obj == propBtn) {
 				Init (ShopType.Prop_Shop);
@@ -43,7 +40,6 @@ public partial class ShopWidget : BaseWidget {
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Init(ShopType type){
 			// Every other tab object is derived from propBtnOn, so it must be set first; a prop
 			// tab shows propBtnOn and gemBtn, and hides propBtn, gemBtnOn and the gem panel.
@@ -60,7 +56,6 @@ public partial class ShopWidget : BaseWidget {
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InitGemShop(){
 			// Gem cells take consecutive ids from 11, so three cells get 11, 12 and 13; the cell
 			// order in the array decides which id each shows.
@@ -70,7 +65,6 @@ public partial class ShopWidget : BaseWidget {
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InitPropShop(){
 			// Each prop entry is named by its item id and opens the gem purchase box for that item.
 			PropShopCell[] cells = propPanel.GetComponentsInChildren<PropShopCell> (true);
@@ -81,7 +75,6 @@ public partial class ShopWidget : BaseWidget {
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void MoreCoins(GameObject obj){
 			var _widget = Game.UI.ShowUIItem (UINames.PropShopBox);
 			// The box is parented under root and reset to zero position and unit scale so it sits
@@ -99,13 +92,11 @@ public partial class ShopWidget : BaseWidget {
 			InitPropShop ();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnClickClose(GameObject obj){
 			Game.UI.BackToBeforeWidget ();
 		}
 
 		/**销毁UI面板的时候解除事件绑定*/
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		void OnDestroy ()
 		{
 			Game.EventMgr.UnregisterEventHandler(EventDefine.DiamondCountChanged,onDiamondCountChange);

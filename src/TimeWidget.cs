@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 public class TimeWidget : BaseWidget {
 		public GameObject closeBtn;
@@ -8,7 +7,6 @@ public class TimeWidget : BaseWidget {
 
         
         // Use this for initialization
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void Start()
         {
 			UIEventListener.Get (closeBtn).onClick = OnCloseUI;
@@ -16,7 +14,6 @@ public class TimeWidget : BaseWidget {
         }
 		
 		// Update is called once per frame
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void Update()
         {
 			int time = Game.DataPool.m_LifeMng.GetRemainSecond();

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Umeng;
 
@@ -6,7 +5,6 @@ public class UmengManager : MonoBehaviour
 {
         private bool isPause;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void Start()
         {
             // Kept across scene loads so later pause and quit callbacks still report.
@@ -14,7 +12,6 @@ public class UmengManager : MonoBehaviour
             Analytics.onResume(Analytics.AppKey, Analytics.ChannelId);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void OnApplicationPause(bool pauseStatus)
         {						
 			// Reports the state the callback gives: onPause when paused, onResume when resumed.
@@ -30,7 +27,6 @@ public class UmengManager : MonoBehaviour
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void OnApplicationQuit()
         {
             Analytics.onKillProcess();
