@@ -42,10 +42,10 @@ public class PropShopBox : MonoBehaviour
 		if (num > 10) num = 10;
 		else if (num <= 0) num = 1;
 		
-		LifeChange(num);
+		SetCount(num);
 	}
 	
-	private void LifeChange(int num)
+	private void SetCount(int num)
 	{
 		NumLabel.text = num.ToString();
 		CostLabel.text = (DataPool.GetShopTab((BallGameDefine.ShopTabItem)AvailaceItemID).price_diamond
@@ -70,11 +70,11 @@ public class PropShopBox : MonoBehaviour
 		int num = int.Parse(NumLabel.text);
 		if (go == IncreBtn)
 		{
-			LifeChange(num + 1);
+			SetCount(num + 1);
 		}
 		else if (go == DecreBtn)
 		{
-			LifeChange(num - 1);
+			SetCount(num - 1);
 		}
 	}
 	
