@@ -18,8 +18,8 @@ public class PropWidget : BaseWidget
 
 		private void Start ()
 		{
-			UIEventListener.Get (priceFlag).onClick = OnClickBuyProps;
-			UIEventListener.Get (buyBtn).onClick = OnClickBuyProps2;
+			UIEventListener.Get (priceFlag).onClick = OnClickClose;
+			UIEventListener.Get (buyBtn).onClick = OnClickBuyProps;
 		}
 
 		public void Init(BallGame.BallGamePropsType propType,BuyPropsCallBack call = null){
@@ -37,12 +37,12 @@ public class PropWidget : BaseWidget
 			priceText.text = Game.Globalization.GetWord(itemData.nDescribe);
 		}
 		 
-		private void OnClickBuyProps(GameObject obj){
+		private void OnClickClose(GameObject obj){
 			mBuyPropsCallBack = null;
 			Game.UI.CloseWidget ();
 		}
 
-		private void OnClickBuyProps2(GameObject obj){
+		private void OnClickBuyProps(GameObject obj){
 			//余额不足
 			if (int.Parse (priceLabel.text) > Game.DataPool.DiamondCount) {
 				Game.Box.ShowNoticeBox (Game.Globalization.GetWord(30002));
@@ -69,6 +69,6 @@ public class PropWidget : BaseWidget
 			}
 			// Closing clears the callback, so a callback passed once is not kept for the next
 			// Init.
-			OnClickBuyProps (null);
+			OnClickClose (null);
 		}
 }
