@@ -71,11 +71,11 @@ public partial class ShopWidget : BaseWidget {
 			for (int i = 0; i < cells.Length; i++) {
 				int id = int.Parse (cells[i].name);
 				cells[i].Init (Framework.Data.DataTable.GetItemByID (id).sIcon, Game.DataPool.GetPropsCountByType ((BallGame.BallGamePropsType)id));
-				UIEventListener.Get (cells[i].gameObject).onClick = MoreCoins;
+				UIEventListener.Get (cells[i].gameObject).onClick = OnClickPropCell;
 			}
 		}
 
-		private void MoreCoins(GameObject obj){
+		private void OnClickPropCell(GameObject obj){
 			var _widget = Game.UI.ShowUIItem (UINames.PropShopBox);
 			// The box is parented under root and reset to zero position and unit scale so it sits
 			// at the root's origin.
