@@ -131,10 +131,9 @@ public class UMengAnalyticsInterface : AnalyticsTool
         // Logged through the error channel on every gain.
         Game.LogError("Gain");
 
-        int varInt = (int)v;
         // A gain is sent to UMeng twice: once keyed by the integer id (e.g. "2") and once by the
         // enum name (e.g. "Bomb_Props"), each with a price of 1.
-        Umeng.GA.Bonus(varInt.ToString(), amount, 1, (Umeng.GA.BonusSource)s);
+        Umeng.GA.Bonus(((int)v).ToString(), amount, 1, (Umeng.GA.BonusSource)s);
 
         Umeng.GA.Bonus(v.ToString(), amount, 1, (Umeng.GA.BonusSource)s);
 
