@@ -49,11 +49,11 @@ public class PropsRefresh : PropsBase
 
     public override void PlayAnim()
     {
-        GameObject obj2 = BallGameManager.Instance.mFactory.CreateEffect(EffectType.RefreshPropEffect);
-        obj2.transform.parent = BallGameManager.Instance.mBallGameSceneManager.goMainGameWindow.transform;
-        CoroutineTools tools = obj2.AddComponent<CoroutineTools>();
+        GameObject effect = BallGameManager.Instance.mFactory.CreateEffect(EffectType.RefreshPropEffect);
+        effect.transform.parent = BallGameManager.Instance.mBallGameSceneManager.goMainGameWindow.transform;
+        CoroutineTools tools = effect.AddComponent<CoroutineTools>();
         // Destroys the effect and fires the used event once the effect's duration has elapsed.
-        tools.Init(new CoroutineTools.CoroutineDelegate(OnEffectFinished), UtilityTools.GetEffectDuaration(obj2), obj2);
+        tools.Init(new CoroutineTools.CoroutineDelegate(OnEffectFinished), UtilityTools.GetEffectDuaration(effect), effect);
     }
 
     private void OnEffectFinished(UnityEngine.Object obj)
