@@ -10,22 +10,22 @@ public class PropsNewHammer : PropsBase
 {
     public override void BeginUse()
     {
-        foreach (BallObjectBase base2 in base._aimBallList)
+        foreach (BallObjectBase ball in base._aimBallList)
         {
-            if (base2 != null)
+            if (ball != null)
             {
-                if (base2 is JellyCube)
+                if (ball is JellyCube)
                 {
                     GameObject effect = BallGameManager.Instance.mFactory.GetEffect(EffectType.UsePropEffect, null);
                     // The world position is set as a local position on an unparented effect, which
                     // only lines up while the effect has no parent.
-                    effect.transform.localPosition = base2.gameObject.transform.position;
+                    effect.transform.localPosition = ball.gameObject.transform.position;
                 }
-                else if (base2 is GeneralBall)
+                else if (ball is GeneralBall)
                 {
-                    (base2 as GeneralBall).Effect = EffectType.UsePropEffect;
+                    (ball as GeneralBall).Effect = EffectType.UsePropEffect;
                 }
-                base2.IsSaved(SaveCauseFactor.PropsNewHammer);
+                ball.IsSaved(SaveCauseFactor.PropsNewHammer);
             }
         }
     }
