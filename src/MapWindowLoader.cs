@@ -53,19 +53,19 @@ public class MapWindowLoader : MonoBehaviour
 	
 	public void OnDragFinished()
 	{
-		// Scroll offset in map spacings; the grid moves vertically, so y is used despite the name.
-		float curX = Mathf.Abs(_mapGrid.transform.localPosition.y) / BallGameDefine.MapSpace;
+		// Scroll offset in map spacings; the grid moves vertically, so y is used.
+		float curY = Mathf.Abs(_mapGrid.transform.localPosition.y) / BallGameDefine.MapSpace;
 		
-		int centerArea = Mathf.RoundToInt(curX) + 1;
+		int centerArea = Mathf.RoundToInt(curY) + 1;
 		int startArea = centerArea - 1;
 		int endArea = centerArea + 1;
-		// Widen the window on the side the view is leaning toward; e.g. curX 2.3 gives center 3,
+		// Widen the window on the side the view is leaning toward; e.g. curY 2.3 gives center 3,
 		// areas 2 to 4, then end becomes 5.
-		if (centerArea > curX + 1f)
+		if (centerArea > curY + 1f)
 		{
 			startArea -= 1;
 		}
-		else if (centerArea < curX + 1f)
+		else if (centerArea < curY + 1f)
 		{
 			endArea += 1;
 		}
