@@ -51,14 +51,14 @@ public class MapWindow : BaseWindow {
 		UIEventListener.Get (gemBuyBtn).onClick = OnGemBuyBtnClicked;
 		UIEventListener.Get (mapLifeBtn).onClick = OpenAddLifeWidget;
 
-		UIEventListener.Get (rightGiftBtn).onClick = DebugGiftBag;
-		UIEventListener.Get (richFriendDouble).onClick = DebugGiftBag;
-		UIEventListener.Get (surprisePack).onClick = DebugGiftBag;
-		UIEventListener.Get (richFriendDiscount).onClick = DebugGiftBag;
-		UIEventListener.Get (limitDiscount).onClick = DebugGiftBag;
-		UIEventListener.Get (changWanPack).onClick = DebugGiftBag;
-		UIEventListener.Get (chuangGuanPack).onClick = DebugGiftBag;
-		UIEventListener.Get (iosSurprisePack).onClick = DebugGiftBag;
+		UIEventListener.Get (rightGiftBtn).onClick = OpenGiftBag;
+		UIEventListener.Get (richFriendDouble).onClick = OpenGiftBag;
+		UIEventListener.Get (surprisePack).onClick = OpenGiftBag;
+		UIEventListener.Get (richFriendDiscount).onClick = OpenGiftBag;
+		UIEventListener.Get (limitDiscount).onClick = OpenGiftBag;
+		UIEventListener.Get (changWanPack).onClick = OpenGiftBag;
+		UIEventListener.Get (chuangGuanPack).onClick = OpenGiftBag;
+		UIEventListener.Get (iosSurprisePack).onClick = OpenGiftBag;
 
         Game.EventMgr.RegisterEventHandler(EventDefine.BallGameLifeChanged, OnBallLifeChanged);
         Game.EventMgr.RegisterEventHandler(EventDefine.DiamondCountChanged, OnDiamondChanged);
@@ -100,13 +100,13 @@ public class MapWindow : BaseWindow {
             boughtGift = StringMyEncode.deEncode(boughtGift);
             if (boughtGift != "WML")
             {
-                DebugGiftBag(richFriendDouble);
+                OpenGiftBag(richFriendDouble);
                 PlayerPrefs.DeleteKey(PlayerPrefsKeys.AdsShuangWanGift);
             }
         }
         else if (PlayerPrefs.HasKey(PlayerPrefsKeys.ShowAdsShuangWan))
         {
-            DebugGiftBag(richFriendDouble);
+            OpenGiftBag(richFriendDouble);
             PlayerPrefs.DeleteKey(PlayerPrefsKeys.ShowAdsShuangWan);
         }
 
@@ -123,7 +123,7 @@ public class MapWindow : BaseWindow {
                 return;
             }
             PlayerPrefs.SetString(PlayerPrefsKeys.NewPlayerGiftShowDate, StringMyEncode.encode("WML"));
-            DebugGiftBag(rightGiftBtn);
+            OpenGiftBag(rightGiftBtn);
         }
 
         // The gift button visibility changes above, so the grid is laid out again.
@@ -444,7 +444,7 @@ public class MapWindow : BaseWindow {
     /// Every pack button routes here. The button decides the pack type, and any other object falls
     /// back to the new-player pack.
     /// </summary>
-    void DebugGiftBag (GameObject obj)
+    void OpenGiftBag (GameObject obj)
 	{
         Game.UI.CloseWidget();
 		GiftBagWidget.GiftBagType theType = GiftBagWidget.GiftBagType.Android_NewPlayerBag;
