@@ -32,9 +32,9 @@ public class PropsNewHammer : PropsBase
 
     public override List<BallObjectBase> GetAimBallList()
     {
-        List<BallObjectBase> blockInSceneByType = BallGameManager.Instance.mBallGameData.GetBlockInSceneByType<JellyCube>();
+        List<BallObjectBase> aimBallList = BallGameManager.Instance.mBallGameData.GetBlockInSceneByType<JellyCube>();
         // Blocks come first, so the animation in PlayAnim lands on a block when any exist.
-        blockInSceneByType.AddRange(BallGameManager.Instance.mBallGameData.GetBlockInSceneByType<IceCube>());
+        aimBallList.AddRange(BallGameManager.Instance.mBallGameData.GetBlockInSceneByType<IceCube>());
         List<Type> ballList = new List<Type> {
             typeof(CrossBall),
             typeof(BombBall),
@@ -42,8 +42,8 @@ public class PropsNewHammer : PropsBase
             typeof(ColorBall)
         };
         // Special balls are excluded so they are not destroyed by this item.
-        blockInSceneByType.AddRange(BallGameManager.Instance.mBallGameData.GetBallInSpawnExceptTypeList(ballList));
-        return blockInSceneByType;
+        aimBallList.AddRange(BallGameManager.Instance.mBallGameData.GetBallInSpawnExceptTypeList(ballList));
+        return aimBallList;
     }
 
     public override int GetMyTabID() => 
