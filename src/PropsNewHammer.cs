@@ -35,14 +35,14 @@ public class PropsNewHammer : PropsBase
         List<BallObjectBase> aimBallList = BallGameManager.Instance.mBallGameData.GetBlockInSceneByType<JellyCube>();
         // Blocks come first, so the animation in PlayAnim lands on a block when any exist.
         aimBallList.AddRange(BallGameManager.Instance.mBallGameData.GetBlockInSceneByType<IceCube>());
-        List<Type> ballList = new List<Type> {
+        List<Type> exceptTypes = new List<Type> {
             typeof(CrossBall),
             typeof(BombBall),
             typeof(FireBall),
             typeof(ColorBall)
         };
         // Special balls are excluded so they are not destroyed by this item.
-        aimBallList.AddRange(BallGameManager.Instance.mBallGameData.GetBallInSpawnExceptTypeList(ballList));
+        aimBallList.AddRange(BallGameManager.Instance.mBallGameData.GetBallInSpawnExceptTypeList(exceptTypes));
         return aimBallList;
     }
 
