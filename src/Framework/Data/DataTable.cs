@@ -65,10 +65,10 @@ namespace Framework.Data
         public static bool ReaderPList (string pListName, Framework.Data.SerializableTable delegateSerial, System.Collections.Hashtable hashtable)
             {
                 string[] filename;
-                string text;
-                string[] array;
-                string str;
-                string[] array3;
+                string content;
+                string[] lines;
+                string line;
+                string[] columns;
                 int i;
                 string key;
                 System.Collections.ArrayList list;
@@ -78,33 +78,33 @@ namespace Framework.Data
                 // "TableData/item". A name with no '.' is used whole.
                 filename = pListName.Split (new System.Char[]{'.'});
 
-                text = Game.ResourceMgr.LoadTextSync ("TableData/" + filename [0]);
+                content = Game.ResourceMgr.LoadTextSync ("TableData/" + filename [0]);
 
                 // Only '\n' separates lines; with "\r\n" endings the last column of every row
                 // keeps a trailing '\r'.
-                array = text.Split (new System.Char[]{'\n'});
+                lines = content.Split (new System.Char[]{'\n'});
 
-                for (i = 0; i < array.Length; i++)
+                for (i = 0; i < lines.Length; i++)
                     {
-                        str = array[i];
+                        line = lines[i];
 
                         // Blank lines, including the empty string after a final newline, are
                         // skipped rather than treated as errors.
-                        if (string.IsNullOrEmpty (str))
+                        if (string.IsNullOrEmpty (line))
                             {
                                 continue;
                             }
 
-                        array3 = str.Split (new System.Char[]{'\t'});
+                        columns = line.Split (new System.Char[]{'\t'});
 
                         // String.Split never returns an empty array, so this branch does not run;
                         // a line with no tab yields one key column and an empty list.
-                        if (array3.Length == 0)
+                        if (columns.Length == 0)
                             {
                                 continue;
                             }
 
-                        key = array3[0];
+                        key = columns[0];
 
                         // A line starting with a tab has an empty key and stops the whole load.
                         // Lines after it are never read.
@@ -117,9 +117,9 @@ namespace Framework.Data
                         // ["10","20","red"] with key "7".
                         list = new System.Collections.ArrayList ();
 
-                        for (j = 1; j < array3.Length; j++)
+                        for (j = 1; j < columns.Length; j++)
                             {
-                                list.Add (array3[j]);
+                                list.Add (columns[j]);
                             }
 
                         delegateSerial (list, key, hashtable);
