@@ -27,13 +27,11 @@ namespace Framework.Data
 		private static Hashtable _TabLanguage;
 		private static Hashtable _TabShop;
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public DataTable ()
             {
                 return;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static DataTable ()
             {
                 // All caches start empty so the first Get call for each table triggers its load;
@@ -61,7 +59,6 @@ namespace Framework.Data
                 return;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool ReaderPList (string pListName, Framework.Data.SerializableTable delegateSerial, System.Collections.Hashtable hashtable)
             {
                 string[] filename;
@@ -128,7 +125,6 @@ namespace Framework.Data
                 return true;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static System.Collections.Hashtable GetBallgameGuide ()
             {
                 Framework.Data.Tab_BallgameGuide tabBallgameGuide;
@@ -148,7 +144,6 @@ namespace Framework.Data
                 return DataTable._tabBallgameGuide;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static System.Collections.Hashtable GetFubenArea ()
             {
                 Framework.Data.Tab_FubenArea tabFubenArea;
@@ -163,7 +158,6 @@ namespace Framework.Data
                 return DataTable._tabFubenArea;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static System.Collections.Hashtable GetFubenBarrier ()
             {
                 Framework.Data.Tab_FubenBarrier tabFubenBarrier;
@@ -178,7 +172,6 @@ namespace Framework.Data
                 return DataTable._tabFubenBarrier;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static System.Collections.Hashtable GetFubenCity ()
             {
                 Framework.Data.Tab_FubenCity tabFubenCity;
@@ -193,7 +186,6 @@ namespace Framework.Data
                 return DataTable._tabFubenCity;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static System.Collections.Hashtable GetGift ()
             {
                 Framework.Data.Tab_Gift tabGift;
@@ -208,7 +200,6 @@ namespace Framework.Data
                 return DataTable._tabGift;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static System.Collections.Hashtable GetGuideInfo ()
             {
                 Framework.Data.Tab_GuideInfo tabGuideInfo;
@@ -223,7 +214,6 @@ namespace Framework.Data
                 return DataTable._tabGuideInfo;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static System.Collections.Hashtable GetItem ()
             {
                 Framework.Data.Tab_Item tabItem;
@@ -238,7 +228,6 @@ namespace Framework.Data
                 return DataTable._TabItem;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static System.Collections.Hashtable GetLanguage ()
             {
                 Framework.Data.Tab_Language tabLanguage;
@@ -253,7 +242,6 @@ namespace Framework.Data
                 return DataTable._TabLanguage;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static System.Collections.Hashtable GetShop ()
             {
                 Framework.Data.Tab_Shop tabShop;
@@ -268,7 +256,6 @@ namespace Framework.Data
                 return DataTable._TabShop;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static System.Collections.ArrayList GetAllTableName ()
             {
                 System.Collections.ArrayList arrayList;
@@ -296,7 +283,6 @@ namespace Framework.Data
                 return arrayList;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Framework.Data.Tab_BallgameGuide GetBallgameGuideByID (int id)
             {
                 System.Collections.Hashtable hashtable;
@@ -318,7 +304,6 @@ namespace Framework.Data
                 return null;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Framework.Data.Tab_FubenArea GetFubenAreaByID (int id)
             {
                 System.Collections.Hashtable hashtable;
@@ -336,7 +321,6 @@ namespace Framework.Data
                 return null;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Framework.Data.Tab_FubenBarrier GetFubenBarrierByID (int id)
             {
                 System.Collections.Hashtable hashtable;
@@ -354,7 +338,6 @@ namespace Framework.Data
                 return null;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Framework.Data.Tab_FubenCity GetFubenCityByID (int id)
             {
                 System.Collections.Hashtable hashtable;
@@ -372,7 +355,6 @@ namespace Framework.Data
                 return null;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Framework.Data.Tab_Gift GetGiftByID (int id)
             {
                 System.Collections.Hashtable hashtable;
@@ -390,7 +372,6 @@ namespace Framework.Data
                 return null;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Framework.Data.Tab_GuideInfo GetGuideInfoByID (int id)
             {
                 System.Collections.Hashtable hashtable;
@@ -408,7 +389,6 @@ namespace Framework.Data
                 return null;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Framework.Data.Tab_Item GetItemByID (int id)
             {
                 System.Collections.Hashtable hashtable;
@@ -426,7 +406,6 @@ namespace Framework.Data
                 return null;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Framework.Data.Tab_Language GetLanguageByID (int id)
             {
                 System.Collections.Hashtable hashtable;
@@ -444,7 +423,6 @@ namespace Framework.Data
                 return null;
             }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static Framework.Data.Tab_Shop GetShopByID (int id)
             {
                 System.Collections.Hashtable hashtable;
