@@ -51,13 +51,13 @@ namespace Framework.UI
 					int enterArea = Framework.Data.LevelDataManager.GetLastEnterArea();
 					int enterLevel = Framework.Data.LevelDataManager.GetLastEnterLevel();
 					
-	                int realEndLevelId = Framework.Data.DataTable.GetFubenAreaByID(enterArea).cityidbegin;
-	                int realStartLevelId = Framework.Data.DataTable.GetFubenAreaByID(enterArea).cityidend;
+	                int firstLevelId = Framework.Data.DataTable.GetFubenAreaByID(enterArea).cityidbegin;
+	                int lastLevelId = Framework.Data.DataTable.GetFubenAreaByID(enterArea).cityidend;
 	                int areaCount = Framework.Data.DataTable.GetFubenArea().Count;
 	                
-					// Fraction of the way through the area, measured from its end level. For
-					// example, end 10, start 20 and level 15 gives 0.5.
-					float offsetPercent = (float)(enterLevel-realEndLevelId)/(float)(realStartLevelId-realEndLevelId);
+					// Fraction of the way through the area, measured from its first level. For
+					// example, first 10, last 20 and level 15 gives 0.5.
+					float offsetPercent = (float)(enterLevel-firstLevelId)/(float)(lastLevelId-firstLevelId);
 					
 				    // Area 1 shifts only past its halfway point, the last area and beyond are
 				    // pinned to 0, and all others are shifted back by half.
