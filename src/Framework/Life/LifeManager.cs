@@ -77,7 +77,7 @@ namespace Framework.Life
 
             // Seconds elapsed since the last regeneration point. Example: 95 minutes away gives
             // 5700 s, so 3 lives and 300 s toward the next.
-            long seconds = (Int64)getDateMillisTime(DateTime.Now) - (Int64)getDateMillisTime(lastTime);
+            long seconds = getDateSeconds(DateTime.Now) - getDateSeconds(lastTime);
             int calculateLife = (int)(seconds / GATH_SECONDS);
 
             // When the lives earned do not fill up to 5, the timer is moved back by the leftover
@@ -114,7 +114,7 @@ namespace Framework.Life
             }
             cycleTimer = 0f;
 
-            long this_time = (Int64)getDateMillisTime(DateTime.Now) - (Int64)getDateMillisTime(lastTime);
+            long this_time = getDateSeconds(DateTime.Now) - getDateSeconds(lastTime);
             if (this_time < GATH_SECONDS)
             {
                 return;
@@ -192,7 +192,7 @@ namespace Framework.Life
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private Int64 getDateMillisTime(DateTime date)
+        private Int64 getDateSeconds(DateTime date)
         {
             // 得到有效的引用时间戳
             TimeSpan aSpan = date.Subtract(_baseTime);
@@ -211,7 +211,7 @@ namespace Framework.Life
                 return 0;
             }
 
-            long tempseconds = (Int64)getDateMillisTime(DateTime.Now) - (Int64)getDateMillisTime(lastTime);
+            long tempseconds = getDateSeconds(DateTime.Now) - getDateSeconds(lastTime);
             // Counts down from 1800 to 0 and never goes negative when a life is overdue.
             if (GATH_SECONDS - tempseconds >= 0)
             {
