@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using System.Text.RegularExpressions;
 using Framework.Event;
@@ -14,9 +13,7 @@ namespace Framework.Life
 
         int currentLife
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _currentLife; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 if (_currentLife != value)
@@ -37,7 +34,6 @@ namespace Framework.Life
 
         private float cycleTimer;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Init()
         {
             string temp;
@@ -98,7 +94,6 @@ namespace Framework.Life
             cycleTimer = 0f;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Update()
         {
             if (this.currentLife >= 5)
@@ -143,7 +138,6 @@ namespace Framework.Life
 
         #region 客户端接口
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetLife()
         {
             if (this.currentLife < 0) Debug.LogError("Why Current Life < 0");
@@ -152,7 +146,6 @@ namespace Framework.Life
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddLife(int value = 1)
         {
             this.currentLife = this.currentLife + value;
@@ -165,7 +158,6 @@ namespace Framework.Life
             SaveLifeContext();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SubLife(int num = 1)
         {
             // Losing a life from full starts the regeneration timer now, because no timer ran
@@ -184,14 +176,12 @@ namespace Framework.Life
             SaveLifeContext();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SaveLifeContext()
         {
             PlayerPrefs.SetString(PlayerPrefsKeys.EnergyTime, string.Empty + lastTime.ToBinary());
             PlayerPrefs.SetString(PlayerPrefsKeys.life, StringMyEncode.encode(this.currentLife.ToString()));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private Int64 getDateSeconds(DateTime date)
         {
             // 得到有效的引用时间戳
@@ -203,7 +193,6 @@ namespace Framework.Life
         /// <summary>
         /// 取得剩余生命时间
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetRemainSecond()
         {
             if (this.currentLife >= 5)
