@@ -253,9 +253,9 @@ namespace Framework.Data
                 AnalyticsManager.Instance.RecordEvent(1.ToString());
             }
 
-            AnalyticsManager.Instance.RecordEventWithArgs(13.ToString(), parameter);
+            AnalyticsManager.Instance.RecordEventWithArgs(((int)UMengAnalyticsInterface.SupportEvent.UserLevel).ToString(), parameter);
 
-            AnalyticsManager.Instance.RecordEventWithArgsAndValue(3.ToString(), parameter, lastLevel);
+            AnalyticsManager.Instance.RecordEventWithArgsAndValue(((int)UMengAnalyticsInterface.SupportEvent.LastLevel).ToString(), parameter, lastLevel);
 
             // The new last level is written only after the analytics calls have run.
             PlayerPrefs.SetString(PlayerPrefsKeys.LastLevel, StringMyEncode.encode(lastLevel.ToString()));
