@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 namespace Framework.Data
 {
     public partial class LevelData
@@ -8,14 +6,12 @@ namespace Framework.Data
 
         public int StarCount { get; private set; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public LevelData(int levelIndex, int starCount)
         {
             LevelIndex = levelIndex;
             StarCount = starCount;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateStar(int starCount)
         {
             // Stars can only rise. A lower or equal count, including a repeat of the current one,

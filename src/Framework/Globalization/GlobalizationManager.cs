@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using Framework.Data;
 using Framework.Event;
 using UnityEngine;
@@ -9,9 +8,8 @@ namespace Framework.Globalization
     public sealed class GlobalizationManager
     {
         private LanguageType currentLanguageType;
-        public LanguageType CurrentLanguageType { [MethodImpl(MethodImplOptions.NoInlining)] get { return currentLanguageType; } }
+        public LanguageType CurrentLanguageType { get { return currentLanguageType; } }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetWord(int id)
         {
             string result = string.Empty;
@@ -41,12 +39,10 @@ namespace Framework.Globalization
             return result;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetWord(LanguageIDDefine id)
         {
             return this.GetWord((int)id);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ChangeLanguage(LanguageType type)
         {
             currentLanguageType = type;
@@ -57,7 +53,6 @@ namespace Framework.Globalization
             Game.EventMgr.Fire(EventDefine.Global_ChangeLanguage);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetDefaultLanguage(LanguageType type)
         {
             currentLanguageType = type;
