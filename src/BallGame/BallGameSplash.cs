@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace BallGame
@@ -51,7 +50,6 @@ namespace BallGame
 		}
 
 		//显示
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Play()
 		{
 			// Removes every leftover tween so a repeated Play starts from one fresh tween sliding
@@ -68,7 +66,6 @@ namespace BallGame
 			tween.AddOnFinished(param);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnShowInFinished()
 		{
 			// The finished tween is removed before the coroutine adds the slide-out tween, so only
@@ -80,7 +77,6 @@ namespace BallGame
 			StartCoroutine(showinanim());
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnShakeEnd()
 		{
 			while (GetComponent<TweenPosition>() != null)
@@ -89,7 +85,6 @@ namespace BallGame
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private IEnumerator showinanim()
 		{
 			// The splash stays centred for 1.5 seconds, then slides out to x = -1000.

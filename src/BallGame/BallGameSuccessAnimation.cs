@@ -1,5 +1,4 @@
 using Framework.Event;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace BallGame
@@ -10,7 +9,6 @@ namespace BallGame
 		public GameObject level_undone;
 
 		//星星动画
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnStarAnimation(int index)
 		{
 			// Index is one-based: star 1 uses starTrans[0].
@@ -21,28 +19,24 @@ namespace BallGame
 		}
 
 		//播放星星音效
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnStarPlaySound()
 		{
 			Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Star);
 		}
 
 		//更新主页道具数量
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnPropsUse()
 		{
 			Game.EventMgr.Fire(EventDefine.BallGameOnPropsUsed);
 		}
 
 		//道具券动画结束后的操作
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnPropsAnimFinished()
 		{
 			AnimPropsCountDown();
 		}
 
 		//道具消耗动画
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void AnimPropsCountDown()
 		{
 			// The handler is told the animation finished before the fade, not after it.
@@ -58,7 +52,6 @@ namespace BallGame
 			Object.Destroy(level_undone.gameObject, 1f);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void PlaySound(BallGameDefine.SoundName type)
 		{
 			Game.Audio.PlaySound(type);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace BallGame
@@ -35,7 +34,6 @@ namespace BallGame
 		}
 
 		//绑定事件
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void awakeMe()
 		{
 			UIEventListener.Get(failBg).onClick = OnBtnClick;
@@ -43,7 +41,6 @@ namespace BallGame
 			UIEventListener.Get(replayBtnBg).onClick = BackBtnClick;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Show(GoOnEventHandler ongoevent, ReplayEventHandler replayevent, List<GameReward> rewards = null)
 		{
 		}

@@ -10,10 +10,9 @@ namespace BallGame{
 	public class BallRecycle{
 		private List<GameObject> unusedBalls = new List<GameObject>();
 		private List<GameObject> UnusedBalls{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]get{lock(this){return unusedBalls;}}
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set{lock(this){unusedBalls=value;}}
+			get{lock(this){return unusedBalls;}}
+			set{lock(this){unusedBalls=value;}}
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void InitPool(int count=70){
 			// Existing pooled objects are dropped from the list without being destroyed.
 			UnusedBalls.Clear();
@@ -21,14 +20,12 @@ namespace BallGame{
 				UnusedBalls.Add(CreateBall());
 			}
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private GameObject CreateBall(){
 			GameObject ball=Game.ResourceMgr.LoadPrefab("BallGame/Ball/Ball");
 			ball.SetActive(false);
 			ball.transform.parent=Game.Config.ballGroupTransform;
 			return ball;
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public GameObject GetUnUseBall(){
 			lock(this){
 				// An empty pool grows by one ball, so a request never fails for lack of stock.
@@ -46,7 +43,6 @@ namespace BallGame{
 				return ball;
 			}
 		}
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public bool RecycleBall(GameObject ball){
 			lock(this){
 				// Glass balls are destroyed instead of pooled.

@@ -2,7 +2,6 @@ namespace BallGame
 {
 	using System.Collections;
 	using System.Collections.Generic;
-	using System.Runtime.CompilerServices;
 	using UnityEngine;
 
 	/// <summary>
@@ -22,7 +21,6 @@ namespace BallGame
 		/// </summary>
 		private float MaxBlastRadius = BallGameDefine.BOMB_BOX_RADIUS;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Init(ObjectColor ballColor)
 		{
 		    base.Init(ballColor);
@@ -37,13 +35,11 @@ namespace BallGame
 		    this.RemoveHumanAnim();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SaveSelf()
 		{
 			Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Bomb);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SaveImpact()
 		{
 			// Runs as a coroutine so the blast can wait before acting; the piece is destroyed only
@@ -51,7 +47,6 @@ namespace BallGame
 			base.StartCoroutine(this.BlastBarriers());
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void IsSelected()
 		{
 		    // When the piece cannot be used, selecting it takes it back out of the selected list.
@@ -66,7 +61,6 @@ namespace BallGame
 		    }
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private IEnumerator BlastBarriers()
 		{
 			yield return new WaitForSeconds(0.1f);

@@ -1,7 +1,6 @@
 namespace BallGame
 {
 	using System.Collections.Generic;
-	using System.Runtime.CompilerServices;
 	using UnityEngine;
 
 	/// <summary>
@@ -13,7 +12,6 @@ namespace BallGame
 		public ObjectColor saveColor;
 		public BallType blockerType;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Init()
 		{
 		    // The sprite key string is passed on as it stands.
@@ -27,12 +25,10 @@ namespace BallGame
 		    this.ObjectStruct.Mask.SetActive(false);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SaveSelf()
 		{
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SaveImpact()
 		{
 			List<IceCube> nearbyIceCubes = BallGameManager.Instance.mBallGameData.GetNearestIceCubeList(base.transform.position);
@@ -83,7 +79,6 @@ namespace BallGame
 			DestroySelf();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void IsSelected()
 		{
 		    if (this.Selected)

@@ -1,17 +1,14 @@
 namespace BallGame
 {
     using System.Collections.Generic;
-    using System.Runtime.CompilerServices;
     using UnityEngine;
 
     public class JellyCube : BlockBase
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public JellyCube()
         {
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Init(ObjectColor color)
         {
             base.Init(color);
@@ -22,18 +19,15 @@ namespace BallGame
             base.ShowHumanAnim((BallGameDefine.HumanAnimType) color);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override BlockType GetBlockType() => 
             BlockType.Jelly;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void SaveSelf()
         {
             BallGameManager.Instance.mBallGameData.OnJellyCubeSaved();
             Game.Audio.PlaySound(BallGameDefine.SoundName.Sound_Ball_Jelly_Broken);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void SaveImpact()
         {
             // Frees the frozen cubes nearest this block's position; an empty list skips the
@@ -54,7 +48,6 @@ namespace BallGame
             this.DestroySelf();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateHighLight()
         {
             if (this.Selected)
@@ -92,7 +85,6 @@ namespace BallGame
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void IsSelected()
         {
             // Keeps the manager's selection list in step with the selected flag.
@@ -106,7 +98,6 @@ namespace BallGame
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void HighLight()
         {
             this.UpdateHighLight();
