@@ -1,6 +1,5 @@
 using Framework.Data;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Framework.Data
@@ -13,13 +12,11 @@ namespace Framework.Data
 
         public bool levelFlag;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Init()
         {
             ParseLevelDataFromLocal();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateOnlineLevelData()
         {
             int index = 0, shift = 0;
@@ -42,13 +39,11 @@ namespace Framework.Data
             SaveLevelLocal();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateLevel(LevelData data)
         {
             SaveLevelLocal();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SaveLevelLocal()
         {
             string saveString = string.Empty;
@@ -68,7 +63,6 @@ namespace Framework.Data
             PlayerPrefs.SetString(PlayerPrefsKeys.LevelStars, saveString);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ParseLevelDataFromLocal()
         {
             Dictionary<int, LevelData> tempDatas = new Dictionary<int, LevelData>();
@@ -115,7 +109,6 @@ namespace Framework.Data
             Game.Log("Begin Last Level = " + levelOfPlayer);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public LevelData UpdateLevelStarByIndex(int index, int count)
         {
             // Negative counts are logged and treated as zero stars.
@@ -160,7 +153,6 @@ namespace Framework.Data
             return dataDics[index];
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public LevelData GetLevelByIndex(int index)
         {
             if (dataDics.ContainsKey(index))
@@ -179,7 +171,6 @@ namespace Framework.Data
             return null;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetLastLevel()
         {
             // The first call writes level 1, so a new install starts with only level 1 unlocked.
@@ -194,7 +185,6 @@ namespace Framework.Data
             return int.Parse(level);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateLastLevel(int level)
         {
             int lastLevel = GetLastLevel();
@@ -263,14 +253,12 @@ namespace Framework.Data
             Game.Log("Now LastLevel = " + lastLevel);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateLevelStat(int level)
         { }
 
         /// <summary>
         /// 调试 : 开启全部关卡
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DebugOpenAllLevel()
         {
             dataDics.Clear();
@@ -292,7 +280,6 @@ namespace Framework.Data
         /// <summary>
         /// Debug 清楚所有数据
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DebugClearAllData()
         {
             // Deletes every PlayerPrefs key, not just level data. The in-memory dictionary stays
@@ -302,19 +289,16 @@ namespace Framework.Data
 
         #region area
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetLastAreaID()
         {
             return GetAreaIDByLevelID(GetLastLevel());
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetLastEnterArea()
         {
             return GetAreaIDByLevelID(GetLastEnterLevel());
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetLastEnterLevel()
         {
             // Defaults to level 1 when nothing has been entered yet.
@@ -337,7 +321,6 @@ namespace Framework.Data
             return levelvalue;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetAreaIDByLevelID(int levelID)
         {
             // The area whose level range holds levelID; a level outside every range falls back to

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Runtime.CompilerServices;
 
 namespace Framework.Data
 {
@@ -29,7 +28,6 @@ namespace Framework.Data
         #region
         public string Posx
             {
-                [MethodImpl (MethodImplOptions.NoInlining)]
                 get {
                         return _Posx;
                     }
@@ -40,7 +38,6 @@ namespace Framework.Data
         #region
         public string Posy
             {
-                [MethodImpl (MethodImplOptions.NoInlining)]
                 get {
                         return _Posy;
                     }
@@ -51,26 +48,22 @@ namespace Framework.Data
         #region
         public string Color
             {
-                [MethodImpl (MethodImplOptions.NoInlining)]
                 get {
                         return _Color;
                     }
             }
         #endregion //Color
 
-        [MethodImpl (MethodImplOptions.NoInlining)]
 		public Tab_BallgameGuide ()
 			{
 				return;
 			}
 
-        [MethodImpl (MethodImplOptions.NoInlining)]
         public string GetInstanceFile ()
             {
                 return "ballgame_guide.txt";
             }
 
-        [MethodImpl (MethodImplOptions.NoInlining)]
         public bool LoadTable (System.Collections.Hashtable hashtable)
             {
                 // A false result from ReaderPList means a row had an empty first column.
@@ -82,7 +75,6 @@ namespace Framework.Data
                 return true;
             }
 
-        [MethodImpl (MethodImplOptions.NoInlining)]
         public void SerializableTable (System.Collections.ArrayList DataList, string keyFile, System.Collections.Hashtable hashtable)
             {
                 int key;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Runtime.CompilerServices;
 
 namespace Framework.Data
 {
@@ -11,7 +10,6 @@ namespace Framework.Data
     [Serializable]
     public class Tab_FubenMap : ITableOperate
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetInstanceFile()
         {
             return "fuben_map.txt";
@@ -39,18 +37,16 @@ namespace Framework.Data
 
         public const String TableFileName = "fuben_map.txt";
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Tab_FubenMap()
         {
         }
 
         #region Field Accessor
-        public int nPosX { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_nPosX; } }
-        public int nPosY { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_nPosY; } }
-        public String sResource { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_sResource; } }
+        public int nPosX { get { return this.m_nPosX; } }
+        public int nPosY { get { return this.m_nPosY; } }
+        public String sResource { get { return this.m_sResource; } }
         #endregion
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool LoadTable(Hashtable hashTable)
         {
             // Failure is thrown rather than returned, so this method only ever returns true.
@@ -63,7 +59,6 @@ namespace Framework.Data
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SerializableTable(ArrayList arrayList, String sKey, Hashtable hashTable)
         {
             if (string.IsNullOrEmpty(sKey))

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Runtime.CompilerServices;
 
 namespace Framework.Data
 {
@@ -10,7 +9,6 @@ namespace Framework.Data
     [Serializable]
     public class Tab_Gift : ITableOperate
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetInstanceFile()
         {
             return "gift.txt";
@@ -21,7 +19,6 @@ namespace Framework.Data
         /// Slots are 0-based, so index 0 is the first item column. Any index outside 0..9 returns
         /// -1, which a caller cannot tell apart from a stored -1.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetItemIDbyIndex(int index)
         {
             
@@ -34,7 +31,6 @@ namespace Framework.Data
         #endregion
 
         #region ItemNum
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetItemNumbyIndex(int index)
         {
             if (0 > index || index >= 10)
@@ -97,12 +93,11 @@ namespace Framework.Data
 
 
         #region Field Accessor
-        public int nMoneyType { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_nMoneyType; } }
-        public int nMoneyNum { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_nMoneyNum; } }
-        public String sTime { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_sTime; } }
+        public int nMoneyType { get { return this.m_nMoneyType; } }
+        public int nMoneyNum { get { return this.m_nMoneyNum; } }
+        public String sTime { get { return this.m_sTime; } }
         #endregion
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool LoadTable(Hashtable hashTable)
         {
             // Failure is thrown, so a returned value is always true.
@@ -115,7 +110,6 @@ namespace Framework.Data
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SerializableTable(ArrayList arrayList, String sKey, Hashtable hashTable)
         {
             // The key check runs first, so an empty key is reported even on a row with the wrong

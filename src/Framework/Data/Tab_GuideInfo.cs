@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Runtime.CompilerServices;
 
 namespace Framework.Data
 {
@@ -10,7 +9,6 @@ namespace Framework.Data
     [Serializable]
     public class Tab_GuideInfo : ITableOperate
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetInstanceFile()
         {
             return "guide_info.txt";
@@ -41,20 +39,18 @@ namespace Framework.Data
 
         public const String TableFileName = "guide_info.txt";
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Tab_GuideInfo()
         {
         }
 
         #region Field Accessor
-        public int nLanguage { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_nLanguage; } }
-        public int nPosX { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_nPosX; } }
-        public int nPosY { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_nPosY; } }
-        public String sResource { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_sResource; } }
-        public int nType { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_nType; } }
+        public int nLanguage { get { return this.m_nLanguage; } }
+        public int nPosX { get { return this.m_nPosX; } }
+        public int nPosY { get { return this.m_nPosY; } }
+        public String sResource { get { return this.m_sResource; } }
+        public int nType { get { return this.m_nType; } }
         #endregion
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool LoadTable(Hashtable hashTable)
         {
             // Failure is thrown, not returned, so this method only ever returns true.
@@ -67,7 +63,6 @@ namespace Framework.Data
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SerializableTable(ArrayList arrayList, String sKey, Hashtable hashTable)
         {
             if (string.IsNullOrEmpty(sKey))

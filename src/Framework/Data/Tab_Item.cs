@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Runtime.CompilerServices;
 
 namespace Framework.Data
 {
@@ -10,7 +9,6 @@ namespace Framework.Data
     [Serializable]
     public class Tab_Item : ITableOperate
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetInstanceFile()
         {
             return "item.txt";
@@ -36,18 +34,16 @@ namespace Framework.Data
 
         public const String TableFileName = "item.txt";
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Tab_Item()
         {
         }
 
         #region Field Accessor
-        public int nDescribe { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_nDescribe; } }
-        public String sIcon { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_sIcon; } }
-        public int nName { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_nName; } }
+        public int nDescribe { get { return this.m_nDescribe; } }
+        public String sIcon { get { return this.m_sIcon; } }
+        public int nName { get { return this.m_nName; } }
         #endregion
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool LoadTable(Hashtable hashTable)
         {
             if (false == DataTable.ReaderPList(this.GetInstanceFile(), this.SerializableTable, hashTable))
@@ -59,7 +55,6 @@ namespace Framework.Data
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SerializableTable(ArrayList arrayList, String sKey, Hashtable hashTable)
         {
             if (string.IsNullOrEmpty(sKey))

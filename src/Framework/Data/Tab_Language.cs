@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Runtime.CompilerServices;
 
 namespace Framework.Data
 {
@@ -10,7 +9,6 @@ namespace Framework.Data
     [Serializable]
     public class Tab_Language : ITableOperate
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public string GetInstanceFile()
         {
             return "language.txt";
@@ -31,17 +29,15 @@ namespace Framework.Data
 
         public const String TableFileName = "language.txt";
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Tab_Language()
         {
         }
 
         #region Field Accessor
-        public String Value_en { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_Value_en; } }
-        public String Value_zh_cn { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.m_Value_zh_cn; } }
+        public String Value_en { get { return this.m_Value_en; } }
+        public String Value_zh_cn { get { return this.m_Value_zh_cn; } }
         #endregion
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool LoadTable(Hashtable hashTable)
         {
             if (false == DataTable.ReaderPList(this.GetInstanceFile(), this.SerializableTable, hashTable))
@@ -53,7 +49,6 @@ namespace Framework.Data
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SerializableTable(ArrayList arrayList, String sKey, Hashtable hashTable)
         {
             if (string.IsNullOrEmpty(sKey))

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 namespace Framework.Event
@@ -19,7 +18,6 @@ namespace Framework.Event
         private IDictionary<EventDefine, ArrayList> KeyWordEventHashTable;
         Queue eventQueue;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Update()
         {
             // The live queue is swapped for a fresh synchronized one before draining, so events
@@ -43,7 +41,6 @@ namespace Framework.Event
                 }
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool RegisterEventHandler(EventDefine type, EventHandler handler)
         {
             if (handler == null)
@@ -74,7 +71,6 @@ namespace Framework.Event
             members.Add(handler);
             return true;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool UnregisterEventHandler(EventDefine type, EventHandler handler)
         {
             if (handler == null)
@@ -105,7 +101,6 @@ namespace Framework.Event
         /// 触发事件(一帧的开始时刻统一派发事件)
         /// 使用同步队列，线程安全
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Fire(EventDefine type)
         {
             Fire(type, new object[] { });
@@ -113,7 +108,6 @@ namespace Framework.Event
         /// <summary>
         /// 触发事件
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Fire(EventDefine type, object arg0)
         {
             Fire(type, new object[] { arg0 });
@@ -121,7 +115,6 @@ namespace Framework.Event
         /// <summary>
         /// 触发事件
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Fire(EventDefine type, object arg0, object arg1)
         {
             Fire(type, new object[] { arg0, arg1 });
@@ -129,7 +122,6 @@ namespace Framework.Event
         /// <summary>
         /// 触发事件
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Fire(EventDefine type, object arg0, object arg1, object arg2)
         {
             Fire(type, new object[] { arg0, arg1, arg2 });
@@ -137,7 +129,6 @@ namespace Framework.Event
         /// <summary>
         /// 触发事件
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Fire(EventDefine type, object arg0, object arg1, object arg2, object arg3)
         {
             Fire(type, new object[] { arg0, arg1, arg2, arg3 });
@@ -145,7 +136,6 @@ namespace Framework.Event
         /// <summary>
         /// 触发事件
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Fire(EventDefine type, object[] args)
         {
             // Queued events are dispatched only by the next Update call, in the order they were
@@ -156,7 +146,6 @@ namespace Framework.Event
         /// 触发事件
         /// 方法立即执行/一般不建议使用
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void FireImmediate(EventDefine type)
         {
             FireImmediate(type, new object[] { });
@@ -165,7 +154,6 @@ namespace Framework.Event
         /// 触发事件
         /// 方法立即执行/一般不建议使用
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void FireImmediate(EventDefine type, object arg0)
         {
             FireImmediate(type, new object[] { arg0 });
@@ -174,7 +162,6 @@ namespace Framework.Event
         /// 触发事件
         /// 方法立即执行/一般不建议使用
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void FireImmediate(EventDefine type, object arg0, object arg1)
         {
             FireImmediate(type, new object[] { arg0, arg1 });
@@ -183,7 +170,6 @@ namespace Framework.Event
         /// 触发事件
         /// 方法立即执行/一般不建议使用
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void FireImmediate(EventDefine type, object arg0, object arg1, object arg2)
         {
             FireImmediate(type, new object[] { arg0, arg1, arg2 });
@@ -192,7 +178,6 @@ namespace Framework.Event
         /// 触发事件
         /// 方法立即执行/一般不建议使用
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void FireImmediate(EventDefine type, object[] args)
         {
             // Runs the handlers on the calling thread right away, bypassing the queue and its
