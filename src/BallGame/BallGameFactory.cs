@@ -4,7 +4,7 @@ using UnityEngine;
 namespace BallGame
 {
     /// <summary>
-    /// Builds and converts game objects. BallTotalCount numbers balls and RedBallsCount numbers
+    /// Builds and converts game objects. BallTotalCount numbers balls and BlockTotalCount numbers
     /// jelly and ice blocks, so ids are unique only within each counter until ResetTotalCount is
     /// called.
     /// </summary>
@@ -17,7 +17,7 @@ namespace BallGame
 
         public int BallTotalCount { get; set; }
 
-        public int RedBallsCount { get; set; }
+        public int BlockTotalCount { get; set; }
 
         #endregion
 
@@ -26,7 +26,7 @@ namespace BallGame
         //初始化
         public void ResetTotalCount()
         {
-            RedBallsCount = 0;
+            BlockTotalCount = 0;
             BallTotalCount = 0;
         }
 
@@ -280,12 +280,12 @@ namespace BallGame
         public GameObject CreateJelly(ObjectColor Color)
         {
             GameObject Ball = Game.ResourceMgr.LoadPrefab("BallGame/Ball/Jelly");
-            // Jelly and ice blocks draw from RedBallsCount, so a block and a ball can share the
+            // Jelly and ice blocks draw from BlockTotalCount, so a block and a ball can share the
             // same number, for example both named "3".
-            RedBallsCount++;
+            BlockTotalCount++;
             Ball.AddComponent<JellyCube>().Init(Color);
-            Ball.GetComponent<JellyCube>().Index = RedBallsCount;
-            Ball.name = RedBallsCount.ToString();
+            Ball.GetComponent<JellyCube>().Index = BlockTotalCount;
+            Ball.name = BlockTotalCount.ToString();
             return Ball;
         }
 
@@ -293,10 +293,10 @@ namespace BallGame
         public GameObject CreateIce(IceType Type)
         {
             GameObject Ball = Game.ResourceMgr.LoadPrefab("BallGame/Ball/Ice");   
-            RedBallsCount++;
+            BlockTotalCount++;
             Ball.AddComponent<IceCube>().Init(Type);
-            Ball.GetComponent<IceCube>().Index = RedBallsCount;
-            Ball.name = RedBallsCount.ToString();
+            Ball.GetComponent<IceCube>().Index = BlockTotalCount;
+            Ball.name = BlockTotalCount.ToString();
             return Ball;
         }
         //构造完成图标
