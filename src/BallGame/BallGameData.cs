@@ -664,7 +664,7 @@ namespace BallGame
 		/// </summary>
 		public List<BallObjectBase> GetJellyCubeByColor(ObjectColor color)
 		{
-			// Jelly cubes live under ObjContainerGet, not the spawner. None returns every jelly
+			// Jelly cubes live under goMapRoot, not the spawner. None returns every jelly
 			// regardless of colour.
 			List<BallObjectBase> ballsRetBase = new List<BallObjectBase>();
 			
@@ -1071,9 +1071,9 @@ namespace BallGame
 		{
 			
 			// The index list for a type is parsed once and cached until Init or Destroy resets it,
-			// or until it is empty. Radius entries come first, and only when the ball type is
-			// open. Extra indexes are always appended. With IceBallRadius "3|5" and
-			// IceBallExtraIndexes "8" the list is [3,5,8], and startIndex 1, num 2 returns [5,8].
+			// or until it is empty. Type entries come first, and only when the ball type is
+			// open. Drop entries are always appended. With IceBallType "3|5" and
+			// DropIceBallType "8" the list is [3,5,8], and startIndex 1, num 2 returns [5,8].
 			Framework.Data.Tab_FubenCity cityData = DataTable.GetFubenCityByID(cityId);
 			
 			List<int> retNum = new List<int>();
@@ -1277,7 +1277,7 @@ namespace BallGame
 		/// 当前总次数
 		/// </summary>
 		public int TotalTimesGet{
-			// Read from the table on every access: ClickTimes 20 plus 5 bought gives 25.
+			// Read from the table on every access: Time 20 plus 5 bought gives 25.
 			get{
 				return DataTable.GetFubenCityByID(cityIdGet).Time + extralTimes;
 			}
@@ -1569,7 +1569,7 @@ namespace BallGame
 		/// </summary>
 		public List<BarrierDataMap> GetBarrierMap()
 		{
-			// BarrierMapRange "101|104" reads barrier IDs 101 to 104 inclusive. "-1", a value
+			// Barrier "101|104" reads barrier IDs 101 to 104 inclusive. "-1", a value
 			// without '|', or one that does not split into exactly two parts returns null rather
 			// than an empty list.
 			var cityData = DataTable.GetFubenCityByID(cityIdGet);

@@ -362,7 +362,7 @@ namespace BallGame
         public GameObject GetEffect(EffectType Type, Transform Trans = null)
         {
             GameObject Effect = BallGameManager.Instance.mEffectRecycle.GetUnuseEffect(Type);
-            // With no parent given, the effect is placed under the panel's NodeObj.
+            // With no parent given, the effect is placed under goReceiver.
             if(Trans == null)
             {
                 Trans = BallGameManager.Instance.mBallGameSceneManager.goReceiver;

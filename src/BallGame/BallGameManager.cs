@@ -142,7 +142,7 @@ namespace BallGame
             mIsGameEnding = false;
             mIsFirstExitGuide = false;
 
-            // A guideId of "-1" or a retry turns the guide off. Otherwise the guide turns on only
+            // A BallNewPlayer of "-1" or a retry turns the guide off. Otherwise the guide turns on only
             // for the last level or beyond, and stays off for an earlier level.
             if (DataTable.GetFubenCityByID(mStageIndex).BallNewPlayer == "-1" || isAutoInit)
             {

@@ -105,7 +105,7 @@ namespace BallGame
         }
         public void RemoveHumanAnim()
         {
-            // Every child under zm goes back to the pool, not only the tracked HumanAnim; walking
+            // Every child under TriggerTranslate goes back to the pool, not only the tracked HumanAnim; walking
             // backwards keeps indices valid as children are detached.
             for (int i = ObjectStruct.TriggerTranslate.childCount - 1; i >= 0; i--)
             {

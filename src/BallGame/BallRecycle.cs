@@ -4,7 +4,7 @@ using Framework.Data;
 
 namespace BallGame{
 	/// <summary>
-	/// Pool of inactive ball objects parented under BallRoot, handed out by GetUnUseBall and
+	/// Pool of inactive ball objects parented under ballGroupTransform, handed out by GetUnUseBall and
 	/// returned by RecycleBall.
 	/// </summary>
 	public class BallRecycle{
