@@ -158,7 +158,7 @@ public class BallGameLevel : MonoBehaviour
             for (int i = 0; i < Star.Length; i++)
             {
                 Star[i].gameObject.SetActive(true);
-                // BigSuccess counts lit stars: with 2, stars 0 and 1 are lit and the rest are dim.
+                // StarCount counts lit stars: with 2, stars 0 and 1 are lit and the rest are dim.
                 if (ld.StarCount >= i + 1)
                 {
                     Star[i].spriteName = "map_star1";

@@ -212,7 +212,7 @@ public class Game : MonoBehaviour
     {
         datapool.Init();
         audioManager.Init();
-        // Background music starts at startup, at the shared SoundVolume.
+        // Background music starts at startup, at Music_BackGroundScale.
         audioManager.PlayMusic(BallGameDefine.SoundName.Music_Background.ToString(), 1f, BallGameDefine.Music_BackGroundScale);
         OutLog.Init("ball game");
     }

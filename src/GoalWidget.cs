@@ -73,7 +73,7 @@ public class GoalWidget : BaseWidget
             limitvals[i].text = targetScores[i].ToString();
         }
 
-        // starNum lights stars cumulatively: 2 shows stars 0 and 1, values above 3 still show only
+        // StarCount lights stars cumulatively: 2 shows stars 0 and 1, values above 3 still show only
         // three.
         if (levelData.StarCount >= 1)
         {

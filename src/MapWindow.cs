@@ -208,7 +208,7 @@ public class MapWindow : BaseWindow {
         #region 节日礼包
         Tab_Shop festivalShop = DataPool.GetShopTab(BallGameDefine.ShopTabItem.GiftBag_Festival);
         Tab_Gift festivalPack = DataTable.GetGiftByID(festivalShop.item_id);
-        // LimitTime "-1" means the festival pack has no window. Otherwise it reads "M|D-M|D" as
+        // sTime "-1" means the festival pack has no window. Otherwise it reads "M|D-M|D" as
         // start and end.
         if (festivalPack.sTime != "-1")
         {
